@@ -1,0 +1,76 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using NewSeeBPM;
+using System.Text;
+using COSystemLib;
+
+namespace webroot.BPMSite.Print
+{
+    public class PrintTombCustomerConfirm : System.Web.UI.Page
+    {
+        protected HtmlForm form1;
+        protected HtmlInputHidden hdnAll;
+        protected HtmlInputHidden hdnSubject;
+        protected HtmlInputHidden hdFPath;
+        protected HtmlInputHidden hdBPath;
+
+        public int TaskId = 0;
+        public string Template = "../Forms/04_garsano/客户碑文确认单.doc";
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+            try
+            {
+                TaskId = int.Parse(Request.Form["taskid"]);
+            }
+            catch
+            {
+                TaskId = 0;
+            }
+            if (TaskId == 0)
+            {
+                COSystemLib.Base.PublicFuction.PopMsg("对不起，您没有通过正规途径来打印页面！");
+                Response.Write("<script language='javascript'>window.close();</script>");
+            }
+            string printbookmark = Request.Form["hdnPrintBookmark"];
+            string commentbookmark = Request.Form["hdnCommentBookmark"];
+
+            FormProcess fp = new FormProcess();
+
+            hdnAll.Value = fp.ReadDataInfo(printbookmark, commentbookmark, TaskId, this);
+
+            hdnSubject.Value = GetSubjectInfo(TaskId);
+
+            hdFPath.Value = string.Format("http://{1}{2}/FileUpload/DownloadFile.aspx?md=task&tid={0}&did=&storepath=1", TaskId, Request.Url.Host, Request.ApplicationPath);
+
+        }
+
+        private string GetSubjectInfo(int taskId)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.AppendFormat("SELECT * FROM Lmgl_BPM_TombConstructionDesignPic WHERE TaskID =  {0}", taskId);
+            DataTable dt = new DataTable();
+            string strInfo = string.Empty;
+            DataSource.Query(strSql.ToString(), null, dt);
+            if (dt != null && dt.Rows.Count > 0)
+            {
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    strInfo += dt.Rows[i].IsNull("PicTitle") ? "" : dt.Rows[i]["PicTitle"].ToString() + "∝";
+                    strInfo += dt.Rows[i].IsNull("PicUrl") ? "" : dt.Rows[i]["PicUrl"].ToString();
+                    if (i != dt.Rows.Count - 1)
+                    {
+                        strInfo += "§";
+                    }
+                }
+            }
+            return strInfo;
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using WyglClass;
+using WyglClass.DataBase;
+using COSystemLib;
+
+namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
+{
+    public class HouseAreaChangeIndex : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+         
+        }
+
+        public HouseAreaChangeIndex()
+        {
+        }
+    }
+}

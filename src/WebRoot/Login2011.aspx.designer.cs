@@ -1,0 +1,12 @@
+namespace WebRoot
+{
+    public partial class Login2011
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm fmlogin;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText UserName;
+        protected global::System.Web.UI.HtmlControls.HtmlInputPassword PassWord;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl chkimg;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText ImgCode;
+        protected global::System.Web.UI.HtmlControls.HtmlInputCheckBox SaveFlag;
+    }
+}

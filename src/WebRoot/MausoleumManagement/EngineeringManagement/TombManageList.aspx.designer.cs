@@ -1,0 +1,15 @@
+namespace webroot.MausoleumManagement.EngineeringManagement {
+    
+    
+    public partial class TombManageList {
+        
+        /// <summary>
+        /// paramForm control.
+        /// </summary>
+        /// <remarks>
+        /// Auto-generated field.
+        /// To modify move field declaration from designer file to code-behind file.
+        /// </remarks>
+        protected global::System.Web.UI.HtmlControls.HtmlForm paramForm;
+    }
+}

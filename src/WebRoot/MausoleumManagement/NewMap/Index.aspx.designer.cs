@@ -1,0 +1,7 @@
+namespace webroot.MausoleumManagement.NewMap
+{
+    public partial class Index
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

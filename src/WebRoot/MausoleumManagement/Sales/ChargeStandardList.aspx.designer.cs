@@ -1,0 +1,7 @@
+namespace WebRoot.MausoleumManagement.Sales
+{
+    public partial class ChargeStandardList
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm paramForm;
+    }
+}

@@ -1,0 +1,9 @@
+namespace webroot.MausoleumManagement.Sales
+{
+    public partial class PrintFinalArtContract
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputHidden hdnAll;
+    }
+}

@@ -1,0 +1,6 @@
+namespace WebRoot.OfficeManagement.HumanResource.HumanInfo {
+    
+    
+    public partial class UserMuster {
+    }
+}

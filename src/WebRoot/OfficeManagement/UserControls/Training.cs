@@ -1,0 +1,20 @@
+using System;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace WebRoot.OfficeManagement.UserControls
+{
+	/// <summary>
+	///		Training 的摘要说明。
+	/// </summary>
+	public partial class Training : System.Web.UI.UserControl
+	{
+
+		protected void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+	}
+}

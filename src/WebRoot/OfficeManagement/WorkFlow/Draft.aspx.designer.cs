@@ -1,0 +1,13 @@
+namespace WebRoot.OfficeManagement.WorkFlow
+{
+    public partial class Draft
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+
+        protected global::BPM.WebControls.CSSLink CSSLink1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::Controls_DraftList DraftList1;
+    }
+}

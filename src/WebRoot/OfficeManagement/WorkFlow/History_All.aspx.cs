@@ -1,0 +1,27 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+using BPM;
+using BPM.Client;
+
+namespace WebRoot.OfficeManagement.WorkFlow
+{
+    public partial class History_All : BasePage 
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+
+            Page.ClientScript.RegisterClientScriptInclude(
+                "MyScript", ResolveClientUrl("../Scripts/Main.js"));
+
+            this.HistoryList.MyHistoryOnly = false;
+            this.HistoryList.Title = "";
+        }
+    }
+}

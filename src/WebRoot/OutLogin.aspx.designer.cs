@@ -1,0 +1,7 @@
+namespace WebRoot
+{
+    public partial class OutLogin
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

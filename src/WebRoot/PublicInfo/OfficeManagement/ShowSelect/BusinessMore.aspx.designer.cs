@@ -1,0 +1,9 @@
+namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
+{
+    public partial class BusinessMore
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.WebControls.ListBox lstAllUser;
+        protected global::System.Web.UI.WebControls.ListBox lstSUser;
+    }
+}

@@ -1,0 +1,44 @@
+namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
+{
+    using AjaxPro;
+    using RegisterManagerLib;
+    using System.Data;
+    using System.Text;
+    using System;
+    using System.Web.UI;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+
+    public class TrainingClassSelectMono : Page
+    {
+        protected HtmlForm Form1;
+        protected TextBox frmName;
+        protected ListBox lstAllUser;
+        protected ListBox lstSUser;
+        protected LinkButton LinkButtonHidden;
+        protected TextBox TrainingClassName;
+        protected TextBox tmpValue;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            Utility.RegisterTypeForAjax(typeof(TrainingClassSelectMono));
+        }
+
+        [AjaxMethod]
+        public string Query(string Condition, string userId, string userName)
+        {
+            string commandText = COSystemLib.PublicFrame.FormatCondition(Condition);
+            if ((userId != "1") || (userName.ToLower() != "admin"))
+            {
+                commandText = commandText + " and ID in( select ClassID from Register_ClassSystemUser where UserID = " + COSystemLib.Base.PublicFuction.CNullToInt64(userId).ToString() + " )";
+            }
+            DataTable dt = new TrainingClass().Query(commandText);
+            StringBuilder strXML = new StringBuilder();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                strXML.Append(dt.Rows[i]["ID"].ToString() + "∝" + dt.Rows[i]["TrainingClassName"].ToString() + "§");
+            }
+            return Microsoft.JScript.GlobalObject.escape(strXML.ToString());
+        }
+    }
+}

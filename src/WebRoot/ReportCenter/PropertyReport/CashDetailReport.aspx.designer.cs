@@ -1,0 +1,11 @@
+namespace WebRoot.ReportCenter.PropertyReport
+{
+    public partial class CashDetailReport
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlPrecinct;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlHouseName;
+    }
+}

@@ -1,0 +1,13 @@
+namespace WebRoot.ReportCenter.PropertyReport
+{
+    public partial class SalesContractPaidReport
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlPrecinct;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlHouseName;
+
+        protected global::System.Web.UI.HtmlControls.HtmlSelect Department;
+    }
+}

@@ -1,0 +1,15 @@
+namespace WebRoot.ReportCenter.SaleReport
+{
+    public partial class CustomerSourceReport
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlPrecinct;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlHouseName;
+
+        protected global::System.Web.UI.WebControls.TextBox BeginDate;
+
+        protected global::System.Web.UI.WebControls.TextBox EndDate;
+    }
+}

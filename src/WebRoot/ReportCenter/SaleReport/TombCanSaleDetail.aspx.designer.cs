@@ -1,0 +1,9 @@
+namespace webroot.ReportCenter.SaleReport
+{
+    public partial class TombCanSaleDetail
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlPrecinct;
+        protected global::System.Web.UI.WebControls.DropDownList ddlBlockName;
+    }
+}

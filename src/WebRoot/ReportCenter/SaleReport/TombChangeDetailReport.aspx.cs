@@ -1,0 +1,34 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace WebRoot.ReportCenter.SaleReport
+{
+    public partial class TombChangeDetailReport : BasePage
+    {
+        protected string CurrDate = string.Empty;
+        protected string UserID = string.Empty;
+        protected string UserName = string.Empty;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            // Runs on every request, postbacks included, so the dropdowns are rebound each time.
+            CurrDate = DateTime.Now.ToString("yyyy-MM-dd");
+            // Throws NullReferenceException if the session has no UserID or UserName.
+            this.UserID = HttpContext.Current.Session["UserID"].ToString();
+            this.UserName = HttpContext.Current.Session["UserName"].ToString();
+            this.ddlPrecinct.DataTextField = "ResName";
+            this.ddlPrecinct.DataValueField = "ID";
+            this.ddlPrecinct.DataSource = new TombManagementLib.TombArea().GetPrecinctList(Convert.ToInt64(Session["UserID"]));
+            this.ddlPrecinct.DataBind();
+            this.ddlPrecinct.Items.Add(new ListItem("全部项目", "0"));
+            // The appended "all projects" item, value 0, is selected by default.
+            this.ddlPrecinct.SelectedIndex = this.ddlPrecinct.Items.Count - 1;
+            this.ddlHouseName.DataSource = new TombManagementLib.TombArea().GetRes(Convert.ToInt64(Session["UserID"]));
+            this.ddlHouseName.DataBind();
+            
+        }
+    }
+}

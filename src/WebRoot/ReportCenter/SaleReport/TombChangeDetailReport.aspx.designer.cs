@@ -1,0 +1,9 @@
+namespace WebRoot.ReportCenter.SaleReport
+{
+    public partial class TombChangeDetailReport
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlPrecinct;
+        protected global::System.Web.UI.WebControls.DropDownList ddlHouseName;
+    }
+}

@@ -1,0 +1,10 @@
+namespace WebRoot.ReportCenter.SaleReport
+{
+    public partial class TombSalesRankReport
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlPrecinct;
+        protected global::System.Web.UI.WebControls.DropDownList ddlHouseName;
+        protected global::System.Web.UI.HtmlControls.HtmlSelect Department;
+    }
+}
