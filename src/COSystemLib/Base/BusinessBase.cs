@@ -1,0 +1,123 @@
+using System;
+using System.Data;
+using System.Text.RegularExpressions;
+
+namespace COSystemLib.Base
+{
+    /// <summary>
+    /// 业务类基类：按表读取记录，读取后用 fieldByName 取第一行的字段
+    /// </summary>
+    public class BusinessBase
+    {
+        private static readonly Regex fieldName = new Regex("^[A-Za-z_][A-Za-z0-9_]*$");
+
+        protected string TableName;
+        protected string KeyField;
+        protected string BusinessIdField;
+        private DataSet data = new DataSet();
+
+        protected BusinessBase(string tableName, string keyField, string businessIdField)
+        {
+            TableName = tableName;
+            KeyField = keyField;
+            BusinessIdField = businessIdField;
+            data.Tables.Add(new DataTable(tableName));
+        }
+
+        public DataSet Data
+        {
+            get { return data; }
+        }
+
+        public DataTable Datatable
+        {
+            get { return data.Tables[0]; }
+        }
+
+        public int RowsCount
+        {
+            get { return Datatable.Rows.Count; }
+        }
+
+        public virtual ReturnCode findAll()
+        {
+            return Fill("Select * From " + TableName, null);
+        }
+
+        public virtual ReturnCode findById(string id)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@ID", SqlDbType.BigInt, 0, id);
+            return Fill("Select * From " + TableName + " Where " + KeyField + "=@ID", p);
+        }
+
+        public virtual ReturnCode findByfldName(string field, string value)
+        {
+            CheckField(field);
+            ParameterList p = new ParameterList();
+            p.addParameter("@Value", SqlDbType.VarChar, 0, value ?? string.Empty);
+            return Fill("Select * From " + TableName + " Where Convert(varchar(200)," + field + ")=@Value", p);
+        }
+
+        /// <summary>
+        /// 第一行的字段值；没有记录或字段时为空串
+        /// </summary>
+        public object fieldByName(string name)
+        {
+            DataTable dt = Datatable;
+            if (dt.Rows.Count == 0 || !dt.Columns.Contains(name))
+                return string.Empty;
+            return dt.Rows[0][name];
+        }
+
+        /// <summary>
+        /// 业务编号的最大值(无记录为 0)
+        /// </summary>
+        public long getMaxBusinessId()
+        {
+            DataTable dt = GetTable("Select IsNull(Max(" + BusinessIdField + "),0) As MaxID From " + TableName, null);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToInt64(dt.Rows[0][0]) : 0;
+        }
+
+        /// <summary>
+        /// 查询结果作为当前数据
+        /// </summary>
+        protected ReturnCode Fill(string sql, ParameterList p)
+        {
+            DataTable dt = new DataTable(TableName);
+            ReturnCode rc = DataSource.Query(sql, p, dt);
+            data = new DataSet();
+            data.Tables.Add(dt);
+            return rc;
+        }
+
+        /// <summary>
+        /// 查询，出错时抛出异常
+        /// </summary>
+        protected static DataTable GetTable(string sql, ParameterList p)
+        {
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query(sql, p, dt);
+            if (rc.Code < 0)
+                throw new Exception(rc.Summary);
+            return dt;
+        }
+
+        /// <summary>
+        /// 执行，出错时抛出异常
+        /// </summary>
+        protected static ReturnCode Exec(string sql, ParameterList p)
+        {
+            ReturnCode rc = DataSource.Execute(sql, p);
+            if (rc.Code < 0)
+                throw new Exception(rc.Summary);
+            return rc;
+        }
+
+        protected static void CheckField(string field)
+        {
+            if (field == null || !fieldName.IsMatch(field))
+                throw new ArgumentException("字段名无效：" + field);
+        }
+    }
+}

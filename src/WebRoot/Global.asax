@@ -1,0 +1,1 @@
+<%@ Application Inherits="WebRoot.Global" Language="C#" %>

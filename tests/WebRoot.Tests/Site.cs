@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace WebRoot.Tests
+{
+    /// <summary>
+    /// A browser's session on the running site (WEB_URL), and the site's database through the
+    /// project's own data layer.
+    /// </summary>
+    public class Site : IDisposable
+    {
+        public static readonly string Url = (Environment.GetEnvironmentVariable("WEB_URL") ?? "http://127.0.0.1:8080").TrimEnd('/');
+        public readonly HttpClient Client;
+        public readonly CookieContainer Cookies = new CookieContainer();
+
+        static Site()
+        {
+            SysConfig.ConnectionString = string.Format("Data Source=127.0.0.1,{0};Initial Catalog={1};User ID={2};Password={3}",
+                Env("PG_PORT", "5433"), Env("DB_NAME", "cosystem"), Env("DB_USER", "cosystem"), Env("DB_PASSWORD", "cosystem"));
+        }
+
+        public Site()
+        {
+            Client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false });
+            Client.Timeout = TimeSpan.FromMinutes(3);
+        }
+
+        private static string Env(string name, string def)
+        {
+            return Environment.GetEnvironmentVariable(name) ?? def;
+        }
+
+        public HttpResponseMessage Get(string path)
+        {
+            return Client.GetAsync(Url + path).Result;
+        }
+
+        public string GetText(string path)
+        {
+            return Get(path).Content.ReadAsStringAsync().Result;
+        }
+
+        public string Post(string path, Dictionary<string, string> form)
+        {
+            return Client.PostAsync(Url + path, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        /// <summary>Posts the login screen's form to Login.aspx and returns its script answer.</summary>
+        public string Login(string account, string password)
+        {
+            GetText("/Default.aspx");
+            return Post("/Login.aspx", new Dictionary<string, string> { { "sAccount", account }, { "sLogPwd", password }, { "sFlag", "3" } });
+        }
+
+        public static DataTable Query(string sql, params object[] nameValues)
+        {
+            ParameterList param = new ParameterList();
+            for (int i = 0; i < nameValues.Length; i += 2)
+                param.addParameter((string)nameValues[i], SqlDbType.VarChar, 0, nameValues[i + 1]);
+            DataTable dt = new DataTable();
+            DataSource.Query(sql, param, dt);
+            return dt;
+        }
+
+        public void Dispose()
+        {
+            Client.Dispose();
+        }
+    }
+}
