@@ -32,10 +32,12 @@ insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "P
     (90100510, 1, '0', '密码有效期(月)', 1);
 
 insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID") values
-    ('100000', '系统管理', '', '', 1, 0, 1);
+    ('100000', '系统管理', '', '', 1, 0, 1),
+    ('90100510', '操作日志', '100000', 'SystemManager/system/OperationLog.aspx', 2, 1, 90);
 
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") values
-    (1, '100000', '11111', 0);
+    (1, '100000', '11111', 0),
+    (1, '90100510', '11111', 0);
 
 -- 业务编码规则：员工工号、劳动合同编号
 insert into "System_CodeRole" ("ID", "CodeTypeName", "Prefix", "Length", "Postfix", "BeginNo", "CodeRole") values

@@ -127,6 +127,7 @@ namespace SqlServer
         }
 
         const string HelperSql = @"
+create collation if not exists ts_ci (provider = icu, locale = 'und-u-ks-level2', deterministic = false);
 create or replace function ts_add(a text, b text) returns text language sql immutable as 'select a || b';
 create or replace function ts_add(a numeric, b numeric) returns numeric language sql immutable as 'select a + b';
 create or replace function ts_add(a bigint, b bigint) returns bigint language sql immutable as 'select a + b';
@@ -140,6 +141,8 @@ select case lower(p)
  when 'month' then (extract(year from b)::int - extract(year from a)::int) * 12 + extract(month from b)::int - extract(month from a)::int
  when 'week' then ((b::date - extract(dow from b)::int) - (a::date - extract(dow from a)::int)) / 7
  when 'day' then b::date - a::date
+ when 'dayofyear' then b::date - a::date
+ when 'weekday' then b::date - a::date
  when 'hour' then ((extract(epoch from date_trunc('hour', b)) - extract(epoch from date_trunc('hour', a))) / 3600)::int
  when 'minute' then ((extract(epoch from date_trunc('minute', b)) - extract(epoch from date_trunc('minute', a))) / 60)::int
  when 'second' then (extract(epoch from date_trunc('second', b)) - extract(epoch from date_trunc('second', a)))::int

@@ -167,6 +167,8 @@ namespace SqlServer
                 case TSqlTokenType.Semicolon: return "";
                 case TSqlTokenType.Exists: return "";
                 case TSqlTokenType.UnicodeStringLiteral: return t.Text.Substring(1);
+                case TSqlTokenType.Integer: case TSqlTokenType.Numeric: case TSqlTokenType.Real: case TSqlTokenType.Money:
+                    return i + 1 < tok.Count && !string.IsNullOrEmpty(tok[i + 1].Text) && char.IsLetter(tok[i + 1].Text[0]) ? t.Text + " " : t.Text;
                 case TSqlTokenType.Variable: return t.Text.StartsWith("@@") ? Global(t.Text) : Var(t.Text);
                 case TSqlTokenType.QuotedIdentifier: return Quote(Spell(t.Text.Substring(1, t.Text.Length - 2)));
                 case TSqlTokenType.Identifier:
@@ -405,6 +407,9 @@ namespace SqlServer
             if (f is LikePredicate)
             {
                 var l = (LikePredicate)f;
+                var pat = Unparen(l.SecondExpression) as StringLiteral;
+                if (pat != null && pat.Value.Contains("[") && l.EscapeExpression == null)
+                    return "(" + Emit(l.FirstExpression) + ")::text " + (l.NotDefined ? "!~* '" : "~* '") + LikeRegex(pat.Value).Replace("'", "''") + "'";
                 return "(" + Emit(l.FirstExpression) + ")::text" + (l.NotDefined ? " NOT" : "") + " ILIKE " + Emit(l.SecondExpression)
                     + (l.EscapeExpression != null ? " ESCAPE " + Emit(l.EscapeExpression) : "");
             }
@@ -412,8 +417,12 @@ namespace SqlServer
             {
                 var p = (InPredicate)f;
                 if (p.Values != null && KindOf(p.Expression) == Kind.String)
+                {
                     foreach (var v in p.Values)
                         if (v is IntegerLiteral || v is NumericLiteral) replace[v] = "'" + ((Literal)v).Value + "'";
+                    if (IsText(p.Expression) && p.Values.All(v => IsText(v) || v is IntegerLiteral || v is NumericLiteral))
+                        replace[p.Expression] = CaseInsensitive(p.Expression);
+                }
                 return null;
             }
             if (f is DataTypeReference) return PgType((DataTypeReference)f);
@@ -465,7 +474,66 @@ namespace SqlServer
                 for (int i = st.Into.FirstTokenIndex - 1; i >= q.FirstTokenIndex; i--)
                     if (tok[i].TokenType == TSqlTokenType.Into) { skipTokens.Add(i); break; }
             }
-            return Tokens(q) + (top != null ? " LIMIT " + top : "");
+            var x = q.ForClause as XmlForClause;
+            if (x != null)
+                for (int i = x.FirstTokenIndex - 1; i >= q.FirstTokenIndex; i--)
+                {
+                    skipTokens.Add(i);
+                    if (tok[i].TokenType == TSqlTokenType.For) break;
+                }
+            string sql = Tokens(q) + (top != null ? " LIMIT " + top : "");
+            return x == null ? sql : ForXml(q, x, sql);
+        }
+
+        // FOR XML RAW / AUTO [, ROOT]: one element per row with the columns as attributes, as text.
+        string ForXml(QuerySpecification q, XmlForClause x, string inner)
+        {
+            string mode = null, elem = "row", root = null;
+            foreach (var o in x.Options)
+            {
+                string v = o.Value == null ? null : o.Value.Value;
+                if (o.OptionKind == XmlForClauseOptions.Raw) { mode = "raw"; elem = v ?? elem; }
+                else if (o.OptionKind == XmlForClauseOptions.Auto) mode = "auto";
+                else if (o.OptionKind == XmlForClauseOptions.Root) root = v ?? "root";
+                else if (o.OptionKind != XmlForClauseOptions.Type) throw new SqlServerException("FOR XML " + o.OptionKind + " is not supported.");
+            }
+            if (mode == null) throw new SqlServerException("FOR XML needs RAW or AUTO here.");
+            var names = q.SelectElements.Select(e =>
+            {
+                var s = e as SelectScalarExpression;
+                if (s == null) throw new SqlServerException("FOR XML needs named columns.");
+                if (s.ColumnName != null) return s.ColumnName.Value;
+                var c = s.Expression as ColumnReferenceExpression;
+                if (c == null) throw new SqlServerException("FOR XML needs named columns.");
+                var col = ColumnFor(c);
+                return col != null ? col.Name : c.MultiPartIdentifier.Identifiers.Last().Value;
+            }).ToList();
+            if (mode == "auto") elem = AutoElement(q);
+            var cols = names.Select((n, i) => "__c" + i).ToList();
+            string agg = "xmlagg(xmlelement(name " + Quote(elem) + ", xmlattributes("
+                + string.Join(", ", names.Select((n, i) => "__x." + cols[i] + " AS " + Quote(n))) + ")))";
+            if (root != null) agg = "xmlelement(name " + Quote(root) + ", " + agg + ")";
+            return "SELECT (" + agg + ")::text FROM (" + inner + ") AS __x(" + string.Join(", ", cols) + ")";
+        }
+
+        // FOR XML AUTO names each row's element after the alias (or name) of the first column's table.
+        string AutoElement(QuerySpecification q)
+        {
+            var c = new Collector();
+            if (q.FromClause != null) q.FromClause.Accept(c);
+            var refs = c.All.OfType<NamedTableReference>().ToList();
+            if (refs.Count == 0) throw new SqlServerException("FOR XML AUTO needs a table.");
+            Func<NamedTableReference, string> name = r => r.Alias != null ? r.Alias.Value : r.SchemaObject.BaseIdentifier.Value;
+            var s = q.SelectElements[0] as SelectScalarExpression;
+            var col = s == null ? null : s.Expression as ColumnReferenceExpression;
+            if (col != null && col.MultiPartIdentifier != null)
+            {
+                var ids = col.MultiPartIdentifier.Identifiers;
+                if (ids.Count >= 2) return ids[ids.Count - 2].Value;
+                var owner = refs.FirstOrDefault(r => { var t = TableFor(r.SchemaObject); return t != null && t.Column(ids[0].Value) != null; });
+                if (owner != null) return name(owner);
+            }
+            return name(refs[0]);
         }
 
         string Function(FunctionCall f)
@@ -516,7 +584,8 @@ namespace SqlServer
                 case "log10": return "log(" + args() + ")";
                 case "round":
                     return (a.Count > 2 && A(2).Trim() != "0" ? "trunc" : "round") + "((" + A(0) + ")::numeric, " + (a.Count > 1 ? A(1) : "0") + ")";
-                case "str": return "CAST(" + A(0) + " AS varchar)";
+                case "str":
+                    return "lpad(round((" + A(0) + ")::numeric, " + (a.Count > 2 ? A(2) : "0") + ")::text, " + (a.Count > 1 ? A(1) : "10") + ")";
                 case "space": return "repeat(' ', " + A(0) + ")";
                 case "replicate": return "repeat((" + A(0) + ")::text, " + A(1) + ")";
                 case "stuff": return "overlay((" + A(0) + ")::text placing (" + A(3) + ")::text from " + A(1) + " for " + A(2) + ")";
@@ -642,7 +711,52 @@ namespace SqlServer
                 replace[e.SecondExpression] = "CAST(nullif(trim(" + Emit(e.SecondExpression) + "), '') AS numeric)";
             else if (l == Kind.String && r == Kind.Date) replace[e.FirstExpression] = "(" + Emit(e.FirstExpression) + ")::timestamp";
             else if (r == Kind.String && l == Kind.Date) replace[e.SecondExpression] = "(" + Emit(e.SecondExpression) + ")::timestamp";
+            else if (l == Kind.Number && IsEmptyString(e.SecondExpression)) replace[e.SecondExpression] = "0";
+            else if (r == Kind.Number && IsEmptyString(e.FirstExpression)) replace[e.FirstExpression] = "0";
+            else if (IsText(e.FirstExpression) && IsText(e.SecondExpression)) replace[e.SecondExpression] = CaseInsensitive(e.SecondExpression);
             return null;
+        }
+
+        // SQL Server's default collation compares strings without regard to case.
+        string CaseInsensitive(ScalarExpression e) { return "(" + Emit(e) + ") COLLATE ts_ci"; }
+
+        bool IsText(ScalarExpression e)
+        {
+            e = Unparen(e);
+            if (KindOf(e) != Kind.String) return false;
+            var c = e as ColumnReferenceExpression;
+            var col = c == null ? null : ColumnFor(c);
+            var v = e as VariableReference;
+            var f = e as FunctionCall;
+            return !(col != null && col.Type == "uuid") && !(v != null && (b.Find(v.Name).PgType == "uuid" || b.Find(v.Name).Value is Guid))
+                && !(f != null && f.FunctionName.Value.Equals("newid", StringComparison.OrdinalIgnoreCase));
+        }
+
+        static ScalarExpression Unparen(ScalarExpression e)
+        {
+            while (e is ParenthesisExpression) e = ((ParenthesisExpression)e).Expression;
+            return e;
+        }
+
+        // LIKE's pattern (%, _ and [...] classes) as an anchored regular expression.
+        static string LikeRegex(string p)
+        {
+            var sb = new StringBuilder("^");
+            for (int i = 0; i < p.Length; i++)
+            {
+                char c = p[i];
+                int close = c == '[' ? p.IndexOf(']', i + 2) : -1;
+                if (c == '%') sb.Append(".*");
+                else if (c == '_') sb.Append('.');
+                else if (close > 0)
+                {
+                    string cls = p.Substring(i + 1, close - i - 1).Replace("\\", "\\\\");
+                    sb.Append('[').Append(cls).Append(']');
+                    i = close;
+                }
+                else sb.Append("\\.^$|()*+?{}[]".IndexOf(c) >= 0 ? "\\" + c : c.ToString());
+            }
+            return sb.Append('$').ToString();
         }
 
         // ---- data statements ----

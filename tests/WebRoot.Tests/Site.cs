@@ -58,6 +58,18 @@ namespace WebRoot.Tests
             return Post("/Login.aspx", new Dictionary<string, string> { { "sAccount", account }, { "sLogPwd", password }, { "sFlag", "3" } });
         }
 
+        /// <summary>Calls a page's AjaxPro method as the page's script does; returns the answer's value.</summary>
+        public Newtonsoft.Json.Linq.JToken Ajax(string type, string method, object args)
+        {
+            HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, Url + "/ajaxpro/" + type + ",WebRoot.ashx");
+            req.Headers.Add("X-AjaxPro-Method", method);
+            req.Content = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(args), System.Text.Encoding.UTF8, "text/plain");
+            var answer = Newtonsoft.Json.Linq.JObject.Parse(Client.SendAsync(req).Result.Content.ReadAsStringAsync().Result);
+            if (answer["error"].Type != Newtonsoft.Json.Linq.JTokenType.Null)
+                throw new Exception(answer["error"]["Message"].ToString());
+            return answer["value"];
+        }
+
         public static DataTable Query(string sql, params object[] nameValues)
         {
             ParameterList param = new ParameterList();
