@@ -1,0 +1,67 @@
+using System.Data;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using COSystemLib.Base;
+
+namespace COSystemLib
+{
+    /// <summary>
+    /// 把系统参数或任意表的数据填入下拉框、列表框和单选列表
+    /// </summary>
+    public class BindData
+    {
+        public BindData()
+        {
+        }
+
+        public BindData(string ParamTypeID, ListControl ctl) : this(ParamTypeID, ctl, 1, null)
+        {
+        }
+
+        public BindData(string ParamTypeID, ListControl ctl, int Mode) : this(ParamTypeID, ctl, Mode, null)
+        {
+        }
+
+        /// <summary>
+        /// 系统参数 ParamTypeID 的各值(文字 ParamValueName，值 ParamValue，按 OrderID)；Mode 1 下拉/单选，7 列表框
+        /// </summary>
+        public BindData(string ParamTypeID, ListControl ctl, int Mode, string SelectedValue)
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@ParamTypeID", SqlDbType.VarChar, 0, ParamTypeID);
+            Fill(ctl, "ParamValueName", "ParamValue", "select ParamValueName,ParamValue from System_ParamValue where ParamTypeID=@ParamTypeID order by OrderID,ParamValueID", param, SelectedValue);
+        }
+
+        /// <summary>
+        /// 表 TableName 的 TextField/ValueField(可带条件 Where)
+        /// </summary>
+        public BindData(string DBName, ListControl ctl, string TableName, string TextField, string ValueField, string Where, string SelectedValue)
+        {
+            Fill(ctl, TextField, ValueField, "select " + TextField + "," + ValueField + " from " + TableName
+                + (string.IsNullOrEmpty(Where) ? "" : " where " + Where), null, SelectedValue);
+        }
+
+        /// <summary>
+        /// 把 sql 的结果填入 HTML 下拉框
+        /// </summary>
+        public void BindDataForHtml(HtmlSelect ctl, string TextField, string ValueField, string sql)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(sql, null, dt);
+            ctl.Items.Clear();
+            foreach (DataRow dr in dt.Rows)
+                ctl.Items.Add(new ListItem(PublicFuction.CNullToStr(dr[TextField]), PublicFuction.CNullToStr(dr[ValueField])));
+        }
+
+        private void Fill(ListControl ctl, string TextField, string ValueField, string sql, ParameterList param, string SelectedValue)
+        {
+            DataTable dt = new DataTable();
+            DataSource.Query(sql, param, dt);
+            ctl.Items.Clear();
+            foreach (DataRow dr in dt.Rows)
+                ctl.Items.Add(new ListItem(PublicFuction.CNullToStr(dr[TextField]), PublicFuction.CNullToStr(dr[ValueField])));
+            if (!string.IsNullOrEmpty(SelectedValue) && ctl.Items.FindByValue(SelectedValue) != null)
+                ctl.SelectedValue = SelectedValue;
+        }
+    }
+}
