@@ -195,13 +195,13 @@ namespace WebRoot
             
             try{
                 #region 销毁Session时，将Session中保存的信息修改为未登录
-                object obj = HttpContext.Current.Session["UserID"] != null ? HttpContext.Current.Session["UserID"] : null;
+                object obj = Session["UserID"] != null ? Session["UserID"] : null;
                 if (obj != null)
                 {
                     string uid = obj.ToString();
                     new Login().UserUnLogin(uid);
                     new MainUI.MainUIUtil().DeleteOnLineInfo(uid);//删除在线
-                    new SystemOperationLog().add(uid, "超时退出", Request.UserHostAddress, "0");
+                    new SystemOperationLog().add(uid, "超时退出", string.Empty, "0");
                 }
                 #endregion
 		    }catch {}

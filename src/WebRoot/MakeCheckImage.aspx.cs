@@ -38,10 +38,9 @@ namespace WebRoot
                 {
                     rng.GetBytes(randBytes);
                 }
-                // Maps a random uint into 0..10000, then pads to four digits. Example: 2147483648
-                // / 4294967296 * 10000 = 5000 gives "5000"; 0 gives "0000". A value near the top
-                // can round up to "10000", five digits.
-                randNum = Math.Ceiling(BitConverter.ToUInt32(randBytes, 0) / 4294967296d * 10000).ToString().PadLeft(4, '0');
+                // Maps a random uint into 0..9999, then pads to four digits. Example: 2147483648
+                // / 4294967296 * 10000 = 5000 gives "5000"; 0 gives "0000".
+                randNum = Math.Floor(BitConverter.ToUInt32(randBytes, 0) / 4294967296d * 10000).ToString().PadLeft(4, '0');
                 // The session keeps the plain code so the login check can compare it with the
                 // typed value.
                 HttpContext.Current.Session["checkImageText"] = randNum;
