@@ -16,7 +16,8 @@ namespace SqlServer
         readonly Batch b;
         readonly IList<TSqlParserToken> tok;
         readonly Dictionary<int, List<TSqlFragment>> starts = new Dictionary<int, List<TSqlFragment>>();
-        readonly Dictionary<string, TableInfo> aliases = new Dictionary<string, TableInfo>(StringComparer.OrdinalIgnoreCase);
+        // An alias may stand for different tables in different subqueries of one statement.
+        readonly Dictionary<string, List<TableInfo>> aliases = new Dictionary<string, List<TableInfo>>(StringComparer.OrdinalIgnoreCase);
         readonly HashSet<string> aliasNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         readonly List<TableInfo> tables = new List<TableInfo>();
         readonly Dictionary<TSqlFragment, string> replace = new Dictionary<TSqlFragment, string>();
@@ -50,8 +51,13 @@ namespace SqlServer
                     if (n.Alias != null) aliasNames.Add(n.Alias.Value);
                     if (t == null) continue;
                     tables.Add(t);
-                    if (n.Alias != null) aliases[n.Alias.Value] = t;
-                    if (!aliases.ContainsKey(n.SchemaObject.BaseIdentifier.Value)) aliases[n.SchemaObject.BaseIdentifier.Value] = t;
+                    foreach (var a in new[] { n.Alias == null ? null : n.Alias.Value, n.SchemaObject.BaseIdentifier.Value })
+                    {
+                        List<TableInfo> ts;
+                        if (a == null) continue;
+                        if (!aliases.TryGetValue(a, out ts)) aliases[a] = ts = new List<TableInfo>();
+                        ts.Add(t);
+                    }
                 }
             }
         }
@@ -104,8 +110,8 @@ namespace SqlServer
             string name = ids[ids.Count - 1].Value;
             if (ids.Count >= 2)
             {
-                TableInfo t;
-                return aliases.TryGetValue(ids[ids.Count - 2].Value, out t) ? t.Column(name) : null;
+                List<TableInfo> ts;
+                return aliases.TryGetValue(ids[ids.Count - 2].Value, out ts) ? ts.Select(t => t.Column(name)).FirstOrDefault(x => x != null) : null;
             }
             foreach (var t in tables) { var col = t.Column(name); if (col != null) return col; }
             return null;
@@ -151,7 +157,7 @@ namespace SqlServer
                 || f is QuerySpecification || f is SelectScalarExpression || f is SelectSetVariable || f is SelectStarExpression
                 || f is FunctionCall || f is ConvertCall || f is CastCall || f is TryConvertCall || f is TryCastCall
                 || f is LeftFunctionCall || f is RightFunctionCall || f is BinaryExpression || f is BooleanComparisonExpression
-                || f is LikePredicate || f is InPredicate || f is DataTypeReference || f is GlobalVariableExpression
+                || f is LikePredicate || f is UnaryExpression || f is InPredicate || f is DataTypeReference || f is GlobalVariableExpression
                 || f is VariableReference || f is IIfCall || f is ParameterlessCall || f is WithCtesAndXmlNamespaces
                 || f is UnqualifiedJoin || f is InsertSpecification || f is UpdateSpecification || f is DeleteSpecification
                 || f is IdentityOptions || f is SchemaObjectFunctionTableReference || f is TopRowFilter || f is ForClause || f is ExistsPredicate;
@@ -387,6 +393,8 @@ namespace SqlServer
                 var s = (SelectScalarExpression)f;
                 string alias = s.ColumnName == null ? null : s.ColumnName.Identifier != null ? s.ColumnName.Identifier.Value
                     : s.ColumnName.ValueExpression is StringLiteral ? ((StringLiteral)s.ColumnName.ValueExpression).Value : s.ColumnName.Value;
+                // SQL Server leaves a computed column without a name; "?column?" comes back as "".
+                if (alias == null && !(s.Expression is ColumnReferenceExpression)) return Emit(s.Expression) + " AS \"?column?\"";
                 return Emit(s.Expression) + (alias != null ? " AS " + Quote(Spell(alias)) : "");
             }
             if (f is SelectSetVariable) return Emit(((SelectSetVariable)f).Expression);
@@ -403,6 +411,7 @@ namespace SqlServer
             if (f is LeftFunctionCall) { var p = ((LeftFunctionCall)f).Parameters; return "left((" + Emit(p[0]) + ")::text, " + Emit(p[1]) + ")"; }
             if (f is RightFunctionCall) { var p = ((RightFunctionCall)f).Parameters; return "right((" + Emit(p[0]) + ")::text, " + Emit(p[1]) + ")"; }
             if (f is BinaryExpression) return Binary((BinaryExpression)f);
+            if (f is UnaryExpression && ((UnaryExpression)f).UnaryExpressionType == UnaryExpressionType.Positive) return Emit(((UnaryExpression)f).Expression);
             if (f is BooleanComparisonExpression) return Comparison((BooleanComparisonExpression)f);
             if (f is LikePredicate)
             {
@@ -422,6 +431,14 @@ namespace SqlServer
                         if (v is IntegerLiteral || v is NumericLiteral) replace[v] = "'" + ((Literal)v).Value + "'";
                     if (IsText(p.Expression) && p.Values.All(v => IsText(v) || v is IntegerLiteral || v is NumericLiteral))
                         replace[p.Expression] = CaseInsensitive(p.Expression);
+                }
+                var sq = p.Subquery == null ? null : p.Subquery.QueryExpression as QuerySpecification;
+                var se = sq == null || sq.SelectElements.Count != 1 ? null : sq.SelectElements[0] as SelectScalarExpression;
+                if (se != null)
+                {
+                    Kind l = KindOf(p.Expression), r = KindOf(se.Expression);
+                    if (l == Kind.String && r == Kind.Number) replace[p.Expression] = "CAST(nullif(trim(" + Emit(p.Expression) + "), '') AS numeric)";
+                    else if (l == Kind.Number && r == Kind.String) replace[se.Expression] = "CAST(nullif(trim(" + Emit(se.Expression) + "), '') AS numeric)";
                 }
                 return null;
             }
@@ -554,7 +571,12 @@ namespace SqlServer
                 case "isnull":
                     {
                         var k = KindOf(a[0]);
-                        return "coalesce(" + A(0) + ", " + (k == Kind.Number || k == Kind.Date ? Assigned(a[1], k) : A(1)) + ")";
+                        var c = a[0] as ColumnReferenceExpression;
+                        var col = c == null ? null : ColumnFor(c);
+                        string alt = k == Kind.Number || k == Kind.Date ? Assigned(a[1], k) : A(1);
+                        // ISNULL takes the type of its first argument (0 for a money column reads 0.00).
+                        if (col != null && col.Type.StartsWith("numeric(")) alt = "CAST(" + alt + " AS " + col.Type + ")";
+                        return "coalesce(" + A(0) + ", " + alt + ")";
                     }
                 case "getdate": case "sysdatetime": return "LOCALTIMESTAMP(3)";
                 case "getutcdate": return "(now() at time zone 'utc')";
@@ -701,7 +723,9 @@ namespace SqlServer
         string Comparison(BooleanComparisonExpression e)
         {
             Kind l = KindOf(e.FirstExpression), r = KindOf(e.SecondExpression);
-            if (l == Kind.String && (e.SecondExpression is IntegerLiteral || e.SecondExpression is NumericLiteral))
+            if ((l == Kind.Number || l == Kind.Date) && IsEmptyString(e.SecondExpression)) replace[e.SecondExpression] = Assigned(e.SecondExpression, l);
+            else if ((r == Kind.Number || r == Kind.Date) && IsEmptyString(e.FirstExpression)) replace[e.FirstExpression] = Assigned(e.FirstExpression, r);
+            else if (l == Kind.String && (e.SecondExpression is IntegerLiteral || e.SecondExpression is NumericLiteral))
                 replace[e.SecondExpression] = "'" + ((Literal)e.SecondExpression).Value + "'";
             else if (r == Kind.String && (e.FirstExpression is IntegerLiteral || e.FirstExpression is NumericLiteral))
                 replace[e.FirstExpression] = "'" + ((Literal)e.FirstExpression).Value + "'";
@@ -711,8 +735,6 @@ namespace SqlServer
                 replace[e.SecondExpression] = "CAST(nullif(trim(" + Emit(e.SecondExpression) + "), '') AS numeric)";
             else if (l == Kind.String && r == Kind.Date) replace[e.FirstExpression] = "(" + Emit(e.FirstExpression) + ")::timestamp";
             else if (r == Kind.String && l == Kind.Date) replace[e.SecondExpression] = "(" + Emit(e.SecondExpression) + ")::timestamp";
-            else if (l == Kind.Number && IsEmptyString(e.SecondExpression)) replace[e.SecondExpression] = "0";
-            else if (r == Kind.Number && IsEmptyString(e.FirstExpression)) replace[e.FirstExpression] = "0";
             else if (IsText(e.FirstExpression) && IsText(e.SecondExpression)) replace[e.SecondExpression] = CaseInsensitive(e.SecondExpression);
             return null;
         }
@@ -771,7 +793,15 @@ namespace SqlServer
             var cols = s.Columns.Select(c => c.MultiPartIdentifier.Identifiers.Last().Value).ToList();
             if (cols.Count == 0 && t != null && !(s.InsertSource is SelectInsertSource && t.Identity == null))
                 cols = t.Columns.Where(c => c.Name != t.Identity).Select(c => c.Name).ToList();
-            var kinds = cols.Select(c => t == null || t.Column(c) == null ? Kind.Unknown : t.Column(c).Kind).ToList();
+            var kinds = cols.Count == 0 && t != null ? t.Columns.Select(c => c.Kind).ToList()
+                : cols.Select(c => t == null || t.Column(c) == null ? Kind.Unknown : t.Column(c).Kind).ToList();
+            var qs = s.InsertSource is SelectInsertSource ? ((SelectInsertSource)s.InsertSource).Select as QuerySpecification : null;
+            if (qs != null)
+                for (int i = 0; i < qs.SelectElements.Count && i < kinds.Count; i++)
+                {
+                    var se = qs.SelectElements[i] as SelectScalarExpression;
+                    if (se != null && IsEmptyString(se.Expression)) replace[se.Expression] = Assigned(se.Expression, kinds[i]);
+                }
             var sb = new StringBuilder("INSERT INTO " + TableName(target.SchemaObject));
             if (cols.Count > 0)
                 sb.Append(" (" + string.Join(", ", cols.Select(c => t != null && t.Column(c) != null ? Quote(t.Column(c).Name) : Quote(Spell(c)))) + ")");
