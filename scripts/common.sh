@@ -4,10 +4,14 @@ ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 export WEB_PORT FASTCGI_PORT PG_PORT DB_NAME DB_USER DB_PASSWORD
 RUN_DIR=${RUN_DIR:-$ROOT/.run}             # git-ignored: cluster, pids, logs, nginx.conf
 WEB_ROOT=${WEB_ROOT:-$ROOT/src/WebRoot}
-PGDATA_DIR=$RUN_DIR/pgdata
 export PATH=/usr/lib/postgresql/15/bin:$PATH:/usr/sbin:/sbin
 export MONO_IOMAP=all DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_NOLOGO=1
 mkdir -p "$RUN_DIR"
+# the cluster lives in $RUN_DIR, unless user postgres cannot reach it (a checkout under /root, say)
+PG_RUN=$RUN_DIR
+runuser -u postgres -- test -x "$RUN_DIR" 2>/dev/null ||
+  { PG_RUN=/var/tmp/cosystem-pg-$(echo "$ROOT" | md5sum | cut -c1-8); mkdir -p "$PG_RUN"; }
+PGDATA_DIR=$PG_RUN/pgdata
 
 die() { echo "error: $*" >&2; exit 1; }
 
@@ -37,8 +41,8 @@ pg_as() { runuser -u postgres -- "$@"; }
 psql_admin() { PGOPTIONS="-c client_min_messages=warning" psql -X -q -h 127.0.0.1 -p "$PG_PORT" -U postgres -v ON_ERROR_STOP=1 "$@"; }
 
 pg_start() {
-  mkdir -p "$RUN_DIR/pgsock"; touch "$RUN_DIR/postgres.log"
-  chown postgres: "$RUN_DIR/pgsock" "$RUN_DIR/postgres.log"
+  mkdir -p "$PG_RUN/pgsock"; touch "$PG_RUN/postgres.log"
+  chown postgres: "$PG_RUN/pgsock" "$PG_RUN/postgres.log"
   if [ ! -f "$PGDATA_DIR/PG_VERSION" ]; then
     echo "== initdb $PGDATA_DIR"
     mkdir -p "$PGDATA_DIR"; chown postgres: "$PGDATA_DIR"; chmod 700 "$PGDATA_DIR"
@@ -48,9 +52,9 @@ pg_start() {
   if ! { pg_as pg_ctl -D "$PGDATA_DIR" status && pg_isready -h 127.0.0.1 -p "$PG_PORT"; } >/dev/null 2>&1; then
     pg_stop   # ours may run on another port
     echo "== starting PostgreSQL on 127.0.0.1:$PG_PORT"
-    pg_as pg_ctl -D "$PGDATA_DIR" -l "$RUN_DIR/postgres.log" -w -t 60 \
-      -o "-p $PG_PORT -k $RUN_DIR/pgsock -c listen_addresses=127.0.0.1" start >/dev/null ||
-      die "PostgreSQL did not start, see $RUN_DIR/postgres.log"
+    pg_as pg_ctl -D "$PGDATA_DIR" -l "$PG_RUN/postgres.log" -w -t 60 \
+      -o "-p $PG_PORT -k $PG_RUN/pgsock -c listen_addresses=127.0.0.1" start >/dev/null ||
+      die "PostgreSQL did not start, see $PG_RUN/postgres.log"
   fi
   psql_admin -d postgres -c "DO \$\$BEGIN
       IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname = '$DB_USER') THEN CREATE ROLE \"$DB_USER\" LOGIN; END IF;
