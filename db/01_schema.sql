@@ -135,6 +135,7 @@ create table "System_Roles" (
     "Description" varchar(500),
     "DepartmentID" bigint,
     "HomePage" varchar(50),
+    "Status" smallint not null default 1,
     "OrderID" int,
     "ShowMode" int,
     "CreateDate" timestamp default now()

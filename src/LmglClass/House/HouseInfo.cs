@@ -27,5 +27,36 @@ namespace LmglClass.House
 And TypeID=@TypeID And TypeValue='1'", param, dt);
             return dt.Rows.Count > 0 ? 1 : 0;
         }
+
+        /// <summary>
+        /// 艺术图片权限的特殊权限类型(其值为参数 20150850 中选中的值，逗号分隔)
+        /// </summary>
+        public const int ArtPicTypeID = 30;
+
+        /// <summary>
+        /// 保存角色的艺术图片权限
+        /// </summary>
+        public ReturnCode AddArtPicPermission(string values, long roleId)
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@RoleID", SqlDbType.BigInt, 0, roleId);
+            param.addParameter("@TypeID", SqlDbType.Int, 0, ArtPicTypeID);
+            param.addParameter("@TypeValue", SqlDbType.VarChar, 100, values ?? string.Empty);
+            return DataSource.Execute(@"Delete From System_RoleSpecialValue Where RoleID=@RoleID And TypeID=@TypeID
+Insert Into System_RoleSpecialValue(TypeID,RoleID,TypeValue) Values(@TypeID,@RoleID,@TypeValue)", param);
+        }
+
+        /// <summary>
+        /// 角色的艺术图片权限(TypeValue)
+        /// </summary>
+        public DataTable GetArtPicPermission(long roleId)
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@RoleID", SqlDbType.BigInt, 0, roleId);
+            param.addParameter("@TypeID", SqlDbType.Int, 0, ArtPicTypeID);
+            DataTable dt = new DataTable();
+            DataSource.Query("Select TypeValue From System_RoleSpecialValue Where RoleID=@RoleID And TypeID=@TypeID", param, dt);
+            return dt;
+        }
     }
 }

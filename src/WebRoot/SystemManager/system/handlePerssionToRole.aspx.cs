@@ -33,7 +33,7 @@ namespace WebRoot.SystemManager.system
 
 			}
 			
-			this.Server.Transfer("PermissionToRole.aspx?roleID="+roleID);
+			this.Server.Transfer("../../OfficeManagement/SystemManager/system/PermissionToRole.aspx?roleID="+roleID);
 		}
 
 		private void addItem(MenuItem item)
