@@ -31,6 +31,14 @@ function setRights(menuId, on) {
         if (c) c.checked = on;
     }
 }
+// 读取与菜单同步：去掉读取即去掉该菜单的权限，勾选读取或其他权限即勾上菜单(没有读取的权限不起作用)
+document.addEventListener('click', function (e) {
+    var t = e.target, menu;
+    if (t.type != 'checkbox' || !/^[rmadp]$/.test(t.value) || !(menu = document.getElementById(t.id.slice(0, -1)))) return;
+    if (t.value == 'r' ? menu.checked == t.checked : !t.checked) return;
+    menu.checked = t.checked;
+    check_all(menu, parseInt(menu.value, 10));
+});
 // 控件勾选：下级控件跟随
 function check(box) {
     var inputs = box.parentNode.parentNode.getElementsByTagName('input');
