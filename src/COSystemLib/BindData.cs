@@ -33,6 +33,22 @@ namespace COSystemLib
         }
 
         /// <summary>
+        /// 系统参数 ParamTypeID 的各值填入 HTML 下拉框
+        /// </summary>
+        public BindData(string ParamTypeID, HtmlSelect ctl, int Mode, string SelectedValue)
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@ParamTypeID", SqlDbType.VarChar, 0, ParamTypeID);
+            DataTable dt = new DataTable();
+            DataSource.Query("select ParamValueName,ParamValue from System_ParamValue where ParamTypeID=@ParamTypeID order by OrderID,ParamValueID", param, dt);
+            ctl.Items.Clear();
+            foreach (DataRow dr in dt.Rows)
+                ctl.Items.Add(new ListItem(PublicFuction.CNullToStr(dr["ParamValueName"]), PublicFuction.CNullToStr(dr["ParamValue"])));
+            if (!string.IsNullOrEmpty(SelectedValue) && ctl.Items.FindByValue(SelectedValue) != null)
+                ctl.Value = SelectedValue;
+        }
+
+        /// <summary>
         /// 表 TableName 的 TextField/ValueField(可带条件 Where)
         /// </summary>
         public BindData(string DBName, ListControl ctl, string TableName, string TextField, string ValueField, string Where, string SelectedValue)

@@ -41,6 +41,15 @@ From System_Users A Where Lower(A.Account)=Lower(@Account)", p);
         }
 
         /// <summary>
+        /// 人员列表，where 以 " And " 开头，别名 A(人员)、D(所在部门)
+        /// </summary>
+        public DataTable Query(string where)
+        {
+            return GetTable(@"Select A.UserID,A.UserName,A.Account,A.Sex,A.PYName,A.UserStatus,A.DepartmentID,D.DepartmentName,D.AncestorName
+From System_Users A Left Join System_Department D On A.DepartmentID=D.DepartmentID Where 1=1 " + where + "\nOrder By A.OrderID,A.UserID", null);
+        }
+
+        /// <summary>
         /// 可登录的用户(在职且有帐号)
         /// </summary>
         public DataTable findLoginUserAll()

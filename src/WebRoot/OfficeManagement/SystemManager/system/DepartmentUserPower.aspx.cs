@@ -10,8 +10,6 @@ using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using COSystemLib.Business;
-using COSystemLib.Innale;
-using COSystemLib.BusinessRule;
 using System.Text;
 using Microsoft.JScript;
 

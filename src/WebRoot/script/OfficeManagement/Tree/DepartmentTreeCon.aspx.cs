@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Business;
-using SOAServerCS.Common;
 using COSystemLib.Ado;
 using System.Text;
 namespace WebRoot.script.OfficeManagement.Tree

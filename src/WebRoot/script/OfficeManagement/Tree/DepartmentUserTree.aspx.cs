@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Data.OleDb;
 using COSystemLib.Ado;
 using COSystemLib.Business;
-using SOAServerCS.Common;
 
 
 namespace WebRoot.script.OfficeManagement.Tree

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Ado;
 using COSystemLib.Business;
-using SOAServerCS.Common;
 using System.Text;
 
 

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using COSystemLib.Business;
-using SOAServerCS.Common;
 
 namespace WebRoot_integrate.script.OfficeManagement.Tree
 {
