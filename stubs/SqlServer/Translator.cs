@@ -425,6 +425,9 @@ namespace SqlServer
             if (f is InPredicate)
             {
                 var p = (InPredicate)f;
+                if (p.Values != null && KindOf(p.Expression) == Kind.Number)
+                    foreach (var v in p.Values)
+                        if (IsEmptyString(v)) replace[v] = "0";
                 if (p.Values != null && KindOf(p.Expression) == Kind.String)
                 {
                     foreach (var v in p.Values)

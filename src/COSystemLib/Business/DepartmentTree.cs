@@ -18,6 +18,7 @@ namespace COSystemLib.Business
         public string UserId = "";
         public string Remark = "";
         public int Layer;
+        internal int Status;
         public DepartmentItem[] Childs = new DepartmentItem[0];
     }
 
@@ -50,7 +51,7 @@ namespace COSystemLib.Business
         /// </summary>
         internal static DepartmentItem Build(int status, string scope)
         {
-            DataTable dt = new SystemDepartment().Query(status < 0 ? "" : " And A.Status=" + status);
+            DataTable dt = new SystemDepartment().Query("");
             Dictionary<string, DepartmentItem> items = new Dictionary<string, DepartmentItem>();
             Dictionary<string, List<DepartmentItem>> childs = new Dictionary<string, List<DepartmentItem>>();
             foreach (DataRow r in dt.Rows)
@@ -64,9 +65,10 @@ namespace COSystemLib.Business
                 item.DepartmentName = PublicFuction.CNullToStr(r["DepartmentName"]);
                 item.UserId = PublicFuction.CNullToStr(r["UserID"]);
                 item.Remark = PublicFuction.CNullToStr(r["Remark"]);
+                item.Status = PublicFuction.CNullToInt(r["Status"]);
                 items[item.DepartmentId] = item;
             }
-            // 上级不在表中(或已停用)的部门作为顶级部门
+            // 上级不在表中的部门作为顶级部门
             foreach (DepartmentItem item in items.Values)
             {
                 if (item.ParentId.Length > 0 && !items.ContainsKey(item.ParentId))
@@ -94,20 +96,23 @@ namespace COSystemLib.Business
             }
 
             DepartmentItem root = new DepartmentItem();
-            Link(root, childs, shown, 0);
+            Link(root, childs, shown, status, 0);
             return root;
         }
 
-        private static void Link(DepartmentItem parent, Dictionary<string, List<DepartmentItem>> childs, HashSet<string> shown, int layer)
+        /// <summary>
+        /// 挂上下级部门；状态不符的部门连同其下级部门不列出
+        /// </summary>
+        private static void Link(DepartmentItem parent, Dictionary<string, List<DepartmentItem>> childs, HashSet<string> shown, int status, int layer)
         {
             List<DepartmentItem> list = new List<DepartmentItem>();
             List<DepartmentItem> all;
             if (childs.TryGetValue(parent.DepartmentId, out all))
                 foreach (DepartmentItem item in all)
-                    if (shown == null || shown.Contains(item.DepartmentId))
+                    if ((shown == null || shown.Contains(item.DepartmentId)) && (status < 0 || item.Status == status))
                     {
                         item.Layer = layer + 1;
-                        Link(item, childs, shown, layer + 1);
+                        Link(item, childs, shown, status, layer + 1);
                         list.Add(item);
                     }
             parent.Childs = list.ToArray();

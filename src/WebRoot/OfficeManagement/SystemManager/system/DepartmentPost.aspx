@@ -8,8 +8,9 @@
 <script type="text/javascript">
 // 左边部门树，右边部门资料(Action=Post 时为岗位定员)
 var post = /[?&]Action=Post/i.test(location.search);
-function listInfo(id) { frames['right'].location = 'DepartmentAdd.aspx?departmentid=' + id; }
-function itemAction(item) { frames['right'].location = 'DepartmentPostSet.aspx?departmentid=' + item.value; }
+var here = location.pathname.replace(/[^\/]*$/, '');
+function listInfo(id) { frames['right'].location = here + 'DepartmentAdd.aspx?departmentid=' + id; }
+function itemAction(item) { frames['right'].location = here + 'DepartmentPostSet.aspx?departmentid=' + item.value; }
 </script>
 </head>
 <body>
