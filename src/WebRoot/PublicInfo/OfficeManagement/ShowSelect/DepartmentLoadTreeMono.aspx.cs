@@ -92,19 +92,19 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                         //管理权限
 
                         if (Session["ManageDepartmentsID"].ToString().Length > 0)
-                            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + Session["ManageDepartmentsID"].ToString() + ") \n) \n";
+                            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + Session["ManageDepartmentsID"].ToString() + ") \n) \n";
                         strWhere += " And A.Status IN(1) \n";
 
                         break;
                     case "doc":
                         //公文权限
                         string strDocDepartment = new SystemUserPermission().getDocDepartmentsID(System.Web.HttpContext.Current.Session["UserID"].ToString()).Trim();
-                        if (strDocDepartment.Length > 0) strWhere = strWhere + " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + strDocDepartment + ") \n) \n";
+                        if (strDocDepartment.Length > 0) strWhere = strWhere + " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + strDocDepartment + ") \n) \n";
                         strWhere += " And A.Status IN(1) \n";
                         break;
                     case "account"://账户管理所需
                         string strAccountDepartment = new SystemUserPermission().getDocDepartmentsID(System.Web.HttpContext.Current.Session["UserID"].ToString()).Trim();
-                        if (strAccountDepartment.Length > 0) strWhere = strWhere + " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + strAccountDepartment + ") \n) \n";
+                        if (strAccountDepartment.Length > 0) strWhere = strWhere + " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + strAccountDepartment + ") \n) \n";
                         strWhere += " And A.Status IN(1) \n";
                         break;
                     case "all":

@@ -47,7 +47,7 @@ namespace WebRoot.script.OfficeManagement.Tree
             // An empty result from ToIdList adds no filter, so every active top-level department
             // is shown. The value "0" filters down to nothing.
             if (strSessionManageDepartmentsID.Length > 0)
-            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + strSessionManageDepartmentsID + ") \n) \n";
+            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + strSessionManageDepartmentsID + ") \n) \n";
 
             SystemDepartment ado = new SystemDepartment();
             DataTable dt = ado.TeeeQuery(strWhere);

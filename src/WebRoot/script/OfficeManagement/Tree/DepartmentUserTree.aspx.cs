@@ -82,7 +82,7 @@ namespace WebRoot.script.OfficeManagement.Tree
             string strSessionManageDepartmentsID = ToIdList(System.Web.HttpContext.Current.Session["ManageDepartmentsID"].ToString());
             // An empty list adds no filter at all. The value "0" matches no department.
             if (strSessionManageDepartmentsID.Length > 0)
-            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + strSessionManageDepartmentsID + ") \n) \n";
+            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + strSessionManageDepartmentsID + ") \n) \n";
 
             SystemDepartment ado = new SystemDepartment();
             DataTable dt = ado.TeeeQuery(strWhere);
@@ -116,7 +116,7 @@ namespace WebRoot.script.OfficeManagement.Tree
             string strDocDepartmentsID = ToIdList(PermissionAdo.getDocDepartmentsID(strSessionUserID).Trim());
             string strWhere = " And A.Status IN(1) And IsNull(A.FatherDepartmentID,'') IN('','0') \n";
             if (strDocDepartmentsID.Length > 0)
-            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + strDocDepartmentsID + ") \n) \n";
+            strWhere += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + strDocDepartmentsID + ") \n) \n";
 
             SystemDepartment ado = new SystemDepartment();
             DataTable dt = ado.TeeeQuery(strWhere);

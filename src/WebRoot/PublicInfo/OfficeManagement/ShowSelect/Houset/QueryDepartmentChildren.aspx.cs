@@ -44,7 +44,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
                         if (DepartmentIDs.Length > 0)
                             strWhere = strWhere + @" And A.DepartmentID IN(
  Select b.departmentid from system_department a 
-     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' 
+     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' 
      where a.departmentid in (" + DepartmentIDs + @") 
 ) 
 ";
@@ -55,7 +55,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
                         if (DepartmentIDs.Length > 0)
                             strWhere = strWhere + @" And A.DepartmentID IN(
  Select b.departmentid from system_department a 
-     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' 
+     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' 
      where a.departmentid in (" + DepartmentIDs + @") 
 ) 
 ";
@@ -67,7 +67,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
                         if (HttpContext.Current.Session["ManageDepartmentsID"].ToString().Length > 0)
                             strWhere = strWhere + @" And A.DepartmentID IN(
  Select b.departmentid from system_department a 
-     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' 
+     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' 
      where a.departmentid in (" + HttpContext.Current.Session["ManageDepartmentsID"].ToString() + @") 
 ) 
 ";
