@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using COSystemLib.Base;
 
 namespace COSystemLib.Ado
 {
@@ -54,11 +56,17 @@ namespace COSystemLib.Ado
         }
 
         /// <summary>
-        /// 启用该用户的帐号后是否仍在授权的帐号数内
+        /// 启用该用户的帐号后是否仍在授权的帐号数内(其他在用帐号数加上该用户不超过最大帐号数)
         /// </summary>
         public bool IsMaxAccount(string userId)
         {
-            return false;
+            ParameterList p = new ParameterList();
+            p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
+            DataTable dt = new DataTable();
+            ReturnCode rc = DataSource.Query("Select Count(*) From System_Users Where UserStatus=1 And IsNull(Account,'')<>'' And UserID<>IsNull(@UserID,0)", p, dt);
+            if (rc.Code < 0)
+                throw new Exception(rc.Summary);
+            return PublicFuction.CNullToInt64(dt.Rows[0][0]) + 1 <= MaxAccount;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace COSystemLib.Ado
     /// <summary>
     /// 用户权限：皮肤，以及按角色合并后的菜单权限
     /// </summary>
-    public class SystemUserPermission
+    public partial class SystemUserPermission
     {
         /// <summary>
         /// 用户ID -> 菜单权限表(MenuID, MenuRight, ViewRight)

@@ -1098,7 +1098,7 @@ where a.ParamTypeID = '30270001'";
         /// <param name="e"></param>
         protected void btnBack_Click(object sender, EventArgs e)
         {
-            Response.Redirect("UserQueryList.aspx?departmentid=" + this.ViewState["departmentID"].ToString());
+            Response.Redirect("../../../SystemManager/system/UserQueryList.aspx?departmentid=" + this.ViewState["departmentID"].ToString());
         }
     }
 }

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using COSystemLib;
-using WyglClass.Charge ;
 using COSystemLib.Ado;
 namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 {

@@ -2,7 +2,6 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 {
     using COSystemLib;
     using COSystemLib.Ado;
-    using COSystemLib.Tools;
     using System;
     using System.Web;
     using System.Web.UI;

@@ -59,6 +59,8 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             {
                 this.lstSUser.Items.Remove(this.lstSUser.SelectedItem);
             }
+            this.uToUserID.Value = "";
+            this.uToUserName.Value = "";
             if (this.lstSUser.Items.Count > 0)
             {
                 this.uToUserID.Value = "";
