@@ -26,7 +26,7 @@ Grid.prototype.load = function (condition, page) {
     html.push('</table><div class="pager">共 ' + count + ' 条，第 ' + this.page + '/' + pages + ' 页 ');
     html.push('<a href="#" data-p="' + Math.max(1, this.page - 1) + '">上一页</a> <a href="#" data-p="' + Math.min(pages, this.page + 1) + '">下一页</a></div>');
     box.innerHTML = html.join('');
-    var links = box.getElementsByTagName('a');
+    var links = box.querySelectorAll('a[data-p]');
     for (var k = 0; k < links.length; k++)
         links[k].onclick = function () { self.load(null, parseInt(this.getAttribute('data-p'), 10)); return false; };
 };

@@ -57,7 +57,7 @@ function doAttend() {
     if (!deptId) { alert('请先在左侧选择部门'); return; }
     window.setSelectedUsers = function (ids, names) {
         var r = P.Attend(ids.replace(/,$/, ''), deptId);
-        alert(unescape(r.value) > 0 ? '已加入：' + names : '加入失败'); grid.load(null, null);
+        alert(unescape(r.value) > 0 ? '已加入：' + names.replace(/,$/, '') : '加入失败'); grid.load(null, null);
     };
     window.open('../../publicInfo/OfficeManagement/ShowSelect/ShowUserSelect.aspx', 'userSelect', 'width=620,height=460');
 }

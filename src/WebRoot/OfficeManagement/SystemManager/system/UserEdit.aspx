@@ -102,7 +102,7 @@ label { margin-right:10px; white-space:nowrap; } .hid { display:none; }
 <label><input type="checkbox" id="cb16" runat="server" />查看所有会员（会员管理－会员管理）</label>
 <label><input type="checkbox" id="ucb01" runat="server" />锁定员工自定义桌面</label>
 </fieldset></asp:Panel>
-<p><asp:Button id="btnSave" runat="server" Text="保存" OnClick="btnSave_Click" /> <input type="button" id="btnBack" runat="server" value="返回" onserverclick="btnBack_Click" /></p>
+<p><asp:Button id="btnSave" runat="server" Text="保存" OnClick="btnSave_Click" /> <input type="button" id="btnBack" runat="server" value="返回" causesvalidation="false" onserverclick="btnBack_Click" /></p>
 </form>
 <script type="text/javascript">
 function $(id) { return document.getElementById(id); }
