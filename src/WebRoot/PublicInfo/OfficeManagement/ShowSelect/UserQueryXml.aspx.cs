@@ -26,7 +26,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             catch
             {
             }
-            string frmCase = base.Request.QueryString["frmCase"].ToString();
+            string frmCase = base.Request.QueryString["frmCase"];
             if (frmCase != null)
             {
                 switch (frmCase)
@@ -105,7 +105,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                         break;
 
                     case "2":
-                        strSql = strSql + " And  DATEDIFF(w,GetDate(),DATEADD(year,(Year(GetDate())-Year(A.Birthday)),A.Birthday)) = 0 ";
+                        strSql = strSql + " And  DATEDIFF(wk,GetDate(),DATEADD(year,(Year(GetDate())-Year(A.Birthday)),A.Birthday)) = 0 ";
                         break;
 
                     case "3":
