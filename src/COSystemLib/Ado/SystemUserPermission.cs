@@ -10,7 +10,7 @@ namespace COSystemLib.Ado
     /// 用户权限：皮肤，按角色合并后的菜单权限，以及人员的部门权限范围(System_Users 的 DepartmentsID 可查看、
     /// ManageDepartmentsID 管理、DocDepartmentsID 发文部门，均为逗号分隔的部门编号，空为不限)
     /// </summary>
-    public class SystemUserPermission
+    public partial class SystemUserPermission
     {
         /// <summary>
         /// 用户ID -> 菜单权限表(MenuID, MenuRight, ViewRight)
