@@ -136,12 +136,12 @@ function selectUsers(nameId, idId, single) {
 }
 // 部门选择(DepartmentSelect)：选中的部门填入名称框与编号框
 function selectDepartments(nameId, idId) {
-    window.setSelectedDepartments = function (ids, names) { $(idId).value = ids; $(nameId).value = names; };
+    window.DepartmentSelected = function (ids, names) { $(idId).value = ids; $(nameId).value = names; };
     window.open('../../../publicInfo/OfficeManagement/ShowSelect/DepartmentSelect.aspx', 'depSelect', 'width=620,height=460');
 }
 // 角色选择(RoleSelect)：选中的角色填入编号框与名称框
 function selectRole(idBox, nameBox, power) {
-    window.setSelectedRoles = function (ids, names) { idBox.value = ids; nameBox.value = names; };
+    window.selectRoleBack = function (ids, names) { idBox.value = ids; nameBox.value = names; };
     window.open('../../../publicInfo/OfficeManagement/ShowSelect/RoleSelect.aspx?RoleID=' + encodeURIComponent(idBox.value) + '&RoleName=' + encodeURIComponent(nameBox.value) + power, 'roleSelect', 'width=620,height=460');
 }
 </script>
