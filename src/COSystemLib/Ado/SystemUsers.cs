@@ -366,6 +366,41 @@ Where U.UserID IN(" + string.Join(",", ids) + ") Order By R.OrderID,R.RoleID", n
             return dt;
         }
 
+        /// <summary>
+        /// 当前用户最近选择过的人员(最近的在前)：UserID、Account、UserName、DepartmentID、DepartmentName、AncestorName
+        /// </summary>
+        public DataTable QueryChoiceHistory()
+        {
+            return GetTable(@"Select A.UserID,A.Account,A.UserName,A.DepartmentID,B.DepartmentName,B.AncestorName
+From System_UserChoiceHistory H Inner Join System_Users A On H.ChoiceUserID=A.UserID
+Left Join System_Department B On A.DepartmentID=B.DepartmentID
+Where H.UserID=@UserID Order By H.ChoiceDate Desc,H.ID Desc", UserParam(UserID));
+        }
+
+        /// <summary>
+        /// 记下当前用户这次选择的人员：@Accounts 为帐号的 IN 列表('a','b')
+        /// </summary>
+        public ReturnCode ChoiceHistory(Hashtable ht)
+        {
+            ParameterList p = UserParam(UserID);
+            List<string> names = new List<string>();
+            foreach (string s in Value(ht, "@Accounts").Split(','))
+            {
+                string v = s.Trim();
+                if (v.Length > 1 && v.StartsWith("'") && v.EndsWith("'"))
+                    v = v.Substring(1, v.Length - 2).Replace("''", "'");
+                if (v.Length == 0)
+                    continue;
+                names.Add("@A" + names.Count);
+                p.addParameter(names[names.Count - 1], SqlDbType.VarChar, 50, v);
+            }
+            if (names.Count == 0)
+                return new ReturnCode(-1, "没有选择人员");
+            string users = "Select UserID From System_Users Where Account IN(" + string.Join(",", names.ToArray()) + ")";
+            return DataSource.Execute("Delete From System_UserChoiceHistory Where UserID=@UserID And ChoiceUserID IN(" + users + @")
+Insert Into System_UserChoiceHistory(UserID,ChoiceUserID,ChoiceDate) Select @UserID,UserID,GetDate() From (" + users + ") U", p);
+        }
+
         private static string Value(Hashtable ht, string key)
         {
             return PublicFuction.CNullToStr(ht[key]).Trim();

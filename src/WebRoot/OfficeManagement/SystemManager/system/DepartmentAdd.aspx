@@ -21,7 +21,7 @@
   <asp:RequiredFieldValidator id="RequiredfieldepartmentName" runat="server" ControlToValidate="departmentName" ErrorMessage="请输入部门名称" Display="Dynamic" EnableClientScript="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
 <tr><td>简称</td><td><asp:TextBox id="deptAbbreviation" runat="server" />
   <asp:RequiredFieldValidator id="RequiredFielddeptAbbreviation" runat="server" ControlToValidate="deptAbbreviation" ErrorMessage="请输入简称" Display="Dynamic" EnableClientScript="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
-<tr><td>负责人</td><td>人员编号 <asp:TextBox id="managerID" runat="server" Width="60" /> <asp:TextBox id="managerName" runat="server" ReadOnly="true" />
+<tr><td>负责人</td><td>人员编号 <asp:TextBox id="managerID" runat="server" Width="60" /> <asp:TextBox id="managerName" runat="server" ReadOnly="true" /> <input type="button" value="选择" onclick="selectManager()" />
   <asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="managerID" ErrorMessage="请输入负责人" Display="Dynamic" EnableClientScript="false" Enabled="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
 <tr><td>上级部门</td><td><input type="text" id="txtDepartmentName" runat="server" placeholder="输入名称查找" style="width:300px" /><input type="hidden" id="hidDepartmentID" runat="server" /></td></tr>
 <tr><td>类型</td><td>
@@ -100,6 +100,11 @@ function setStatus() {
     alert(v + (rc.Code > 0 ? '成功' : '失败：' + rc.Summary));
     reloadTree();
     location = 'DepartmentAdd.aspx?departmentid=' + val('departmentID');
+}
+// 负责人从人员选择(UserSelectMone)中取第一个人员
+function selectManager() {
+    window.setSelectedUsers = function (ids, names) { el('managerID').value = ids.split(',')[0]; el('managerName').value = names.split(',')[0]; };
+    window.open('../../../publicInfo/OfficeManagement/ShowSelect/UserSelectMone.aspx', 'userSelect', 'width=820,height=520');
 }
 DepartmentLookup('txtDepartmentName', 'hidDepartmentID');
 </script>

@@ -41,10 +41,10 @@ label { margin-right:10px; white-space:nowrap; } .hid { display:none; }
 <tr><td class="l"><asp:Label id="Label4" runat="server" Text="直属领导" /></td>
 <td><input type="hidden" id="hidDirectSupervisorName" runat="server" /><input type="hidden" id="hidDirectSupervisorUserID" runat="server" />
 <asp:TextBox id="DirectSupervisorName" runat="server" ReadOnly="true" /><input type="hidden" id="DirectSupervisorUserID" runat="server" />
-<input type="button" value="选择" onclick="selectUsers('DirectSupervisorName','DirectSupervisorUserID',true)" /></td>
+<input type="button" value="选择" onclick="selectUsers('DirectSupervisorName','DirectSupervisorUserID',true,'UserSelectMoreGreen.aspx?')" /></td>
 <td class="l"><asp:Label id="underlingLab" runat="server" Text="我的下属" /></td>
 <td><asp:TextBox id="underling" runat="server" ReadOnly="true" /><input type="hidden" id="toUserID" runat="server" />
-<input type="button" value="选择" onclick="selectUsers('underling','toUserID',false)" /></td></tr>
+<input type="button" value="选择" onclick="selectUsers('underling','toUserID',false,'UserSelectMore.aspx?')" /></td></tr>
 <tr><td class="l"><asp:Label id="Label1" runat="server" Text="查看部门" /></td>
 <td><input type="hidden" id="hiddepartmentsName" runat="server" /><input type="hidden" id="hiddepartmentsID" runat="server" />
 <asp:TextBox id="departmentsName" runat="server" ReadOnly="true" /><input type="hidden" id="departmentsID" runat="server" />
@@ -125,14 +125,14 @@ function findDep(v) {
         box.style.display = 'none';
     };
 }
-// 人员选择(ShowUserSelect)：选中的人员填入姓名框与编号框，single 时只取第一个
-function selectUsers(nameId, idId, single) {
+// 人员选择(直属领导 UserSelectMoreGreen，我的下属 UserSelectMore)：选中的人员填入姓名框与编号框，single 时只取第一个
+function selectUsers(nameId, idId, single, picker) {
     window.setSelectedUsers = function (ids, names) {
         ids = ids.replace(/,$/, ''); names = names.replace(/,$/, '');
         if (single) { ids = ids.split(',')[0]; names = names.split(',')[0]; }
         $(idId).value = ids; $(nameId).value = names;
     };
-    window.open('../../../publicInfo/OfficeManagement/ShowSelect/ShowUserSelect.aspx?username=' + encodeURIComponent($(nameId).value) + '&uservalue=' + encodeURIComponent($(idId).value), 'userSelect', 'width=620,height=460');
+    window.open('../../../publicInfo/OfficeManagement/ShowSelect/' + picker + 'username=' + encodeURIComponent($(nameId).value) + '&uservalue=' + encodeURIComponent($(idId).value), 'userSelect', 'width=820,height=520');
 }
 // 部门选择(DepartmentSelect)：选中的部门填入名称框与编号框
 function selectDepartments(nameId, idId) {

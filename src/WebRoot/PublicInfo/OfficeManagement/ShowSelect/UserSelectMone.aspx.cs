@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BPM;
-using XFormDesigner.Framework;
 using COSystemLib;
 using System.Security.Cryptography;
 using System.Text;
@@ -59,7 +58,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                     string DocDepartmentID = new SystemUserPermission().getDocDepartmentsID(UserID).Trim();
 
                     string strSQL = " And A.Status IN(1) And IsNull(A.FatherDepartmentID,'') IN('','0') \n";
-                    if (DocDepartmentID.Length > 0) strSQL += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + DocDepartmentID + ") \n) \n";
+                    if (DocDepartmentID.Length > 0) strSQL += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + DocDepartmentID + ") \n) \n";
 
                     DataTable dtDepartments = new SystemDepartment().TeeeQuery(strSQL);
                     jsText.Append("<script language=javascript> ");
@@ -78,7 +77,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 else
                 {
                     string strSQL = " And A.Status IN(1) And IsNull(A.FatherDepartmentID,'') IN('','0') \n";
-                    if (System.Web.HttpContext.Current.Session["ManageDepartmentsID"].ToString().Length > 0) strSQL += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%'+convert(varchar(20),b.departmentid)+'%' \n     where a.departmentid in (" + System.Web.HttpContext.Current.Session["ManageDepartmentsID"].ToString() + ") \n) \n";
+                    if (System.Web.HttpContext.Current.Session["ManageDepartmentsID"].ToString().Length > 0) strSQL += " And A.DepartmentID IN(\n Select b.departmentid from system_department a \n     left join system_department b on a.ancestorid+convert(varchar(20),a.departmentid)+'|' like '%|'+convert(varchar(20),b.departmentid)+'|%' \n     where a.departmentid in (" + System.Web.HttpContext.Current.Session["ManageDepartmentsID"].ToString() + ") \n) \n";
 
                     DataTable dtDepartments = new SystemDepartment().TeeeQuery(strSQL);
                     jsText.Append("<script language=javascript> ");
@@ -167,7 +166,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             string strTree = string.Empty;
             string strSql = string.Empty;
 
-            strSql = @"select Convert(varchar(20),a.UserID)+'#'+a.UserName+'#'+isnull(b.DepartmentID,'')+'#'+isnull(b.DepartmentName,'') ReturnValue 
+            strSql = @"select Convert(varchar(20),a.UserID)+'#'+a.UserName+'#'+isnull(convert(varchar(20),b.DepartmentID),'')+'#'+isnull(b.DepartmentName,'') ReturnValue 
 	from System_Users a 
 	left join System_Department b on a.DepartmentID=b.DepartmentID 
 	where a.UserID= " + PublicFuction.CNullToInt64(UserID).ToString();

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BPM;
-using XFormDesigner.Framework;
 using COSystemLib;
 using System.Security.Cryptography;
 using System.Text;
