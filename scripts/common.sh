@@ -128,7 +128,7 @@ write_nginx_conf() {
 daemon off;
 user root;
 worker_processes 1;
-pid $RUN_DIR/nginx.pid;
+pid $RUN_DIR/nginx-own.pid;   # nginx's own; nginx.pid is the scripts'
 error_log $RUN_DIR/nginx-error.log;
 events { worker_connections 256; }
 http {

@@ -7,6 +7,9 @@ using System.Text.RegularExpressions;
 using COSystemLib;
 using COSystemLib.Base;
 
+// The tests share one site and one database: they run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace WebRoot.Tests
 {
     /// <summary>
