@@ -103,17 +103,5 @@ Select @@ROWCOUNT", p);
                 p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(id));
             return p;
         }
-
-        private static List<long> IdList(string ids)
-        {
-            List<long> list = new List<long>();
-            foreach (string s in (ids ?? string.Empty).Split(','))
-            {
-                long id;
-                if (long.TryParse(s.Trim(), out id) && !list.Contains(id))
-                    list.Add(id);
-            }
-            return list;
-        }
     }
 }

@@ -51,7 +51,7 @@ Left Join System_Department C On C.DepartmentID=B.DepartmentID Where A.UserID=@U
         /// </summary>
         public ReturnCode addPowerRole(long userId, string roleIds)
         {
-            return Replace("System_RoleUser", userId, roleIds);
+            return ReplaceUserIds("System_RoleUser", "RoleID", userId, roleIds);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ Inner Join System_Roles B On B.RoleID=A.RoleID Where A.UserID=@UserID Order By B
         /// </summary>
         public ReturnCode Add(long userId, string roleIds)
         {
-            return Replace("System_UserPowerRole", userId, roleIds);
+            return ReplaceUserIds("System_UserPowerRole", "RoleID", userId, roleIds);
         }
 
         private static ParameterList Role(string roleId)
@@ -78,27 +78,6 @@ Inner Join System_Roles B On B.RoleID=A.RoleID Where A.UserID=@UserID Order By B
             ParameterList p = new ParameterList();
             p.addParameter("@RoleID", SqlDbType.BigInt, 0, roleId);
             return p;
-        }
-
-        /// <summary>
-        /// 删除用户在表中的角色，再逐个插入 roleIds(逗号分隔)中的角色
-        /// </summary>
-        private static ReturnCode Replace(string table, long userId, string roleIds)
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
-            StringBuilder sql = new StringBuilder("Delete From " + table + " Where UserID=@UserID\n");
-            List<long> done = new List<long>();
-            foreach (string s in (roleIds ?? string.Empty).Split(','))
-            {
-                long roleId;
-                if (!long.TryParse(s.Trim().Trim('\''), out roleId) || done.Contains(roleId))
-                    continue;
-                p.addParameter("@R" + done.Count, SqlDbType.BigInt, 0, roleId);
-                sql.Append("Insert Into " + table + "(RoleID,UserID) Values(@R" + done.Count + ",@UserID)\n");
-                done.Add(roleId);
-            }
-            return DataSource.Execute(sql.ToString(), p);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Data;
-using System.Text;
 using COSystemLib.Base;
 
 namespace COSystemLib.Ado
@@ -31,17 +30,9 @@ Where A.UserID=@UserID Order By A.ID", p);
         /// </summary>
         public void Add(long userId, string postTypes)
         {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
-            StringBuilder sql = new StringBuilder("Delete From System_UserPostType Where UserID=@UserID\n");
-            int i = 0;
-            foreach (long id in SystemUsers.IdList(postTypes))
-            {
-                p.addParameter("@ID" + i, SqlDbType.BigInt, 0, id);
-                sql.Append("Insert Into System_UserPostType(UserID,PostType) Values (@UserID,@ID" + i + ")\n");
-                i++;
-            }
-            Exec(sql.ToString(), p);
+            ReturnCode rc = ReplaceUserIds("System_UserPostType", "PostType", userId, postTypes);
+            if (rc.Code < 0)
+                throw new System.Exception(rc.Summary);
         }
     }
 }

@@ -412,20 +412,5 @@ Insert Into System_UserChoiceHistory(UserID,ChoiceUserID,ChoiceDate) Select @Use
             p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
             return p;
         }
-
-        /// <summary>
-        /// 逗号分隔的编号列表(忽略非数字项)
-        /// </summary>
-        internal static List<long> IdList(string ids)
-        {
-            List<long> list = new List<long>();
-            foreach (string s in (ids ?? string.Empty).Split(','))
-            {
-                long id;
-                if (long.TryParse(s.Trim().Trim('\''), out id) && !list.Contains(id))
-                    list.Add(id);
-            }
-            return list;
-        }
     }
 }

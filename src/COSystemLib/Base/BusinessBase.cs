@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Text;
 using System.Text.RegularExpressions;
 
 namespace COSystemLib.Base
@@ -112,6 +114,39 @@ namespace COSystemLib.Base
             if (rc.Code < 0)
                 throw new Exception(rc.Summary);
             return rc;
+        }
+
+        /// <summary>
+        /// 逗号分隔的编号列表(忽略非数字项)
+        /// </summary>
+        protected static List<long> IdList(string ids)
+        {
+            List<long> list = new List<long>();
+            foreach (string s in (ids ?? string.Empty).Split(','))
+            {
+                long id;
+                if (long.TryParse(s.Trim().Trim('\''), out id) && !list.Contains(id))
+                    list.Add(id);
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// 删除用户在表 table 中的原有编号，再逐个插入 ids(逗号分隔)中的编号到列 column
+        /// </summary>
+        protected static ReturnCode ReplaceUserIds(string table, string column, long userId, string ids)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
+            StringBuilder sql = new StringBuilder("Delete From " + table + " Where UserID=@UserID\n");
+            int i = 0;
+            foreach (long id in IdList(ids))
+            {
+                p.addParameter("@ID" + i, SqlDbType.BigInt, 0, id);
+                sql.Append("Insert Into " + table + "(UserID," + column + ") Values (@UserID,@ID" + i + ")\n");
+                i++;
+            }
+            return DataSource.Execute(sql.ToString(), p);
         }
 
         protected static void CheckField(string field)
