@@ -62,10 +62,7 @@ namespace COSystemLib.Ado
         {
             ParameterList p = new ParameterList();
             p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
-            DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query("Select Count(*) From System_Users Where UserStatus=1 And IsNull(Account,'')<>'' And UserID<>IsNull(@UserID,0)", p, dt);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
+            DataTable dt = BusinessBase.GetTable("Select Count(*) From System_Users Where UserStatus=1 And IsNull(Account,'')<>'' And UserID<>IsNull(@UserID,0)", p);
             return PublicFuction.CNullToInt64(dt.Rows[0][0]) + 1 <= MaxAccount;
         }
     }

@@ -17,12 +17,8 @@ namespace COSystemLib.Ado
         {
             ParameterList p = new ParameterList();
             p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
-            DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query(@"Select A.UserID,A.DepartmentsID,A.ManageDepartmentsID,A.DocDepartmentsID,A.DirectSupervisor,S.UserName As DirectSupervisorUserName
-From System_Users A Left Join System_Users S On A.DirectSupervisor=S.UserID Where A.UserID=@UserID", p, dt);
-            if (rc.Code < 0)
-                throw new System.Exception(rc.Summary);
-            return dt;
+            return BusinessBase.GetTable(@"Select A.UserID,A.DepartmentsID,A.ManageDepartmentsID,A.DocDepartmentsID,A.DirectSupervisor,S.UserName As DirectSupervisorUserName
+From System_Users A Left Join System_Users S On A.DirectSupervisor=S.UserID Where A.UserID=@UserID", p);
         }
 
         /// <summary>

@@ -25,9 +25,7 @@ namespace COSystemLib.Ado
             ParameterList p = new ParameterList();
             p.addParameter("@Skin", SqlDbType.VarChar, 50, skin);
             p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
-            ReturnCode rc = DataSource.Execute("Update System_Users Set Skin=@Skin Where UserID=@UserID", p);
-            if (rc.Code < 0)
-                throw new System.Exception(rc.Summary);
+            BusinessBase.Exec("Update System_Users Set Skin=@Skin Where UserID=@UserID", p);
         }
 
         /// <summary>
@@ -65,11 +63,8 @@ namespace COSystemLib.Ado
         {
             ParameterList p = new ParameterList();
             p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
-            DataTable src = new DataTable();
-            ReturnCode rc = DataSource.Query(@"Select R.MenuID,R.MenuRight,R.ViewRight From System_RoleRight R
-Inner Join System_RoleUser U On U.RoleID=R.RoleID Where U.UserID=@UserID", p, src);
-            if (rc.Code < 0)
-                throw new System.Exception(rc.Summary);
+            DataTable src = BusinessBase.GetTable(@"Select R.MenuID,R.MenuRight,R.ViewRight From System_RoleRight R
+Inner Join System_RoleUser U On U.RoleID=R.RoleID Where U.UserID=@UserID", p);
 
             DataTable dt = new DataTable("UserRight");
             dt.Columns.Add("MenuID", typeof(string));
@@ -136,10 +131,7 @@ Inner Join System_RoleUser U On U.RoleID=R.RoleID Where U.UserID=@UserID", p, sr
         /// </summary>
         private static int ChangePower(string[] columns, string userWhere, ParameterList p, System.Func<List<long>, bool> change)
         {
-            DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query("Select UserID," + string.Join(",", columns) + " From System_Users Where 1=1 " + userWhere, p, dt);
-            if (rc.Code < 0)
-                throw new System.Exception(rc.Summary);
+            DataTable dt = BusinessBase.GetTable("Select UserID," + string.Join(",", columns) + " From System_Users Where 1=1 " + userWhere, p);
             int changed = 0;
             foreach (DataRow r in dt.Rows)
                 foreach (string column in columns)
@@ -150,9 +142,7 @@ Inner Join System_RoleUser U On U.RoleID=R.RoleID Where U.UserID=@UserID", p, sr
                     ParameterList u = new ParameterList();
                     u.addParameter("@List", SqlDbType.VarChar, 4000, JoinIds(ids));
                     u.addParameter("@UserID", SqlDbType.BigInt, 0, r["UserID"]);
-                    rc = DataSource.Execute("Update System_Users Set " + column + "=@List Where UserID=@UserID", u);
-                    if (rc.Code < 0)
-                        throw new System.Exception(rc.Summary);
+                    BusinessBase.Exec("Update System_Users Set " + column + "=@List Where UserID=@UserID", u);
                     changed++;
                 }
             return changed;

@@ -96,7 +96,7 @@ namespace COSystemLib.Base
         /// <summary>
         /// 查询，出错时抛出异常
         /// </summary>
-        protected static DataTable GetTable(string sql, ParameterList p)
+        public static DataTable GetTable(string sql, ParameterList p)
         {
             DataTable dt = new DataTable();
             ReturnCode rc = DataSource.Query(sql, p, dt);
@@ -108,7 +108,7 @@ namespace COSystemLib.Base
         /// <summary>
         /// 执行，出错时抛出异常
         /// </summary>
-        protected static ReturnCode Exec(string sql, ParameterList p)
+        public static ReturnCode Exec(string sql, ParameterList p)
         {
             ReturnCode rc = DataSource.Execute(sql, p);
             if (rc.Code < 0)

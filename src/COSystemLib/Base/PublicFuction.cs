@@ -262,12 +262,9 @@ namespace COSystemLib.Base
         /// </summary>
         public static string GetRoleCode(Hashtable have, string ruleId)
         {
-            DataTable dt = new DataTable();
             ParameterList p = new ParameterList();
             p.addParameter("@ID", SqlDbType.BigInt, 0, ruleId);
-            ReturnCode rc = DataSource.Query("Select Prefix,Length,Postfix,BeginNo,CodeRole From System_CodeRole Where ID=@ID", p, dt);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
+            DataTable dt = BusinessBase.GetTable("Select Prefix,Length,Postfix,BeginNo,CodeRole From System_CodeRole Where ID=@ID", p);
             if (dt.Rows.Count == 0)
                 return "&&";
             DataRow dr = dt.Rows[0];
@@ -316,9 +313,7 @@ namespace COSystemLib.Base
             ParameterList p = new ParameterList();
             p.addParameter("@ID", SqlDbType.BigInt, 0, ruleId);
             p.addParameter("@No", SqlDbType.BigInt, 0, CNullToInt64(no));
-            ReturnCode rc = DataSource.Execute("Update System_CodeRole Set BeginNo=@No+1 Where ID=@ID And IsNull(BeginNo,0)<=@No", p);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
+            BusinessBase.Exec("Update System_CodeRole Set BeginNo=@No+1 Where ID=@ID And IsNull(BeginNo,0)<=@No", p);
             return CNullToStr(prefix) + no + CNullToStr(postfix);
         }
         #endregion

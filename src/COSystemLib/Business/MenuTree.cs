@@ -61,11 +61,8 @@ namespace COSystemLib.Business
             root.MenuId = "";
             root.MenuName = "";
             root.Layer = -1;
-            DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query(@"Select MenuID,MenuName,IsNull(FatherMenuID,'') As FatherMenuID,URL,IsLeaf From System_Menu
-Order By OrderID,MenuID", null, dt);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
+            DataTable dt = BusinessBase.GetTable(@"Select MenuID,MenuName,IsNull(FatherMenuID,'') As FatherMenuID,URL,IsLeaf From System_Menu
+Order By OrderID,MenuID", null);
             Dictionary<string, MenuItem> byId = new Dictionary<string, MenuItem>();
             foreach (DataRow dr in dt.Rows)
             {
@@ -111,10 +108,7 @@ Order By OrderID,MenuID", null, dt);
         {
             ParameterList p = new ParameterList();
             p.addParameter("@RoleID", SqlDbType.BigInt, 0, roleId);
-            DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query("Select MenuID,MenuRight,ViewRight From System_RoleRight Where RoleID=@RoleID", p, dt);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
+            DataTable dt = BusinessBase.GetTable("Select MenuID,MenuRight,ViewRight From System_RoleRight Where RoleID=@RoleID", p);
             Dictionary<string, DataRow> rights = new Dictionary<string, DataRow>();
             foreach (DataRow dr in dt.Rows)
                 rights[dr["MenuID"].ToString()] = dr;
@@ -161,9 +155,7 @@ Order By OrderID,MenuID", null, dt);
             }
             if (n == 0)
                 return;
-            ReturnCode rc = DataSource.Execute(sql.ToString(), p);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
+            BusinessBase.Exec(sql.ToString(), p);
         }
 
         /// <summary>

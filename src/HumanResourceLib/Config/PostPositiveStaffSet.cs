@@ -28,14 +28,14 @@ Where A.ParamTypeID=30 " + where + "\nOrder By A.OrderID,A.ParamValueID", null, 
 
         public void add(string PostID, string TypeID, string PositiveValue, string IsIF, string IFDay, string IsDaySet, string OfDay, string Remark)
         {
-            Exec(@"Insert Into HumanResource_PostPositiveStaffSet(PostID,TypeID,PositiveValue,IsIF,IFDay,IsDaySet,OfDay,Remark)
+            BusinessBase.Exec(@"Insert Into HumanResource_PostPositiveStaffSet(PostID,TypeID,PositiveValue,IsIF,IFDay,IsDaySet,OfDay,Remark)
 Values(@PostID,@TypeID,@PositiveValue,@IsIF,@IFDay,@IsDaySet,@OfDay,@Remark)",
                 Params(PostID, TypeID, PositiveValue, IsIF, IFDay, IsDaySet, OfDay, Remark, null));
         }
 
         public void update(string PostID, string TypeID, string PositiveValue, string IsIF, string IFDay, string IsDaySet, string OfDay, string Remark, string ID)
         {
-            Exec(@"Update HumanResource_PostPositiveStaffSet Set PostID=@PostID,TypeID=@TypeID,PositiveValue=@PositiveValue,IsIF=@IsIF,IFDay=@IFDay,
+            BusinessBase.Exec(@"Update HumanResource_PostPositiveStaffSet Set PostID=@PostID,TypeID=@TypeID,PositiveValue=@PositiveValue,IsIF=@IsIF,IFDay=@IFDay,
 IsDaySet=@IsDaySet,OfDay=@OfDay,Remark=@Remark Where ID=@ID",
                 Params(PostID, TypeID, PositiveValue, IsIF, IFDay, IsDaySet, OfDay, Remark, ID));
         }
@@ -54,13 +54,6 @@ IsDaySet=@IsDaySet,OfDay=@OfDay,Remark=@Remark Where ID=@ID",
             if (ID != null)
                 p.addParameter("@ID", SqlDbType.BigInt, 0, ID);
             return p;
-        }
-
-        private static void Exec(string sql, ParameterList p)
-        {
-            ReturnCode rc = DataSource.Execute(sql, p);
-            if (rc.Code < 0)
-                throw new System.Exception(rc.Summary);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Newsee.Web.Control
         /// </summary>
         public DataTable GetPage(string condition)
         {
-            return Query("Select A.PageID,A.PageName,A.MenuID,A.URL From UI_Page A Where 1=1 " + condition + " Order By A.PageID");
+            return BusinessBase.GetTable("Select A.PageID,A.PageName,A.MenuID,A.URL From UI_Page A Where 1=1 " + condition + " Order By A.PageID", null);
         }
 
         /// <summary>
@@ -23,16 +23,7 @@ namespace Newsee.Web.Control
         /// </summary>
         public DataTable GetControl(string condition)
         {
-            return Query("Select A.ControlID,A.PageID,A.ControlName,A.FatherControlID From UI_Control A Where 1=1 " + condition + " Order By A.OrderID,A.ControlID");
-        }
-
-        private static DataTable Query(string sql)
-        {
-            DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query(sql, null, dt);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
-            return dt;
+            return BusinessBase.GetTable("Select A.ControlID,A.PageID,A.ControlName,A.FatherControlID From UI_Control A Where 1=1 " + condition + " Order By A.OrderID,A.ControlID", null);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Newsee.Web.Control
         /// </summary>
         public DataTable Get(int roleId, string menuId)
         {
-            DataTable menus = Query("Select MenuID,IsNull(FatherMenuID,'') As FatherMenuID From System_Menu", null);
+            DataTable menus = BusinessBase.GetTable("Select MenuID,IsNull(FatherMenuID,'') As FatherMenuID From System_Menu", null);
             List<string> ids = new List<string>();
             ids.Add(menuId ?? string.Empty);
             for (int i = 0; i < ids.Count; i++)
@@ -33,7 +33,7 @@ namespace Newsee.Web.Control
                 p.addParameter("@M" + i, SqlDbType.VarChar, 20, ids[i]);
                 inList.Append(i == 0 ? "@M0" : ",@M" + i);
             }
-            return Query(@"Select A.ID,A.PageID As pageID,A.PageName As pageName,A.CtrlID,A.ControlName,
+            return BusinessBase.GetTable(@"Select A.ID,A.PageID As pageID,A.PageName As pageName,A.CtrlID,A.ControlName,
 IsNull(B.ReadRight,0) As ReadRight,IsNull(B.ModifyRight,0) As ModifyRight
 From System_PageControl A Left Join System_PageControlRoleRights B On B.PageControlID=A.ID And B.RoleID=@RoleID
 Where A.MenuID IN(" + inList + ") Order By A.PageID,A.OrderID,A.ID", p);
@@ -65,20 +65,7 @@ Where A.MenuID IN(" + inList + ") Order By A.PageID,A.OrderID,A.ID", p);
                 n++;
             }
             if (n > 0)
-            {
-                ReturnCode rc = DataSource.Execute(sql.ToString(), p);
-                if (rc.Code < 0)
-                    throw new Exception(rc.Summary);
-            }
-        }
-
-        private static DataTable Query(string sql, ParameterList p)
-        {
-            DataTable dt = new DataTable();
-            ReturnCode rc = DataSource.Query(sql, p, dt);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
-            return dt;
+                BusinessBase.Exec(sql.ToString(), p);
         }
     }
 }
