@@ -70,6 +70,25 @@ From System_Department A Where 1=1 " + where + "\nOrder By A.OrderID,A.Departmen
 
         #region 增加、修改
         /// <summary>
+        /// 增加、修改部门共有的字段参数
+        /// </summary>
+        private static ParameterList Fields(long id, string departmentName, long father, string managerID, string remark,
+            string fixedPersons, string typeID, string ncCode, string deptAbbreviation)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@DepartmentID", SqlDbType.BigInt, 0, id);
+            p.addParameter("@DepartmentName", SqlDbType.VarChar, 100, departmentName ?? "");
+            p.addParameter("@FatherDepartmentID", SqlDbType.BigInt, 0, father);
+            p.addParameter("@UserID", SqlDbType.BigInt, 0, managerID);
+            p.addParameter("@Remark", SqlDbType.VarChar, 500, remark ?? "");
+            p.addParameter("@fixedPersons", SqlDbType.Int, 0, fixedPersons);
+            p.addParameter("@TypeID", SqlDbType.Int, 0, typeID);
+            p.addParameter("@NCCode", SqlDbType.VarChar, 50, ncCode ?? "");
+            p.addParameter("@deptAbbreviation", SqlDbType.VarChar, 50, deptAbbreviation ?? "");
+            return p;
+        }
+
+        /// <summary>
         /// 增加部门，成功返回 100；编号已存在返回 -1，上级部门不存在返回 -2
         /// </summary>
         public int add(string departmentID, string departmentName, string fatherDepartmentID, string managerID, string remark,
@@ -81,17 +100,8 @@ From System_Department A Where 1=1 " + where + "\nOrder By A.OrderID,A.Departmen
                 return -1;
             if (father != 0 && findDepName(father.ToString()).Rows.Count == 0)
                 return -2;
-            ParameterList p = new ParameterList();
-            p.addParameter("@DepartmentID", SqlDbType.BigInt, 0, id);
-            p.addParameter("@DepartmentName", SqlDbType.VarChar, 100, departmentName ?? "");
-            p.addParameter("@FatherDepartmentID", SqlDbType.BigInt, 0, father);
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, managerID);
-            p.addParameter("@Remark", SqlDbType.VarChar, 500, remark ?? "");
-            p.addParameter("@fixedPersons", SqlDbType.Int, 0, fixedPersons);
-            p.addParameter("@TypeID", SqlDbType.Int, 0, typeID);
+            ParameterList p = Fields(id, departmentName, father, managerID, remark, fixedPersons, typeID, ncCode, deptAbbreviation);
             p.addParameter("@OrderID", SqlDbType.Int, 0, string.IsNullOrEmpty(orderID) ? "0" : orderID);
-            p.addParameter("@NCCode", SqlDbType.VarChar, 50, ncCode ?? "");
-            p.addParameter("@deptAbbreviation", SqlDbType.VarChar, 50, deptAbbreviation ?? "");
             Exec(@"Insert Into System_Department(DepartmentID,DepartmentName,FatherDepartmentID,UserID,Remark,fixedPersons,TypeID,OrderID,NCCode,deptAbbreviation,Status)
 Values(@DepartmentID,@DepartmentName,@FatherDepartmentID,@UserID,@Remark,@fixedPersons,@TypeID,@OrderID,@NCCode,@deptAbbreviation,1)", p);
             RefreshAncestors(id);
@@ -112,16 +122,7 @@ Values(@DepartmentID,@DepartmentName,@FatherDepartmentID,@UserID,@Remark,@fixedP
             if (IsSelfOrBelow(father, ID))
                 return -3;
             long oldId = PublicFuction.CNullToInt64(old.Rows[0]["DepartmentID"]);
-            ParameterList p = new ParameterList();
-            p.addParameter("@DepartmentID", SqlDbType.BigInt, 0, id);
-            p.addParameter("@DepartmentName", SqlDbType.VarChar, 100, departmentName ?? "");
-            p.addParameter("@FatherDepartmentID", SqlDbType.BigInt, 0, father);
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, managerID);
-            p.addParameter("@Remark", SqlDbType.VarChar, 500, remark ?? "");
-            p.addParameter("@fixedPersons", SqlDbType.Int, 0, fixedPersons);
-            p.addParameter("@TypeID", SqlDbType.Int, 0, typeID);
-            p.addParameter("@NCCode", SqlDbType.VarChar, 50, ncCode ?? "");
-            p.addParameter("@deptAbbreviation", SqlDbType.VarChar, 50, deptAbbreviation ?? "");
+            ParameterList p = Fields(id, departmentName, father, managerID, remark, fixedPersons, typeID, ncCode, deptAbbreviation);
             p.addParameter("@ID", SqlDbType.BigInt, 0, ID);
             p.addParameter("@OldDepartmentID", SqlDbType.BigInt, 0, oldId);
             // 部门编号改变时，下级部门与员工随之改变
