@@ -107,7 +107,7 @@ End");
         [Fact]
         public void ParentCannotBeTheDepartmentItselfOrOneBelowIt()
         {
-            Assert.NotNull(Site.Url);
+            Site.Connect();
             SystemDepartment sd = new SystemDepartment();
             Assert.Equal(1, sd.Save(Hashtable(SaveString(Run + 21, "上级" + Run, 1))).Code);
             Assert.Equal(1, sd.Save(Hashtable(SaveString(Run + 22, "下级" + Run, Run + 21))).Code);

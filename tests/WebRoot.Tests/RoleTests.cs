@@ -22,6 +22,7 @@ namespace WebRoot.Tests
 
         private static long NewRole(string name)
         {
+            Site.Connect();
             Assert.Equal(100, new SystemRoles().add(name, "", "1", "6", "1", "1"));
             return long.Parse(Site.Query("select RoleID from System_Roles where RoleName=@N", "@N", name).Rows[0]["RoleID"].ToString());
         }

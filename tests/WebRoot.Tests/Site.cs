@@ -24,6 +24,12 @@ namespace WebRoot.Tests
 
         static Site()
         {
+            Connect();
+        }
+
+        /// <summary>Points the project's data layer at the site's database (tests that call the library directly first).</summary>
+        public static void Connect()
+        {
             SysConfig.ConnectionString = string.Format("Data Source=127.0.0.1,{0};Initial Catalog={1};User ID={2};Password={3}",
                 Env("PG_PORT", "5433"), Env("DB_NAME", "cosystem"), Env("DB_USER", "cosystem"), Env("DB_PASSWORD", "cosystem"));
         }
