@@ -13,38 +13,10 @@ namespace WebRoot.Tests
         const string List = "WebRoot.SystemManager.system.UserQueryList";
         const string Edit = "/OfficeManagement/SystemManager/system/UserEdit.aspx?id=";
 
-        /// <summary>The fields a browser would post with the page's form (checked boxes, selected options).</summary>
-        static Dictionary<string, string> Form(string html)
-        {
-            var form = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(html, "<input[^>]*>"))
-            {
-                string name = Attr(m.Value, "name"), type = Attr(m.Value, "type") ?? "text";
-                if (name == null || type == "button" || type == "submit" || ((type == "checkbox" || type == "radio") && !m.Value.Contains("checked")))
-                    continue;
-                form[name] = WebUtility.HtmlDecode(Attr(m.Value, "value") ?? (type == "checkbox" ? "on" : ""));
-            }
-            foreach (Match m in Regex.Matches(html, "<select[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
-            {
-                Match o = Regex.Match(m.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
-                if (!o.Success) o = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
-                if (o.Success) form[m.Groups[1].Value] = WebUtility.HtmlDecode(o.Groups[1].Value);
-            }
-            foreach (Match m in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
-                form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
-            return form;
-        }
-
-        static string Attr(string tag, string name)
-        {
-            Match m = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
-            return m.Success ? m.Groups[1].Value : null;
-        }
-
         /// <summary>Opens UserEdit for the user, changes the given fields and presses 保存.</summary>
         static string SaveUser(Site site, string id, Dictionary<string, string> changes)
         {
-            var form = Form(site.GetText(Edit + id));
+            var form = Site.Form(site.GetText(Edit + id));
             foreach (var c in changes)
                 form[c.Key] = c.Value;
             form["btnSave"] = "保存";
@@ -136,12 +108,12 @@ namespace WebRoot.Tests
             {
                 site.Login("admin", "admin");
                 const string page = "/publicInfo/OfficeManagement/ShowSelect/UserSelect.aspx";
-                var form = Form(site.GetText(page));
+                var form = Site.Form(site.GetText(page));
                 form["dorr"] = "1";
                 form["__EVENTTARGET"] = "dorr";
                 string listed = site.Post(page, form);
                 Assert.Contains("<option value=\"1\">系统管理员</option>", listed);
-                form = Form(listed);
+                form = Site.Form(listed);
                 form["lstAllUser"] = "1";
                 form["btnAdd"] = "添加 >";
                 string picked = site.Post(page, form);
@@ -158,7 +130,7 @@ namespace WebRoot.Tests
             {
                 Assert.Contains("ChangePassword(true)", site.Login("wangwu", "wangwu1"));
                 const string page = "/publicInfo/OfficeManagement/ShowSelect/UserPasswdSelect.aspx";
-                var form = Form(site.GetText(page));
+                var form = Site.Form(site.GetText(page));
                 form["txtOldPwd"] = "wangwu1";
                 form["txtNewPwd"] = form["txtOKPwd"] = "abc123";
                 form["btnSave"] = "保存";

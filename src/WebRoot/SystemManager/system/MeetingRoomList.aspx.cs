@@ -52,7 +52,7 @@ namespace WebRoot.SystemManager.system
 			string id=(e.Item.Cells[0].Controls[3] as HtmlInputHidden).Value;
 			if(((LinkButton)e.CommandSource).CommandName=="RoomName")
 			{
-				Server.Transfer("MeetingRoomEdit.aspx?id="+id);
+				Server.Transfer("../../OfficeManagement/SystemManager/system/MeetingRoomEdit.aspx?id="+id);
 			}
 		}
 		#endregion Page_Load 结束
@@ -91,7 +91,7 @@ namespace WebRoot.SystemManager.system
 
 		private void btnAdd_Click(object sender, System.EventArgs e)
 		{
-			Server.Transfer("MeetingRoomAdd.aspx");
+			Server.Transfer("../../OfficeManagement/SystemManager/system/MeetingRoom.aspx");
 		}
 	}
 }

@@ -103,7 +103,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 
 		private void btnBack_Click(object sender, System.EventArgs e)
 		{
-			Server.Transfer("MeetingRoomList.aspx");
+			Server.Transfer("../../../SystemManager/system/MeetingRoomList.aspx");
 		}
 	}
 }

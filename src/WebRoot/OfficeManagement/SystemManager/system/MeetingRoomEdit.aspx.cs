@@ -94,13 +94,13 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 			int i=smr.update(pageData.getValue("roomName"),pageData.getValue("roomStatus"),pageData.getValue("roomEquipment"),pageData.getValue("summary"),PublicFuction.CNullToInt64(this.ViewState["ID"].ToString()));
 			if(i==100)
 			{
-				Server.Transfer("MeetingRoomList.aspx");
+				Server.Transfer("../../../SystemManager/system/MeetingRoomList.aspx");
 			}
 		}
 
 		private void btnBack_Click(object sender, System.EventArgs e)
 		{
-			Server.Transfer("MeetingRoomList.aspx");
+			Server.Transfer("../../../SystemManager/system/MeetingRoomList.aspx");
 		}
 	}
 }
