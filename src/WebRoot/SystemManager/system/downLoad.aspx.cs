@@ -9,8 +9,6 @@ using System.Web.UI.HtmlControls;
 using COSystemLib.Ado;
 using COSystemLib.Base;
 using COSystemLib.Business;
-using COSystemLib.Innale;
-using COSystemLib.BusinessRule;
 using COSystemLib.Tools;
 using System.IO;
 using Microsoft.JScript;
@@ -267,8 +265,8 @@ namespace WebRoot.SystemManager.system
 		#region 删除索引
 		private bool DelIndex(string ID)
 		{
-			string IndexPath = Server.MapPath("../../../index") + @"\";
-			string HistoryPath = Server.MapPath("../../../index2") + @"\";
+			string IndexPath = Server.MapPath("../../index") + @"\";
+			string HistoryPath = Server.MapPath("../../index2") + @"\";
 			NWLucene.LuceneDotNet LucObj = new NWLucene.LuceneDotNet(IndexPath, HistoryPath);
 			string strSql="";
 			DataTable dt=new DataTable();

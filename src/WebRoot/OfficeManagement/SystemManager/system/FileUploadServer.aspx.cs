@@ -38,7 +38,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 						MSGSEND(ref MsgObj);
 						break;
 					default:
-						MsgObj.SetMsgByName("SATUS","Option错误："+MsgObj.GetMsgByName("OPTION"));
+						MsgObj.SetMsgByName("STATUS","Option错误："+MsgObj.GetMsgByName("OPTION"));
 						MsgObj.MsgError("Option错误："+MsgObj.GetMsgByName("OPTION"));
 						break;
 				}

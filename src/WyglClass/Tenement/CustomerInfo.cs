@@ -1,0 +1,25 @@
+using System;
+using System.Data;
+using COSystemLib;
+using COSystemLib.Base;
+
+namespace WyglClass.Tenement
+{
+    /// <summary>
+    /// 客户信息
+    /// </summary>
+    public class CustomerInfo
+    {
+        /// <summary>
+        /// 把表 tableName 中满足条件 where 的记录的字段 columnName 改为 value(如图片的附件组)
+        /// </summary>
+        public void UpdateColumn(string tableName, string columnName, string where, string value)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@Value", SqlDbType.VarChar, 0, value);
+            ReturnCode rc = DataSource.Execute("Update " + tableName + " Set " + columnName + "=@Value Where " + where, p);
+            if (rc.Code < 0)
+                throw new Exception(rc.Summary);
+        }
+    }
+}
