@@ -49,12 +49,14 @@ namespace COSystemLib
         }
 
         /// <summary>
-        /// 表 TableName 的 TextField/ValueField(可带条件 Where)
+        /// 表 TableName 的 TextField/ValueField；CatalogField 非空时只取该字段等于 Catalog 的行
         /// </summary>
-        public BindData(string DBName, ListControl ctl, string TableName, string TextField, string ValueField, string Where, string SelectedValue)
+        public BindData(string Catalog, ListControl ctl, string TableName, string TextField, string ValueField, string CatalogField, string SelectedValue)
         {
+            ParameterList param = new ParameterList();
+            param.addParameter("@Catalog", SqlDbType.VarChar, 0, Catalog ?? "");
             Fill(ctl, TextField, ValueField, "select " + TextField + "," + ValueField + " from " + TableName
-                + (string.IsNullOrEmpty(Where) ? "" : " where " + Where), null, SelectedValue);
+                + (string.IsNullOrEmpty(CatalogField) ? "" : " where " + CatalogField + "=@Catalog"), param, SelectedValue);
         }
 
         /// <summary>

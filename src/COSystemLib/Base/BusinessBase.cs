@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
@@ -147,6 +148,24 @@ namespace COSystemLib.Base
                 i++;
             }
             return DataSource.Execute(sql.ToString(), p);
+        }
+
+        /// <summary>
+        /// 由 ht(键为字段名，空串为 NULL)组成增加用的 "(字段,..) Values(@V_字段,..)" 或修改用的 "字段=@V_字段,.."，参数加入 p
+        /// </summary>
+        protected static string FieldSql(Hashtable ht, ParameterList p, bool insert)
+        {
+            List<string> fields = new List<string>(), values = new List<string>();
+            foreach (DictionaryEntry e in ht)
+            {
+                string field = e.Key.ToString();
+                CheckField(field);
+                object value = e.Value is string && ((string)e.Value).Length == 0 ? null : e.Value;
+                p.addParameter("@V_" + field, value is DateTime ? SqlDbType.DateTime : value is int || value is long || value is short ? SqlDbType.BigInt : SqlDbType.NVarChar, 0, value);
+                fields.Add(field);
+                values.Add(insert ? "@V_" + field : field + "=@V_" + field);
+            }
+            return insert ? "(" + string.Join(",", fields.ToArray()) + ") Values(" + string.Join(",", values.ToArray()) + ")" : string.Join(",", values.ToArray());
         }
 
         protected static void CheckField(string field)

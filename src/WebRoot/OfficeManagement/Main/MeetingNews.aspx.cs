@@ -6,17 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
 
-using Obtelix.Model.Assist;
-using Obtelix.Model.CallCenter;
-using Obtelix.Model.Training;
-using Obtelix.Model.Keeper;
-using Obtelix.Model;
-using Obtelix.Model.Asset;
-using Obtelix.Model.Project;
-using Obtelix.Model.Card;
-using Obtelix.Model.Enum.Asset;
-using Obtelix.Model.Enum.Public;
-using Obtelix.Model.Enum.Assist;
 
 namespace WebRoot.OfficeManagement.Main
 {
@@ -159,7 +148,7 @@ namespace WebRoot.OfficeManagement.Main
                         fileInfos[i].ID = dt.Rows[i]["ID"].ToString();
                         fileInfos[i].URL = dt.Rows[i]["url"].ToString();
                         HyperLink hl = new HyperLink();
-                        hl.NavigateUrl = @"../SystemManager/system/downLoad.aspx?FileName=" + Request.PhysicalApplicationPath + dt.Rows[i]["url"].ToString() + "&textname=" + dt.Rows[i]["fileName"].ToString();
+                        hl.NavigateUrl = @"../../SystemManager/system/downLoad.aspx?FileName=" + Request.PhysicalApplicationPath + dt.Rows[i]["url"].ToString() + "&textname=" + dt.Rows[i]["fileName"].ToString();
                         hl.Text = dt.Rows[i]["fileName"].ToString();
                         hl.ForeColor = Color.Blue;
                         TableCell cell = new TableCell();

@@ -7,16 +7,6 @@ using System.Web.UI.HtmlControls;
 using AjaxPro;
 using WebRoot.SystemManager.system;
 
-using Obtelix.Model;
-using Obtelix.Model.Assist;
-using Obtelix.Model.CallCenter;
-using Obtelix.Model.Training;
-using Obtelix.Model.Keeper;
-using Obtelix.Model.Asset;
-using Obtelix.Model.Enum.Asset;
-using Obtelix.Model.Project;
-using Obtelix.Model.Card;
-using Obtelix.Model.Enum.Assist;
 
 namespace WebRoot.OfficeManagement.Main
 {
@@ -104,11 +94,11 @@ namespace WebRoot.OfficeManagement.Main
 			}
 			if(resourceKind.SelectedValue != "0")
 			{
-                strWhere += " and A.kindId like '" + resourceKind.SelectedValue.Replace("00", "").Replace("'", "''") + "%' \n";
+                strWhere += " and A.kindId like '" + System.Text.RegularExpressions.Regex.Replace(resourceKind.SelectedValue, "(00)+$", "").Replace("'", "''") + "%' \n";
 			}
 			if(!FromBy.Text.Trim().Equals(""))
-				strWhere += " and A.FromBy>='" + FromBy.Text.Trim().Replace("'", "''") + "' \n";
-			if(publishTitle.Text != "") strWhere += " and A.title like '%[" + publishTitle.Text.Replace("'", "''") + "]%'\n";
+				strWhere += " and A.FromBy like '%" + FromBy.Text.Trim().Replace("'", "''") + "%' \n";
+			if(publishTitle.Text != "") strWhere += " and A.title like '%" + publishTitle.Text.Replace("'", "''") + "%'\n";
 			if(txtStartDate.Text != "") strWhere += " and A.startDate>='" + txtStartDate.Text.Replace("'", "''") + "' \n";
 			if(txtEndDate.Text != "") strWhere += " and A.startDate<='" + txtEndDate.Text.Replace("'", "''") + "'\n";
 			DataTable dt = rs.query(strWhere);

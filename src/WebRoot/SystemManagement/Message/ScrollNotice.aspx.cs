@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using HumanResourceLib.Common;
 using HumanResourceLib.Recruitting;
 using System.Data;
 
