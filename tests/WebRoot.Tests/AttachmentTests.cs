@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -25,10 +26,20 @@ namespace WebRoot.Tests
         }
 
         /// <summary>Posts a file as the page's uploader does and returns the answer.</summary>
-        public static string Upload(Site site, string path, string field, string fileName, byte[] data)
+        public static string Upload(Site site, string path, string field, string fileName, byte[] data, Dictionary<string, string> form = null, params string[] emptyFiles)
         {
             // as a browser sends it: the file name in UTF-8, not RFC 2047 encoded
             var body = new MemoryStream();
+            foreach (var f in form ?? new Dictionary<string, string>())
+            {
+                byte[] part = System.Text.Encoding.UTF8.GetBytes("--b0undary\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+                body.Write(part, 0, part.Length);
+            }
+            foreach (string f in emptyFiles)
+            {
+                byte[] part = System.Text.Encoding.ASCII.GetBytes("--b0undary\r\nContent-Disposition: form-data; name=\"" + f + "\"; filename=\"\"\r\nContent-Type: application/octet-stream\r\n\r\n\r\n");
+                body.Write(part, 0, part.Length);
+            }
             byte[] head = System.Text.Encoding.UTF8.GetBytes("--b0undary\r\nContent-Disposition: form-data; name=\"" + field + "\"; filename=\"" + fileName
                 + "\"\r\nContent-Type: application/octet-stream\r\n\r\n"), tail = System.Text.Encoding.ASCII.GetBytes("\r\n--b0undary--\r\n");
             body.Write(head, 0, head.Length);

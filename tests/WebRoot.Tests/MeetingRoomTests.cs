@@ -9,16 +9,6 @@ namespace WebRoot.Tests
     {
         const string List = "/SystemManager/system/MeetingRoomList.aspx";
 
-        /// <summary>Posts the page's form with the changes to the address its form posts to.</summary>
-        static string Submit(Site site, string path, string html, Dictionary<string, string> changes)
-        {
-            var form = Site.Form(html);
-            foreach (var c in changes)
-                form[c.Key] = c.Value;
-            string action = Regex.Match(html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value.Replace("&amp;", "&");
-            return site.Post(action.StartsWith("/") ? action : path.Substring(0, path.LastIndexOf('/') + 1) + action, form);
-        }
-
         [Fact]
         public void AddARoomFromTheListThenEditIt()
         {
@@ -27,16 +17,16 @@ namespace WebRoot.Tests
             {
                 site.Login("admin", "admin");
                 Assert.Contains(List, site.GetText("/MainUI/Main.aspx"));
-                string add = Submit(site, List, site.GetText(List), new Dictionary<string, string> { { "btnAdd", "新增会议室" } });
+                string add = site.Submit(List, site.GetText(List), new Dictionary<string, string> { { "btnAdd", "新增会议室" } });
                 Assert.Contains("name=\"roomStatus\"", add);
-                Submit(site, List, add, new Dictionary<string, string> { { "roomName", "测试会议室甲" }, { "roomStatus", "1" }, { "roomEquipment", "投影仪" }, { "btnSave", "保存" } });
+                site.Submit(List, add, new Dictionary<string, string> { { "roomName", "测试会议室甲" }, { "roomStatus", "1" }, { "roomEquipment", "投影仪" }, { "btnSave", "保存" } });
                 Assert.Equal("投影仪", Site.Query("select RoomEquipment from System_MeetingRoom where RoomName='测试会议室甲'").Rows[0][0]);
 
                 string list = site.GetText(List);
                 string target = Regex.Match(list, "__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">测试会议室甲<").Groups[1].Value;
-                string edit = Submit(site, List, list, new Dictionary<string, string> { { "__EVENTTARGET", target } });
+                string edit = site.Submit(List, list, new Dictionary<string, string> { { "__EVENTTARGET", target } });
                 Assert.Contains("value=\"测试会议室甲\"", edit);
-                list = Submit(site, List, edit, new Dictionary<string, string> { { "roomName", "测试会议室乙" }, { "roomStatus", "0" }, { "btnSave", "保存" } });
+                list = site.Submit(List, edit, new Dictionary<string, string> { { "roomName", "测试会议室乙" }, { "roomStatus", "0" }, { "btnSave", "保存" } });
                 Assert.Contains("测试会议室乙", list);
                 Assert.Equal("0", Site.Query("select RoomStatus from System_MeetingRoom where RoomName='测试会议室乙'").Rows[0][0]);
             }

@@ -117,6 +117,36 @@ namespace WebRoot.Tests
             return m.Success ? m.Groups[1].Value : null;
         }
 
+        /// <summary>Posts the page's form with the changes to the address its form posts to.</summary>
+        public string Submit(string path, string html, Dictionary<string, string> changes)
+        {
+            var form = Site.Form(html);
+            foreach (var c in changes)
+                form[c.Key] = c.Value;
+            string action = Regex.Match(html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value.Replace("&amp;", "&");
+            return Post(action.StartsWith("/") ? action : path.Substring(0, path.LastIndexOf('/') + 1) + action, form);
+        }
+
+        /// <summary>An active user with an account (password "admin") in the department, inserted directly as activating
+        /// accounts through UserEdit needs a licence; with the administrator's role when asked.</summary>
+        public static long NewUser(string account, long departmentId, bool administrator)
+        {
+            Query("delete from System_Users where Account=@A", "@A", account);
+            Query("insert into System_Users(Account,UserName,Password,DepartmentID,UserStatus,ChargePwdDate,IsDifficulty) values(@A,@A,'10237440E30D9C64',@D,1,getdate(),2)",
+                "@A", account, "@D", departmentId.ToString());
+            long id = long.Parse(Query("select UserID from System_Users where Account=@A", "@A", account).Rows[0][0].ToString());
+            if (administrator)
+                Query("insert into System_RoleUser(RoleID,UserID) values(1,@U)", "@U", id.ToString());
+            return id;
+        }
+
+        /// <summary>A department under the company, made once.</summary>
+        public static void Department(long id, string name)
+        {
+            Query("insert into System_Department(DepartmentID,DepartmentName,FatherDepartmentID,AncestorID,AncestorName,Status) select @D,@N,1,'|0|1|','总公司-'+@N,1 where not exists(select 1 from System_Department where DepartmentID=@D)",
+                "@D", id.ToString(), "@N", name);
+        }
+
         public void Dispose()
         {
             Client.Dispose();

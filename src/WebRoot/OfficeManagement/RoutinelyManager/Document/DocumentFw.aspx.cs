@@ -133,6 +133,10 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                 {
                     clearFileInfo();
                 }
+                else
+                {
+                    Session["fileInfos"] = null;
+                }
             }
         }
 

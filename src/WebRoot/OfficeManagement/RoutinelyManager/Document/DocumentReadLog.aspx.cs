@@ -27,7 +27,7 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
             switch (DataTable)
             {
                 case "WEB_Resource":
-                    URL = "window.location='" + IPATH + "/OfficeManagement/SystemManager/system/PublishEdit.aspx?ID=" + CID + "';";
+                    URL = "window.location='" + IPATH + "/OfficeManagement/SystemManager/system/PublishEdit.aspx?RID=" + CID + "';";
                     break;
                 case "Knowledge_Document":
                     URL = "window.location='" + IPATH + "/OfficeManagement/KnowledgeManager/KnowledgeView1.aspx?id=" + CID + "';";
