@@ -8,6 +8,7 @@
 <style>body { font:13px sans-serif; }</style>
 </head>
 <body>
+<form id="Form1" runat="server">
 <h4>阅读情况(阅读时间为空的尚未阅读)</h4>
 部门 <input type="text" id="depName" readonly="readonly" /><input type="hidden" id="depID" />
 <input type="button" value="选择部门" onclick="pickDepartment()" /> <input type="button" value="全部部门" onclick="setDepartment('', '')" />
@@ -23,5 +24,6 @@ function pickDepartment() {
 }
 grid.load(key, 1);
 </script>
+</form>
 </body>
 </html>

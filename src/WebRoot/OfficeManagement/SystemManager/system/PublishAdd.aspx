@@ -55,7 +55,7 @@ function $(id) { return document.getElementById(id); }
     <textarea id="MessageContent" runat="server" rows="2" cols="50"></textarea></td></tr>
 </table>
 <asp:PlaceHolder id="pHolder" runat="server" />
-<input type="button" id="btnSave" runat="server" value="保存发布" onserverclick="save_ServerClick" />
+<input type="button" id="btnSave" runat="server" value="保存发布" onserverclick="save_ServerClick" causesvalidation="false" />
 <input type="button" id="btnBack" runat="server" value="返回" onclick="parent.back ? parent.back() : history.back()" />
 </form>
 <script type="text/javascript">

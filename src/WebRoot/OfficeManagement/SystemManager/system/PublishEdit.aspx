@@ -49,7 +49,7 @@ function windowGo(url) { window.location = url; }
     <textarea id="MessageContent" runat="server" rows="2" cols="50"></textarea></td></tr>
 </table>
 <asp:PlaceHolder id="pHolder" runat="server" />
-<input type="button" id="btnSave" runat="server" value="保存" onserverclick="save_ServerClick" />
+<input type="button" id="btnSave" runat="server" value="保存" onserverclick="save_ServerClick" causesvalidation="false" />
 <input type="button" id="btnBack" runat="server" value="返回" onclick="windowGo('PublishQueryList.aspx')" />
 </form>
 <script type="text/javascript">
