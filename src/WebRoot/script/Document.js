@@ -1,7 +1,5 @@
 // 公文的撰写页(SendDocument、DocumentEdit、DocumentFw)共用：选择主送/抄送的人员与部门，短信通知，返回列表
 function $(id) { return document.getElementById(id); }
-// 页面输出的脚本按 IE 的 attachEvent 挂 onload
-if (!window.attachEvent) window.attachEvent = function (name, fn) { window.addEventListener(name.replace(/^on/, ''), fn); };
 function back() { window.location = 'SendList.aspx'; }
 // kind 为 C(主送)或 M(抄送)：人员与部门的编号在 hid?UserID、hid?DepartmentID，名称合在 ?RelateUserName
 var relateNames = { CUser: '', CDepartment: '', MUser: '', MDepartment: '' };
@@ -38,12 +36,4 @@ function uploadNow() {
         $('_UploadList').innerHTML = res.error ? res.error.Message : unescape(res.value);
     });
 }
-// 短信通知：逐个收件人发送(SendDocument.Send)
-var Message = {
-    Send: function (count) {
-        var send = WebRoot.OfficeManagement.RoutinelyManager.Document.SendDocument.Send, content = $('MessageContent').value;
-        for (var i = 1; i <= count; i++) send(i, content);
-        alert('发送成功！');
-        back();
-    }
-};
+function MessageDone() { back(); }

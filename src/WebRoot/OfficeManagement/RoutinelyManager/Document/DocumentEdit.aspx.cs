@@ -275,7 +275,7 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                 {
                     DataTable dt = new RelateUser().getRelateUserMobile(ID.ToString(), "Office_Document");
                     Session["Document_SendMobile_Table"] = dt;
-                    Response.Write("<script>window.attachEvent(\"onload\",function(){setTimeout(Message.Send(" + dt.Rows.Count + "),100);});</script>");
+                    Response.Write("<script>window.addEventListener(\"load\",function(){setTimeout(Message.Send(" + dt.Rows.Count + "),100);});</script>");
                 }
                 else
                 { 

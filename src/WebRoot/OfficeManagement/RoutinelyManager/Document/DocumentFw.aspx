@@ -5,6 +5,7 @@
 <head>
 <meta charset="utf-8" />
 <title>回复/转发公文</title>
+<script type="text/javascript" src="../../../script/Message.js"></script>
 <script type="text/javascript" src="../../../script/File.js"></script>
 <script type="text/javascript" src="../../../script/Document.js"></script>
 <style>body { font:13px sans-serif; } table.f td { padding:3px 6px; vertical-align:top; } table.f td.l { text-align:right; white-space:nowrap; }

@@ -214,7 +214,7 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                     DataTable dt = new RelateUser().getRelateUserMobile(DocID.ToString(), "Office_Document");
                     Session["Document_SendMobile_Table"] = dt;
                     Response.Write("<script>" +
-                        "window.attachEvent(\"onload\",function(){" +
+                        "window.addEventListener(\"load\",function(){" +
                             "setTimeout(Message.Send(" + dt.Rows.Count + "),100);" +
                         "});</script>");
                 }

@@ -5,10 +5,12 @@
 <head>
 <meta charset="utf-8" />
 <title>发布信息</title>
+<script type="text/javascript" src="../../../script/Message.js"></script>
 <style>body { font:13px sans-serif; } table.f td { padding:3px 6px; vertical-align:top; } table.f td.l { text-align:right; white-space:nowrap; }
 iframe.up { width:360px; height:28px; border:0; vertical-align:middle; }</style>
 <script type="text/javascript">
 function $(id) { return document.getElementById(id); }
+function MessageDone() { if (parent.back) parent.back(); }
 </script>
 </head>
 <body>

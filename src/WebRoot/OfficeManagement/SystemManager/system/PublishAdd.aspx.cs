@@ -347,7 +347,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 
                         Response.Write(
                             "<script>" +
-                                "window.attachEvent(\"onload\",function(){setTimeout(Message.Send(" + dt.Rows.Count + "),100);});" +
+                                "window.addEventListener(\"load\",function(){setTimeout(Message.Send(" + dt.Rows.Count + "),100);});" +
                             "</script>");
                     }
                     else

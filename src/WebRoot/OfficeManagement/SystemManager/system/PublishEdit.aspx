@@ -5,11 +5,13 @@
 <head>
 <meta charset="utf-8" />
 <title>修改信息</title>
+<script type="text/javascript" src="../../../script/Message.js"></script>
 <script type="text/javascript" src="../../../script/File.js"></script>
 <style>body { font:13px sans-serif; } table.f td { padding:3px 6px; vertical-align:top; } table.f td.l { text-align:right; white-space:nowrap; }
 iframe.up { width:420px; height:150px; border:0; }</style>
 <script type="text/javascript">
 function $(id) { return document.getElementById(id); }
+function MessageDone() { windowGo('PublishQueryList.aspx'); }
 function windowGo(url) { window.location = url; }
 </script>
 </head>

@@ -345,7 +345,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                 {
                     DataTable dt = new RelateUser().getRelateUserMobile(ViewState["SID"].ToString(), "WEB_Resource");
                     Session["Document_SendMobile_Table"] = dt;
-                    Response.Write("<script>window.attachEvent(\"onload\",function(){setTimeout(Message.Send(" + dt.Rows.Count + "),100);});</script>");
+                    Response.Write("<script>window.addEventListener(\"load\",function(){setTimeout(Message.Send(" + dt.Rows.Count + "),100);});</script>");
                 }
                 else
                 {
