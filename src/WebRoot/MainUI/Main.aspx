@@ -18,8 +18,10 @@ body { margin:0; font:13px sans-serif; }
 <div id="top"><a id="logout" href="<%= IPATH %>/SessionEnd.aspx?Action=UnLogin" target="_top">退出</a>当前用户：<span id="userName"><%= UserName %></span>
 <marquee id="notice" scrollamount="3"><ul id="noticeList"></ul></marquee></div>
 <div id="menu"><%= MenuHtml %></div>
-<iframe id="main_fr" name="main_fr" src="about:blank"></iframe>
+<iframe id="main_fr" name="main_fr" src="<%= HomePage %>"></iframe>
 <script type="text/javascript">
+// 各页打开菜单的页面：top.ActionPerform(菜单编号, 名称, 相对网站根的地址)
+function ActionPerform(menuId, name, url) { document.getElementById('main_fr').src = '<%= IPATH %>/' + url.replace(/^\//, ''); }
 // 滚动公告：点击在内容框架中打开
 var ScrollNotice = { ShowNotice: function (id) { document.getElementById('main_fr').src = '<%= IPATH %>/OfficeManagement/Main/ViewNews.aspx?id=' + id; } };
 var req = new XMLHttpRequest();

@@ -12,13 +12,17 @@ namespace WebRoot.MainUI
     {
         protected string UserName = "";
         protected string MenuHtml = "";
+        protected string HomePage = "";
 
         protected void Page_Load(object sender, EventArgs e)
         {
             UserName = HttpUtility.HtmlEncode(Session["UserName"].ToString());
             StringBuilder sb = new StringBuilder();
-            AddMenus(sb, "", new MainUIUtil());
+            MainUIUtil util = new MainUIUtil();
+            AddMenus(sb, "", util);
             MenuHtml = sb.ToString();
+            string home = util.getHomePage();
+            HomePage = home.Length > 0 ? IPATH + "/" + home.TrimStart('/') : "about:blank";
         }
 
         private void AddMenus(StringBuilder sb, string FatherMenuID, MainUIUtil util)

@@ -54,6 +54,19 @@ Where U.UserID=@UserID And R.MenuID=M.MenuID And substring(R.MenuRight,1,1)='1')
         }
 
         /// <summary>
+        /// 当前用户的首页：第一个角色的首页(HomePage)对应系统参数 100 的地址(Remark)，没有时为空
+        /// </summary>
+        public string getHomePage()
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@UserID", SqlDbType.BigInt, 0, HttpContext.Current.Session["UserID"]);
+            DataTable dt = new DataTable();
+            DataSource.Query(@"Select Top 1 P.Remark From System_RoleUser U Inner Join System_Roles R On R.RoleID=U.RoleID
+Inner Join System_ParamValue P On P.ParamTypeID=100 And P.ParamValue=R.HomePage Where U.UserID=@UserID Order By R.RoleID", param, dt);
+            return dt.Rows.Count > 0 ? PublicFuction.CNullToStr(dt.Rows[0][0]) : string.Empty;
+        }
+
+        /// <summary>
         /// 删除用户的在线信息
         /// </summary>
         public void DeleteOnLineInfo(string UserID)

@@ -25,7 +25,7 @@
 <asp:Button id="btnDelete" runat="server" Text="删除" OnClick="btnDelete_Click" OnClientClick="return confirm('确定删除该角色吗？');" />
 <asp:Button id="ttnPer" runat="server" Text="菜单权限" OnClick="ttnPer_Click" />
 <asp:Button id="btnSpecial" runat="server" Text="特殊权限" OnClick="btnSpecial_Click" />
-<asp:Button id="btnDesk" runat="server" Text="桌面" OnClick="btnDesk_Click" Visible="false" />
+<asp:Button id="btnDesk" runat="server" Text="桌面" OnClick="btnDesk_Click" />
 <asp:Button id="btnRoleUser" runat="server" Text="角色员工" OnClick="btnRoleUser_Click" Visible="false" />
 <input type="button" id="btnBack" runat="server" value="返回" onclick="parent.doBack()" />
 </form>

@@ -5,9 +5,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using BPMClient.Base;
-using BPMClient.Authorize;
-using BPMClient.WorkFlowEngine;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using System.Text;
@@ -47,7 +44,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         #region 页面加载
         private void Page_Load(object sender, System.EventArgs e)
         {
-            AjaxPro.Utility.RegisterTypeForAjax(typeof(RoleDesk));
+            AjaxPro.Utility.RegisterTypeForAjax(typeof(UserDesk));
             UserID= getSession("UserID").ToString();
             
             ViewState["UserID"] = UserID;

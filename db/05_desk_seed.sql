@@ -1,0 +1,31 @@
+-- 桌面：系统模块，管理员角色的桌面，角色首页的地址(系统参数 100 的 Remark)，菜单与权限
+
+insert into "System_DeskModule" ("ID", "ModuleName", "ModuleUrl", "Height", "OrderID") values
+    (1, '我的信息', '~/OfficeManagement/UserControls/TwoHomeUserInfo.ascx', 160, 1),
+    (2, '快捷工作', '~/OfficeManagement/UserControls/UserDeskWork.ascx', 160, 2),
+    (3, '新闻中心', '~/OfficeManagement/UserControls/NewsIndex.ascx', 260, 3),
+    (4, '预留到期提醒', '~/OfficeManagement/UserControls/ReminderObligate.ascx', 200, 4),
+    (5, '待付款提醒', '~/OfficeManagement/UserControls/ReminderPayment.ascx', 200, 5);
+select setval(pg_get_serial_sequence('"System_DeskModule"', 'ID'), (select max("ID") from "System_DeskModule"));
+
+insert into "System_RoleDesk" ("RoleID", "ModuleID", "Area", "Flag", "OrderID") values
+    (1, 1, 0, 1, 1),
+    (1, 2, 0, 1, 2),
+    (1, 3, 1, 1, 1),
+    (1, 4, 2, 1, 1);
+
+update "System_ParamValue" set "Remark" = 'OfficeManagement/main.aspx' where "ParamTypeID" = 100 and "ParamValue" = '1';
+update "System_ParamValue" set "Remark" = 'OfficeManagement/Desk/deskindex.aspx' where "ParamTypeID" = 100 and "ParamValue" = '6';
+update "System_Roles" set "HomePage" = '6' where "RoleID" = 1;
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID") values
+    ('10100001', '个人桌面', '101000', 'OfficeManagement/Desk/deskindex.aspx', 2, 1, 1),
+    ('100505', '工作台', '101000', 'OfficeManagement/main.aspx', 2, 1, 2),
+    ('10100003', '快捷工作设置', '101000', 'OfficeManagement/Main/UserDeskWorkSet.aspx', 2, 1, 3),
+    ('10100004', '桌面模块', '101000', 'OfficeManagement/SystemManager/system/UserDesk.aspx', 2, 1, 4);
+
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") values
+    (1, '10100001', '11111', 0),
+    (1, '100505', '11111', 0),
+    (1, '10100003', '11111', 0),
+    (1, '10100004', '11111', 0);
