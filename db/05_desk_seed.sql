@@ -29,3 +29,13 @@ insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") va
     (1, '100505', '11111', 0),
     (1, '10100003', '11111', 0),
     (1, '10100004', '11111', 0);
+
+-- 提醒中心；901001/8 同一帐号只允许一处登录(1 是)
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID") values
+    ('100580', '提醒', '101000', 'SystemManagement/Desk/TimeMessageList.aspx', 2, 1, 30);
+
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") values
+    (1, '100580', '11111', 0);
+
+insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID") values
+    (901001, 8, '0', '同一帐号只允许一处登录', 8);

@@ -135,8 +135,9 @@ Insert Into Office_Document_Receive(DocumentID,UserID,IsDel) Select @ID,U.UserID
 Where R.TableName In ('Office_Document_C','Office_Document_M') And R.RecordID=@ID And ((R.TypeID=1 And R.CID=U.UserID) Or (R.TypeID=2 And R.CID=U.DepartmentID)))";
                 if (PublicFuction.CNullToInt(ht["TimeMsg"]) == 1)
                     sql += @"
-Insert Into System_TimeMessage(SendUserName,ToUserID,TypeID,Title,Content,WakeDateTime,BusinessDateTime,IsWake,IsRead,IsFinish)
-Select (Select UserName From System_Users Where UserID=@UserID),R.UserID,0,'公文：'+D.Title,IsNull(D.SendOrg,''),GetDate(),D.SendDate,0,0,0
+Insert Into System_TimeMessage(SendUserName,ToUserID,TypeID,Title,Content,Location,WakeDateTime,BusinessDateTime,IsWake,IsRead,IsFinish)
+Select (Select UserName From System_Users Where UserID=@UserID),R.UserID,0,'公文：'+D.Title,'公文：'+D.Title,
+'javascript:top.ActionPerform(''10100025'',''收文'',''../OfficeManagement/RoutinelyManager/Document/DocumentView.aspx?ID='+Convert(varchar(20),D.ID)+''')',GetDate(),D.SendDate,0,0,0
 From Office_Document_Receive R Inner Join Office_Document D On D.ID=R.DocumentID Where R.DocumentID=@ID";
             }
             return Exec(sql, p);
