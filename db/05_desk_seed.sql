@@ -5,14 +5,26 @@ insert into "System_DeskModule" ("ID", "ModuleName", "ModuleUrl", "Height", "Ord
     (2, '快捷工作', '~/OfficeManagement/UserControls/UserDeskWork.ascx', 160, 2),
     (3, '新闻中心', '~/OfficeManagement/UserControls/NewsIndex.ascx', 260, 3),
     (4, '预留到期提醒', '~/OfficeManagement/UserControls/ReminderObligate.ascx', 200, 4),
-    (5, '待付款提醒', '~/OfficeManagement/UserControls/ReminderPayment.ascx', 200, 5);
+    (5, '待付款提醒', '~/OfficeManagement/UserControls/ReminderPayment.ascx', 200, 5),
+    (6, '我的待办', '~/OfficeManagement/UserControls/BPMTask.ascx', 200, 6),
+    (7, '今日日程', '~/OfficeManagement/UserControls/Calendar.ascx', 160, 7),
+    (8, '日程提醒', '~/OfficeManagement/UserControls/MyRemindList.ascx', 160, 8),
+    (9, '来电记录', '~/OfficeManagement/UserControls/Record.ascx', 200, 9),
+    (10, '待办工单', '~/OfficeManagement/UserControls/ServiceDeal.ascx', 200, 10),
+    (11, '发给我的工单', '~/OfficeManagement/UserControls/ServiceToMe.ascx', 200, 11),
+    (12, '培训消息', '~/OfficeManagement/UserControls/Training.ascx', 200, 12),
+    (13, '客户关怀', '~/OfficeManagement/UserControls/CustomerCare.ascx', 60, 13),
+    (14, '部门信息', '~/OfficeManagement/UserControls/DepartmentInfoList.ascx', 300, 14),
+    (15, '报表', '~/OfficeManagement/UserControls/ReportList.ascx', 160, 15);
 select setval(pg_get_serial_sequence('"System_DeskModule"', 'ID'), (select max("ID") from "System_DeskModule"));
 
 insert into "System_RoleDesk" ("RoleID", "ModuleID", "Area", "Flag", "OrderID") values
     (1, 1, 0, 1, 1),
     (1, 2, 0, 1, 2),
     (1, 3, 1, 1, 1),
-    (1, 4, 2, 1, 1);
+    (1, 4, 2, 1, 1),
+    (1, 6, 1, 1, 2),
+    (1, 7, 2, 1, 2);
 
 update "System_ParamValue" set "Remark" = 'OfficeManagement/main.aspx' where "ParamTypeID" = 100 and "ParamValue" = '1';
 update "System_ParamValue" set "Remark" = 'OfficeManagement/Desk/deskindex.aspx' where "ParamTypeID" = 100 and "ParamValue" = '6';
@@ -39,3 +51,10 @@ insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") va
 
 insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID") values
     (901001, 8, '0', '同一帐号只允许一处登录', 8);
+
+-- 部门信息(小部件与菜单)
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID") values
+    ('100508', '部门信息', '101000', 'OfficeManagement/Main/DepartmentInfoList.aspx', 2, 1, 31);
+
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") values
+    (1, '100508', '11111', 0);

@@ -11,6 +11,7 @@ namespace BPM.Client
     public class BPMConnection
     {
         private bool _open;
+        private string _account = "";
 
         public void WebOpenAnonymous(Page page)
         {
@@ -20,6 +21,27 @@ namespace BPM.Client
         public void WebOpen(Page page)
         {
             _open = true;
+            _account = page.User != null ? page.User.Identity.Name : "";
+        }
+
+        /// <summary>The open account's unfinished tasks (BPM_Task), oldest first.</summary>
+        public BPMTaskListCollection GetMyTaskList(string condition)
+        {
+            ParameterList param = new ParameterList();
+            param.addParameter("@Account", SqlDbType.VarChar, 0, _account);
+            DataTable dt = new DataTable();
+            DataSource.Query("select TaskID,StepID,ProcessName,StepName,Description from BPM_Task where Account=@Account and Finished=0 order by CreateDate,TaskID", param, dt);
+            BPMTaskListCollection list = new BPMTaskListCollection();
+            foreach (DataRow dr in dt.Rows)
+                list.Add(new BPMTaskListItem
+                {
+                    TaskID = System.Convert.ToInt32(dr["TaskID"]),
+                    StepID = System.Convert.ToInt32(dr["StepID"]),
+                    ProcessName = dr["ProcessName"].ToString(),
+                    StepName = dr["StepName"].ToString(),
+                    Description = dr["Description"].ToString()
+                });
+            return list;
         }
 
         public void Close()
@@ -52,6 +74,19 @@ namespace BPM.Client
             DataSource.Query("select Account,UserName from System_Users where Account=@Account and UserStatus='1'", param, dt);
             return dt;
         }
+    }
+
+    public class BPMTaskListItem
+    {
+        public int TaskID;
+        public int StepID;
+        public string ProcessName;
+        public string StepName;
+        public string Description;
+    }
+
+    public class BPMTaskListCollection : System.Collections.Generic.List<BPMTaskListItem>
+    {
     }
 
     public class UserCommonInfo

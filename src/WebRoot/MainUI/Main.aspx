@@ -38,6 +38,7 @@ function ask(action) {
     x.send();
     return x.status == 200 ? x.responseText : '';
 }
+function ReadWakeMessage(id) { _Wake.GetRead(id); }
 var _Wake = {
     GetRead: function (id) { ask('ReadWake&TimeID=' + id); },
     Close: function () { document.getElementById('wakeBox').style.display = 'none'; },

@@ -6,8 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Base;
-using Obtelix.Model;
-using Obtelix.Model.Project;
 
 namespace WebRoot.OfficeManagement.Main
 {

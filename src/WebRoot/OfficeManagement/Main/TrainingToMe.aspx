@@ -1,0 +1,15 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebRoot.OfficeManagement.Main.TrainingToMe" %>
+<!DOCTYPE html>
+<html>
+<head>
+<meta charset="utf-8" />
+<title>培训消息</title>
+<style>body { font:13px sans-serif; margin:2px; } td { padding:2px 4px; } .D { color:#888; margin-left:6px; } .B { font-weight:bold; } .LI span.L { color:#888; margin-right:6px; }</style>
+<script type="text/javascript">
+function setTome(n) { document.getElementById('count').textContent = '共 ' + n + ' 条'; }
+</script>
+</head>
+<body>
+<table width="100%"><%= getTrainingTome %></table><div id="count"></div>
+</body>
+</html>
