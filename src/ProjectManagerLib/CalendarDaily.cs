@@ -31,7 +31,7 @@ namespace ProjectManagerLib
             p.addParameter("@UserID", SqlDbType.BigInt, 0, userId);
             p.addParameter("@Day", SqlDbType.DateTime, 0, day == DateTime.MinValue ? DateTime.Today : day.Date);
             string where = action == "04" ? "DateDiff(dd,@Day,BeginDate)>=0" : "DateDiff(dd,BeginDate,@Day)=0";
-            string list = string.Join(",", IdList(types).ConvertAll(i => i.ToString()).ToArray());
+            string list = IdString(types);
             if (list.Length > 0)
                 where += " And TypeID In (" + list + ")";
             return GetTable("Select " + (action == "04" ? "Top 8 " : "") + "ID,Topic,TypeID,BeginDate,EndDate From Project_CalendarDaily Where UserID=@UserID And "

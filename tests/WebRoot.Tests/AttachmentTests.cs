@@ -59,7 +59,7 @@ namespace WebRoot.Tests
         public void UploadedFileIsStoredEncryptedDownloadsIntactAndDeletesWithItsIndexEntry()
         {
             byte[] data = Bytes(5000);
-            string name = "附件" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".bin";
+            string name = Site.Unique("附件") + ".bin";
             using (Site site = new Site())
             {
                 site.Login("admin", "admin");
@@ -94,7 +94,7 @@ namespace WebRoot.Tests
         [Fact]
         public void UploadedFilesAreServedOnlyToASessionOrThisSite()
         {
-            string name = "图片" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".gif";
+            string name = Site.Unique("图片") + ".gif";
             using (Site site = new Site())
             {
                 site.Login("admin", "admin");
@@ -135,7 +135,7 @@ namespace WebRoot.Tests
         public void OfficeDocumentEndpointResumesAnUploadAndOpensTheSavedFile()
         {
             byte[] data = Bytes(3000);
-            string name = "公文" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".doc";
+            string name = Site.Unique("公文") + ".doc";
             string size = data.Length.ToString();
             using (Site site = new Site())
             {

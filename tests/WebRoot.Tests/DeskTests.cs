@@ -11,15 +11,10 @@ namespace WebRoot.Tests
     {
         const string Desk = "WebRoot.OfficeManagement.Desk.deskindex";
 
-        static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
-
         [Fact]
         public void NewUserGetsTheRolesDeskOnTheHomePageAndTheSavedLayoutComesBack()
         {
-            long user = Site.NewUser(Unique("desk"), 1, true);
+            long user = Site.NewUser(Site.Unique("desk"), 1, true);
             using (Site site = new Site())
             {
                 site.Login(Site.Query("select Account from System_Users where UserID=@U", "@U", user.ToString()).Rows[0][0].ToString(), "admin");
@@ -50,10 +45,10 @@ namespace WebRoot.Tests
         public void ModuleChosenForARoleShowsOnItsUsersDeskAndALockedDeskStaysAsItIs()
         {
             Site.Connect();
-            string roleName = Unique("桌面角色");
+            string roleName = Site.Unique("桌面角色");
             Assert.Equal(100, new SystemRoles().add(roleName, "", "1", "6", "1", "1"));
             string role = Site.Query("select RoleID from System_Roles where RoleName=@N", "@N", roleName).Rows[0][0].ToString();
-            string account = Unique("rd");
+            string account = Site.Unique("rd");
             long user = Site.NewUser(account, 1, false);
             Site.Query("insert into System_RoleUser(RoleID,UserID) values(@R,@U)", "@R", role, "@U", user.ToString());
             using (Site admin = new Site())

@@ -19,11 +19,6 @@ namespace WebRoot.Tests
             Site.Department(OtherDept, "公文其他部");
         }
 
-        static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
-
         /// <summary>Posts a compose page (SendDocument, DocumentEdit, DocumentFw) with the fields; action 1 saves a draft, 2 sends.</summary>
         static string Compose(Site site, string page, int action, Dictionary<string, string> fields, string html = null)
         {
@@ -47,7 +42,7 @@ namespace WebRoot.Tests
         public void SentDocumentArrivesUnreadWithItsAttachmentAndIsReadOnce()
         {
             long reader = Site.NewUser("docreader", Dept, true);
-            string title = Unique("年终通知");
+            string title = Site.Unique("年终通知");
             using (Site admin = new Site())
             using (Site site = new Site())
             {
@@ -83,7 +78,7 @@ namespace WebRoot.Tests
         {
             Site.NewUser("docinside", Dept, false);
             Site.NewUser("docoutside", OtherDept, false);
-            string title = Unique("部门公文");
+            string title = Site.Unique("部门公文");
             using (Site admin = new Site())
             using (Site inside = new Site())
             using (Site outside = new Site())
@@ -111,7 +106,7 @@ namespace WebRoot.Tests
         public void ReplyGoesToTheSenderAndForwardCarriesCopiesOfTheAttachments()
         {
             long reader = Site.NewUser("docforward", Dept, false);
-            string title = Unique("带附件公文");
+            string title = Site.Unique("带附件公文");
             using (Site admin = new Site())
             using (Site site = new Site())
             {

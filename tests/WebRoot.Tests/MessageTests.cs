@@ -7,11 +7,6 @@ namespace WebRoot.Tests
     /// <summary>Messages between users and timed reminders, as the main frame polls them.</summary>
     public class MessageTests
     {
-        static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
-
         static string Poll(Site site, string action)
         {
             return Microsoft.JScript.GlobalObject.unescape(site.GetText("/SystemManagement/Message/UserOnline.aspx?action=" + action));
@@ -20,9 +15,9 @@ namespace WebRoot.Tests
         [Fact]
         public void MessageSentToAUserIsCountedUnreadThenReadInTheChatWindow()
         {
-            string account = Unique("msg");
+            string account = Site.Unique("msg");
             long user = Site.NewUser(account, 1, false);
-            string text = Unique("你好");
+            string text = Site.Unique("你好");
             using (Site admin = new Site())
             using (Site site = new Site())
             {
@@ -45,9 +40,9 @@ namespace WebRoot.Tests
         [Fact]
         public void DueReminderPopsUpOnceAndIsMarkedRead()
         {
-            string account = Unique("wake");
+            string account = Site.Unique("wake");
             long user = Site.NewUser(account, 1, true);
-            string title = Unique("周会");
+            string title = Site.Unique("周会");
             Site.Query(@"insert into System_TimeMessage(SendUserName,ToUserID,TypeID,Title,Content,Location,WakeDateTime,BusinessDateTime) values('系统管理员',@U,0,@T,@T,'OfficeManagement/NewsIndex.aspx',dateadd(mi,-1,getdate()),dateadd(dd,1,getdate()))
 insert into System_TimeMessage(SendUserName,ToUserID,TypeID,Title,Content,Location,WakeDateTime,BusinessDateTime) values('系统管理员',@U,0,'明天的提醒','明天的提醒','',dateadd(dd,1,getdate()),dateadd(dd,2,getdate()))",
                 "@U", user.ToString(), "@T", title);

@@ -31,16 +31,11 @@ namespace WebRoot.Tests
             return long.Parse(Site.Query("select ID from WEB_Resource where Title=@T", "@T", title).Rows[0][0].ToString());
         }
 
-        static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
-
         [Fact]
         public void PublishedItemIsReadFromTheNewsIndexWithItsReadLog()
         {
             Site.NewUser("newsreader", Dept, true);
-            string title = Unique("部门新闻");
+            string title = Site.Unique("部门新闻");
             using (Site admin = new Site())
             using (Site reader = new Site())
             {
@@ -67,7 +62,7 @@ namespace WebRoot.Tests
         {
             Site.NewUser("newsinside", Dept, true);
             Site.NewUser("newsoutside", OtherDept, true);
-            string title = Unique("范围新闻"), hidden = Unique("暂不发布"), expired = Unique("过期新闻");
+            string title = Site.Unique("范围新闻"), hidden = Site.Unique("暂不发布"), expired = Site.Unique("过期新闻");
             using (Site admin = new Site())
             using (Site inside = new Site())
             using (Site outside = new Site())
@@ -98,15 +93,15 @@ namespace WebRoot.Tests
         public void PublishingRefusesADisabledKindAndSearchMatchesWholeWords()
         {
             Site.Query("insert into WEB_ResourceKind(KindID,KindName,Status,Flag,AncestorID) select '1099','停用栏目',0,0,'|' where not exists(select 1 from WEB_ResourceKind where KindID='1099')");
-            string title = Unique("年终总结");
+            string title = Site.Unique("年终总结");
             using (Site admin = new Site())
             {
                 admin.Login("admin", "admin");
-                string refused = admin.Submit(Add, admin.GetText(Add), new Dictionary<string, string> { { "title", Unique("停用") }, { "txtResourceKindID", "1099" },
+                string refused = admin.Submit(Add, admin.GetText(Add), new Dictionary<string, string> { { "title", Site.Unique("停用") }, { "txtResourceKindID", "1099" },
                     { "PowerType", "0" }, { "txtValidDays", "0" }, { "__EVENTTARGET", "btnSave" } });
                 Assert.Contains("此栏目已停用", refused);
                 Publish(admin, title, new Dictionary<string, string> { { "fromBy", "人事部" } });
-                Publish(admin, Unique("年度计划"), new Dictionary<string, string>());
+                Publish(admin, Site.Unique("年度计划"), new Dictionary<string, string>());
 
                 const string More = "/OfficeManagement/Main/MoreNews.aspx?KindID=1001";
                 string page = admin.GetText(More);
@@ -122,7 +117,7 @@ namespace WebRoot.Tests
         [Fact]
         public void EditChangesTheItemAndAttachmentsThenDeleteRemovesIt()
         {
-            string title = Unique("待改新闻");
+            string title = Site.Unique("待改新闻");
             using (Site admin = new Site())
             {
                 admin.Login("admin", "admin");

@@ -140,6 +140,12 @@ namespace WebRoot.Tests
             return id;
         }
 
+        /// <summary>The prefix with a short random suffix, so that runs on one database do not meet.</summary>
+        public static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
         /// <summary>A department under the company, made once.</summary>
         public static void Department(long id, string name)
         {

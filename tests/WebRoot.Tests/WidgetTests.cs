@@ -9,7 +9,7 @@ namespace WebRoot.Tests
         [Fact]
         public void WidgetsListTheUsersTasksScheduleServiceOrdersAndTrainingMessages()
         {
-            string account = "widget" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string account = Site.Unique("widget");
             long user = Site.NewUser(account, 1, true);
             string u = user.ToString();
             Site.Query(@"insert into BPM_Task(StepID,ProcessName,StepName,Description,Account) values(1,'请假申请','部门审批','三天年假',@A)

@@ -30,20 +30,13 @@ Left Join System_Users U On U.UserID=A.CreateUserID";
         {
         }
 
-        private static ParameterList Me()
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            return p;
-        }
-
         /// <summary>
         /// 当前用户发出(含暂存)的公文(A 为公文，条件以 " And ..." 开头)
         /// </summary>
         public DataTable query(string condition)
         {
             return GetTable("Select " + Columns + " From Office_Document A" + Joins + " Where A.CreateUserID=@UserID And A.IsDel=0 " + condition
-                + " Order By A.CreateDate Desc,A.ID Desc", Me());
+                + " Order By A.CreateDate Desc,A.ID Desc", UserParam());
         }
 
         /// <summary>
@@ -52,7 +45,7 @@ Left Join System_Users U On U.UserID=A.CreateUserID";
         public DataTable queryMyReceive(string condition)
         {
             return GetTable("Select " + Columns + " From Office_Document A" + Joins + @" Where (A.CreateUserID=@UserID
-Or A.ID In (Select DocumentID From Office_Document_Receive Where UserID=@UserID And IsDel=0)) " + condition, Me());
+Or A.ID In (Select DocumentID From Office_Document_Receive Where UserID=@UserID And IsDel=0)) " + condition, UserParam());
         }
 
         /// <summary>
@@ -61,7 +54,7 @@ Or A.ID In (Select DocumentID From Office_Document_Receive Where UserID=@UserID 
         /// </summary>
         public DataTable queryMyReceive(Hashtable ht)
         {
-            ParameterList p = Me();
+            ParameterList p = UserParam();
             string where = "";
             if (PublicFuction.CNullToInt(ht["@ClassID"]) > 0)
             {
@@ -121,7 +114,7 @@ Where A.Status=1" + where + ") T Where RowNo>@Start And RowNo<=@End Order By Row
             RelateUser relate = new RelateUser();
             relate.Save("Office_Document_C", id, new string[] { "1", "2" }, new string[] { chiefUsers, chiefDepartments });
             relate.Save("Office_Document_M", id, new string[] { "1", "2" }, new string[] { minorUsers, minorDepartments });
-            ParameterList p = Me();
+            ParameterList p = UserParam();
             p.addParameter("@ID", SqlDbType.BigInt, 0, id);
             string sql = @"Update Office_Document Set
 ChiefRelateUser=Case When Exists(Select 1 From System_RelateUser Where TableName='Office_Document_C' And RecordID=@ID) Then @ID Else 0 End,

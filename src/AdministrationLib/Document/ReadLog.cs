@@ -44,9 +44,7 @@ From System_ReadLog A Left Join System_Users U On U.UserID=A.UserID Where 1=1 " 
             ParameterList p = new ParameterList();
             p.addParameter("@TableName", SqlDbType.VarChar, 50, table);
             p.addParameter("@CID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(cid));
-            string users = table == "Office_Document"
-                ? "U.UserID In (Select UserID From Office_Document_Receive Where DocumentID=@CID)"
-                : "U.UserStatus=1 And " + RelateUser.Audience("@TableName", "@CID", "U.UserID");
+            string users = (table == "Office_Document" ? "" : "U.UserStatus=1 And ") + RelateUser.Readers(table, "@TableName", "@CID", "U.UserID");
             if (PublicFuction.CNullToInt64(departmentId) > 0)
             {
                 p.addParameter("@DepartmentID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(departmentId));

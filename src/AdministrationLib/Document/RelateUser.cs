@@ -52,11 +52,8 @@ namespace AdministrationLib.Document
         /// </summary>
         public DataTable getRelateUserMobile(string id, string table)
         {
-            string users = table == "Office_Document"
-                ? "U.UserID In (Select UserID From Office_Document_Receive Where DocumentID=@RecordID)"
-                : Audience("@TableName", "@RecordID", "U.UserID");
             return GetTable("Select U.UserID,U.UserName,U.MobilePhone From System_Users U Where U.UserStatus=1 And IsNull(U.MobilePhone,'')<>'' And "
-                + users + " Order By U.UserID", Key(table, id));
+                + Readers(table, "@TableName", "@RecordID", "U.UserID") + " Order By U.UserID", Key(table, id));
         }
 
         /// <summary>
@@ -87,6 +84,16 @@ namespace AdministrationLib.Document
                 }
             }
             Exec(sql.ToString(), p);
+        }
+
+        /// <summary>
+        /// 人员 user 应阅读记录 record 的 SQL 条件(tableParam 为业务名的参数)：公文(Office_Document)为其收件人，其他为在阅读范围内
+        /// </summary>
+        public static string Readers(string table, string tableParam, string record, string user)
+        {
+            return table == "Office_Document"
+                ? user + " In (Select UserID From Office_Document_Receive Where DocumentID=" + record + ")"
+                : Audience(tableParam, record, user);
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace AdministrationLib.Document
         /// </summary>
         public object Del(string ids, string table)
         {
-            return DelCondtion(" And A.ID In (" + string.Join(",", IdList(ids).ConvertAll(i => i.ToString()).ToArray()) + ")", table);
+            return DelCondtion(" And A.ID In (" + IdString(ids) + ")", table);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace AdministrationLib.Document
         {
             if (table != "Office_Document_Send")
                 return -1;
-            Exec("Update Office_Document Set IsDel=1 Where ID In (Select A.ID From Office_Document A Where A.CreateUserID=@UserID " + condition + ")", Me());
+            Exec("Update Office_Document Set IsDel=1 Where ID In (Select A.ID From Office_Document A Where A.CreateUserID=@UserID " + condition + ")", UserParam());
             return 100;
         }
 
@@ -39,10 +39,10 @@ namespace AdministrationLib.Document
         /// </summary>
         public int DelDocument(string ids)
         {
-            string list = string.Join(",", IdList(ids).ConvertAll(i => i.ToString()).ToArray());
+            string list = IdString(ids);
             if (list.Length == 0)
                 return -1;
-            Exec("Update Office_Document_Receive Set IsDel=1 Where UserID=@UserID And DocumentID In (" + list + ")", Me());
+            Exec("Update Office_Document_Receive Set IsDel=1 Where UserID=@UserID And DocumentID In (" + list + ")", UserParam());
             return 100;
         }
 
@@ -60,11 +60,5 @@ namespace AdministrationLib.Document
             return ids.Length == 0 ? 100 : DelDocument(ids.ToString());
         }
 
-        private static ParameterList Me()
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            return p;
-        }
     }
 }

@@ -187,14 +187,20 @@ Insert Into System_FilePoint(UserID,FileName,FileSize,FilePoint) Values(@UserID,
         /// </summary>
         public void SaveFile(string fileName, string serverName, string fileSize)
         {
-            long id = add("0", Path.GetFileName(fileName.Replace('\\', '/')), @"upload\" + serverName);
+            KeepUpload(add("0", Path.GetFileName(fileName.Replace('\\', '/')), @"upload\" + serverName));
             Exec("Delete From System_FilePoint Where UserID=@UserID And FileName=@FileName And FileSize=@FileSize", PointParam(fileName, fileSize));
+        }
+
+        /// <summary>
+        /// 暂不归组的附件：记录号记入 Session["UploadFileID"](逗号分隔)，保存业务时再归组
+        /// </summary>
+        internal static void KeepUpload(long id)
+        {
             HttpContext context = HttpContext.Current;
-            if (context != null && context.Session != null)
-            {
-                string ids = PublicFuction.CNullToStr(context.Session["UploadFileID"]);
-                context.Session["UploadFileID"] = (ids.Length > 0 ? ids + "," : "") + id;
-            }
+            if (context == null || context.Session == null)
+                return;
+            string ids = PublicFuction.CNullToStr(context.Session["UploadFileID"]);
+            context.Session["UploadFileID"] = (ids.Length > 0 ? ids + "," : "") + id;
         }
 
         /// <summary>
@@ -250,8 +256,7 @@ Insert Into System_FilePoint(UserID,FileName,FileSize,FilePoint) Values(@UserID,
 
         private static ParameterList PointParam(string fileName, string fileSize)
         {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            ParameterList p = UserParam();
             p.addParameter("@FileName", SqlDbType.NVarChar, 200, fileName);
             p.addParameter("@FileSize", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(fileSize));
             return p;

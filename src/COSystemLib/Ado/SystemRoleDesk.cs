@@ -20,16 +20,14 @@ Case When D.ModuleID>0 Then M.ModuleUrl Else U.ModuleUrl End As ModuleUrl,
 Case When D.ModuleID>0 Then M.Height Else U.Height End As Height
 From System_UserDesk D Left Join System_DeskModule M On M.ID=D.ModuleID Left Join System_UserModule U On U.ID=D.UserModuleID";
 
+        /// <summary>
+        /// 用户(@UserID)的第一个选项卡：旧式桌面与模块选择用它
+        /// </summary>
+        private const string FirstTab = "(Select Top 1 ID From System_UserDeskTab Where UserID=@UserID Order By OrderID,ID)";
+
         public SystemRoleDesk()
             : base("System_RoleDesk", "ID", "ID")
         {
-        }
-
-        private static ParameterList Me()
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            return p;
         }
 
         /// <summary>
@@ -39,7 +37,7 @@ From System_UserDesk D Left Join System_DeskModule M On M.ID=D.ModuleID Left Joi
         {
             if (new SystemUserSetting().Get("UserDeskLock", SystemUsers.UserID) == "1")
                 throw new System.Exception("桌面已锁定，不能修改！");
-            return Me();
+            return UserParam();
         }
 
         private static ParameterList Param(ParameterList p, string name, object value)
@@ -54,7 +52,7 @@ From System_UserDesk D Left Join System_DeskModule M On M.ID=D.ModuleID Left Joi
         /// </summary>
         public DataTable UserDeskTabs()
         {
-            return GetTable("Select ID,TabName,ShowMode From System_UserDeskTab Where UserID=@UserID Order By OrderID,ID", Me());
+            return GetTable("Select ID,TabName,ShowMode From System_UserDeskTab Where UserID=@UserID Order By OrderID,ID", UserParam());
         }
 
         /// <summary>
@@ -66,7 +64,7 @@ From System_UserDesk D Left Join System_DeskModule M On M.ID=D.ModuleID Left Joi
 Select @UserID,'我的桌面',IsNull((Select Top 1 R.ShowMode From System_Roles R Inner Join System_RoleUser U On U.RoleID=R.RoleID Where U.UserID=@UserID Order By R.RoleID),0),1
 Insert Into System_UserDesk(UserID,TabID,ModuleID,UserModuleID,Area,Flag,OrderID)
 Select @UserID,SCOPE_IDENTITY(),D.ModuleID,0,Min(D.Area),1,Min(D.OrderID) From System_RoleDesk D
-Where D.RoleID In (Select RoleID From System_RoleUser Where UserID=@UserID) Group By D.ModuleID", Me());
+Where D.RoleID In (Select RoleID From System_RoleUser Where UserID=@UserID) Group By D.ModuleID", UserParam());
         }
 
         /// <summary>
@@ -76,7 +74,7 @@ Where D.RoleID In (Select RoleID From System_RoleUser Where UserID=@UserID) Grou
         {
             ParameterList p = Param(new ParameterList(), "@UserID", userId);
             return GetTable(UserDeskColumns + @" Where D.UserID=@UserID And D.ModuleID>0
-And D.TabID=(Select Top 1 ID From System_UserDeskTab Where UserID=@UserID Order By OrderID,ID) Order By D.Area,D.OrderID,D.ID", p);
+And D.TabID=" + FirstTab + @" Order By D.Area,D.OrderID,D.ID", p);
         }
 
         /// <summary>
@@ -126,7 +124,7 @@ Delete From System_UserDeskTab Where ID=@ID And UserID=@UserID", Param(Changeabl
             return GetTable(@"Select M.ID As MID,M.ModuleName,D.ID From System_DeskModule M
 Left Join System_UserDesk D On D.ModuleID=M.ID And D.TabID=@TabID And D.UserID=@UserID
 Where M.ID In (Select ModuleID From System_RoleDesk Where RoleID In (Select RoleID From System_RoleUser Where UserID=@UserID)) Order By M.OrderID,M.ID",
-                Param(Me(), "@TabID", tabId));
+                Param(UserParam(), "@TabID", tabId));
         }
 
         /// <summary>
@@ -136,7 +134,7 @@ Where M.ID In (Select ModuleID From System_RoleDesk Where RoleID In (Select Role
         {
             return GetTable(@"Select U.ID,U.ModuleName,U.ModuleUrl,U.Height,D.ID As UserModuleID From System_UserModule U
 Left Join System_UserDesk D On D.UserModuleID=U.ID And D.TabID=@TabID And D.UserID=@UserID Where U.UserID=@UserID Order By U.ID",
-                Param(Me(), "@TabID", tabId));
+                Param(UserParam(), "@TabID", tabId));
         }
 
         /// <summary>
@@ -204,7 +202,7 @@ Insert Into System_UserDesk(UserID,TabID,ModuleID,UserModuleID,Area,Flag,OrderID
         public object SaveUser(string xml)
         {
             Changeable();
-            SaveLayout(Load(xml), "System_UserDesk", " And UserID=@UserID And ModuleID=@ModuleID And TabID=(Select Top 1 ID From System_UserDeskTab Where UserID=@UserID Order By OrderID,ID)", true);
+            SaveLayout(Load(xml), "System_UserDesk", " And UserID=@UserID And ModuleID=@ModuleID And TabID=" + FirstTab, true);
             return 100;
         }
         #endregion
@@ -266,8 +264,8 @@ Else Insert Into System_RoleDesk(RoleID,ModuleID,Area,Flag,OrderID) Values(@Role
         public DataTable QueryUserDeskChoice(string mid)
         {
             return GetTable(@"Select M.ID As MID,M.ModuleName,D.ID From System_DeskModule M
-Left Join System_UserDesk D On D.ModuleID=M.ID And D.UserID=@UserID And D.TabID=(Select Top 1 ID From System_UserDeskTab Where UserID=@UserID Order By OrderID,ID)
-Where @MID<=0 Or M.ID=@MID Order By Case When D.ID Is Null Then 1 Else 0 End,D.OrderID,M.OrderID,M.ID", Param(Me(), "@MID", mid));
+Left Join System_UserDesk D On D.ModuleID=M.ID And D.UserID=@UserID And D.TabID=" + FirstTab + @"
+Where @MID<=0 Or M.ID=@MID Order By Case When D.ID Is Null Then 1 Else 0 End,D.OrderID,M.OrderID,M.ID", Param(UserParam(), "@MID", mid));
         }
 
         /// <summary>
@@ -276,12 +274,11 @@ Where @MID<=0 Or M.ID=@MID Order By Case When D.ID Is Null Then 1 Else 0 End,D.O
         public bool UserDeskadd(string userId, string moduleId, string flag, string orderId)
         {
             ParameterList p = Param(Param(Param(new ParameterList(), "@UserID", userId), "@ModuleID", moduleId), "@OrderID", orderId);
-            const string tab = "(Select Top 1 ID From System_UserDeskTab Where UserID=@UserID Order By OrderID,ID)";
-            return DataSource.Execute(flag == "0" ? "Delete From System_UserDesk Where UserID=@UserID And ModuleID=@ModuleID And TabID=" + tab
-                : @"If Exists(Select 1 From System_UserDesk Where UserID=@UserID And ModuleID=@ModuleID And TabID=" + tab + @")
-Update System_UserDesk Set OrderID=@OrderID Where UserID=@UserID And ModuleID=@ModuleID And TabID=" + tab + @"
+            return DataSource.Execute(flag == "0" ? "Delete From System_UserDesk Where UserID=@UserID And ModuleID=@ModuleID And TabID=" + FirstTab
+                : @"If Exists(Select 1 From System_UserDesk Where UserID=@UserID And ModuleID=@ModuleID And TabID=" + FirstTab + @")
+Update System_UserDesk Set OrderID=@OrderID Where UserID=@UserID And ModuleID=@ModuleID And TabID=" + FirstTab + @"
 Else Insert Into System_UserDesk(UserID,TabID,ModuleID,UserModuleID,Area,Flag,OrderID) Select @UserID,ID,@ModuleID,0,0,1,@OrderID From System_UserDeskTab
-Where ID=" + tab, p).Code > 0;
+Where ID=" + FirstTab, p).Code > 0;
         }
         #endregion
 
@@ -298,7 +295,7 @@ Where ID=" + tab, p).Code > 0;
         private static void SaveLayout(XmlDocument doc, string table, string condition, bool user)
         {
             StringBuilder sql = new StringBuilder();
-            ParameterList p = user ? Me() : new ParameterList();
+            ParameterList p = user ? UserParam() : new ParameterList();
             int i = 0;
             foreach (XmlElement m in doc.DocumentElement.GetElementsByTagName("M"))
             {
@@ -318,7 +315,7 @@ Where ID=" + tab, p).Code > 0;
 
         private static string Join(string ids)
         {
-            string s = string.Join(",", IdList(ids).ConvertAll(i => i.ToString()).ToArray());
+            string s = IdString(ids);
             return s.Length == 0 ? "0" : s;
         }
     }

@@ -14,16 +14,9 @@ namespace COSystemLib.Ado
         {
         }
 
-        private static ParameterList Me()
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            return p;
-        }
-
         private static ParameterList Me(long id)
         {
-            ParameterList p = Me();
+            ParameterList p = UserParam();
             p.addParameter("@ID", SqlDbType.BigInt, 0, id);
             return p;
         }
@@ -33,7 +26,7 @@ namespace COSystemLib.Ado
         /// </summary>
         public DataTable findIMessage(string condition)
         {
-            return GetTable("Select A.* From System_TimeMessage A Where A.ToUserID=@UserID " + condition + " Order By A.WakeDateTime Desc,A.ID Desc", Me());
+            return GetTable("Select A.* From System_TimeMessage A Where A.ToUserID=@UserID " + condition + " Order By A.WakeDateTime Desc,A.ID Desc", UserParam());
         }
 
         /// <summary>
@@ -41,7 +34,7 @@ namespace COSystemLib.Ado
         /// </summary>
         public DataTable findIMessage(string condition, int top)
         {
-            return GetTable("Select Top " + top + " A.* From System_TimeMessage A Where A.ToUserID=@UserID " + condition + " Order By A.WakeDateTime,A.ID", Me());
+            return GetTable("Select Top " + top + " A.* From System_TimeMessage A Where A.ToUserID=@UserID " + condition + " Order By A.WakeDateTime,A.ID", UserParam());
         }
 
         /// <summary>
@@ -49,10 +42,10 @@ namespace COSystemLib.Ado
         /// </summary>
         public int delete(string ids)
         {
-            string list = string.Join(",", IdList(ids).ConvertAll(i => i.ToString()).ToArray());
+            string list = IdString(ids);
             if (list.Length == 0)
                 return -1;
-            return DataSource.Execute("Delete From System_TimeMessage Where ToUserID=@UserID And ID In (" + list + ")", Me()).Code < 0 ? -1 : 100;
+            return DataSource.Execute("Delete From System_TimeMessage Where ToUserID=@UserID And ID In (" + list + ")", UserParam()).Code < 0 ? -1 : 100;
         }
 
         /// <summary>
@@ -60,7 +53,7 @@ namespace COSystemLib.Ado
         /// </summary>
         public ReturnCode DelWake(string condition)
         {
-            return Exec("Delete From System_TimeMessage Where ID In (Select A.ID From System_TimeMessage A Where A.ToUserID=@UserID " + condition + ")", Me());
+            return Exec("Delete From System_TimeMessage Where ID In (Select A.ID From System_TimeMessage A Where A.ToUserID=@UserID " + condition + ")", UserParam());
         }
 
         /// <summary>
@@ -68,7 +61,7 @@ namespace COSystemLib.Ado
         /// </summary>
         public int getNoReadCount()
         {
-            return PublicFuction.CNullToInt(GetTable("Select Count(*) From System_TimeMessage Where ToUserID=@UserID And IsRead=0 And WakeDateTime<=GetDate()", Me()).Rows[0][0]);
+            return PublicFuction.CNullToInt(GetTable("Select Count(*) From System_TimeMessage Where ToUserID=@UserID And IsRead=0 And WakeDateTime<=GetDate()", UserParam()).Rows[0][0]);
         }
 
         /// <summary>
@@ -84,7 +77,7 @@ namespace COSystemLib.Ado
         /// </summary>
         public DataTable ReadWakeMessage()
         {
-            DataTable dt = GetTable("Select Top 1 * From System_TimeMessage Where ToUserID=@UserID And IsWake=0 And IsRead=0 And WakeDateTime<=GetDate() Order By WakeDateTime,ID", Me());
+            DataTable dt = GetTable("Select Top 1 * From System_TimeMessage Where ToUserID=@UserID And IsWake=0 And IsRead=0 And WakeDateTime<=GetDate() Order By WakeDateTime,ID", UserParam());
             if (dt.Rows.Count > 0)
                 SetWake(PublicFuction.CNullToInt64(dt.Rows[0]["ID"]));
             return dt;
@@ -111,7 +104,7 @@ namespace COSystemLib.Ado
         /// </summary>
         public ReturnCode SetWakeAll()
         {
-            return Exec("Update System_TimeMessage Set IsRead=1,IsWake=1 Where ToUserID=@UserID And IsRead=0 And WakeDateTime<=GetDate()", Me());
+            return Exec("Update System_TimeMessage Set IsRead=1,IsWake=1 Where ToUserID=@UserID And IsRead=0 And WakeDateTime<=GetDate()", UserParam());
         }
     }
 }

@@ -19,8 +19,7 @@ namespace COSystemLib.Ado
         /// </summary>
         public DataTable query()
         {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            ParameterList p = UserParam();
             return GetTable(@"Select W.MenuID,M.MenuName,M.URL From System_UserDeskWork W Inner Join System_Menu M On M.MenuID=W.MenuID
 Where W.UserID=@UserID Order By W.OrderID,W.ID", p);
         }
@@ -30,8 +29,7 @@ Where W.UserID=@UserID Order By W.OrderID,W.ID", p);
         /// </summary>
         public object Save(string menuIds, string flag)
         {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            ParameterList p = UserParam();
             StringBuilder sql = new StringBuilder("Delete From System_UserDeskWork Where UserID=@UserID\n");
             if (flag == "1")
             {

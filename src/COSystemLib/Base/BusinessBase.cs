@@ -133,6 +133,24 @@ namespace COSystemLib.Base
         }
 
         /// <summary>
+        /// 逗号分隔的编号列表整理为 SQL 的 IN 列表 "1,2,3"(忽略非数字项，没有时为空串)
+        /// </summary>
+        protected static string IdString(string ids)
+        {
+            return string.Join(",", IdList(ids).ConvertAll(i => i.ToString()).ToArray());
+        }
+
+        /// <summary>
+        /// 参数 @UserID 为当前用户
+        /// </summary>
+        protected static ParameterList UserParam()
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@UserID", SqlDbType.BigInt, 0, COSystemLib.Ado.SystemUsers.UserID);
+            return p;
+        }
+
+        /// <summary>
         /// 删除用户在表 table 中的原有编号，再逐个插入 ids(逗号分隔)中的编号到列 column
         /// </summary>
         protected static ReturnCode ReplaceUserIds(string table, string column, long userId, string ids)

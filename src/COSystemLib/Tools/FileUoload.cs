@@ -105,10 +105,7 @@ namespace COSystemLib.Tools
                     }
                     lastId = new SystemFile().add(fileId.ToString(), fileName, savePath + serverName);
                     if (fileId <= 0)
-                    {
-                        string ids = PublicFuction.CNullToStr(context.Session["UploadFileID"]);
-                        context.Session["UploadFileID"] = (ids.Length > 0 ? ids + "," : "") + lastId;
-                    }
+                        SystemFile.KeepUpload(lastId);
                 }
             }
             catch (Exception ex)

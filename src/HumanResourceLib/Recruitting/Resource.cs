@@ -134,7 +134,7 @@ From WEB_Resource A Where A.IsScroll=1" + Published + Readable(p) + " Order By A
         public int del(string ids)
         {
             ParameterList p = new ParameterList();
-            string list = string.Join(",", IdList(ids).ConvertAll(i => i.ToString()).ToArray());
+            string list = IdString(ids);
             if (list.Length == 0)
                 return -1;
             ReturnCode rc = COSystemLib.DataSource.Execute(@"Delete From System_RelateUser Where TableName='WEB_Resource' And RecordID In (" + list + @")
