@@ -64,6 +64,7 @@ create table "System_Users" (
     "Sex" smallint,
     "Birthday" timestamp,
     "IsDifficulty" smallint,
+    "BeginWorkDate" timestamp,
     "Post" bigint,
     "Business" bigint,
     "PostTitle" varchar(50),

@@ -58,3 +58,42 @@ insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer",
 
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") values
     (1, '100508', '11111', 0);
+
+-- 提醒类型(提醒设置的类型)与墓位状态(Remark 为 10 位状态码，ParamValue 为颜色)
+insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamInModel", "ParamType") values
+    (90100515, '提醒类型', '系统管理', 1),
+    (20050510, '墓位状态', '墓园管理', 1)
+on conflict do nothing;
+
+insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "Remark") values
+    (90100515, 1, '1', '员工生日', 1, null),
+    (90100515, 2, '2', '合同到期', 2, null),
+    (90100515, 3, '3', '试用期到期', 3, null),
+    (90100515, 4, '4', '证书到期', 4, null),
+    (90100515, 18, '18', '待收款', 18, null),
+    (90100515, 20, '20', '预留到期', 20, null),
+    (20050510, 1, '#33CC33', '可售', 1, '1000000000'),
+    (20050510, 2, '#FF3333', '已售', 2, '2000000000'),
+    (20050510, 3, '#FFCC00', '预定', 3, '1100000000'),
+    (20050510, 4, '#3399FF', '预留', 4, '1010000000');
+
+insert into "System_WakeSetup" ("WakeType", "Roles", "RolesName", "TimeType", "BeforeDays") values
+    (1, ',1,', '系统管理员', 0, 3),
+    (18, ',1,', '系统管理员', 0, 7),
+    (20, ',1,', '系统管理员', 0, 24);
+
+-- 首页概况与待审核(桌面模块)
+insert into "System_DeskModule" ("ID", "ModuleName", "ModuleUrl", "Height", "OrderID") values
+    (16, '首页概况', '~/OfficeManagement/UserControls/HomePageOverview.ascx', 160, 16),
+    (17, '待审核', '~/OfficeManagement/UserControls/ReminderNeedCheck.ascx', 200, 17);
+select setval(pg_get_serial_sequence('"System_DeskModule"', 'ID'), (select max("ID") from "System_DeskModule"));
+
+insert into "System_RoleDesk" ("RoleID", "ModuleID", "Area", "Flag", "OrderID") values
+    (1, 16, 1, 1, 0);
+
+-- 首页概况与待审核所查的权限：人事(104005，员工档案 10400510)、知识(9005)、合同审核(201610)；菜单随各自的模块而来
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight") values
+    (1, '104005', '11111', 0),
+    (1, '10400510', '11111', 0),
+    (1, '9005', '11111', 0),
+    (1, '201610', '11111', 0);

@@ -66,6 +66,7 @@ namespace WebRoot.OfficeManagement {
                     "left join Crm_HouseInfo b on b.ID = a.HouseID \r\n" +
                     "left join Lmgl_Charge_Negotiation c on c.ID = a.NegotiationID \r\n" +
                     "left join Lmgl_Tenement_CustomerInfo d on d.ID = c.CustomerID \r\n" +
+                    "left join CRM_RoomInfo g on g.HouseID = a.HouseID \r\n" +
                     "where a.IsCanceled = 0 and a.IsObligate = 1  \r\n" +
                     "and dbo.Get_RoomStatusName (g.RoomStatus) = ''预留'' \r\n" +
                     "and a.HouseID not in (select HouseID from Lmgl_Charge_TombBuy where IsCanceled = 0) \r\n" +
