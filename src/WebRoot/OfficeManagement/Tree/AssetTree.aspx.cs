@@ -11,6 +11,9 @@ using COSystemLib.Business;
 
 namespace WebRoot.OfficeManagement.Tree
 {
+	// WebRoot.Item(PageData) 与 COSystemLib.Business.Item 同名，这里取分类树的结点
+	using Item = COSystemLib.Business.Item;
+
 	/// <summary>
 	/// AssetTree 的摘要说明。
 	/// </summary>
