@@ -14,8 +14,12 @@ insert into "Wygl_Equip_Class" ("ID", "ParentID", "AncestorID", "Name", "OrderID
     (1, 0, '|', '电梯', 1, '台'), (2, 1, '|1|', '客梯', 1, '台'), (3, 0, '|', '给排水', 2, '套'), (4, 3, '|3|', '水泵', 1, '台');
 insert into "Wygl_Equip_Equip" ("ID", "EquipID", "EquipName", "ClassID", "HouseID") values
     (1, 'E001', '1号客梯', 2, 1), (2, 'E002', '2号客梯', 2, 2), (3, 'P001', '生活水泵', 4, 1);
-insert into "Wygl_StoreHouse_MaterialClass" ("ID", "ParentID", "ClassName", "OrderID") values
-    (1, 0, '五金', 1), (2, 1, '螺丝', 1), (3, 0, '电料', 2);
+-- 物料分类由仓库的种子数据给出时不再加
+with c1 as (insert into "Wygl_StoreHouse_MaterialClass" ("ParentID", "ClassName", "AncestorID")
+        select 0, '五金', '|0|' where not exists (select 1 from "Wygl_StoreHouse_MaterialClass") returning "ID")
+insert into "Wygl_StoreHouse_MaterialClass" ("ParentID", "ClassName", "AncestorID")
+select "ID", '紧固件', '|' || "ID" || '|' from c1
+union all select 0, '清洁用品', '|0|' from c1;
 insert into "Wygl_Rent_ContractCheckItem" ("ID", "ParentID", "CheckItemName", "OrderID") values
     (1, 0, '钥匙', 1), (2, 1, '大门钥匙', 1), (3, 0, '水电表', 2), (4, 3, '电表读数', 1);
 insert into "Exam_TestPaper" ("ID", "TestPaperName", "IsTestee") values
@@ -30,7 +34,7 @@ insert into "Register_ClassSystemUser" ("ClassID", "UserID") values (1, 2);
 select setval(pg_get_serial_sequence('"' || t || '"', c), 100)
 from (values ('Archives_Catalog', 'ArchivesId'), ('Knowledge_Directory', 'DirID'), ('Asset_Class', 'ID'),
     ('Asset_ConsumablesClass', 'ID'), ('Contract_Catalog', 'ID'), ('Wygl_Equip_Class', 'ID'), ('Wygl_Equip_Equip', 'ID'),
-    ('Wygl_StoreHouse_MaterialClass', 'ID'), ('Wygl_Rent_ContractCheckItem', 'ID'), ('Exam_TestPaper', 'ID'),
+    ('Wygl_Rent_ContractCheckItem', 'ID'), ('Exam_TestPaper', 'ID'),
     ('Register_TrainingClass', 'ID')) as s(t, c);
 
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamType") values (5, '学历', 0)

@@ -31,13 +31,13 @@ namespace WebRoot.Tests
             var trees = new Dictionary<string, string>
             {
                 { "/OfficeManagement/Tree/ACatologTree.aspx", "文书档案<档案类别 行政文书<文书档案 会计档案<档案类别" },
-                { "/OfficeManagement/Tree/ACatologTree2.aspx", "文书档案<档案类别 行政文书<文书档案" },
-                { "/OfficeManagement/Tree/ACatologTree3.aspx", "文书档案<档案类别 行政文书<文书档案" },
+                { "/OfficeManagement/Tree/ACatologTree2.aspx", "文书档案<档案类别 行政文书<文书档案 会计档案<档案类别" },
+                { "/OfficeManagement/Tree/ACatologTree3.aspx", "文书档案<档案类别 行政文书<文书档案 会计档案<档案类别" },
                 { "/OfficeManagement/Tree/AssetTree.aspx", "办公设备<分类 电脑<办公设备 车辆<分类" },
                 { "/OfficeManagement/Tree/ConsumablesTree.aspx", "办公用品<易耗品分类 纸张<办公用品 清洁用品<易耗品分类" },
                 { "/OfficeManagement/Tree/ContractCatalogTree.aspx", "销售合同<合同分类 墓穴销售合同<销售合同 采购合同<合同分类" },
                 { "/OfficeManagement/Tree/DirectoryTree.aspx?F=View", "公司新闻<信息中心 规章制度<信息中心 行政制度<规章制度" },
-                { "/OfficeManagement/Tree/MaterialClassTree.aspx", "五金<物料分类 螺丝<五金 电料<物料分类" },
+                { "/OfficeManagement/Tree/MaterialClassTree.aspx", "五金<物料分类 紧固件<五金 清洁用品<物料分类" },
                 { "/OfficeManagement/Tree/RentContCheckItemTree.aspx", "钥匙<交接项 大门钥匙<钥匙 水电表<交接项 电表读数<水电表" },
                 { "/OfficeManagement/Tree/trainingClassTree.aspx", "管理类<课程分类 领导力<管理类 技能类<课程分类 电工<技能类" },
                 { "/PropertyManagement/Equip/Equip/EquipTree.aspx", "电梯<设备分类 客梯<电梯 给排水<设备分类 水泵<给排水" },

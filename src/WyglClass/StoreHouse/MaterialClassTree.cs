@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using COSystemLib.Base;
-using COSystemLib.Business;
 
 namespace WyglClass.StoreHouse
 {
@@ -10,14 +9,14 @@ namespace WyglClass.StoreHouse
     /// </summary>
     public class MaterialClassItem
     {
-        public long ID;
-        public long ParentID;
+        public int ID;
+        public int ParentID;
         public string ClassName = "";
         public MaterialClassItem[] Childs = new MaterialClassItem[0];
     }
 
     /// <summary>
-    /// 物料分类(Wygl_StoreHouse_MaterialClass)树：ParentID 为 0 的是顶级分类，各级按 OrderID 排列
+    /// 物料分类树(Wygl_StoreHouse_MaterialClass)；Root 的 ID 为 0，其下为顶级分类(ParentID 0)
     /// </summary>
     public class MaterialClassTree
     {
@@ -25,15 +24,34 @@ namespace WyglClass.StoreHouse
 
         public MaterialClassTree()
         {
-            List<MaterialClassItem> items = new List<MaterialClassItem>();
-            foreach (DataRow dr in BusinessBase.GetTable("Select ID,ParentID,ClassName From Wygl_StoreHouse_MaterialClass Order By OrderID,ID", null).Rows)
-                items.Add(new MaterialClassItem { ID = PublicFuction.CNullToInt64(dr["ID"]), ParentID = PublicFuction.CNullToInt64(dr["ParentID"]), ClassName = PublicFuction.CNullToStr(dr["ClassName"]) });
-            root.Childs = TreeLink.Link(items, i => i.ID, i => i.ParentID, (i, c) => i.Childs = c, 0L);
+            DataTable dt = BusinessBase.GetTable("Select ID,ParentID,ClassName From Wygl_StoreHouse_MaterialClass Order By ParentID,ID", null);
+            Dictionary<int, List<MaterialClassItem>> childs = new Dictionary<int, List<MaterialClassItem>>();
+            foreach (DataRow r in dt.Rows)
+            {
+                MaterialClassItem item = new MaterialClassItem();
+                item.ID = PublicFuction.CNullToInt(r["ID"]);
+                item.ParentID = PublicFuction.CNullToInt(r["ParentID"]);
+                item.ClassName = PublicFuction.CNullToStr(r["ClassName"]);
+                if (!childs.ContainsKey(item.ParentID))
+                    childs[item.ParentID] = new List<MaterialClassItem>();
+                childs[item.ParentID].Add(item);
+            }
+            Link(root, childs);
         }
 
         public MaterialClassItem Root
         {
             get { return root; }
+        }
+
+        private static void Link(MaterialClassItem parent, Dictionary<int, List<MaterialClassItem>> childs)
+        {
+            List<MaterialClassItem> list;
+            if (!childs.TryGetValue(parent.ID, out list))
+                return;
+            foreach (MaterialClassItem item in list)
+                Link(item, childs);
+            parent.Childs = list.ToArray();
         }
     }
 }
