@@ -81,7 +81,7 @@ namespace WebRoot.SystemManager.system
 			{
 				if(paramType.Equals("1"))//单值
 				{
-					Server.Transfer("ParamValueEdit.aspx?paramtypeid="+paramTypeID);
+					Server.Transfer("~/OfficeManagement/SystemManager/system/ParamValueEdit.aspx?paramtypeid="+paramTypeID);
 				}
 				else//多值
 				{

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using COSystemLib.Web;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 

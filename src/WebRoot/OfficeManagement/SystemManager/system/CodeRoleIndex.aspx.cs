@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using COSystemLib;
 using COSystemLib.Base;
-using AdministrationLib.Sys;
 
 namespace WebRoot.OfficeManagement.SystemManager.system
 {

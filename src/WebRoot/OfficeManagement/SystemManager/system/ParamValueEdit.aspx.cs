@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using COSystemLib.Web;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 
@@ -295,7 +294,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 
 		private void Button4_Click(object sender, System.EventArgs e)
 		{
-			Server.Transfer("ParamTypeQueryList.aspx");
+			Server.Transfer("~/SystemManager/system/ParamTypeQueryList.aspx");
 		}
 
 		private void btnSave_Click(object sender, System.EventArgs e)

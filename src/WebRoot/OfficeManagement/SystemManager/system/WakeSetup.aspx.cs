@@ -4,7 +4,6 @@ using COSystemLib.Base;
 using COSystemLib.Ado;
 using COSystemLib;
 using System.Text;
-using COSystemLib.Atts;
 
 namespace WebRoot.OfficeManagement.SystemManager.system
 {
