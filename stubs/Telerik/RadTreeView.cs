@@ -1,10 +1,9 @@
-// Stand-in for Telerik's RadTreeView: renders its nodes as nested lists, check boxes (named after the tree) on
-// checkable nodes, and expands a ServerSideCallBack node by asking the same page for its children
-// (?RadTreeView=<tree>&RadTreeNode=<value>): the page sees IsCallBack, the tree raises NodeExpand and answers
-// the children's HTML.
+// Stand-in for Telerik's RadTreeView: renders its nodes as nested lists (the text in a span.RadText titled with
+// the node's ToolTip; ImageUrl is not drawn), check boxes (named after the tree) on checkable nodes, and expands
+// a ServerSideCallBack node by asking the same page for its children (?RadTreeView=<tree>&RadTreeNode=<value>):
+// the page sees IsCallBack, the tree raises NodeExpand and answers the children's HTML.
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Text;
 using System.Web;
 using System.Web.UI;
@@ -17,14 +16,14 @@ namespace Telerik.WebControls
 
     public class RadTreeNodeCollection : List<RadTreeNode> { }
 
-    public class RadTreeNode
+    public class RadTreeNode : WebControl
     {
         public string Text = "";
         public string Value = "";
+        public string ImageUrl = "";
         public bool Checkable = true;
         public bool Expanded;
         public ExpandMode ExpandMode = ExpandMode.ClientSide;
-        public readonly NameValueCollection Attributes = new NameValueCollection();
         public readonly RadTreeNodeCollection Nodes = new RadTreeNodeCollection();
     }
 
@@ -89,13 +88,13 @@ namespace Telerik.WebControls
                 bool lazy = n.ExpandMode == ExpandMode.ServerSideCallBack && n.Nodes.Count == 0;
                 bool parent = lazy || n.Nodes.Count > 0;
                 sb.Append("<li data-value=\"" + HttpUtility.HtmlAttributeEncode(n.Value) + "\"" + (lazy ? " data-load=\"1\"" : ""));
-                foreach (string key in n.Attributes.AllKeys)
+                foreach (string key in n.Attributes.Keys)
                     sb.Append(" data-" + HttpUtility.HtmlAttributeEncode(key.ToLowerInvariant()) + "=\"" + HttpUtility.HtmlAttributeEncode(n.Attributes[key]) + "\"");
                 sb.Append(">");
                 sb.Append(parent ? "<span class=\"RadToggle\" style=\"cursor:pointer\">" + (n.Expanded ? "−" : "+") + "</span> " : "<span>　</span> ");
                 if (CheckBoxes && n.Checkable)
                     sb.Append("<input type=\"checkbox\" name=\"" + UniqueID + "\" value=\"" + HttpUtility.HtmlAttributeEncode(n.Value) + "\" data-text=\"" + HttpUtility.HtmlAttributeEncode(n.Text) + "\" /> ");
-                sb.Append(HttpUtility.HtmlEncode(n.Text));
+                sb.Append("<span class=\"RadText\" title=\"" + HttpUtility.HtmlAttributeEncode(n.ToolTip) + "\">" + HttpUtility.HtmlEncode(n.Text) + "</span>");
                 if (parent)
                 {
                     sb.Append("<ul" + (n.Expanded ? "" : " style=\"display:none\"") + ">");

@@ -6,9 +6,9 @@
 //   new WebFXLoadTreeItem(text, src, action[, parent, icon, openIcon]) children loaded on first expand
 //   new WebFXLoadTreeItem(id, text, src, action, parent, icon, openIcon[, ...])  (with a leading id)
 //   node.add(child), node.expand(), node.collapse(), node.toggle(), tree.setBehavior(name)
-// src answers <tree><tree id="" text="" src="" action="" icon="" openIcon=""/>...</tree>; a child whose
-// src is empty or "null" is a leaf. Icons are not drawn. With webFXTreeConfig.checkbox = true each item
-// gets <input type="checkbox" class="webfx-check" value="<item.value>">.
+// src answers <tree><tree id="" text="" src="" action="" icon="" openIcon="" title=""/>...</tree>; a child
+// whose src is empty or "null" is a leaf; title is the item's tooltip. Icons are not drawn. With
+// webFXTreeConfig.checkbox = true each item gets <input type="checkbox" class="webfx-check" value="<item.value>">.
 var webFXTreeConfig = { checkbox: false, loadingText: '加载中...', loadErrorText: '加载失败' };
 
 var webFXTreeHandler = {
@@ -104,6 +104,7 @@ WebFXTreeAbstractNode.prototype.toString = function () {
     if (webFXTreeConfig.checkbox && this.value != null && this.value !== '')
         h.push('<input type="checkbox" class="webfx-check" value="' + String(this.value).replace(/"/g, '&quot;') + '" />');
     h.push('<a id="' + this.id + '-anchor" href="' + (this.action ? this.action.replace(/"/g, '&quot;') : 'javascript:void(0)') + '"'
+        + (this.title ? ' title="' + this.title.replace(/&/g, '&amp;').replace(/"/g, '&quot;') + '"' : '')
         + ' onclick="webFXTreeHandler.select(\'' + this.id + '\')">' + this.text + '</a>');
     h.push('<div id="' + this.id + '-cont" style="padding-left:16px;display:' + (this.open ? 'block' : 'none') + '">');
     for (var i = 0; i < this.childNodes.length; i++) h.push(this.childNodes[i].toString());
@@ -189,6 +190,7 @@ WebFXLoadTreeItem.prototype.load = function () {
             if (src && src != 'null') node = new WebFXLoadTreeItem(text, src, c.getAttribute('action'));
             else node = new WebFXTreeItem(text, c.getAttribute('action') || '');
             node.value = c.getAttribute('id');
+            node.title = c.getAttribute('title') || '';
             self.add(node);
         }
         self.updateToggle();

@@ -58,5 +58,19 @@ Insert Into System_RoleSpecialValue(TypeID,RoleID,TypeValue) Values(@TypeID,@Rol
             DataSource.Query("Select TypeValue From System_RoleSpecialValue Where RoleID=@RoleID And TypeID=@TypeID", param, dt);
             return dt;
         }
+
+        /// <summary>
+        /// 树节点的图标文件名：墓位(5 类)按墓位状态(参数 20050510：第1位 1 可售、2 已售，第2位 1 预定，第3位 1 预留)，其他为目录
+        /// </summary>
+        public static string GetIcon(string ResKind, string RoomStatus)
+        {
+            if (PublicFuction.CNullToStr(ResKind) != "5")
+                return "folder.gif";
+            string s = PublicFuction.CNullToStr(RoomStatus).PadRight(10, '0');
+            if (s[0] == '2') return "tomb_sold.gif";
+            if (s[1] == '1') return "tomb_booked.gif";
+            if (s[2] == '1') return "tomb_reserved.gif";
+            return s[0] == '1' ? "tomb_sale.gif" : "tomb.gif";
+        }
     }
 }

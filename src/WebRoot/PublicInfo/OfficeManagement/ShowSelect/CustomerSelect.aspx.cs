@@ -10,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using WyglClass;
-using WyglClass.Member;
 using WyglClass.House;
 using WyglClass.Tenement;
 using COSystemLib;
