@@ -21,5 +21,22 @@ namespace WyglClass.Tenement
             if (rc.Code < 0)
                 throw new Exception(rc.Summary);
         }
+
+        /// <summary>
+        /// 表中的电话列(MobilePhone、HomePhone、WorkPhone、Fax)解密为明文；不是密文的原样保留
+        /// </summary>
+        public DataTable DecryptPhone(DataTable dt)
+        {
+            foreach (string name in new string[] { "MobilePhone", "HomePhone", "WorkPhone", "Fax" })
+            {
+                if (!dt.Columns.Contains(name))
+                    continue;
+                dt.Columns[name].ReadOnly = false;
+                foreach (DataRow r in dt.Rows)
+                    if (r[name] is string)
+                        r[name] = PublicFuction.Decrypt((string)r[name]);
+            }
+            return dt;
+        }
     }
 }

@@ -10,7 +10,6 @@ using COSystemLib.Ado;
 using COSystemLib.Business;
 
 using WyglClass.StoreHouse;
-using WyglClass.StoreHouse.Base;
 
 
 namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
