@@ -77,7 +77,7 @@ alter table "Crm_HouseInfo" add column if not exists "ResID" varchar(50);
 alter table "Crm_HouseInfo" add column if not exists "OrderID" int default 0;
 alter table "Crm_HouseInfo" add column if not exists "ResComment" varchar(500);
 alter table "Crm_HouseInfo" add column if not exists "OrderStr" varchar(100);
-alter table "Crm_HouseInfo" add column if not exists "DepartmentID" varchar(50);
+alter table "Crm_HouseInfo" add column if not exists "DepartmentID" bigint;
 alter table "Crm_HouseInfo" add column if not exists "PrecinctID" bigint default 0;
 alter table "Crm_HouseInfo" add column if not exists "Level" int default 0;
 alter table "Crm_HouseInfo" add column if not exists "PinYin" varchar(200);
