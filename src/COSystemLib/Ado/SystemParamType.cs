@@ -5,18 +5,35 @@ using COSystemLib.Base;
 namespace COSystemLib.Ado
 {
     /// <summary>
-    /// 系统参数类型(System_ParamType)
+    /// 系统参数类型(System_ParamType)：ParamType 1 为可维护的单值参数，其他为只读
     /// </summary>
-    public class SystemParamType
+    public class SystemParamType : BusinessBase
     {
+        public SystemParamType()
+            : base("System_ParamType", "ParamTypeID", "ParamTypeID")
+        {
+        }
+
+        /// <summary>
+        /// 参数类型列表，where 为 " And ..." 形式的条件；结果也作为当前数据
+        /// </summary>
+        public DataTable findAll(string where)
+        {
+            ReturnCode rc = Fill("Select * From System_ParamType Where 1=1" + where + " Order By ParamInModel,ParamTypeID", null);
+            if (rc.Code < 0)
+                throw new Exception(rc.Summary);
+            return Datatable;
+        }
+
         /// <summary>
         /// 该类型的参数值
         /// </summary>
         public SystemParamValue getValues(string paramTypeId)
         {
             SystemParamValue values = new SystemParamValue();
-            values.Data.Tables.Clear();
-            values.Data.Tables.Add(values.queryParam(PublicFuction.CNullToInt64(paramTypeId)));
+            ReturnCode rc = values.findByType(paramTypeId);
+            if (rc.Code < 0)
+                throw new Exception(rc.Summary);
             return values;
         }
     }

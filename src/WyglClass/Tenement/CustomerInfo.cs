@@ -23,6 +23,17 @@ namespace WyglClass.Tenement
         }
 
         /// <summary>
+        /// 用户管理的部门(System_Users.ManageDepartmentsID，逗号分隔的部门编号，空为不限)；用户不存在时为 "0"
+        /// </summary>
+        public string getManagerDepart(string UserID)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CStrToInt64(UserID));
+            DataTable dt = BusinessBase.GetTable("Select ManageDepartmentsID From System_Users Where UserID=@UserID", p);
+            return dt.Rows.Count == 0 ? "0" : PublicFuction.CNullToStr(dt.Rows[0][0]);
+        }
+
+        /// <summary>
         /// 表中的电话列(MobilePhone、HomePhone、WorkPhone、Fax)解密为明文；不是密文的原样保留
         /// </summary>
         public DataTable DecryptPhone(DataTable dt)
