@@ -55,7 +55,7 @@ insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "P
 with p as (insert into "Crm_HouseInfo" ("ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "ResID", "OrderID", "Level", "PinYin", "PY")
            values (0, '福寿园', '福寿园', '|0|', '1', '01', 1, 1, 'fushouyuan', 'FSY') returning "ID"),
      y as (insert into "Crm_HouseInfo" ("ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "ResID", "OrderID", "PrecinctID", "Level")
-           select "ID", '松苑', '福寿园-松苑', '|' || "ID" || '|', '2', '01', 1, "ID", 2 from p returning "ID", "AncestorID", "PrecinctID"),
+           select "ID", '松苑', '福寿园-松苑', '|0|' || "ID" || '|', '2', '01', 1, "ID", 2 from p returning "ID", "AncestorID", "PrecinctID"),
      q as (insert into "Crm_HouseInfo" ("ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "ResID", "OrderID", "PrecinctID", "Level")
            select "ID", '一区', '福寿园-松苑-一区', "AncestorID" || "ID" || '|', '3', '01', 1, "PrecinctID", 3 from y returning "ID", "AncestorID", "PrecinctID"),
      r as (insert into "Crm_HouseInfo" ("ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "ResID", "OrderID", "PrecinctID", "Level")

@@ -48,5 +48,20 @@ namespace COSystemLib
             }
             return sb.ToString();
         }
+
+        private System.Web.SessionState.HttpSessionState session;
+
+        public PublicFrame(System.Web.SessionState.HttpSessionState Session)
+        {
+            session = Session;
+        }
+
+        /// <summary>
+        /// 当前用户是否超级操作员(系统管理员，UserID 为 1)：可见全部房产
+        /// </summary>
+        public bool IsSuperOperator()
+        {
+            return session != null && Base.PublicFuction.CNullToStr(session["UserID"]) == "1";
+        }
     }
 }

@@ -6,7 +6,7 @@ using COSystemLib.Base;
 namespace WebRoot.MemberCS
 {
     /// <summary>
-    /// 会员中心的操作员权限：超级操作员(系统管理员角色的成员)不受会所、房产授权限制
+    /// 会员中心的操作员权限：超级操作员(同 PublicFrame 的)不受会所、房产授权限制
     /// </summary>
     public class MemberTools
     {
@@ -19,11 +19,7 @@ namespace WebRoot.MemberCS
 
         public bool IsSuperOperator()
         {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(Session["UserID"]));
-            DataTable dt = new DataTable();
-            DataSource.Query("Select 1 From System_RoleUser Where RoleID=1 And UserID=@UserID", p, dt);
-            return dt.Rows.Count > 0;
+            return new PublicFrame(Session).IsSuperOperator();
         }
 
         /// <summary>
