@@ -8,7 +8,7 @@ namespace COSystemLib
     /// <summary>
     /// 把系统参数或任意表的数据填入下拉框、列表框和单选列表
     /// </summary>
-    public class BindData
+    public partial class BindData
     {
         public BindData()
         {

@@ -10,7 +10,7 @@ namespace COSystemLib.Ado
     /// 部门(System_Department)：DepartmentID 为部门编号，FatherDepartmentID 为上级部门编号(顶级为 0)，
     /// AncestorID 为上级路径(不含本部门，如 '|0|1|')，AncestorName 为含本部门的全称(如 '总公司->财务部')
     /// </summary>
-    public class SystemDepartment : BusinessBase
+    public partial class SystemDepartment : BusinessBase
     {
         private const string Columns = @"A.ID,A.DepartmentID,A.DepartmentName,A.deptAbbreviation,A.FatherDepartmentID,A.AncestorID,A.AncestorName,
 A.UserID,A.Remark,A.fixedPersons,A.TypeID,A.KindID,A.LevelID,A.IsManage,A.NCCode,A.OrderID,A.Status";

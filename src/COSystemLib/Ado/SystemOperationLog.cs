@@ -8,7 +8,7 @@ namespace COSystemLib.Ado
     /// <summary>
     /// 操作日志(System_OperationLog)
     /// </summary>
-    public class SystemOperationLog : BusinessBase
+    public partial class SystemOperationLog : BusinessBase
     {
         public SystemOperationLog()
             : base("System_OperationLog", "ID", "ID")

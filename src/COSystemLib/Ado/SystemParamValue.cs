@@ -8,7 +8,7 @@ namespace COSystemLib.Ado
     /// <summary>
     /// 系统参数值(System_ParamValue)
     /// </summary>
-    public class SystemParamValue : BusinessBase
+    public partial class SystemParamValue : BusinessBase
     {
         private static readonly Regex idList = new Regex("^[0-9', ]*$");
 

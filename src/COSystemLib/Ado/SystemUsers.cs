@@ -11,7 +11,7 @@ namespace COSystemLib.Ado
     /// <summary>
     /// 系统用户(System_Users)：ID 为记录号，UserID 为员工编号
     /// </summary>
-    public class SystemUsers : BusinessBase
+    public partial class SystemUsers : BusinessBase
     {
         /// <summary>
         /// 用户及其部门，A 为用户表，B 为部门表

@@ -11,7 +11,7 @@ namespace COSystemLib.Base
     /// <summary>
     /// 公共函数：类型转换、提示、业务编码、加密
     /// </summary>
-    public class PublicFuction
+    public partial class PublicFuction
     {
         #region 类型转换
         public static string CNullToStr(object obj)

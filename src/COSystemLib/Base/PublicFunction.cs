@@ -10,7 +10,7 @@ namespace COSystemLib.Base
     /// <summary>
     /// 公共函数：JSON、脚本输出、escape/unescape
     /// </summary>
-    public class PublicFunction
+    public partial class PublicFunction
     {
         /// <summary>
         /// 条件串中的分隔符

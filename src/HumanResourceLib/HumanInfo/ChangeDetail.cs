@@ -7,7 +7,7 @@ namespace HumanResourceLib.HumanInfo
     /// <summary>
     /// 员工变动记录(HR_ChangeDetail)：调动前后的部门、岗位、职务、薪级
     /// </summary>
-    public class ChangeDetail : BusinessBase
+    public partial class ChangeDetail : BusinessBase
     {
         public ChangeDetail()
             : base("HR_ChangeDetail", "ID", "ID")
