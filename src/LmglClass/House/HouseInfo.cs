@@ -7,7 +7,7 @@ namespace LmglClass.House
     /// <summary>
     /// 墓位(房产)信息
     /// </summary>
-    public class HouseInfo
+    public partial class HouseInfo
     {
         /// <summary>
         /// 墓位状态特殊角色的特殊权限类型
