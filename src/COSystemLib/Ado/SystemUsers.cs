@@ -14,10 +14,15 @@ namespace COSystemLib.Ado
     public partial class SystemUsers : BusinessBase
     {
         /// <summary>
-        /// 用户及其部门，A 为用户表，B 为部门表
+        /// 用户及其部门、岗位、职务、薪资级别的名称与离职原因，A 为用户表，B 为部门表
         /// </summary>
-        private const string UserSql = @"Select A.*,B.DepartmentName,B.AncestorName From System_Users A
-Left Join System_Department B On A.DepartmentID=B.DepartmentID Where 1=1 ";
+        private const string UserSql = @"Select A.*,B.DepartmentName,B.AncestorName,P.ParamValueName As PostName,Z.ParamValueName As BusinessName,
+S.ParamValueName As SalaryLevelName,(Select top 1 C.DimissionReason From HR_ChangeDetail C Where C.UserID=A.UserID And C.TypeID In (4,6) Order By C.ID Desc) As DimissionReason
+From System_Users A
+Left Join System_Department B On A.DepartmentID=B.DepartmentID
+Left Join System_ParamValue P On P.ParamTypeID=30 And P.ParamValueID=A.Post
+Left Join System_ParamValue Z On Z.ParamTypeID=10400501 And Z.ParamValueID=A.Business
+Left Join System_ParamValue S On S.ParamTypeID=27 And S.ParamValueID=A.SalaryLevel Where 1=1 ";
 
         public SystemUsers()
             : base("System_Users", "ID", "UserID")

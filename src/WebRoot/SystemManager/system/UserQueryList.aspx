@@ -39,7 +39,7 @@ function search() {
         + '§@UserStatus∝' + val('userStatus') + '§@RoleID∝' + val('RoleID') + '§', 1);
 }
 function doEdit(id) { location = '../../OfficeManagement/SystemManager/system/UserEdit.aspx?id=' + id + '&departmentid=' + deptId; }
-function doAdd() { location = '../../OfficeManagement/HumanResource/HumanInfo/UserAdd.aspx?departmentid=' + deptId; }
+function doAdd() { location = '../../OfficeManagement/HumanResource/HumanInfo/UserAdd0.aspx'; }
 function doSetDepartment() { location = '../../OfficeManagement/SystemManager/system/DepartmentUserPower.aspx?DepartmentID=' + deptId; }
 function doDel(id) { if (confirm('彻底删除该员工？')) say(P.Del(id)); }
 function doMove(uid) { if (confirm('从本部门范围内移除该员工？')) { var r = P.Move(uid, deptId || 0); alert(unescape(r.value) > 0 ? '已移除' : '移除失败'); grid.load(null, null); } }

@@ -259,9 +259,9 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 					"      Select UserID FROM System_Users A \n" +
 					"      Left Join ( \n" +
 					"\t        Select top 1 BeForeDays ,TimeType FROM System_WakeSetup Where ID IN( \n" +
-					"\t\t\t    Select top 1 ID From System_WakeSetup Where WakeType='3'  And Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + sessionUserID + " )  Order By ID Desc  \n" +
+					"\t\t\t    Select Max(ID) From System_WakeSetup Where WakeType='3'  And Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + sessionUserID + " )  \n" +
 					"\t\t\t\tUNION\n" +
-					"\t\t\t\tSelect top 1 ID From System_WakeSetup Where WakeType='3'  Order By ID Desc\n" +
+					"\t\t\t\tSelect Max(ID) From System_WakeSetup Where WakeType='3' \n" +
 					"\t\t\t)\n" +
 					"\t\t) B On 1=1\t\t\n" +
 					"\t\tWhere DATEDIFF(week,GetDate(),A.BeginWorkDate)=0 And B.TimeType='1' \n" +
@@ -269,9 +269,9 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 					"\t\tSelect A.UserID FROM System_Users A\n" +
 					"\t\tLeft Join (\n" +
 					"\t\t\tSelect top 1 BeForeDays ,TimeType FROM System_WakeSetup Where ID IN(\n" +
-					"\t\t\t\tSelect top 1 ID From System_WakeSetup Where WakeType='3'  And  Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + sessionUserID + " )  Order By ID Desc \n" +
+					"\t\t\t\tSelect Max(ID) From System_WakeSetup Where WakeType='3'  And  Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + sessionUserID + " ) \n" +
 					"\t\t\t\tUNION\n" +
-					"\t\t\t\tSelect top 1 ID From System_WakeSetup Where WakeType='3'  Order By ID Desc\n" +
+					"\t\t\t\tSelect Max(ID) From System_WakeSetup Where WakeType='3' \n" +
 					"\t\t\t)\n" +
 					"\t\t) B On 1=1\t\n" +
 					"\t\tWhere DATEDIFF(month,GetDate(),A.BeginWorkDate)=0 And B.TimeType='2' \n" +
@@ -279,9 +279,9 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 					"\t\tSelect A.UserID FROM System_Users A \n" +
 					"\t\tLeft Join (\n" +
 					"\t\t\tSelect top 1 BeForeDays ,TimeType FROM System_WakeSetup Where ID IN(\n" +
-					"\t\t\t\tSelect top 1 ID From System_WakeSetup Where WakeType='3'  And  Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + sessionUserID + " ) Order By ID Desc \n" +
+					"\t\t\t\tSelect Max(ID) From System_WakeSetup Where WakeType='3'  And  Roles IN (Select Convert(varchar(20),RoleID) From System_RoleUser Where UserID=" + sessionUserID + " ) \n" +
 					"\t\t\t\tUNION\n" +
-					"\t\t\t\tSelect top 1 ID From System_WakeSetup Where WakeType='3'  Order By ID Desc\n" +
+					"\t\t\t\tSelect Max(ID) From System_WakeSetup Where WakeType='3' \n" +
 					"\t\t\t)\n" +
 					"\t\t) B On 1=1\t\n" +
 					"\t\tWhere DATEDIFF(day,GetDate(),A.BeginWorkDate) <=B.BeForeDays And IsNull(B.TimeType,'0')='0' \n" +
