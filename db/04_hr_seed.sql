@@ -32,12 +32,6 @@ insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, m, '11111', 0 from unnest(array['104000', '10400510']) m
 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = m);
 
--- 管理员可见员工列表的薪资等级
-insert into "System_PageControlRoleRights" ("RoleID", "PageControlID", "ReadRight", "ModifyRight")
-select 1, c."ID", 1, 1 from "System_PageControl" c
-where c."PageID" = '10400510_01' and c."ControlName" = '薪资等级'
-  and not exists (select 1 from "System_PageControlRoleRights" r where r."RoleID" = 1 and r."PageControlID" = c."ID");
-
 -- 6 性别，27 薪资级别，31 员工状态，10405009 工种，10400504 居住类型；开关：10400550/1 按身份证与黑名单判断录用，
 -- 10400551/1 显示简历，10400527/1 显示备注与档案编号，10400528/1 显示部门全称，10400529/1 入职自动生成合同，
 -- 10400542/1 新增员工的第二步(0 基本信息)

@@ -13,7 +13,7 @@
 <asp:ValidationSummary id="ValidationSummary1" runat="server" />
 <table>
 <tr><td><asp:Label id="userNameLab" runat="server" Text="姓名" /></td>
-    <td><asp:TextBox id="userName" runat="server" /><input type="hidden" id="escapeUserName" runat="server" />
+    <td><asp:TextBox id="userName" runat="server" /><input type="text" id="escapeUserName" runat="server" style="display:none" />
     <asp:RequiredFieldValidator id="checkUserName" runat="server" ControlToValidate="userName" ErrorMessage="请输入姓名" Display="Dynamic" /></td></tr>
 <tr><td><asp:Label id="sexLab" runat="server" Text="性别" /></td><td><asp:DropDownList id="sex" runat="server" /></td></tr>
 <tr><td><asp:Label id="postTitleLab" runat="server" Text="身份证号" /></td>
@@ -21,7 +21,7 @@
     <asp:RequiredFieldValidator id="checkPostTitle" runat="server" ControlToValidate="postTitle" ErrorMessage="请输入身份证号" Display="Dynamic" /></td></tr>
 <tr><td><asp:Label id="birthdayLab" runat="server" Text="出生日期" /></td><td><asp:TextBox id="birthday" runat="server" placeholder="yyyy-mm-dd" /></td></tr>
 <tr><td><asp:Label id="departmentIdLab" runat="server" Text="部门" /></td>
-    <td><input type="text" id="txtDepartmentName" runat="server" /><input type="hidden" id="departmentId" runat="server" /><img id="cDepartmentID" runat="server" alt="" />
+    <td><input type="text" id="txtDepartmentName" runat="server" /><input type="text" id="departmentId" runat="server" style="display:none" /><img id="cDepartmentID" runat="server" alt="" />
     <asp:RequiredFieldValidator id="RequireddepartmentId" runat="server" ControlToValidate="txtDepartmentName" ErrorMessage="请选择部门" Display="Dynamic" /></td></tr>
 </table>
 <asp:Button id="btnNext" runat="server" Text="下一步" OnClick="btnNext_Click" OnClientClick="return beforeNext()" CausesValidation="false" />
