@@ -7,7 +7,7 @@
 <style>html, body { margin:0; height:100%; } iframe { border:0; height:100%; float:left; }</style>
 <script type="text/javascript">
 // 部门树点击部门时调用：右侧列出该部门的操作员
-function listInfo(id) { frames['main'].location = 'UserQueryList.aspx?departmentid=' + (id || ''); }
+function listInfo(id) { frames['main'].location = location.href.replace(/[^/]*$/, '') + 'UserQueryList.aspx?departmentid=' + (id || ''); }
 </script>
 </head>
 <body>
