@@ -18,14 +18,13 @@ namespace ObteLixBPM
         }
 
         /// <summary>
-        /// 业务列表(条件以 " And " 开头，A 为业务表)：StyleName 业务类别(参数 100802)，BPMCount 已设置的流程数
+        /// 业务列表(条件以 " And " 开头，A 为业务表)：StyleName 业务类别，BPMCount 已设置的流程数
         /// </summary>
         public DataTable Query(string where)
         {
-            return BusinessBase.GetTable(@"Select A.BusinessCode,A.BusinessName,A.Status,S.ParamValueName As StyleName,
-(Select Count(*) From BPM_Business2BPMName N Where N.BusinessCode=A.BusinessCode) As BPMCount
-From BPM_Business2BPM A Left Join System_ParamValue S On S.ParamTypeID=100802 And S.ParamValueID=A.StyleID
-Where 1=1 " + where + " Order By A.StyleID,A.BusinessCode", null);
+            return BusinessBase.GetTable(@"Select A.BusinessCode,A.BusinessName,A.Status,A.StyleName,
+(Select Count(*) From BPM_Business2BPMProcess P Where P.BusinessCode=A.BusinessCode) As BPMCount
+From BPM_Business2BPM A Where 1=1 " + where + " Order By A.StyleName,A.BusinessCode", null);
         }
 
         /// <summary>
@@ -55,7 +54,7 @@ namespace ObteLixBPM.BPMGlobal
         {
             ParameterList p = new ParameterList();
             p.addParameter("@BusinessCode", SqlDbType.Int, 0, PublicFuction.CNullToInt(ht["BusinessCode"]));
-            return BusinessBase.GetTable("Select ID,BPMName From BPM_Business2BPMName Where BusinessCode=@BusinessCode Order By ID", p);
+            return BusinessBase.GetTable("Select ID,ProcessName As BPMName From BPM_Business2BPMProcess Where BusinessCode=@BusinessCode Order By ID", p);
         }
     }
 }

@@ -4,7 +4,7 @@ using COSystemLib.Base;
 namespace HumanResourceLib.Config
 {
     /// <summary>
-    /// 合同转正设置(HumanResource_ContractPositiveStaffSet)：按用工性质的合同期限(年)、合同类型与转正规则
+    /// 合同转正设置(HR_ContractPositiveStaffSet)：按用工性质的合同期限(年)、合同类型与转正规则
     /// </summary>
     public partial class ContractPositiveStaffSet
     {
@@ -13,7 +13,7 @@ namespace HumanResourceLib.Config
         /// </summary>
         public DataTable queryAll(string where)
         {
-            return BusinessBase.GetTable("Select * From HumanResource_ContractPositiveStaffSet Where 1=1 " + where + " Order By ID", null);
+            return BusinessBase.GetTable("Select A.* From HR_ContractPositiveStaffSet A Where 1=1 " + where + " Order By A.ID", null);
         }
     }
 }
