@@ -185,7 +185,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                                     new HumanResourceLib.HumanInfo.Contract().Add(newContract, out contractResult);
                                     if (contractResult > 0)
                                     {
-                                        DataTable dtSysParam = COSystemLib.Ado.SystemParamValue.GetParam("10405011", "1");
+                                        DataTable dtSysParam = COSystemLib.Ado.SystemParamValue.GetParam("10405011", dt.Rows[0]["ContractTypeID"].ToString());
 
                                         string log = "新增合同记录,签订类型:" + (dtold.Rows.Count > 0 ? "续签" : "新签") + ",合同编号:" + ContractCode + ",签订次数:" + Num + ",其中2008年后的签订次数:" + Num2008 + ",合同类型:" + dtSysParam.Rows[0]["ParamValueName"].ToString() + "是否固定期限:是合同签订日期:" + DateTime.Now.ToString("yyyy-MM-dd") + "合同开始日期:" + beginDate + (endDate.Length > 0 ? "合同结束日期:" + endDate : "");
                                         new SystemOperationLog().add(log, "1040051050", "UserID", PublicFuction.CNullToInt64(id));
