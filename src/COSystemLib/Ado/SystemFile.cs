@@ -261,5 +261,28 @@ Insert Into System_FilePoint(UserID,FileName,FileSize,FilePoint) Values(@UserID,
             p.addParameter("@FileSize", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(fileSize));
             return p;
         }
+
+        /// <summary>
+        /// 登记附件：键 FileID、FileName、URL(相对网站根目录)、DateTime、FileSize
+        /// </summary>
+        public void Add(System.Collections.Hashtable ht)
+        {
+            long id;
+            Add(ht, out id);
+        }
+
+        public void Add(System.Collections.Hashtable ht, out long id)
+        {
+            id = add(PublicFuction.CNullToStr(ht["FileID"]), PublicFuction.CNullToStr(ht["FileName"]), PublicFuction.CNullToStr(ht["URL"]));
+        }
+
+        /// <summary>
+        /// 文件类型图标(images/file/ 下)的文件名
+        /// </summary>
+        public string GetFileType(string fileName)
+        {
+            string ext = Path.GetExtension(fileName ?? string.Empty).TrimStart('.').ToLower();
+            return (ext.Length > 0 ? ext : "file") + ".gif";
+        }
     }
 }

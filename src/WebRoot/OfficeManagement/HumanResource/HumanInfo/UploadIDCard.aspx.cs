@@ -10,6 +10,7 @@ using System.Web.UI.HtmlControls;
 using System.IO;
 using System.Text;
 using Microsoft.JScript;
+using COSystemLib;
 using COSystemLib.Ado;//引用Ado模型
 using COSystemLib.Base;
 

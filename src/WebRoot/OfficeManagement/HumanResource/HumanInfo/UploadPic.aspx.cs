@@ -7,8 +7,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 
+using COSystemLib;
 using COSystemLib.Ado;//引用Ado模型
-using COSystemLib.SystemAssemble;
 using COSystemLib.Base;
 
 
