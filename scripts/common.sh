@@ -158,7 +158,7 @@ CONF
 site_start() {
   site_stop
   set_connection_string
-  mkdir -p "$WEB_ROOT/upload/customer" "$WEB_ROOT/upload/equip"   # picture folders that ShowUploadFile saves into
+  mkdir -p "$WEB_ROOT/upload/customer" "$WEB_ROOT/upload/equip" "$WEB_ROOT/upload/user"   # picture folders that ShowUploadFile saves into
   echo "== starting fastcgi-mono-server4 on 127.0.0.1:$FASTCGI_PORT"
   (cd "$WEB_ROOT" && exec fastcgi-mono-server4 /applications=/:"$WEB_ROOT" \
      /socket=tcp:127.0.0.1:"$FASTCGI_PORT" >"$RUN_DIR/fastcgi.log" 2>&1 </dev/null) &

@@ -45,8 +45,8 @@ Delete From HR_BankChange Where ID=@ID", p);
         public DataTable Query(string where)
         {
             return BusinessBase.GetTable(@"Select A.*,O.ParamValueName As OldBankTypeName,N.ParamValueName As NewBankTypeName,U.UserName As ActionUserName From HR_BankChange A
-Left Join System_ParamValue O On O.ParamTypeID=29 And O.ParamValueID=A.OldBankType
-Left Join System_ParamValue N On N.ParamTypeID=29 And N.ParamValueID=A.NewBankType
+Left Join System_ParamValue O On O.ParamTypeID=29 And O.ParamValue=Convert(varchar(20),A.OldBankType)
+Left Join System_ParamValue N On N.ParamTypeID=29 And N.ParamValue=Convert(varchar(20),A.NewBankType)
 Left Join System_Users U On U.UserID=A.ActionUserID Where 1=1 " + where + " Order By A.ID Desc", null);
         }
     }

@@ -309,10 +309,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                                     singleHt.Add("UserId", userId);
                                     for (int i = 0; i < combineSplitStr.Length; i++)
                                     {
-                                        string[] combineSingle = combineSplitStr[i].Split('_');
+                                        string[] combineSingle = combineSplitStr[i].Split(new char[] { '_' }, 3);
                                         if (combineSingle[1].ToString() == listUserId[j].ToString())
                                         {
-                                            string[] combineSingle2 = combineSingle[2].Split('=');
+                                            string[] combineSingle2 = combineSingle[2].Split(new char[] { '=' }, 2);
                                             singleHt.Add(combineSingle2[0], combineSingle2[1]);
                                         }
                                     }
