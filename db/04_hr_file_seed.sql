@@ -198,12 +198,12 @@ on conflict do nothing;
 -- 部门与员工：2101 未入职，2102 试用，2103 正式，2104 离职；2105 为只能查看部分页签的操作员
 insert into "System_Department" ("ID", "DepartmentID", "DepartmentName", "deptAbbreviation", "FatherDepartmentID", "AncestorID", "AncestorName", "Status", "OrderID")
 values (2100, 2100, '档案室', 'DA', 1, '|0|1|', '总公司-档案室', 1, 2100) on conflict do nothing;
-insert into "System_Users" ("ID", "UserID", "Account", "UserName", "Password", "DepartmentID", "UserStatus", "IsDifficulty", "PostTitle", "CertificateName", "Sex", "WorkDate", "BankType", "BankCode", "OrderID") values
-    (2101, 2101, null, '档案新人', null, 2100, 1, -1, '110101199501012101', 'F2101', '1', '2026-01-05', 1, '6222000000002101', 2101),
-    (2102, 2102, null, '档案试用', null, 2100, 1, 1, '110101199501012102', 'F2102', '2', '2025-11-01', 1, '6222000000002102', 2102),
-    (2103, 2103, null, '档案正式', null, 2100, 1, 2, '110101199501012103', 'F2103', '1', '2020-03-01', 2, '6222000000002103', 2103),
-    (2104, 2104, null, '档案离职', null, 2100, 2, 3, '110101199501012104', 'F2104', '2', '2019-03-01', null, null, 2104),
-    (2105, 2105, 'hrfview', '档案查阅员', '31270EDD20D9E9F0', 2100, 1, 2, '110101199501012105', 'F2105', '1', '2018-03-01', null, null, 2105)
+insert into "System_Users" ("ID", "UserID", "Account", "UserName", "Password", "DepartmentID", "UserStatus", "IsDifficulty", "PostTitle", "CertificateName", "Sex", "WorkDate", "BankType", "BankCode", "OrderID", "ChargePwdDate") values
+    (2101, 2101, null, '档案新人', null, 2100, 1, -1, '110101199501012101', 'F2101', '1', '2026-01-05', 1, '6222000000002101', 2101, null),
+    (2102, 2102, null, '档案试用', null, 2100, 1, 1, '110101199501012102', 'F2102', '2', '2025-11-01', 1, '6222000000002102', 2102, null),
+    (2103, 2103, null, '档案正式', null, 2100, 1, 2, '110101199501012103', 'F2103', '1', '2020-03-01', 2, '6222000000002103', 2103, null),
+    (2104, 2104, null, '档案离职', null, 2100, 2, 3, '110101199501012104', 'F2104', '2', '2019-03-01', null, null, 2104, null),
+    (2105, 2105, 'hrfview', '档案查阅员', '31270EDD20D9E9F0', 2100, 1, 2, '110101199501012105', 'F2105', '1', '2018-03-01', null, null, 2105, now())
 on conflict do nothing;
 
 -- 档案页签(1040051005 基本信息 ... 1040051035 家庭信息)与按钮(1040051050 合同 ... 1040051086 考试)的权限编号

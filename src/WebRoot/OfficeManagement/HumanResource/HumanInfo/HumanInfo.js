@@ -56,8 +56,8 @@ function addRow4(table) {
         + "<td><input type='hidden' id='type4_" + i + "_FileIDByContract' value='" + f2 + "'><span id='BtnUpLoadCtr_" + i + "'></span></td>"
         + txt(4, i, 'byDep') + txt(4, i, 'remark') + txt(4, i, 'reimburseAmount') + txt(4, i, 'TrainingRule') + txt(4, i, 'deductionAmount')
         + "<td>从<input type='input' id='type4_" + i + "_serviceTimeStart' style='width:85%'><br/>至<input type='input' id='type4_" + i + "_serviceTimeEnd' style='width:85%'></td>");
-    new ns_swfupload({ ID: 'BtnUpLoad_' + i, FileID: f1 });
-    new ns_swfupload({ ID: 'BtnUpLoadCtr_' + i, FileID: f2 });
+    new ns_swfupload({ ID: 'BtnUpLoad_' + i, Path: '\\upload\\user\\', FileID: f1, Encrypt: false });
+    new ns_swfupload({ ID: 'BtnUpLoadCtr_' + i, Path: '\\upload\\user\\', FileID: f2, Encrypt: false });
 }
 function addRow5(table) {
     var i = rowindex5++;
@@ -75,13 +75,25 @@ function ChangeComboList(s) {
     for (var k = 0; k < items.length; k++) target.options.add(new Option(items[k].TypeName, items[k].TypeCode));
 }
 
+// 把文件框中的文件上传到附件组 fileId，存于 path(相对网站根目录)，encrypt 为 false 时不加密存放(图片可直接显示)
+function hrUpload(input, fileId, path, encrypt, done) {
+    var data = new FormData(), xhr = new XMLHttpRequest();
+    for (var i = 0; i < input.files.length; i++) data.append('file' + i, input.files[i]);
+    xhr.open('POST', '../../../SystemManager/system/UploadFile.aspx?FileID=' + fileId + '&Path=' + encodeURIComponent(path || '') + '&Encrypt=' + (encrypt === false ? 0 : 1));
+    xhr.onload = function () { if (xhr.status == 200) done(xhr.responseText); else alert('上传失败！'); };
+    xhr.send(data);
+}
+
 // 附件组上传：在 ID 所指的位置放一个文件框，选好文件即上传到附件组 FileID
 function ns_swfupload(o) {
     var at = document.getElementById(o.ID);
     if (!at) return;
     var input = document.createElement('input');
     input.type = 'file';
-    input.onchange = function () { _File.Upload(input, o.FileID, function () { at.insertAdjacentHTML('afterend', '<div class="File">' + esc(input.dataset.name || '已上传') + '</div>'); }); input.dataset.name = input.files.length ? input.files[0].name : ''; };
+    input.onchange = function () {
+        var name = input.files.length ? input.files[0].name : '';
+        hrUpload(input, o.FileID, o.Path, o.Encrypt, function () { at.insertAdjacentHTML('afterend', '<div class="File">' + esc(name) + '</div>'); });
+    };
     at.appendChild(input);
 }
 

@@ -6,6 +6,7 @@
 <title>身份证扫描件</title>
 <style>.Pic img{max-height:160px}</style>
 <script src="../../../script/File.js"></script>
+<script src="HumanInfo.js"></script>
 <script src="../../../ajaxpro/core.ashx"></script>
 <script src="../../../ajaxpro/WebRoot.OfficeManagement.HumanResource.HumanInfo.UserCertificateEdit,WebRoot.ashx"></script>
 <script>
@@ -16,8 +17,7 @@ function BandFile() { document.getElementById('picShow').innerHTML = unescape(NS
 function uploadCard() {
     var f = document.getElementById('FileID');
     if (!(parseInt(f.value) > 0)) f.value = unescape(WebRoot.OfficeManagement.HumanResource.HumanInfo.UserCertificateEdit.uploadFile().value);
-    _File.Upload(document.getElementById('cardFile'), f.value, function (id) {
-        if (id && id != '0') f.value = id;
+    hrUpload(document.getElementById('cardFile'), f.value, 'upload\\user\\', false, function () {
         NS().Update('IDCardFileID∝' + f.value, userId);
         BandFile();
     });
