@@ -228,7 +228,3 @@ insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 2100, m, r, 0 from (values ('10400510', '11000'), ('1040051005', '10000'), ('1040051010', '11000'), ('1040051015', '10000')) v (m, r)
 where not exists (select 1 from "System_RoleRight" x where x."RoleID" = 2100);
 
--- 管理员可看员工档案的薪资等级(页面功能控件 10400510_01)
-insert into "System_PageControlRoleRights" ("RoleID", "PageControlID", "ReadRight", "ModifyRight")
-select 1, c."ID", 1, 1 from "System_PageControl" c
-where c."PageID" = '10400510_01' and not exists (select 1 from "System_PageControlRoleRights" r where r."RoleID" = 1 and r."PageControlID" = c."ID");
