@@ -99,7 +99,7 @@ namespace WebRoot.Tests
         }
 
         [Fact]
-        public void UploadedPhotoIsShownOnTheFile()
+        public void UploadedPhotoIdCardScanAndAttachmentAreShownBack()
         {
             using (var site = Admin())
             {
@@ -113,6 +113,23 @@ namespace WebRoot.Tests
                 string basic = site.GetText(Dir + "UserBasicInfoEdit.aspx?UserID=" + id);
                 Assert.Contains("upload/user/userPic_" + id + ".gif", basic);
                 Assert.Equal(gif, site.Client.GetByteArrayAsync(Site.Url + "/upload/user/userPic_" + id + ".gif").Result);
+
+                // ID-card scan: a file of a new group, the group kept on the employee, listed on the scan page
+                const string card = "WebRoot.OfficeManagement.HumanResource.HumanInfo.UploadIDCard";
+                string group = Site.Query("insert into System_FileID(CreateDate) values(getdate()) select scope_identity()").Rows[0][0].ToString();
+                AttachmentTests.Upload(site, "/SystemManager/system/UploadFile.aspx?FileID=" + group + "&Path=upload%5Cuser%5C&Encrypt=0", "file0", "card.gif", gif);
+                Assert.Equal("100", site.Ajax(card, "Update", new { SaveString = "IDCardFileID∝" + group, UserID = id }).ToString());
+                Assert.Contains("value=\"" + group + "\"", site.GetText(Dir + "UploadIDCard.aspx?userId=" + id));
+                Assert.Contains("card.gif", Answer(site.Ajax(card, "BandFile", new { FileID = long.Parse(group) })));
+
+                // an attachment of a row (education): the page hands back "record§encrypted record§name§address"
+                path = Dir + "UploadFile.aspx?UserID=" + id + "&FileType=edu";
+                form = Site.Form(site.GetText(path));
+                form["btnSave"] = "上传";
+                string back = AttachmentTests.Upload(site, path, "fileImage", "diploma.gif", gif, form);
+                Assert.Contains("上传成功", back);
+                string record = System.Text.RegularExpressions.Regex.Match(back, "returnValue=\"(\\d+)§").Groups[1].Value;
+                Assert.Equal("diploma.gif", Site.Query("select FileName from System_File where ID=@ID", "@ID", record).Rows[0][0].ToString());
             }
         }
 

@@ -1167,8 +1167,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     break;
                 case "CompanyCutty":
                     n = "公司配备手机短号";
-                    OldData = OldData.Replace("0", "<空>");
-                    NewData = NewData.Replace("0", "<空>");
+                    OldData = OldData == "0" ? "<空>" : OldData;
+                    NewData = NewData == "0" ? "<空>" : NewData;
                     break;
                 default:
                     n = "";
