@@ -37,7 +37,7 @@ function checkPostTitle() {
 function otherDep() {
     var r = eval(unescape(HI().UserBasicInfoEdit.GetOtherDep(userId).value)).Data, h = '';
     for (var i = 0; i < r.length; i++)
-        h += '<div>' + r[i].AncestorName + ' ' + r[i].BusinessName + ' <a href="javascript:void(0)" onclick="OpenWindow(\'OtherDepAdd.aspx?ID=' + r[i].ID + '\')">修改</a> <a href="javascript:void(0)" onclick="delOtherDep(' + r[i].ID + ')">删除</a></div>';
+        h += '<div>' + r[i].AncestorName + ' ' + r[i].BusinessName + ' <a href="javascript:void(0)" onclick="OpenWindow(\'OtherDepAdd.aspx?ID=' + r[i].ID + '&UserID=' + userId + '\')">修改</a> <a href="javascript:void(0)" onclick="delOtherDep(' + r[i].ID + ')">删除</a></div>';
     el('otherDepList').innerHTML = h;
 }
 function delOtherDep(id) { if (confirm('确定删除此任职部门？')) { HI().UserBasicInfoEdit.DelOtherDep(id); otherDep(); } }

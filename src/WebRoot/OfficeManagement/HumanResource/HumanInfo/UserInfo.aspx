@@ -113,7 +113,7 @@ window.onload = function () { var on = document.querySelector('#tabs div.on'); i
 <input type="button" id="btnLesson" runat="server" value="课程" onclick="go('StudyLesson.aspx')" />
 <input type="button" id="btnClass" runat="server" value="班级" onclick="go('StudyClass.aspx')" />
 <input type="button" id="btnExam" runat="server" value="考试" />
-<input type="button" value="工资卡变更" onclick="bankShow()" />
+<% if (Request["View"] == null) { %><input type="button" value="工资卡变更" onclick="bankShow()" /><% } %>
 </div>
 <div id="bank">新卡：<asp:DropDownList id="NewBankType" runat="server" /> 卡号 <input type="text" id="NewBankCode" runat="server" />
 变更日期 <asp:TextBox id="ChangeDate" runat="server" /> <input type="button" value="保存变更" onclick="bankSave()" />
