@@ -197,5 +197,25 @@ select 2100,ID,1,0 from System_PageControl where PageID='10400510_01' and Contro
                 Assert.NotEqual("", no);
             }
         }
+
+        [Fact]
+        public void CertificateNumbersMustDifferAndALentCertificateCannotBeChanged()
+        {
+            using (var site = Admin())
+            {
+                long id = Employee();
+                string no = Site.Unique("ZS");
+                Assert.Contains("证书编号有重复", Save(site, 6, id, "type4_0_certificateNo=" + no + "|type4_1_certificateNo=" + no));
+                Assert.Equal(0, Site.Query("select 1 from HR_Certificate where UserID=@U", "@U", id.ToString()).Rows.Count);
+
+                Assert.Contains("保存成功", Save(site, 6, id, "type4_0_certificateNo=" + no + "|type4_0_byDep=人社局"));
+                Site.Query("update HR_Certificate set isBorrowed=1 where UserID=@U", "@U", id.ToString());
+                // lent out: its number may not change nor its row go; kept rows keep the lent mark
+                Assert.Contains("借用状态", Save(site, 6, id, "type4_0_certificateNo=" + no + "X|type4_0_byDep=人社局"));
+                Assert.Equal(no, Site.Query("select CertificateNo from HR_Certificate where UserID=@U", "@U", id.ToString()).Rows[0][0].ToString());
+                Assert.Contains("保存成功", Save(site, 6, id, "type4_0_certificateNo=" + no + "|type4_0_byDep=市人社局"));
+                Assert.Equal("1", Site.Query("select isBorrowed from HR_Certificate where UserID=@U", "@U", id.ToString()).Rows[0][0].ToString());
+            }
+        }
     }
 }

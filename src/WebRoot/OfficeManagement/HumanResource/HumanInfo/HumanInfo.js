@@ -101,9 +101,10 @@ function ns_swfupload(o) {
 function upload(type, span, idField, nameField) {
     var box = document.createElement('div');
     box.style.cssText = 'position:fixed;left:20%;top:15%;width:60%;height:50%;background:#fff;border:2px solid #889;z-index:99';
-    box.innerHTML = "<iframe style='width:100%;height:100%;border:0'></iframe>";
+    box.innerHTML = "<iframe style='width:100%;height:90%;border:0'></iframe><a href='javascript:void(0)'>关闭</a>";
     document.body.appendChild(box);
     var frame = box.firstChild;
+    box.lastChild.onclick = function () { clearInterval(timer); document.body.removeChild(box); };
     frame.src = 'UploadFile.aspx?UserID=' + (window.userId || '') + '&FileType=' + type;
     var timer = setInterval(function () {
         var w = frame.contentWindow, v = w && w.returnValue;
