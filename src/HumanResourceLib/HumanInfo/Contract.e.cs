@@ -16,13 +16,6 @@ namespace HumanResourceLib.HumanInfo
         {
         }
 
-        /// <summary>
-        /// 员工的试用期合同(条件以 " and " 开头，A 为合同表)
-        /// </summary>
-        public DataTable findProbationDate(string where)
-        {
-            return GetTable("Select A.* From HR_Contract A Where A.ProbationDate Is Not Null " + where, null);
-        }
 
         /// <summary>
         /// 员工的最后一份合同
