@@ -31,9 +31,7 @@ namespace COSystemLib.Ado
         public SystemParamValue getValues(string paramTypeId)
         {
             SystemParamValue values = new SystemParamValue();
-            ReturnCode rc = values.findByType(paramTypeId);
-            if (rc.Code < 0)
-                throw new Exception(rc.Summary);
+            values.findByType(paramTypeId);
             return values;
         }
     }

@@ -57,13 +57,16 @@ Where ParamTypeID=@ParamTypeID Order By OrderID,ParamValueID", p);
             + "Case When IsNull(A.PrecinctID,0)=0 Then '所有项目' Else '' End As PrecinctName From System_ParamValue A Where 1=1";
 
         /// <summary>
-        /// 某类型的参数值作为当前数据
+        /// 某类型的参数值作为当前数据，并返回之
         /// </summary>
-        internal ReturnCode findByType(string typeId)
+        public DataTable findByType(string typeId)
         {
             ParameterList p = new ParameterList();
             p.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, typeId);
-            return Fill(ValueSql + " And A.ParamTypeID=@ParamTypeID Order By A.OrderID,A.ParamValueID", p);
+            ReturnCode rc = Fill(ValueSql + " And A.ParamTypeID=@ParamTypeID Order By A.OrderID,A.ParamValueID", p);
+            if (rc.Code < 0)
+                throw new Exception(rc.Summary);
+            return Datatable;
         }
 
         /// <summary>

@@ -7,20 +7,14 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using COSystemLib.Ado;
-using COSystemLib.WebUI;
 using COSystemLib.Tools;
 using System.Data.SqlClient;
 using System.Text;
 using Microsoft.JScript;
 
-using Obtelix.WebClass.Control;
-using DevExpress.Web.ASPxGridView;
-using DevExpress.Data;
 
-using COSystemLib.DataModel;
 using COSystemLib.Base;
 using AjaxPro;
-using DevExpress.Web.ASPxGridView.Export;
 
 
 namespace WebRoot.OfficeManagement.HumanResource.HumanInfo

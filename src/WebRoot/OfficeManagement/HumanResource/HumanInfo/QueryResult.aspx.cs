@@ -837,6 +837,15 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 
         private void Bind(int currentPage, string reCombineSql, string combineResults)
         {
+            int count = this.hrr.query(reCombineSql, base.getSession("UserID").ToString()).Rows.Count;
+            this.ViewState["currentPage"] = currentPage;
+            this.ViewState["PageCount"] = (count + this.percount - 1) / this.percount;
+            this.ViewState["reCombineSql"] = reCombineSql;
+            this.ViewState["combineResults"] = combineResults;
+            this.lblRecNum.Text = count.ToString();
+            this.lblCurrentPage.Text = (currentPage + 1).ToString();
+            this.lblTotalPage.Text = this.ViewState["PageCount"].ToString();
+            this.ShowStats(currentPage);
         }
 
         private void ShowStats(int currentPage)

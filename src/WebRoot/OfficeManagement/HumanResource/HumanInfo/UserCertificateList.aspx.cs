@@ -8,8 +8,6 @@ using System.Text;
 using AjaxPro;
 using HumanResourceLib.HumanInfo;
 using COSystemLib;
-using COSystemLib.DataManager;
-using COSystemLib.BasicRecord;
 using COSystemLib.Base;
 using COSystemLib.Tools;
 

@@ -14,7 +14,7 @@ using COSystemLib.Base;
 using ReportManagerLib;
 namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 {
-    public class UserMusterPrint : COSystemLib.BasePage
+    public class UserMusterPrint : COSystemLib.Base.BasePage
     {
         protected System.Web.UI.WebControls.PlaceHolder jsPc;
         protected System.Web.UI.WebControls.Label yearMonth; 

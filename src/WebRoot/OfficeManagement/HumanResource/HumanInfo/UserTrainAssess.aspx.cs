@@ -10,9 +10,7 @@ using System.Web.UI.WebControls;
 using COSystemLib;
 using COSystemLib.Ado;
 using COSystemLib.Base;
-using COSystemLib.Control;
 using HumanResourceLib;
-using WorkFlowLib.Common;
 
 #endregion
 

@@ -229,6 +229,11 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 		{    
 			this.btnNewAdd.Click += new System.EventHandler(this.btnNewAdd_Click);
 			this.btnUserInfo.Click += new System.EventHandler(this.btnUserInfo_Click);
+			this.ddlCurrentPage.SelectedIndexChanged += new System.EventHandler(this.ddlCurrentPage_SelectedIndexChanged);
+			this.lnkFirst.Click += new System.EventHandler(this.Link_Click);
+			this.lnkPrevious.Click += new System.EventHandler(this.Link_Click);
+			this.lnkNext.Click += new System.EventHandler(this.Link_Click);
+			this.lnkLast.Click += new System.EventHandler(this.Link_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}

@@ -103,23 +103,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 			this.trainingCompany.Text = this.ut.fieldByName("TrainingCompany").ToString();
 			this.trainingType.Text = this.ut.fieldByName("TrainingType").ToString();
 			this.trainingContent.Text = this.ut.fieldByName("TrainingContent").ToString();
-			this.trainintResult.Text = this.ut.fieldByName("TrainingContent").ToString();
+			this.trainintResult.Text = this.ut.fieldByName("TrainingResult").ToString();
 			this.isCertificate.Text = this.ut.fieldByName("IsCertificate").ToString();
 			this.remark.Text = this.ut.fieldByName("Remark").ToString();
 
-            /////////////////////////增加修改人信息////////////////
-            string userID = null;
-            if (Session["UserID"] != null)
-            {
-                userID = Session["UserID"].ToString();
-            }
-            else if (Session["userid"] != null)
-            {
-                userID = Session["userid"].ToString();
-            }
-
-            pageData.add("updateUserID", userID);
-            pageData.add("updateDate", System.DateTime.Now.ToString("yyyy-MM-dd"));
 		}
 		protected override void getData()
 		{
@@ -133,6 +120,19 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 			pageData.add("trainintResult",this.trainintResult.Text);
 			pageData.add("isCertificate",this.isCertificate.Text);
 			pageData.add("remark",this.remark.Text);
+            /////////////////////////增加修改人信息////////////////
+            string userID = null;
+            if (Session["UserID"] != null)
+            {
+                userID = Session["UserID"].ToString();
+            }
+            else if (Session["userid"] != null)
+            {
+                userID = Session["userid"].ToString();
+            }
+
+            pageData.add("updateUserID", userID);
+            pageData.add("updateDate", System.DateTime.Now.ToString("yyyy-MM-dd"));
 		}
 	
 		#region Web 窗体设计器生成的代码
