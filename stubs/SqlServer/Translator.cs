@@ -23,6 +23,8 @@ namespace SqlServer
         readonly Dictionary<TSqlFragment, string> replace = new Dictionary<TSqlFragment, string>();
         readonly HashSet<int> skipTokens = new HashSet<int>();
         List<KeyValuePair<string, TableInfo>> qualify;
+        // Operands of UNION/EXCEPT/INTERSECT: with TOP or ORDER BY they need parentheses in PostgreSQL.
+        readonly HashSet<TSqlFragment> setOperands = new HashSet<TSqlFragment>();
         public readonly List<NpgsqlParameter> Params = new List<NpgsqlParameter>();
 
         sealed class Collector : TSqlFragmentVisitor
@@ -44,6 +46,8 @@ namespace SqlServer
                 List<TSqlFragment> l;
                 if (!starts.TryGetValue(f.FirstTokenIndex, out l)) starts[f.FirstTokenIndex] = l = new List<TSqlFragment>();
                 l.Add(f);
+                var bq = f as BinaryQueryExpression;
+                if (bq != null) { setOperands.Add(bq.FirstQueryExpression); setOperands.Add(bq.SecondQueryExpression); }
                 var n = f as NamedTableReference;
                 if (n != null)
                 {
@@ -502,6 +506,7 @@ namespace SqlServer
                     if (tok[i].TokenType == TSqlTokenType.For) break;
                 }
             string sql = Tokens(q) + (top != null ? " LIMIT " + top : "");
+            if (setOperands.Contains(q) && (top != null || q.OrderByClause != null)) sql = "(" + sql + ")";
             return x == null ? sql : ForXml(q, x, sql);
         }
 

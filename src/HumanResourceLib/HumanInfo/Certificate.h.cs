@@ -47,15 +47,15 @@ Where 1=1 ";
         }
 
         /// <summary>
-        /// 借用记录：客户端条件(A 借用记录，O 证书所属员工，U 借用人)
+        /// 借用记录：客户端条件(A 借用记录，C 证书，O 证书所属员工，U 借用人)
         /// </summary>
         public DataTable QueryBorrowHistory(string condition)
         {
-            return BusinessBase.GetTable(@"Select A.*,O.UserName As OwnUserName,U.UserName As BorrowUserName,D.DepartmentName,D.AncestorName,
-(Select Top 1 CN.ParamValueName From HR_Certificate C Left Join System_ParamValue CN On CN.ParamTypeID=10400537 And CN.ParamValue=Convert(varchar(20),C.CertificateName)
- Where C.UserID=A.OwnUserID And C.CertificateNo=A.CertificateNo) As CertificateNameName,
+            return BusinessBase.GetTable(@"Select A.*,O.UserName As OwnUserName,U.UserName As BorrowUserName,D.DepartmentName,D.AncestorName,CN.ParamValueName As CertificateNameName,
 Case When IsNull(A.IsGiveBack,0)=1 Then '已归还' Else '未归还' End As IsGiveBackName
 From HR_CertificateBorrow A
+Left Join HR_Certificate C On C.UserID=A.OwnUserID And C.CertificateNo=A.CertificateNo
+Left Join System_ParamValue CN On CN.ParamTypeID=10400537 And CN.ParamValue=Convert(varchar(20),C.CertificateName)
 Left Join System_Users O On O.UserID=A.OwnUserID
 Left Join System_Users U On U.UserID=A.BorrowUser
 Left Join System_Department D On D.DepartmentID=U.DepartmentID
