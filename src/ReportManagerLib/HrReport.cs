@@ -4,7 +4,7 @@ using COSystemLib.Base;
 namespace ReportManagerLib
 {
     /// <summary>
-    /// 人事查询：员工(A)及其最后一份有效合同(hc)、最后一次离职(cd)，各编码取系统参数的名称；条件可以 And 开头
+    /// 人事查询：员工(A，layer 为部门的层级)及其最后一份有效合同(hc)、最后一次离职(cd)，各编码取系统参数的名称；条件可以 And 开头
     /// </summary>
     public class HrReport
     {
@@ -12,7 +12,7 @@ namespace ReportManagerLib
         {
             if (!cond.TrimStart().StartsWith("and", System.StringComparison.OrdinalIgnoreCase))
                 cond = " And " + cond;
-            return BusinessBase.GetTable(@"Select A.*,D.DepartmentName,D.AncestorName,D.AncestorName As DepartmentLongName,
+            return BusinessBase.GetTable(@"Select A.*,D.DepartmentName,D.AncestorName,D.AncestorName As DepartmentLongName,Len(D.AncestorID)-Len(Replace(D.AncestorID,'|',''))-1 As layer,
 SX.ParamValueName As SexName,PO.ParamValueName As PostName,BU.ParamValueName As BusinessName,SL.ParamValueName As SalaryLevelName,
 ST.ParamValueName As isDifficultyName,RT.ParamValueName As residenceTypeName,EL.ParamValueName As eduLevelName,PL.ParamValueName As polityName,
 WT.ParamValueName As WorkTypeName,MA.ParamValueName As MarriedName,FP.ParamValueName As FertilityPlanningName,TI.ParamValueName As Titles,

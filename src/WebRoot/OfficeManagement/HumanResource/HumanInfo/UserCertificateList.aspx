@@ -51,6 +51,8 @@ function OpenUser(id) { window.open('UserInfo.aspx?userid=' + id, 'userInfo'); }
 function doBorrow(id, no) { window.open('CertificateBorrow.aspx?ID=' + id, 'borrow', 'width=520,height=360'); }
 function doBack(borrowId, no) { window.open('CertificateBorrow.aspx?BorrowID=' + borrowId, 'borrow', 'width=520,height=360'); }
 function doHistory(id) { window.open('CertificateBorrowSearchList.aspx?ID=' + id, 'borrowHistory', 'width=900,height=500'); }
+// 字典下拉框前加“不限”
+['certificateType', 'certificateLevel'].forEach(function (id) { var s = document.getElementById(id); s.options.add(new Option('--请选择--', ''), 0); s.selectedIndex = 0; });
 DepartmentLookup('txtDepartmentName', 'hidDepartmentID');
 search();
 </script>
