@@ -12,7 +12,9 @@ namespace ReportManagerLib
         {
             if (!cond.TrimStart().StartsWith("and", System.StringComparison.OrdinalIgnoreCase))
                 cond = " And " + cond;
-            return BusinessBase.GetTable(@"Select A.*,D.DepartmentName,D.AncestorName,D.AncestorName As DepartmentLongName,Len(D.AncestorID)-Len(Replace(D.AncestorID,'|',''))-1 As layer,
+            return BusinessBase.GetTable(@"Select A.UserID,A.UserName,A.DepartmentID,A.Sex,A.Birthday,A.IsDifficulty,A.FlowStatus,A.WorkDate,A.BeginWorkDate,A.BusinessDate,A.Children,
+A.MobilePhone,A.OfficePhone,A.HomePhone,A.CertificateName,A.PostTitle,A.joinWorkDate,A.homePlace,A.homeAddress,A.nowPlaceAddress,A.school,A.speciality,
+A.BankCode,A.publicCatsh,A.privadeCash,A.AssuranceInfo,D.DepartmentName,D.AncestorName,D.AncestorName As DepartmentLongName,Len(D.AncestorID)-Len(Replace(D.AncestorID,'|',''))-1 As layer,
 SX.ParamValueName As SexName,PO.ParamValueName As PostName,BU.ParamValueName As BusinessName,SL.ParamValueName As SalaryLevelName,
 ST.ParamValueName As isDifficultyName,RT.ParamValueName As residenceTypeName,EL.ParamValueName As eduLevelName,PL.ParamValueName As polityName,
 WT.ParamValueName As WorkTypeName,MA.ParamValueName As MarriedName,FP.ParamValueName As FertilityPlanningName,TI.ParamValueName As Titles,
