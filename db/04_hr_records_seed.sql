@@ -110,13 +110,12 @@ insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer",
 select v.* from (values
     ('10400540', '证书管理', '104000', 'OfficeManagement/HumanResource/HumanInfo/UserCertificateIndex.aspx', 2, 1, 40),
     ('10400520', '高级查询', '104000', 'OfficeManagement/HumanResource/HumanInfo/UserMuster.aspx', 2, 1, 20),
-    ('10400560', '在线学习记录', '104000', 'OfficeManagement/HumanResource/HumanInfo/StudyClass.aspx', 2, 1, 60),
     ('104023', '月度结薪', '104000', 'OfficeManagement/HumanResource/MonthClosing/MonthClosingIndex.aspx', 2, 1, 230)
 ) v("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 where not exists (select 1 from "System_Menu" m where m."MenuID" = v."MenuID");
 
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
-select 1, v.m, '11111', 0 from (values ('10400540'), ('10400520'), ('10400560'), ('104023'), ('104005')) v(m)
+select 1, v.m, '11111', 0 from (values ('10400540'), ('10400520'), ('104023')) v(m)
 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = v.m);
 
 -- 管理员可见员工档案的薪资等级

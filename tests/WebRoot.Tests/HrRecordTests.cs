@@ -139,7 +139,7 @@ namespace WebRoot.Tests
             {
                 site.Login("admin", "admin");
                 Func<string, string> ids = p => string.Join(",", Regex.Matches(Unescape(site.Ajax(Page + "QueryResult", "Grid",
-                    new { PageSize = 200, CurrentPage = 1, Condition = p + "┃" })), @"OpenUser\((23\d\d)\)").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().OrderBy(x => x));
+                    new { PageSize = 1000, CurrentPage = 1, Condition = p + "┃" })), @"OpenUser\((230[1-4])\)").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().OrderBy(x => x));
                 Assert.Equal("2301,2302", ids("a_departmentId_ee=1|"));
                 Assert.Equal("2302", ids("a_birthday_ff=05-01|a_birthday_tt=05-31|"));
                 Assert.Equal("2302", ids("a_sex_e=2|"));
@@ -165,7 +165,9 @@ namespace WebRoot.Tests
                 Assert.Contains("工作业绩", view);
                 Assert.Contains("52", view);
 
-                Assert.Contains("安全生产", site.GetText(Info + "UserTrainAssess.aspx?userid=2301"));
+                string train = site.GetText(Info + "UserTrainAssess.aspx?userid=2301");
+                Assert.Contains("安全生产", train);
+                Assert.Contains("StudyClass.aspx?userid=2301", train);
                 Assert.Contains("市安全培训中心", site.GetText(Info + "UserTrainAssess2.aspx?userid=2301"));
                 Assert.Contains("南京市人才中心", site.GetText(Info + "ProcedureInfo.aspx?userid=2301"));
                 Assert.Contains("手机号码改为", Unescape(site.Ajax(Page + "ChangeLogList", "Grid", new { PageSize = 20, CurrentPage = 1, Condition = "A_KeyValue_I_=_2301§" })));

@@ -33,6 +33,7 @@
 <asp:LinkButton id="lnkNext" runat="server" CommandArgument="Next" Text="下一页" />
 <asp:LinkButton id="lnkLast" runat="server" CommandArgument="Last" Text="末页" />
 转到 <asp:DropDownList id="ddlCurrentPage" runat="server" AutoPostBack="true" />
+<a href="StudyClass.aspx?userid=<%= HttpUtility.UrlEncode(Request.QueryString["userid"]) %>">在线学习记录</a>
 <asp:Button id="btnNewAdd" runat="server" Text="新增" CausesValidation="false" />
 <asp:Button id="btnUserInfo" runat="server" Text="返回" CausesValidation="false" />
 </form>
