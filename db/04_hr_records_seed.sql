@@ -12,8 +12,7 @@ select v.* from (values
     (3, 1, '1', '是', 1), (3, 2, '0', '否', 2),
     (10405010, 1, '1', '职业资格', 1), (10405010, 2, '2', '特种作业', 2),
     (10400506, 1, '1', '档案转移', 1), (10400506, 2, '2', '社保转移', 2),
-    (10405013, 1, '1', '课程考核', 1),
-    (10400503, 2301, '养老', '养老保险', 1), (10400503, 2302, '医疗', '医疗保险', 2)
+    (10405013, 1, '1', '课程考核', 1)
 ) v("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID")
 where not exists (select 1 from "System_ParamValue" p where p."ParamTypeID" = v."ParamTypeID" and p."ParamValueID" = v."ParamValueID");
 
@@ -44,13 +43,13 @@ select setval(pg_get_serial_sequence('"System_Users"', 'UserID'), greatest((sele
 
 -- 2301 须签合同而未签，2302 登记了养老而未办，2304 离职而医疗未停
 update "System_Users" set "IsContract" = 1 where "UserID" = 2301;
-update "System_Users" set "AssuranceInfo" = '养老' where "UserID" = 2302;
-update "System_Users" set "AssuranceInfo" = '医疗' where "UserID" = 2304;
-insert into "HR_Insurance" ("UserID", "InsuranceType", "InsuranceInfo", "EndDate") values (2304, '医疗', 1, timestamp '2015-02-01');
+update "System_Users" set "AssuranceInfo" = '1' where "UserID" = 2302;
+update "System_Users" set "AssuranceInfo" = '2' where "UserID" = 2304;
+insert into "HR_Insurance" ("UserID", "InsuranceType", "InsuranceInfo", "EndDate") values (2304, '2', 1, timestamp '2015-02-01');
 
 -- 转正(3)与证书到期(4)的提醒设置
 insert into "System_WakeSetup" ("WakeType", "Roles", "RolesName", "TimeType", "BeforeDays")
-select v.* from (values (3, ',1,', '系统管理员', 0, 15), (4, ',1,', '系统管理员', 0, 30)) v("WakeType", "Roles", "RolesName", "TimeType", "BeforeDays")
+select v.* from (values (3, ',1,', '系统管理员', 0, 30), (4, ',1,', '系统管理员', 0, 30)) v("WakeType", "Roles", "RolesName", "TimeType", "BeforeDays")
 where not exists (select 1 from "System_WakeSetup" w where w."WakeType" = v."WakeType");
 
 -- 证书：2301 的电工证在库，2302 的会计证已过期
