@@ -87,5 +87,18 @@ namespace COSystemLib.Ado
             ReturnCode rc = DataSource.Execute(sql.ToString(), p);
             return rc.Code < 0 ? rc.Summary : string.Empty;
         }
+
+        /// <summary>
+        /// 公司编号
+        /// </summary>
+        public string CompanyID
+        {
+            get
+            {
+                if (RowsCount == 0)
+                    findAll();
+                return PublicFuction.CNullToStr(fieldByName("CompanyID"));
+            }
+        }
     }
 }

@@ -23,5 +23,13 @@ namespace COSystemLib.Business
             if (!string.IsNullOrEmpty(selectedValue) && ctl.Items.FindByValue(selectedValue) != null)
                 ctl.SelectedValue = selectedValue;
         }
+
+        /// <summary>
+        /// 同 DepSelect(ctl, selectedValue)，userId 为操作的用户
+        /// </summary>
+        public void DepSelect(ListControl ctl, string selectedValue, string userId)
+        {
+            DepSelect(ctl, selectedValue);
+        }
     }
 }

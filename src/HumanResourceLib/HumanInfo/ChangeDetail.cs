@@ -39,9 +39,9 @@ namespace HumanResourceLib.HumanInfo
             p.addParameter("@ForceDate", SqlDbType.DateTime, 0, forceDate);
             p.addParameter("@OpUserID", SqlDbType.BigInt, 0, opUserId);
             ReturnCode rc = DataSource.Execute(@"Insert Into HR_ChangeDetail(TypeID,Title,UserID,NowDep,NowPost,NowBusiness,NowSalaryLevel,NewDep,NewPost,NewBusiness,NewSalaryLevel,
-Remark,Status,ChangeKind,ForceDate,OpUserID,CreateDate)
+Summary,UserStatus,isDifficulty,isCancleWorkNo,ForceDate,OperatorUser,OperatorDate,IsRun)
 Values (@TypeID,@Title,@UserID,@NowDep,@NowPost,@NowBusiness,@NowSalaryLevel,@NewDep,@NewPost,@NewBusiness,@NewSalaryLevel,
-@Remark,@Status,@ChangeKind,@ForceDate,@OpUserID,GetDate())", p);
+@Remark,@Status,@Status,@ChangeKind,@ForceDate,@OpUserID,GetDate(),Case When @ForceDate<=GetDate() Then 1 Else 0 End)", p);
             return rc.Code > 0 ? 100 : rc.Code;
         }
     }

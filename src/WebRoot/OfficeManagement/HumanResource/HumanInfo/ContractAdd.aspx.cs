@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using COSystemLib;
-using COSystemLib.DB;
 using COSystemLib.Ado;
 using HumanResourceLib.HumanInfo;
 using COSystemLib.Base;

@@ -13,7 +13,6 @@ using COSystemLib.Business;
 using System.Text;
 
 using HumanResourceLib.HumanInfo;
-using WorkFlowLib.WorkFlowManager;
 
 namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 {

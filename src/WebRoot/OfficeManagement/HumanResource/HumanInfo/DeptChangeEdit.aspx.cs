@@ -522,7 +522,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                         info.Add("@UserID", ViewState["UserID"].ToString());
                         info.Add("@ActionUserID", Session["UserID"].ToString());
                         info.Add("@ChangeDetailID", ViewState["ID"].ToString());
-                        new WebRoot.FireAdd().InsuranceGo(info);
+                        new FireAdd().InsuranceGo(info);
                     }
                     else
                     {
@@ -531,7 +531,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                         info.Add("@UserID", ViewState["UserID"].ToString());
                         info.Add("@ActionUserID", Session["UserID"].ToString());
                         info.Add("@ChangeDetailID",ViewState["ID"].ToString());
-                        new WebRoot.FireAdd().InsuranceGo(info);
+                        new FireAdd().InsuranceGo(info);
                     }
                     Hashtable info4 = new Hashtable();
                     info4.Add("IsSalary", IsSalary.Checked ? "1" : "0"); info4.Add("SalaryMoney", SalaryMoney.Value);info4.Add("Title", ViewState["userName"].ToString() + (fireType.SelectedValue.Equals("0") ? "" : fireType.SelectedItem.Text) + "离职");
@@ -591,7 +591,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     (newSaleryLevelName.Length > 0 ? (",薪资等级:" + oldSaleryLevelName + "调整为" + newSaleryLevelName) : string.Empty) +
                     (oldForceDate != newForceDate ? (",变动日期:" + oldForceDate + "调整为" + newForceDate) : string.Empty) +
                     ".";
-                new COSystemLib.Ado.SystemOperationLog().add(opContent, "1040051056", "UserID", ViewState["UserID"].ToString());
+                new COSystemLib.Ado.SystemOperationLog().add(opContent, "1040051056", "UserID", COSystemLib.Base.PublicFuction.CNullToInt64(ViewState["UserID"]));
                 #endregion
             }
             COSystemLib.Base.PublicFuction.PopMsg("处理成功!");

@@ -288,7 +288,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             strMessage += NewSalaryLevelName.Length > 0 ? ",薪资级别:\"" + NewSalaryLevelName + "\"调整为\"" + NowSalaryLevelName + "\"" : string.Empty;
             strMessage += ".";
 
-            sol.add(strMessage, "1040051056", "UserID", UserID);
+            sol.add(strMessage, "1040051056", "UserID", PublicFuction.CNullToInt64(UserID));
 
             return "100";
         }

@@ -448,7 +448,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     hashtable1.Add("SalaryMoney", ht["SalaryMoney"].ToString());
                     new ChangeDetail().Edit(hashtable1, PublicFuction.CNullToInt64(ht["ID"]), PublicFuction.CNullToInt64(ht["UserID"]));
                     object[] objArray = new object[] { "修改员工", User["UserName"].ToString(), "的离职记录,离职日期:", ht["WorkEndDate"], ht["DimissionReason"].ToString().Length > 0 ? ("离职原因:" + ht["DimissionReason"].ToString().Trim()) : "", ht["SalaryEndDate"].ToString().Length > 0 ? ("最后工作日期:" + ht["SalaryEndDate"].ToString()) : "", (PublicFuction.CNullToInt64(ht["IssuranceInfo"]) > 0L) ? ("退保类型:" + ht["IssuranceInfoName"]) : "", (PublicFuction.CNullToInt(ht["IsSalary"]) > 0) ? ",是否结算工资:是" : "是否结算工资:否", (PublicFuction.CNullToInt(ht["IsBlackList"]) > 0) ? ",是否列入黑名单:是" : "是否列入黑名单:否", !ht["SalaryMoney"].ToString().Equals("") ? (",结算工资:" + ht["SalaryMoney"].ToString()) : "", "." };
-                    this.sol.add(string.Concat(objArray), "1040051056", "UserID", PublicFuction.CNullToInt64(ht["UserID"]).ToString());
+                    this.sol.add(string.Concat(objArray), "1040051056", "UserID", PublicFuction.CNullToInt64(ht["UserID"]));
                     code.Code = 100;
                     code.Summary = "处理成功!";
                 }
@@ -474,7 +474,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     hashtable3.Add("SalaryMoney", ht["SalaryMoney"].ToString());
                     new ChangeDetail().Edit(hashtable3, 0L, PublicFuction.CNullToInt64(ht["UserID"]));
                     string[] strArray = new string[] { "员工", User["UserName"].ToString(), "离职,离职日期:", ht["WorkEndDate"].ToString(), ht["DimissionReason"].ToString().Length > 0 ? ("离职原因:" + ht["DimissionReason"].ToString().Trim()) : "", ht["SalaryEndDate"].ToString().Length > 0 ? (",最后工作日期:" + ht["SalaryEndDate"].ToString()) : "", (PublicFuction.CNullToInt64(ht["IssuranceInfo"]) > 0L) ? (",退保类型:" + ht["IssuranceInfoName"].ToString()) : "", (PublicFuction.CNullToInt(ht["IsSalary"]) > 0) ? ",是否结算工资:是" : "是否结算工资:否", (PublicFuction.CNullToInt(ht["IsBlackList"]) > 0) ? ",是否列入黑名单:是" : "是否列入黑名单:否", !ht["SalaryMoney"].ToString().Equals("") ? (",结算工资:" + ht["SalaryMoney"].ToString()) : "", "." };
-                    this.sol.add(string.Concat(strArray), "1040051056", "UserID", PublicFuction.CNullToInt64(ht["UserID"]).ToString());
+                    this.sol.add(string.Concat(strArray), "1040051056", "UserID", PublicFuction.CNullToInt64(ht["UserID"]));
                     code.Code = 100;
                     code.Summary = "处理成功!";
                 }

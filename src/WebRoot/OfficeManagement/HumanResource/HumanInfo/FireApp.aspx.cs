@@ -346,7 +346,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 						(ht["DimissionReason"].ToString().Length>0?"离职原因:"+ht["DimissionReason"].ToString().Trim():"")+
 						(ht["SalaryEndDate"].ToString().Length>0?"最后工作日期:"+ht["SalaryEndDate"].ToString():"")+
 						(PublicFuction.CNullToInt64(ht["IssuranceInfo"])>0?"退保类型:"+ht["IssuranceInfoName"]:"")+"."; 
-					new COSystemLib.Ado.SystemOperationLog().add(sLog,"1040051056", "UserID",PublicFuction.CNullToInt64(ht["UserID"]).ToString());
+					new COSystemLib.Ado.SystemOperationLog().add(sLog,"1040051056", "UserID",PublicFuction.CNullToInt64(ht["UserID"]));
 					rc.Code = 100;
 					rc.Summary = "处理成功!";
 				}
@@ -383,7 +383,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 						(ht["DimissionReason"].ToString().Length>0?"离职原因:"+ht["DimissionReason"].ToString().Trim():"")+
 						(ht["SalaryEndDate"].ToString().Length>0?",最后工作日期:"+ht["SalaryEndDate"].ToString():"")+
 						(PublicFuction.CNullToInt64(ht["IssuranceInfo"])>0?",退保类型:"+ht["IssuranceInfoName"].ToString():"")+"."; 
-					new COSystemLib.Ado.SystemOperationLog().add(sLog,"1040051056", "UserID",PublicFuction.CNullToInt64(ht["UserID"]).ToString());
+					new COSystemLib.Ado.SystemOperationLog().add(sLog,"1040051056", "UserID",PublicFuction.CNullToInt64(ht["UserID"]));
 					rc.Code = 100;
 					rc.Summary = "处理成功!";
 				}

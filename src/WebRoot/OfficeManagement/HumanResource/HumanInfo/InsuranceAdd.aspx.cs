@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections;
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.WebControls;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -16,7 +15,6 @@ using WorkFlowLib;
 using Microsoft.JScript;
 using AjaxPro;
 using HumanResourceLib.HumanInfo;
-using HumanResourceLib.InfoCollect;
 
 namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 {

@@ -10,7 +10,6 @@ using System.Text;
 using AjaxPro;
 using COSystemLib;
 using HumanResourceLib.HumanInfo;
-using HumanResourceLib.InfoCollect;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using Microsoft.JScript;

@@ -222,7 +222,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				todo(pageData.getValue("beginWorkDate"),pageData.getValue("nowLevel"));
 				string operating="员工"+su.fieldByName("UserName").ToString()+"转正,转正日期:"+pageData.getValue("beginWorkDate")+(nowLevelName.Length> 0?"转正后薪资级别:" +nowLevelName:string.Empty)+".";
 				
-				new COSystemLib.Ado.SystemOperationLog().add(operating,"1040051056","UserID",this.ViewState["userId"].ToString());
+				new COSystemLib.Ado.SystemOperationLog().add(operating,"1040051056","UserID",PublicFuction.CNullToInt64(this.ViewState["userId"]));
 				//发送消息提醒
 				messagewake("3",pageData.getValue("beginWorkDate"),this.ViewState["userId"].ToString());
 				PublicFuction.PopMsg("处理成功！");

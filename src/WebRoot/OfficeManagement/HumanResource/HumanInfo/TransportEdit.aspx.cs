@@ -168,7 +168,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 			}
 			string operating="修改员工"+this.ViewState["UserName"].ToString()+"转正,转正日期:"+pageData.getValue("beginWorkDate")+".";
 			
-			new COSystemLib.Ado.SystemOperationLog().add(operating,"1040051056","UserID",this.ViewState["userId"].ToString());
+			new COSystemLib.Ado.SystemOperationLog().add(operating,"1040051056","UserID",PublicFuction.CNullToInt64(this.ViewState["userId"]));
 
 			PublicFuction.PopMsg("修改成功！");
 			//关闭当前窗口

@@ -302,7 +302,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 
                 //日志记录
                 string sLog = "复职员工" + su.fieldByName("UserName") + ",复职日期:" + pageData.getValue("rebackDate") + ",状态:" + isDifficulty.SelectedItem.Text + ",入职日期:" +  WorkDate.Text + ",转正日期:" + beginWorkDate.Text+ ",部门:" + txtNewDepartmentName.Value + ",岗位:" + newPost.SelectedItem.Text + ",职位:" + newBusiness.SelectedItem.Text + ",薪资级别:" + newSaleryLevel.SelectedItem.Text + (IsDelSalaryBank.Checked ? ",原工资银行:" + su.fieldByName("bankType") + ",工资卡号:" + su.fieldByName("bankCode") : "") + ".";
-                sol.add(sLog, "1040051056", "UserID", ViewState["userId"].ToString());
+                sol.add(sLog, "1040051056", "UserID", PublicFuction.CNullToInt64(ViewState["userId"]));
                 PublicFuction.PopMsg("处理成功！");
                 jsPc.Controls.Add(new LiteralControl("<script language=javascript>Location();</script>"));
 

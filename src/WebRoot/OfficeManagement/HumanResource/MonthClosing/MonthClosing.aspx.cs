@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Text;
 using COSystemLib.Base;
 using HumanResourceLib.Closing;
-using HumanResourceLib.ManageStaffRight;
 using AjaxPro;
 namespace WebRoot.OfficeManagement.HumanResource.MonthClosing
 {

@@ -1,0 +1,8 @@
+using COSystemLib.Base;
+
+namespace HumanResourceLib.Closing
+{
+    public partial class Closing
+    {
+    }
+}

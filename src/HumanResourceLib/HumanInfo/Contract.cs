@@ -1,0 +1,12 @@
+using COSystemLib.Base;
+
+namespace HumanResourceLib.HumanInfo
+{
+    public partial class Contract : BusinessBase
+    {
+        public Contract()
+            : base("HR_Contract", "ID", "ID")
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using COSystemLib.Base;
+
+namespace HumanResourceLib.HumanInfo
+{
+    public partial class FindUsers
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ReportManagerLib
+{
+    public partial class Report
+    {
+    }
+}
