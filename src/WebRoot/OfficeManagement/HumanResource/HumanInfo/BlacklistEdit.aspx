@@ -1,0 +1,24 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebRoot.OfficeManagement.HumanResource.HumanInfo.BlacklistEdit" %>
+<!DOCTYPE html>
+<html>
+<head>
+<meta charset="utf-8" />
+<title>修改黑名单</title>
+<script type="text/javascript" src="../../../script/JsSet.js"></script>
+<style>body { font:13px sans-serif; } form span, form input, form select { margin:2px; }</style>
+</head>
+<body>
+<form id="myForm" runat="server">
+<asp:Label id="userNameLab" runat="server" Text="userNameLab" />
+<asp:TextBox id="userName" runat="server" />
+<asp:TextBox id="remark" runat="server" />
+<asp:Label id="postTitleLab" runat="server" Text="postTitleLab" />
+<asp:TextBox id="postTitle" runat="server" />
+</form>
+<script type="text/javascript">
+function v(id){var e=document.getElementById(id);return e?e.value:'';}
+var b=document.getElementById('btnSave'); if(b){b.type='button';b.onclick=function(){
+ var r=WebRoot.OfficeManagement.HumanResource.HumanInfo.BlacklistEdit.Save('userName∝'+v('userName')+'§postTitle∝'+v('postTitle')+'§remark∝'+v('remark')+'§', (location.search.match(/ID=(\d+)/i)||[])[1]); var s=unescape(r.value); if(/^\d+$/.test(s)||s=='100'){alert('保存成功');location='Blacklist.aspx';} else alert(s); return false;};}
+</script>
+</body>
+</html>
