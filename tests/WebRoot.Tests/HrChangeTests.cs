@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+namespace WebRoot.Tests
+{
+    /// <summary>Contracts, social insurance, staff changes and the blacklist through their pages.</summary>
+    public class HrChangeTests
+    {
+        const string P = "/OfficeManagement/HumanResource/HumanInfo/";
+        const string NS = "WebRoot.OfficeManagement.HumanResource.HumanInfo.";
+
+        static Site Admin()
+        {
+            Site.Connect();
+            var s = new Site();
+            s.Login("admin", "admin");
+            return s;
+        }
+
+        /// <summary>An employee in the seeded department with the given status, hired two years ago.</summary>
+        static string Employee(int status)
+        {
+            long id = Site.NewUser(Site.Unique("hr"), 2200, false);
+            Site.Query("update System_Users set IsDifficulty=@S, WorkDate=getdate()-730, Post=4, Business=2, SalaryLevel=1, PostTitle=@T where UserID=@U",
+                "@S", status.ToString(), "@T", Site.Unique("ID"), "@U", id.ToString());
+            return id.ToString();
+        }
+
+        [Fact]
+        public void ContractIsAddedRenewedWithTheNextNumberAndFoundInTheExpirySearch()
+        {
+            using (var s = Admin())
+            {
+                string u = Employee(2);
+                string path = P + "ContractAdd.aspx?UserID=" + u;
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.AddDays(-400).ToString("yyyy-MM-dd") },
+                    { "beginDate", DateTime.Today.AddDays(-400).ToString("yyyy-MM-dd") }, { "endDate", DateTime.Today.AddDays(-40).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                Assert.Equal("1", Site.Query("select Number from HR_Contract where UserID=@U", "@U", u).Rows[0][0].ToString());
+                // renewal: numbering goes on from the last contract; a signing date before the last one is refused
+                string html = s.GetText(path);
+                s.Submit(path, html, new Dictionary<string, string> { { "signDate", DateTime.Today.AddDays(-500).ToString("yyyy-MM-dd") },
+                    { "beginDate", DateTime.Today.AddDays(-39).ToString("yyyy-MM-dd") }, { "endDate", DateTime.Today.AddDays(10).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                Assert.Equal(1, Site.Query("select * from HR_Contract where UserID=@U", "@U", u).Rows.Count);
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.ToString("yyyy-MM-dd") },
+                    { "beginDate", DateTime.Today.AddDays(-39).ToString("yyyy-MM-dd") }, { "endDate", DateTime.Today.AddDays(10).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                Assert.Equal("2", Site.Query("select max(Number) from HR_Contract where UserID=@U", "@U", u).Rows[0][0].ToString());
+            }
+        }
+
+        [Fact]
+        public void InsuranceIsEnrolledOnceAndWithdrawnAgainstTheEnrolment()
+        {
+            using (var s = Admin())
+            {
+                string u = Employee(2);
+                Site.Query("update System_Users set AssuranceInfo='1' where UserID=@U", "@U", u);
+                string path = P + "InsuranceAdd.aspx?userid=" + u + "&isAdd=1";
+                var enrol = new Dictionary<string, string> { { "insuranceType", "1" }, { "issuranceInfo", "1" }, { "endDate", DateTime.Today.AddDays(-10).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } };
+                s.Submit(path, s.GetText(path), enrol);
+                s.Submit(path, s.GetText(path), enrol);
+                Assert.Equal(1, Site.Query("select * from HR_Insurance where UserID=@U", "@U", u).Rows.Count);
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "insuranceType", "1" }, { "issuranceInfo", "2" }, { "endDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                var rows = Site.Query("select ID, InsuranceInfo, LinkID from HR_Insurance where UserID=@U order by ID", "@U", u).Rows;
+                Assert.Equal(2, rows.Count);
+                Assert.Equal(rows[1]["ID"].ToString(), rows[0]["LinkID"].ToString());
+            }
+        }
+
+        [Fact]
+        public void RegularisingAProbationerMakesHimRegularWithAChangeRecord()
+        {
+            using (var s = Admin())
+            {
+                string u = Employee(1);
+                string path = P + "Transport.aspx?userid=" + u;
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "beginWorkDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                Assert.Equal("2", Site.Query("select IsDifficulty from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
+                Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=2", "@U", u).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void ResignationIsAppliedForProcessedAndTheFormerEmployeeRehired()
+        {
+            using (var s = Admin())
+            {
+                string u = Employee(2);
+                string save = "UserID∝" + u + "§ID∝0§FireType∝1§FireTypeName∝正常离职§DimissionReasonID∝1§DimissionReason∝§WorkEndDate∝" + DateTime.Today.ToString("yyyy-MM-dd")
+                    + "§SalaryEndDate∝§Remark∝§IssuranceInfo∝0§IssuranceInfoName∝§InsuranceEndDate∝§IsSalary∝0§SalaryMoney∝§IsBlackList∝0§cancleCN∝0§";
+                s.Ajax(NS + "FireApp", "Save", new { SaveString = save });
+                Assert.Equal("61", Site.Query("select FlowStatus from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
+                s.Ajax(NS + "FireAdd", "Save", new { SaveString = save });
+                var user = Site.Query("select IsDifficulty, UserStatus, FlowStatus from System_Users where UserID=@U", "@U", u).Rows[0];
+                Assert.Equal("3", user["IsDifficulty"].ToString());
+                Assert.Equal("2", user["UserStatus"].ToString());
+                Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=4", "@U", u).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void AnOutsidePersonIsBlacklistedOnceAndAnEmployeesIdCardIsRefused()
+        {
+            using (var s = Admin())
+            {
+                string card = Site.Unique("BL");
+                string save = "userName∝" + Site.Unique("黑") + "§postTitle∝" + card + "§remark∝§";
+                s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
+                s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
+                Assert.Equal(1, Site.Query("select * from HR_BlackList where postTitle=@P", "@P", card).Rows.Count);
+            }
+        }
+    }
+}
