@@ -19,7 +19,6 @@ alter table "HR_ChangeDetail" add column if not exists "IsBlackList" int;
 alter table "HR_ChangeDetail" add column if not exists "IsRun" int default 0;
 alter table "HR_ChangeDetail" add column if not exists "OperatorUser" bigint;
 alter table "HR_ChangeDetail" add column if not exists "OperatorDate" timestamp;
-alter table "HR_ChangeDetail" add column if not exists "WorkNo" varchar(50);
 
 insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 select v.* from (values
@@ -53,7 +52,7 @@ select v.* from (values
     (10400507, 4, '4', '离职', 4), (10400507, 5, '5', '复职', 5), (10400507, 6, '6', '离职申请', 6),
     (10400509, 1, '1', '新签', 1), (10400509, 2, '2', '续签', 2),
     (10400514, 1, '1', '调整', 1), (10400514, 2, '2', '晋升', 2),
-    (10405008, 1, '1', '参保', 1), (10405008, 2, '2', '退保', 2), (10405008, 3, '0', '不退保', 0),
+    (10405008, 1, '1', '参保', 1), (10405008, 2, '2', '退保', 2),
     (10405009, 1, '1', '正式工', 1), (10405009, 2, '2', '临时工', 2),
     (10405011, 1, '1', '劳动合同', 1), (10405011, 2, '2', '劳务合同', 2),
     (1040051062, 1, '1', '个人原因', 1), (1040051062, 2, '2', '公司辞退', 2),

@@ -23,13 +23,19 @@ namespace COSystemLib
         }
 
         /// <summary>
-        /// 系统参数 ParamTypeID 的各值(文字 ParamValueName，值 ParamValue，按 OrderID)；Mode 1 下拉/单选，7 列表框
+        /// 系统参数 ParamTypeID 的各值(文字 ParamValueName，值 ParamValue，按 OrderID)；Mode 1 下拉/单选(下拉框首项为值 0 的“请选择”)，7 列表框
         /// </summary>
         public BindData(string ParamTypeID, ListControl ctl, int Mode, string SelectedValue)
         {
             ParameterList param = new ParameterList();
             param.addParameter("@ParamTypeID", SqlDbType.VarChar, 0, ParamTypeID);
             Fill(ctl, "ParamValueName", "ParamValue", "select ParamValueName,ParamValue from System_ParamValue where ParamTypeID=@ParamTypeID order by OrderID,ParamValueID", param, SelectedValue);
+            if (Mode == 1 && ctl is DropDownList && ctl.Items.FindByValue("0") == null)
+            {
+                ctl.Items.Insert(0, new ListItem("--请选择--", "0"));
+                if (string.IsNullOrEmpty(SelectedValue) || ctl.Items.FindByValue(SelectedValue) == null)
+                    ctl.SelectedIndex = 0;
+            }
         }
 
         /// <summary>

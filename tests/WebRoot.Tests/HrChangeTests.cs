@@ -45,6 +45,8 @@ namespace WebRoot.Tests
                 s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.ToString("yyyy-MM-dd") },
                     { "beginDate", DateTime.Today.AddDays(-39).ToString("yyyy-MM-dd") }, { "endDate", DateTime.Today.AddDays(10).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
                 Assert.Equal("2", Site.Query("select max(Number) from HR_Contract where UserID=@U", "@U", u).Rows[0][0].ToString());
+                string name = Site.Query("select UserName from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
+                Assert.Contains(name, s.GetText(P + "ContractSearchList.aspx?action=Wake"));
             }
         }
 
@@ -64,6 +66,31 @@ namespace WebRoot.Tests
                 var rows = Site.Query("select ID, InsuranceInfo, LinkID from HR_Insurance where UserID=@U order by ID", "@U", u).Rows;
                 Assert.Equal(2, rows.Count);
                 Assert.Equal(rows[1]["ID"].ToString(), rows[0]["LinkID"].ToString());
+            }
+        }
+
+        [Fact]
+        public void TransferMovesTheEmployeeAndOnlyTheLastChangeIsUndone()
+        {
+            using (var s = Admin())
+            {
+                string u = Employee(2);
+                string path = P + "DeptChangeAdd.aspx?userid=" + u;
+                var transfer = new Dictionary<string, string> { { "hidNewDepartmentID", "2201" }, { "ForceDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } };
+                s.Submit(path, s.GetText(path), transfer);
+                Assert.Equal("2201", Site.Query("select DepartmentID from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
+                // a second transfer back: the history lists both, and only the newest carries the undo link
+                transfer["hidNewDepartmentID"] = "2200";
+                s.Submit(path, s.GetText(path), transfer);
+                var rows = Site.Query("select ID from HR_ChangeDetail where UserID=@U and TypeID=3 order by ID", "@U", u).Rows;
+                Assert.Equal(2, rows.Count);
+                string grid = Uri.UnescapeDataString(s.Ajax(NS + "DeptChangeList", "Grid", new { PageSize = 20, CurrentPage = 1, Condition = u }).ToString());
+                Assert.DoesNotContain("doDel(" + rows[0]["ID"] + ")", grid);
+                Assert.Contains("doDel(" + rows[1]["ID"] + ")", grid);
+                Assert.Equal("100", s.Ajax(NS + "DeptChangeList", "Del", new { ID = long.Parse(rows[1]["ID"].ToString()) }).ToString());
+                Assert.Equal("2201", Site.Query("select DepartmentID from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
+                Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=3", "@U", u).Rows.Count);
+                Assert.NotEqual(0, Site.Query("select * from System_OperationLog where MenuID='1040051056' and KeyValue=@U", "@U", u).Rows.Count);
             }
         }
 
@@ -95,6 +122,13 @@ namespace WebRoot.Tests
                 Assert.Equal("3", user["IsDifficulty"].ToString());
                 Assert.Equal("2", user["UserStatus"].ToString());
                 Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=4", "@U", u).Rows.Count);
+                string path = P + "UserReback.aspx?userid=" + u;
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "rebackDate", DateTime.Today.ToString("yyyy-MM-dd") },
+                    { "WorkDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "beginWorkDate", DateTime.Today.AddMonths(3).ToString("yyyy-MM-dd") }, { "isDifficulty", "1" }, { "btnSave", "btnSave" } });
+                user = Site.Query("select IsDifficulty, UserStatus from System_Users where UserID=@U", "@U", u).Rows[0];
+                Assert.Equal("1", user["IsDifficulty"].ToString());
+                Assert.Equal("1", user["UserStatus"].ToString());
+                Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=5", "@U", u).Rows.Count);
             }
         }
 

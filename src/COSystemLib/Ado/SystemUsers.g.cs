@@ -26,10 +26,11 @@ namespace COSystemLib.Ado
             if (account == null && userName == null && string.IsNullOrEmpty(postTitle))
                 return false;
             ParameterList p = new ParameterList();
-            p.addParameter("@Account", SqlDbType.NVarChar, 50, account);
-            p.addParameter("@UserName", SqlDbType.NVarChar, 50, userName);
-            p.addParameter("@PostTitle", SqlDbType.NVarChar, 50, string.IsNullOrEmpty(postTitle) ? null : postTitle);
-            return Fill(UserSql + " And (@Account Is Null Or A.Account=@Account) And (@UserName Is Null Or A.UserName=@UserName) And (@PostTitle Is Null Or A.PostTitle=@PostTitle)", p).Code >= 0 && RowsCount > 0;
+            string where = "";
+            if (account != null) { p.addParameter("@Account", SqlDbType.NVarChar, 50, account); where += " And A.Account=@Account"; }
+            if (userName != null) { p.addParameter("@UserName", SqlDbType.NVarChar, 50, userName); where += " And A.UserName=@UserName"; }
+            if (!string.IsNullOrEmpty(postTitle)) { p.addParameter("@PostTitle", SqlDbType.NVarChar, 50, postTitle); where += " And A.PostTitle=@PostTitle"; }
+            return Fill(UserSql + where, p).Code >= 0 && RowsCount > 0;
         }
 
         /// <summary>

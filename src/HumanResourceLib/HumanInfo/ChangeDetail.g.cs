@@ -159,7 +159,7 @@ DimissionReasonID=IsNull(@DimissionReasonID,DimissionReasonID),DimissionReason=I
         public DataTable find(string userId)
         {
             ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userId));
+            p.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64((userId ?? "").Trim().Trim('\'')));
             return GetTable(DetailSql + " And A.UserID=@UserID Order By A.ID", p);
         }
 
@@ -183,8 +183,9 @@ DimissionReasonID=IsNull(@DimissionReasonID,DimissionReasonID),DimissionReason=I
         {
             ParameterList p = new ParameterList();
             p.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userId));
-            p.addParameter("@TypeID", SqlDbType.Int, 0, Value(typeId));
-            return GetTable("Select Top 1 * From HR_ChangeDetail Where UserID=@UserID And (@TypeID Is Null Or TypeID=@TypeID) Order By ID Desc", p);
+            if (!string.IsNullOrEmpty(typeId))
+                p.addParameter("@TypeID", SqlDbType.Int, 0, typeId);
+            return GetTable("Select Top 1 *, certificateName As WorkNo From HR_ChangeDetail Where UserID=@UserID" + (string.IsNullOrEmpty(typeId) ? "" : " And TypeID=@TypeID") + " Order By ID Desc", p);
         }
 
         /// <summary>

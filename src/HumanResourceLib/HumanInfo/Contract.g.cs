@@ -39,8 +39,9 @@ Where 1=1 ";
         {
             ParameterList p = new ParameterList();
             p.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userId));
-            p.addParameter("@ID", SqlDbType.BigInt, 0, string.IsNullOrEmpty(id) ? null : id);
-            return GetTable(ContractSql + " And A.UserID=@UserID And (@ID Is Null Or A.ID<>@ID) Order By A.ID Desc", p);
+            if (!string.IsNullOrEmpty(id))
+                p.addParameter("@ID", SqlDbType.BigInt, 0, id);
+            return GetTable(ContractSql + " And A.UserID=@UserID" + (string.IsNullOrEmpty(id) ? "" : " And A.ID<>@ID") + " Order By A.ID Desc", p);
         }
 
         /// <summary>

@@ -9,15 +9,15 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<input type="button" id="btnQuery" runat="server" value="btnQuery" />
-<input type="text" id="txtDepartmentName" runat="server" />
+<div><input type="button" id="btnQuery" runat="server" value="查询" /></div>
+<div><input type="text" id="txtDepartmentName" runat="server" /></div>
 <input type="hidden" id="hidDepartmentID" runat="server" />
-<input type="text" id="BusinessName" runat="server" />
+<div>职位 <input type="text" id="BusinessName" runat="server" /></div>
 <input type="hidden" id="BusinessID" runat="server" />
-<asp:TextBox id="userName" runat="server" />
-<asp:TextBox id="postTitle" runat="server" />
-<asp:DropDownList id="userType" runat="server" />
-<asp:DropDownList id="FireType" runat="server" />
+<div>姓名 <asp:TextBox id="userName" runat="server" /></div>
+<div>身份证号 <asp:TextBox id="postTitle" runat="server" /></div>
+<div>员工类别 <asp:DropDownList id="userType" runat="server" /></div>
+<div><asp:DropDownList id="FireType" runat="server" /></div>
 </form>
 姓名 <input id="qName" /> <input type="button" value="查询" onclick="search()" /> <input type="button" value="列入黑名单" onclick="addBlack()" /> <input type="button" value="移出黑名单" onclick="delBlack()" /> <a href="BlacklistAdd.aspx">新增外部人员</a>
 <div id="grid"></div>

@@ -9,11 +9,11 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<asp:Label id="userNameLab" runat="server" Text="userNameLab" />
-<asp:TextBox id="userName" runat="server" />
-<asp:TextBox id="remark" runat="server" />
-<asp:Label id="postTitleLab" runat="server" Text="postTitleLab" />
-<asp:TextBox id="postTitle" runat="server" />
+<div><asp:Label id="userNameLab" runat="server" Text="姓名" /></div>
+<div><asp:TextBox id="userName" runat="server" /></div>
+<div>备注 <asp:TextBox id="remark" runat="server" /></div>
+<div><asp:Label id="postTitleLab" runat="server" Text="身份证号" /></div>
+<div><asp:TextBox id="postTitle" runat="server" /></div>
 </form>
 <script type="text/javascript">
 function v(id){var e=document.getElementById(id);return e?e.value:'';}

@@ -9,38 +9,38 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<input type="button" id="btnSave" runat="server" value="btnSave" />
-<input type="button" id="btnBack" runat="server" value="btnBack" />
-<asp:Label id="Label1" runat="server" Text="Label1" />
-<asp:DropDownList id="SignStatus" runat="server" />
-<asp:Label id="contractCodeLab" runat="server" Text="contractCodeLab" />
-<asp:TextBox id="contractCode" runat="server" />
-<table id="Tab" runat="server"><tr><td></td></tr></table>
-<asp:TextBox id="Number" runat="server" />
-<asp:TextBox id="NumAfter2008" runat="server" />
-<asp:Label id="contractTypeLab" runat="server" Text="contractTypeLab" />
-<asp:DropDownList id="contractType" runat="server" />
-<asp:Label id="contractTimeTypeLab" runat="server" Text="contractTimeTypeLab" />
-<asp:DropDownList id="contractTimeType" runat="server" />
-<asp:Label id="isAgreementLab" runat="server" Text="isAgreementLab" />
-<asp:DropDownList id="isAgreement" runat="server" />
-<asp:TextBox id="probationDate" runat="server" />
-<asp:Label id="signDateLab" runat="server" Text="signDateLab" />
-<asp:TextBox id="signDate" runat="server" />
-<asp:Label id="beginDateLab" runat="server" Text="beginDateLab" />
-<asp:TextBox id="beginDate" runat="server" />
-<table><tr id="endtr0" runat="server"><td></td></tr></table>
-<asp:Label id="endDateLab" runat="server" Text="endDateLab" />
-<asp:TextBox id="endDate" runat="server" />
-<table><tr id="endtr1" runat="server"><td></td></tr></table>
+<div><input type="button" id="btnSave" runat="server" value="保存" /></div>
+<div><input type="button" id="btnBack" runat="server" value="返回" /></div>
+<div><asp:Label id="Label1" runat="server" Text="" /></div>
+<div>签订类型 <asp:DropDownList id="SignStatus" runat="server" /></div>
+<div><asp:Label id="contractCodeLab" runat="server" Text="合同编号" /></div>
+<div><asp:TextBox id="contractCode" runat="server" /></div>
+<div><table id="Tab" runat="server"><tr><td></td></tr></table></div>
+<div>签订次数 <asp:TextBox id="Number" runat="server" /></div>
+<div>2008年后签订次数 <asp:TextBox id="NumAfter2008" runat="server" /></div>
+<div><asp:Label id="contractTypeLab" runat="server" Text="合同类型" /></div>
+<div><asp:DropDownList id="contractType" runat="server" /></div>
+<div><asp:Label id="contractTimeTypeLab" runat="server" Text="是否固定期限" /></div>
+<div><asp:DropDownList id="contractTimeType" runat="server" /></div>
+<div><asp:Label id="isAgreementLab" runat="server" Text="是否签岗位协议" /></div>
+<div><asp:DropDownList id="isAgreement" runat="server" /></div>
+<div>试用开始日期 <asp:TextBox id="probationDate" runat="server" /></div>
+<div><asp:Label id="signDateLab" runat="server" Text="签订日期" /></div>
+<div><asp:TextBox id="signDate" runat="server" /></div>
+<div><asp:Label id="beginDateLab" runat="server" Text="开始日期" /></div>
+<div><asp:TextBox id="beginDate" runat="server" /></div>
+<div><table><tr id="endtr0" runat="server"><td></td></tr></table></div>
+<div><asp:Label id="endDateLab" runat="server" Text="结束日期" /></div>
+<div><asp:TextBox id="endDate" runat="server" /></div>
+<div><table><tr id="endtr1" runat="server"><td></td></tr></table></div>
 <input type="hidden" id="FileID" runat="server" />
 <input type="hidden" id="FileName" runat="server" />
-<asp:Label id="remarkLab" runat="server" Text="remarkLab" />
-<asp:TextBox id="remark" runat="server" />
-<asp:DropDownList id="Status" runat="server" />
-<asp:TextBox id="BalkDate" runat="server" />
-<asp:TextBox id="BalkCause" runat="server" />
-<asp:TextBox id="CeaseDate" runat="server" />
+<div><asp:Label id="remarkLab" runat="server" Text="备注" /></div>
+<div><asp:TextBox id="remark" runat="server" /></div>
+<div>合同状态 <asp:DropDownList id="Status" runat="server" /></div>
+<div>终止日期 <asp:TextBox id="BalkDate" runat="server" /></div>
+<div>终止原因 <asp:TextBox id="BalkCause" runat="server" /></div>
+<div>结束日期 <asp:TextBox id="CeaseDate" runat="server" /></div>
 </form>
 
 </body>

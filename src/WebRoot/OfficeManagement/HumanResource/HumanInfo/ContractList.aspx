@@ -9,11 +9,11 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<input type="button" id="btnNewAdd" runat="server" value="btnNewAdd" />
-<input type="button" id="btnLog" runat="server" value="btnLog" />
-<asp:Button id="btnUserInfo" runat="server" Text="btnUserInfo" CausesValidation="false" OnClick="btnUserInfo_Click" />
-<asp:Button id="btnContract" runat="server" Text="btnContract" CausesValidation="false" OnClick="btnContract_Click" />
-<asp:Button id="btnAssiInfo" runat="server" Text="btnAssiInfo" CausesValidation="false" OnClick="btnAssiInfo_Click" />
+<div><input type="button" id="btnNewAdd" runat="server" value="新增" /></div>
+<div><input type="button" id="btnLog" runat="server" value="btnLog" /></div>
+<div><asp:Button id="btnUserInfo" runat="server" Text="btnUserInfo" CausesValidation="false" OnClick="btnUserInfo_Click" /></div>
+<div><asp:Button id="btnContract" runat="server" Text="btnContract" CausesValidation="false" OnClick="btnContract_Click" /></div>
+<div><asp:Button id="btnAssiInfo" runat="server" Text="btnAssiInfo" CausesValidation="false" OnClick="btnAssiInfo_Click" /></div>
 </form>
 <div id="grid"></div>
 <script type="text/javascript">

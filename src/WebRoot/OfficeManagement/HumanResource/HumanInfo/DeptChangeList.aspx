@@ -9,12 +9,12 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<asp:Button id="btnAdd" runat="server" Text="btnAdd" CausesValidation="false" OnClick="btnAdd_Click" />
-<input type="button" id="btnBPM1003" runat="server" value="btnBPM1003" />
-<input type="button" id="btnBPM1004" runat="server" value="btnBPM1004" />
-<input type="button" id="btnBPM1005" runat="server" value="btnBPM1005" />
-<input type="button" id="btnLog" runat="server" value="btnLog" />
-<asp:Button id="btnBack" runat="server" Text="btnBack" CausesValidation="false" OnClick="btnBack_Click" />
+<div><asp:Button id="btnAdd" runat="server" Text="新增" CausesValidation="false" OnClick="btnAdd_Click" /></div>
+<div><input type="button" id="btnBPM1003" runat="server" value="btnBPM1003" /></div>
+<div><input type="button" id="btnBPM1004" runat="server" value="btnBPM1004" /></div>
+<div><input type="button" id="btnBPM1005" runat="server" value="btnBPM1005" /></div>
+<div><input type="button" id="btnLog" runat="server" value="btnLog" /></div>
+<div><asp:Button id="btnBack" runat="server" Text="返回" CausesValidation="false" OnClick="btnBack_Click" /></div>
 </form>
 <div id="grid"></div>
 <script type="text/javascript">

@@ -162,7 +162,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 
                     }
                 }
-                fixSalaryDate = dtt.Rows[dtt.Rows.Count - 1]["ForceDate"].ToString();
+                fixSalaryDate = dtt.Rows[dtt.Rows.Count - 2]["ForceDate"].ToString();
                 if (!NowSalaryLevel.Equals("0") && !NowSalaryLevel.Equals(""))
                 {
                     sql2 += "SalaryLevel='" + NowSalaryLevel + "',fixSalaryDate='" + fixSalaryDate + "', ";

@@ -9,29 +9,29 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<asp:CheckBox id="cancleCN" runat="server" />
-<span id="chksalaryEndDateType" runat="server"></span>
-<asp:TextBox id="DimissionReason" runat="server" />
-<asp:DropDownList id="DimissionReasonID" runat="server" />
-<asp:Label id="fireTypeLab" runat="server" Text="fireTypeLab" />
-<asp:DropDownList id="fireType" runat="server" />
-<input type="button" id="btnSave" runat="server" value="btnSave" />
-<input type="button" id="btnBack" runat="server" value="btnBack" />
-<input type="text" id="InsuranceEndDate" runat="server" />
-<asp:DropDownList id="issuranceInfo" runat="server" />
-<asp:Label id="Label1" runat="server" Text="Label1" />
-<asp:Label id="Label2" runat="server" Text="Label2" />
-<asp:Label id="Label3" runat="server" Text="Label3" />
-<asp:Label id="Label4" runat="server" Text="Label4" />
-<asp:Label id="Label5" runat="server" Text="Label5" />
-<asp:Label id="remarkLab" runat="server" Text="remarkLab" />
-<asp:TextBox id="remark" runat="server" />
-<input type="text" id="SalaryMoney" runat="server" />
-<asp:TextBox id="salaryEndDate" runat="server" />
-<asp:Label id="signDateLab" runat="server" Text="signDateLab" />
-<asp:CheckBox id="IsBlackList" runat="server" />
-<asp:CheckBox id="IsSalary" runat="server" />
-<asp:TextBox id="workEndDate" runat="server" />
+<div>收回工号 <asp:CheckBox id="cancleCN" runat="server" /></div>
+<div><span id="chksalaryEndDateType" runat="server"></span></div>
+<div>离职原因明细 <asp:TextBox id="DimissionReason" runat="server" /></div>
+<div>离职原因 <asp:DropDownList id="DimissionReasonID" runat="server" /></div>
+<div><asp:Label id="fireTypeLab" runat="server" Text="离职类型" /></div>
+<div><asp:DropDownList id="fireType" runat="server" /></div>
+<div><input type="button" id="btnSave" runat="server" value="保存" /></div>
+<div><input type="button" id="btnBack" runat="server" value="返回" /></div>
+<div>退保日期 <input type="text" id="InsuranceEndDate" runat="server" /></div>
+<div>参保/退保 <asp:DropDownList id="issuranceInfo" runat="server" /></div>
+<div><asp:Label id="Label1" runat="server" Text="" /></div>
+<div><asp:Label id="Label2" runat="server" Text="" /></div>
+<div><asp:Label id="Label3" runat="server" Text="" /></div>
+<div><asp:Label id="Label4" runat="server" Text="" /></div>
+<div><asp:Label id="Label5" runat="server" Text="" /></div>
+<div><asp:Label id="remarkLab" runat="server" Text="备注" /></div>
+<div><asp:TextBox id="remark" runat="server" /></div>
+<div>结算工资金额 <input type="text" id="SalaryMoney" runat="server" /></div>
+<div>最后工作日 <asp:TextBox id="salaryEndDate" runat="server" /></div>
+<div><asp:Label id="signDateLab" runat="server" Text="签订日期" /></div>
+<div>列入黑名单 <asp:CheckBox id="IsBlackList" runat="server" /></div>
+<div>结算工资 <asp:CheckBox id="IsSalary" runat="server" /></div>
+<div>离职日期 <asp:TextBox id="workEndDate" runat="server" /></div>
 </form>
 <script type="text/javascript">
 function v(id){var e=document.getElementById(id);return e?(e.type=='checkbox'?(e.checked?'1':'0'):e.value):'';}

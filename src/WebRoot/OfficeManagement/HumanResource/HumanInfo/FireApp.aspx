@@ -9,17 +9,17 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<input type="button" id="btnSave" runat="server" value="btnSave" />
-<asp:Button id="btnBack" runat="server" Text="btnBack" CausesValidation="false" OnClick="btnBack_Click" />
-<asp:DropDownList id="fireType" runat="server" />
-<asp:Label id="Label4" runat="server" Text="Label4" />
-<asp:DropDownList id="DimissionReasonID" runat="server" />
-<asp:TextBox id="DimissionReason" runat="server" />
-<asp:DropDownList id="issuranceInfo" runat="server" />
-<asp:TextBox id="workEndDate" runat="server" />
-<asp:TextBox id="salaryEndDate" runat="server" />
-<span id="chksalaryEndDateType" runat="server"></span>
-<asp:TextBox id="remark" runat="server" />
+<div><input type="button" id="btnSave" runat="server" value="保存" /></div>
+<div><asp:Button id="btnBack" runat="server" Text="返回" CausesValidation="false" OnClick="btnBack_Click" /></div>
+<div>离职类型 <asp:DropDownList id="fireType" runat="server" /></div>
+<div><asp:Label id="Label4" runat="server" Text="" /></div>
+<div>离职原因 <asp:DropDownList id="DimissionReasonID" runat="server" /></div>
+<div>离职原因明细 <asp:TextBox id="DimissionReason" runat="server" /></div>
+<div>参保/退保 <asp:DropDownList id="issuranceInfo" runat="server" /></div>
+<div>离职日期 <asp:TextBox id="workEndDate" runat="server" /></div>
+<div>最后工作日 <asp:TextBox id="salaryEndDate" runat="server" /></div>
+<div><span id="chksalaryEndDateType" runat="server"></span></div>
+<div>备注 <asp:TextBox id="remark" runat="server" /></div>
 </form>
 <script type="text/javascript">
 function v(id){var e=document.getElementById(id);return e?(e.type=='checkbox'?(e.checked?'1':'0'):e.value):'';}

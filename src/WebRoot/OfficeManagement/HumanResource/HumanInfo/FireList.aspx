@@ -9,17 +9,17 @@
 </head>
 <body>
 <form id="form1" runat="server">
-<asp:Button id="btnAdd" runat="server" Text="btnAdd" CausesValidation="false" />
-<asp:Button id="btnBack" runat="server" Text="btnBack" CausesValidation="false" />
-<asp:Label id="lblCurrentPage" runat="server" Text="lblCurrentPage" />
-<asp:Label id="lblTotalPage" runat="server" Text="lblTotalPage" />
-<asp:Label id="lblRecNum" runat="server" Text="lblRecNum" />
-<asp:DropDownList id="ddlCurrentPage" runat="server" />
-<asp:LinkButton id="lnkFirst" runat="server" Text="lnkFirst" CausesValidation="false" />
-<asp:LinkButton id="lnkPrevious" runat="server" Text="lnkPrevious" CausesValidation="false" />
-<asp:LinkButton id="lnkNext" runat="server" Text="lnkNext" CausesValidation="false" />
-<asp:LinkButton id="lnkLast" runat="server" Text="lnkLast" CausesValidation="false" />
-<asp:DataGrid id="MyDataGrid" runat="server" AutoGenerateColumns="true" AllowPaging="true" PageSize="20" />
+<div><asp:Button id="btnAdd" runat="server" Text="新增" CausesValidation="false" /></div>
+<div><asp:Button id="btnBack" runat="server" Text="返回" CausesValidation="false" /></div>
+<div><asp:Label id="lblCurrentPage" runat="server" Text="" /></div>
+<div><asp:Label id="lblTotalPage" runat="server" Text="" /></div>
+<div><asp:Label id="lblRecNum" runat="server" Text="" /></div>
+<div>页 <asp:DropDownList id="ddlCurrentPage" runat="server" AutoPostBack="true" /></div>
+<div><asp:LinkButton id="lnkFirst" runat="server" Text="首页" CausesValidation="false" /></div>
+<div><asp:LinkButton id="lnkPrevious" runat="server" Text="上页" CausesValidation="false" /></div>
+<div><asp:LinkButton id="lnkNext" runat="server" Text="下页" CausesValidation="false" /></div>
+<div><asp:LinkButton id="lnkLast" runat="server" Text="末页" CausesValidation="false" /></div>
+<div><asp:DataGrid id="MyDataGrid" runat="server" AutoGenerateColumns="true" AllowPaging="true" PageSize="20" /></div>
 </form>
 
 </body>

@@ -9,20 +9,20 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<asp:Button id="btnSave" runat="server" Text="btnSave" CausesValidation="false" OnClick="btnSave_Click" />
-<asp:Button id="btnBack" runat="server" Text="btnBack" CausesValidation="false" OnClick="btnBack_Click" />
-<asp:Label id="insuranceTypeLab" runat="server" Text="insuranceTypeLab" />
-<asp:DropDownList id="insuranceType" runat="server" />
-<asp:Label id="beginDateLab" runat="server" Text="beginDateLab" />
-<asp:DropDownList id="issuranceInfo" runat="server" />
-<asp:Label id="endDateLab" runat="server" Text="endDateLab" />
-<asp:TextBox id="endDate" runat="server" />
-<asp:Label id="moneyLab" runat="server" Text="moneyLab" />
-<asp:TextBox id="money" runat="server" />
-<asp:Label id="Label1" runat="server" Text="Label1" />
-<asp:TextBox id="ChargeDate" runat="server" />
-<asp:Label id="remarkLab" runat="server" Text="remarkLab" />
-<asp:TextBox id="remark" runat="server" />
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" /></div>
+<div><asp:Button id="btnBack" runat="server" Text="返回" CausesValidation="false" OnClick="btnBack_Click" /></div>
+<div><asp:Label id="insuranceTypeLab" runat="server" Text="保险类型" /></div>
+<div><asp:DropDownList id="insuranceType" runat="server" /></div>
+<div><asp:Label id="beginDateLab" runat="server" Text="开始日期" /></div>
+<div>参保/退保 <asp:DropDownList id="issuranceInfo" runat="server" /></div>
+<div><asp:Label id="endDateLab" runat="server" Text="结束日期" /></div>
+<div><asp:TextBox id="endDate" runat="server" /></div>
+<div><asp:Label id="moneyLab" runat="server" Text="金额" /></div>
+<div><asp:TextBox id="money" runat="server" /></div>
+<div><asp:Label id="Label1" runat="server" Text="" /></div>
+<div>费用发生日期 <asp:TextBox id="ChargeDate" runat="server" /></div>
+<div><asp:Label id="remarkLab" runat="server" Text="备注" /></div>
+<div><asp:TextBox id="remark" runat="server" /></div>
 </form>
 
 </body>

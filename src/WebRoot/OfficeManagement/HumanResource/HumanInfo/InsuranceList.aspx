@@ -9,12 +9,12 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<asp:Button id="btnFixSalary" runat="server" Text="btnFixSalary" CausesValidation="false" />
-<asp:Button id="btnNewAdd" runat="server" Text="btnNewAdd" CausesValidation="false" OnClick="btnNewAdd_Click" />
-<input type="button" id="btnLog" runat="server" value="btnLog" />
-<asp:Button id="btnUserInfo" runat="server" Text="btnUserInfo" CausesValidation="false" OnClick="btnUserInfo_Click" />
-<asp:Button id="btnContract" runat="server" Text="btnContract" CausesValidation="false" OnClick="btnContract_Click" />
-<asp:Button id="btnAssiInfo" runat="server" Text="btnAssiInfo" CausesValidation="false" OnClick="btnAssiInfo_Click" />
+<div><asp:Button id="btnFixSalary" runat="server" Text="btnFixSalary" CausesValidation="false" /></div>
+<div><asp:Button id="btnNewAdd" runat="server" Text="新增" CausesValidation="false" OnClick="btnNewAdd_Click" /></div>
+<div><input type="button" id="btnLog" runat="server" value="btnLog" /></div>
+<div><asp:Button id="btnUserInfo" runat="server" Text="btnUserInfo" CausesValidation="false" OnClick="btnUserInfo_Click" /></div>
+<div><asp:Button id="btnContract" runat="server" Text="btnContract" CausesValidation="false" OnClick="btnContract_Click" /></div>
+<div><asp:Button id="btnAssiInfo" runat="server" Text="btnAssiInfo" CausesValidation="false" OnClick="btnAssiInfo_Click" /></div>
 </form>
 <div id="grid"></div>
 <script type="text/javascript">

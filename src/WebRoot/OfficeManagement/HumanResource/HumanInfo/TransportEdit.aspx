@@ -10,12 +10,12 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<asp:Button id="btnSave" runat="server" Text="btnSave" CausesValidation="false" OnClick="btnSave_Click" />
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" /></div>
 <input type="hidden" id="workDate" runat="server" />
-<asp:TextBox id="beginWorkDate" runat="server" />
-<asp:CheckBox id="isToContract" runat="server" />
-<asp:TextBox id="remark" runat="server" />
-<asp:PlaceHolder id="jsPc" runat="server" />
+<div>转正日期 <asp:TextBox id="beginWorkDate" runat="server" /></div>
+<div>需签合同 <asp:CheckBox id="isToContract" runat="server" /></div>
+<div>备注 <asp:TextBox id="remark" runat="server" /></div>
+<div><asp:PlaceHolder id="jsPc" runat="server" /></div>
 </form>
 
 </body>

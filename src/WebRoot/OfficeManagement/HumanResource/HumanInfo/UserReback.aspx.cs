@@ -245,7 +245,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 DataSource.Query(" select * from HR_ChangeDetail where UserID ='" + ViewState["userId"].ToString() + "' Order By ID Desc  ", null, dtLastCD);
 
 
-                if (PublicFuction.CNullToDate(pageData.getValue("ForceDate")) < PublicFuction.CNullToDate(dtLastCD.Rows[0]["ForceDate"]))
+                if (PublicFuction.CNullToDate(pageData.getValue("rebackDate")) < PublicFuction.CNullToDate(dtLastCD.Rows[0]["ForceDate"]))
                 {
                     PublicFuction.PopMsg("复职日期必须大于等于历史最后一次变动日期！");
                     return;
