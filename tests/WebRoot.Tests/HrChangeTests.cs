@@ -18,6 +18,14 @@ namespace WebRoot.Tests
             return s;
         }
 
+        /// <summary>The desk overview's count for the title.</summary>
+        static int DeskCount(Site s, string title)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(s.GetText("/OfficeManagement/HomePageOverview.aspx"), title + "（<a[^>]*>(\\d+)</a>");
+            Assert.True(m.Success, title);
+            return int.Parse(m.Groups[1].Value);
+        }
+
         /// <summary>An employee in the seeded department with the given status, hired two years ago.</summary>
         static string Employee(int status)
         {
@@ -33,6 +41,7 @@ namespace WebRoot.Tests
             using (var s = Admin())
             {
                 string u = Employee(2);
+                int due = DeskCount(s, "合同到期");
                 string path = P + "ContractAdd.aspx?UserID=" + u;
                 s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.AddDays(-400).ToString("yyyy-MM-dd") },
                     { "beginDate", DateTime.Today.AddDays(-400).ToString("yyyy-MM-dd") }, { "endDate", DateTime.Today.AddDays(-40).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
@@ -47,6 +56,24 @@ namespace WebRoot.Tests
                 Assert.Equal("2", Site.Query("select max(Number) from HR_Contract where UserID=@U", "@U", u).Rows[0][0].ToString());
                 string name = Site.Query("select UserName from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
                 Assert.Contains(name, s.GetText(P + "ContractSearchList.aspx?action=Wake"));
+                Assert.Equal(due + 1, DeskCount(s, "合同到期"));
+            }
+        }
+
+        [Fact]
+        public void ContractDatesMustRunForwardAndAnOpenEndedContractAdmitsNoOther()
+        {
+            using (var s = Admin())
+            {
+                string u = Employee(2);
+                string path = P + "ContractAdd.aspx?UserID=" + u;
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.ToString("yyyy-MM-dd") },
+                    { "beginDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "endDate", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                Assert.Equal(0, Site.Query("select * from HR_Contract where UserID=@U", "@U", u).Rows.Count);
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.ToString("yyyy-MM-dd") },
+                    { "beginDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "endDate", "9999-12-31" }, { "btnSave", "btnSave" } });
+                Assert.Equal(1, Site.Query("select * from HR_Contract where UserID=@U", "@U", u).Rows.Count);
+                Assert.Contains("无固定期限合同", s.GetText(path));
             }
         }
 
@@ -115,7 +142,9 @@ namespace WebRoot.Tests
                 string u = Employee(2);
                 string save = "UserID∝" + u + "§ID∝0§FireType∝1§FireTypeName∝正常离职§DimissionReasonID∝1§DimissionReason∝§WorkEndDate∝" + DateTime.Today.ToString("yyyy-MM-dd")
                     + "§SalaryEndDate∝§Remark∝§IssuranceInfo∝0§IssuranceInfoName∝§InsuranceEndDate∝§IsSalary∝0§SalaryMoney∝§IsBlackList∝0§cancleCN∝0§";
+                int applied = DeskCount(s, "离职申请");
                 s.Ajax(NS + "FireApp", "Save", new { SaveString = save });
+                Assert.Equal(applied + 1, DeskCount(s, "离职申请"));
                 Assert.Equal("61", Site.Query("select FlowStatus from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
                 s.Ajax(NS + "FireAdd", "Save", new { SaveString = save });
                 var user = Site.Query("select IsDifficulty, UserStatus, FlowStatus from System_Users where UserID=@U", "@U", u).Rows[0];
@@ -142,6 +171,15 @@ namespace WebRoot.Tests
                 s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
                 s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
                 Assert.Equal(1, Site.Query("select * from HR_BlackList where postTitle=@P", "@P", card).Rows.Count);
+                string u = Employee(3);
+                string name = Site.Query("select UserName from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
+                s.Ajax(NS + "Blacklist", "Add", new { CID = u });
+                Assert.Equal("1", Site.Query("select IsBlackList from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
+                Assert.Contains(name, Uri.UnescapeDataString(s.Ajax(NS + "Blacklist", "Grid", new { PageSize = 200, CurrentPage = 1, Condition = "A_isBlackList_I_=_1§A_UserName_S_like_" + name + "§" }).ToString()));
+                string pt = Site.Query("select PostTitle from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
+                Assert.Contains("已经存在", s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = "userName∝" + name + "§postTitle∝" + pt + "§remark∝§" }).ToString());
+                s.Ajax(NS + "Blacklist", "Del", new { CID = u });
+                Assert.Equal("0", Site.Query("select IsBlackList from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
             }
         }
     }

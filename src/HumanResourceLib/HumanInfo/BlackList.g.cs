@@ -25,9 +25,9 @@ namespace HumanResourceLib.HumanInfo
         public DataTable QueryForBlack(string section, string sectionNew, string sectionIsInner)
         {
             return GetTable(@"Select * From (
-Select U.UserID, U.UserID As ID, U.UserName, U.PostTitle, U.IsDifficulty, 0 As isInnerUser, IsNull(U.IsBlackList,0) As IsblackList,
- D.DepartmentName, D.AncestorName, U.WorkDate, B.ParamValueName As BusinessName, U.Children, F.ParamValueName As fireTypeName,
- C.DimissionReason, U.Remark
+Select U.UserID As UserID, U.UserID As ID, U.UserName As UserName, U.PostTitle As PostTitle, U.IsDifficulty As IsDifficulty, 0 As isInnerUser, IsNull(U.IsBlackList,0) As IsblackList,
+ D.DepartmentName As DepartmentName, D.AncestorName As AncestorName, U.WorkDate As WorkDate, B.ParamValueName As BusinessName, U.Children As Children, F.ParamValueName As fireTypeName,
+ C.DimissionReason As DimissionReason, U.Remark As Remark
 From System_Users U
  Left Join System_Department D On D.DepartmentID=U.DepartmentID
  Left Join System_ParamValue B On B.ParamTypeID=10400501 And B.ParamValue=Convert(varchar(20),U.Business)
@@ -36,9 +36,9 @@ From System_Users U
 Where U.IsDifficulty=3) A Where 1=1 " + section + sectionIsInner + @"
 Union All
 Select * From (
-Select Convert(bigint,0) As UserID, L.ID, L.UserName, L.PostTitle, 3 As IsDifficulty, 1 As isInnerUser, 1 As IsblackList,
+Select Convert(bigint,0) As UserID, L.ID, L.userName As UserName, L.postTitle As PostTitle, 3 As IsDifficulty, 1 As isInnerUser, 1 As IsblackList,
  Convert(varchar(100),'') As DepartmentName, Convert(varchar(1000),'') As AncestorName, Convert(datetime,Null) As WorkDate, Convert(varchar(200),'') As BusinessName,
- Convert(datetime,Null) As Children, Convert(varchar(200),'') As fireTypeName, Convert(varchar(1000),'') As DimissionReason, L.Remark
+ Convert(datetime,Null) As Children, Convert(varchar(200),'') As fireTypeName, Convert(varchar(1000),'') As DimissionReason, L.remark As Remark
 From HR_BlackList L) A Where 1=1 " + sectionNew + sectionIsInner, null);
         }
 
