@@ -18,6 +18,7 @@ alter table "System_Users" add column if not exists "privadeCash" varchar(50);
 alter table "System_Users" add column if not exists "userType" bigint;
 alter table "System_Users" add column if not exists "deptAbbreviation" varchar(50);
 alter table "System_Department" add column if not exists "deptAbbreviation" varchar(50);
+alter table "System_Department" add column if not exists "OrderStr" varchar(200);
 
 -- 劳动合同：Status 1 有效、2 结束、3 终止；EndDate 为 9999 年的是无固定期限合同
 create table if not exists "HR_Contract" (

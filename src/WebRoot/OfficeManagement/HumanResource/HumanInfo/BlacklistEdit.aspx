@@ -9,6 +9,8 @@
 </head>
 <body>
 <form id="myForm" runat="server">
+<div><input type="button" id="btnSave" runat="server" value="保存" /></div>
+<div><input type="button" id="btnBack" runat="server" value="返回" /></div>
 <div><asp:Label id="userNameLab" runat="server" Text="姓名" /></div>
 <div><asp:TextBox id="userName" runat="server" /></div>
 <div>备注 <asp:TextBox id="remark" runat="server" /></div>
@@ -17,6 +19,7 @@
 </form>
 <script type="text/javascript">
 function v(id){var e=document.getElementById(id);return e?e.value:'';}
+var k=document.getElementById('btnBack'); if(k) k.onclick=function(){location='Blacklist.aspx';};
 var b=document.getElementById('btnSave'); if(b){b.type='button';b.onclick=function(){
  var r=WebRoot.OfficeManagement.HumanResource.HumanInfo.BlacklistEdit.Save('userName∝'+v('userName')+'§postTitle∝'+v('postTitle')+'§remark∝'+v('remark')+'§', (location.search.match(/ID=(\d+)/i)||[])[1]); var s=unescape(r.value); if(/^\d+$/.test(s)||s=='100'){alert('保存成功');location='Blacklist.aspx';} else alert(s); return false;};}
 </script>

@@ -9,8 +9,8 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<div><input type="button" id="btnSave" runat="server" value="保存" /></div>
-<div><input type="button" id="btnBack" runat="server" value="返回" /></div>
+<div><input type="button" id="btnSave" runat="server" value="保存" onserverclick="btnSave_Click" /></div>
+<div><input type="button" id="btnBack" runat="server" value="返回" onserverclick="btnBack_Click" /></div>
 <div><asp:Label id="Label1" runat="server" Text="" /></div>
 <div>签订类型 <asp:DropDownList id="SignStatus" runat="server" /></div>
 <div><asp:Label id="contractCodeLab" runat="server" Text="合同编号" /></div>

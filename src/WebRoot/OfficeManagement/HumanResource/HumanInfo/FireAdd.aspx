@@ -16,7 +16,7 @@
 <div><asp:Label id="fireTypeLab" runat="server" Text="离职类型" /></div>
 <div><asp:DropDownList id="fireType" runat="server" /></div>
 <div><input type="button" id="btnSave" runat="server" value="保存" /></div>
-<div><input type="button" id="btnBack" runat="server" value="返回" /></div>
+<div><input type="button" id="btnBack" runat="server" value="返回" onserverclick="btnBack_Click" /></div>
 <div>退保日期 <input type="text" id="InsuranceEndDate" runat="server" /></div>
 <div>参保/退保 <asp:DropDownList id="issuranceInfo" runat="server" /></div>
 <div><asp:Label id="Label1" runat="server" Text="" /></div>
