@@ -25,13 +25,12 @@ select v.* from (values
     ('10400510', '员工档案', '104000', 'OfficeManagement/HumanResource/HumanInfo/UserList.aspx', 2, 1, 10),
     ('10400528', '合同查询', '104000', 'OfficeManagement/HumanResource/HumanInfo/ContractSearchList.aspx', 2, 1, 28),
     ('10400525', '人员变动明细', '104000', 'OfficeManagement/HumanResource/HumanInfo/UserChangeDetail.aspx', 2, 1, 25),
-    ('10400526', '变动历史', '104000', 'OfficeManagement/HumanResource/HumanInfo/DeptChangeList2.aspx', 2, 1, 26),
     ('10400550', '黑名单', '104000', 'OfficeManagement/HumanResource/HumanInfo/BlackListIndex.aspx', 2, 1, 50)
 ) as v(m, n, f, u, l, i, o)
 where not exists (select 1 from "System_Menu" x where x."MenuID" = v.m);
 
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
-select 1, v.m, '11111', 0 from (values ('104000'), ('10400510'), ('10400528'), ('10400525'), ('10400526'), ('10400550')) as v(m)
+select 1, v.m, '11111', 0 from (values ('104000'), ('10400510'), ('10400528'), ('10400525'), ('10400550')) as v(m)
 where not exists (select 1 from "System_RoleRight" x where x."RoleID" = 1 and x."MenuID" = v.m);
 
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamType") values

@@ -162,6 +162,34 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void ResignationEndsTheInsuranceAndItsUndoReopensIt()
+        {
+            using (var s = Admin())
+            {
+                string u = Employee(2);
+                Site.Query("update System_Users set AssuranceInfo='1' where UserID=@U", "@U", u);
+                int notEnrolled = DeskCount(s, "保险未办");
+                string path = P + "InsuranceAdd.aspx?userid=" + u + "&isAdd=1";
+                s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "insuranceType", "1" }, { "issuranceInfo", "1" }, { "endDate", DateTime.Today.AddDays(-30).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                Assert.Equal(notEnrolled - 1, DeskCount(s, "保险未办"));
+                s.Ajax(NS + "FireAdd", "Save", new { SaveString = "UserID∝" + u + "§ID∝0§FireType∝1§FireTypeName∝正常离职§DimissionReasonID∝1§DimissionReason∝§WorkEndDate∝" + DateTime.Today.ToString("yyyy-MM-dd")
+                    + "§SalaryEndDate∝§Remark∝§IssuranceInfo∝2§IssuranceInfoName∝退保§InsuranceEndDate∝§IsSalary∝0§SalaryMoney∝§IsBlackList∝0§cancleCN∝0§" });
+                var rows = Site.Query("select ID, InsuranceInfo, LinkID from HR_Insurance where UserID=@U order by ID", "@U", u).Rows;
+                Assert.Equal(2, rows.Count);
+                Assert.Equal("2", rows[1]["InsuranceInfo"].ToString());
+                Assert.Equal(rows[1]["ID"].ToString(), rows[0]["LinkID"].ToString());
+                string fire = Site.Query("select ID from HR_ChangeDetail where UserID=@U and TypeID=4", "@U", u).Rows[0][0].ToString();
+                s.Ajax(NS + "DeptChangeList", "Del", new { ID = long.Parse(fire) });
+                var user = Site.Query("select IsDifficulty, UserStatus from System_Users where UserID=@U", "@U", u).Rows[0];
+                Assert.Equal("2", user["IsDifficulty"].ToString());
+                Assert.Equal("1", user["UserStatus"].ToString());
+                rows = Site.Query("select ID, LinkID from HR_Insurance where UserID=@U order by ID", "@U", u).Rows;
+                Assert.Equal(1, rows.Count);
+                Assert.Equal("", rows[0]["LinkID"].ToString());
+            }
+        }
+
+        [Fact]
         public void AnOutsidePersonIsBlacklistedOnceAndAnEmployeesIdCardIsRefused()
         {
             using (var s = Admin())

@@ -29,10 +29,10 @@ namespace HumanResourceLib.HumanInfo
             p.addParameter("@NowPost", SqlDbType.BigInt, 0, nowPost);
             p.addParameter("@NowBusiness", SqlDbType.BigInt, 0, nowBusiness);
             p.addParameter("@NowSalaryLevel", SqlDbType.Int, 0, nowSalaryLevel);
-            p.addParameter("@NewDep", SqlDbType.BigInt, 0, newDep);
-            p.addParameter("@NewPost", SqlDbType.BigInt, 0, newPost);
-            p.addParameter("@NewBusiness", SqlDbType.BigInt, 0, newBusiness);
-            p.addParameter("@NewSalaryLevel", SqlDbType.Int, 0, newSalaryLevel);
+            p.addParameter("@NewDep", SqlDbType.BigInt, 0, NotChosen(newDep));
+            p.addParameter("@NewPost", SqlDbType.BigInt, 0, NotChosen(newPost));
+            p.addParameter("@NewBusiness", SqlDbType.BigInt, 0, NotChosen(newBusiness));
+            p.addParameter("@NewSalaryLevel", SqlDbType.Int, 0, NotChosen(newSalaryLevel));
             p.addParameter("@Remark", SqlDbType.NVarChar, 500, remark);
             p.addParameter("@Status", SqlDbType.Int, 0, status);
             p.addParameter("@ChangeKind", SqlDbType.Int, 0, changeKind);

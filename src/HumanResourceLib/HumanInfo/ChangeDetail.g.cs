@@ -93,10 +93,10 @@ DimissionReasonID=IsNull(@DimissionReasonID,DimissionReasonID),DimissionReason=I
             p.addParameter("@NowPost", SqlDbType.BigInt, 0, Value(nowPost));
             p.addParameter("@NowBusiness", SqlDbType.BigInt, 0, Value(nowBusiness));
             p.addParameter("@NowSalaryLevel", SqlDbType.Int, 0, Value(nowSalaryLevel));
-            p.addParameter("@NewDep", SqlDbType.BigInt, 0, Value(newDep));
-            p.addParameter("@NewPost", SqlDbType.BigInt, 0, Value(newPost));
-            p.addParameter("@NewBusiness", SqlDbType.BigInt, 0, Value(newBusiness));
-            p.addParameter("@NewSalaryLevel", SqlDbType.Int, 0, Value(newSalaryLevel));
+            p.addParameter("@NewDep", SqlDbType.BigInt, 0, NotChosen(newDep));
+            p.addParameter("@NewPost", SqlDbType.BigInt, 0, NotChosen(newPost));
+            p.addParameter("@NewBusiness", SqlDbType.BigInt, 0, NotChosen(newBusiness));
+            p.addParameter("@NewSalaryLevel", SqlDbType.Int, 0, NotChosen(newSalaryLevel));
             p.addParameter("@Summary", SqlDbType.NVarChar, 1000, summary);
             p.addParameter("@UserStatus", SqlDbType.Int, 0, Value(userStatus));
             p.addParameter("@isCancleWorkNo", SqlDbType.Int, 0, Value(isCancleWorkNo));
@@ -116,6 +116,14 @@ DimissionReasonID=IsNull(@DimissionReasonID,DimissionReasonID),DimissionReason=I
         private static string Value(string s)
         {
             return string.IsNullOrEmpty(s) ? null : s;
+        }
+
+        /// <summary>
+        /// 新部门、岗位、职务、薪资级别未选("0" 或空)时为 NULL
+        /// </summary>
+        private static string NotChosen(string s)
+        {
+            return string.IsNullOrEmpty(s) || s == "0" ? null : s;
         }
 
         /// <summary>

@@ -6,6 +6,7 @@
 <title>修改变动</title>
 <script type="text/javascript" src="../../../script/JsSet.js"></script>
 <style>body { font:13px sans-serif; } form span, form input, form select { margin:2px; }</style>
+<script type="text/javascript">function doLoad(u){ location="DeptChangeList.aspx?userid="+u; }</script>
 </head>
 <body>
 <form id="myForm" runat="server">

@@ -15,7 +15,7 @@
 <script type="text/javascript">
 var uid=(location.search.match(/userid=(\d+)/i)||[])[1]||'';
 var L = WebRoot.OfficeManagement.HumanResource.HumanInfo.DeptChangeList2;
-var grid = new Grid('grid', L.Grid, ['序号','类型','姓名','原部门','新部门','原岗位','新岗位','原职位','新职位','原薪资级别','新薪资级别','生效日期','操作人','操作时间'], 20);
+var grid = new Grid('grid', L.Grid, ['序号','姓名','类型','原部门','原岗位','原职位','原薪资级别','新部门','新岗位','新职位','新薪资级别','生效日期','操作人','操作时间'], 20);
 function doDel(id) { if (confirm('删除？')) { var r = L.Del(id); grid.load(null, 1); } }
 
 grid.load(uid, 1);
