@@ -10,10 +10,10 @@
 <body>
 <form id="myForm" runat="server">
 <div><input type="button" id="btnQuery" runat="server" value="查询" /></div>
-<div><input type="button" id="btnAddNew" runat="server" value="btnAddNew" /></div>
-<div><input type="button" id="btnReset" runat="server" value="btnReset" /></div>
+<div><input type="button" id="btnAddNew" runat="server" value="新增外部人员" /></div>
+<div><input type="button" id="btnReset" runat="server" value="重置" /></div>
 <div><input type="button" id="btnAdd" runat="server" value="新增" /></div>
-<div><input type="button" id="btnGroupDel" runat="server" value="btnGroupDel" /></div>
+<div><input type="button" id="btnGroupDel" runat="server" value="移出黑名单" /></div>
 <div><input type="text" id="txtDepartmentName" runat="server" /></div>
 <input type="hidden" id="hidDepartmentID" runat="server" />
 <div>职位 <input type="text" id="BusinessName" runat="server" /></div>

@@ -114,7 +114,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 }
 
                 //身份证验证黑名单中是否存在
-                DataTable dt = new BlackList().Query(" and postTitle= '" + postTitle.Replace("'", "''") + "' ");
+                DataTable dt = new BlackList().Query(" and postTitle= '" + postTitle.Replace("'", "''") + "' and A.ID<>" + ID);
                 if (dt.Rows.Count > 0)
                 {
                     return "黑名单列表里已经存在该身份证编号的人员！";
@@ -123,7 +123,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             //没有填写身份证的时候情况（只有姓名）
             else {
                 //验证黑名单中是否存在
-                DataTable dt = new BlackList().Query(" and postTitle is null and userName= '" + userName.Replace("'", "''") + "' ");
+                DataTable dt = new BlackList().Query(" and postTitle is null and userName= '" + userName.Replace("'", "''") + "' and A.ID<>" + ID);
                 if (dt.Rows.Count > 0)
                 {
                     return "黑名单列表里已经存在该姓名的人员！请填写身份证或者删除此记录！";

@@ -270,6 +270,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 {
                     endDate.Text = "";
                 }
+                h.Add("SignStatus", SignStatus.SelectedValue);
                 h.Add("contractCode", contractCode.Text);
                 h.Add("signDate", signDate.Text);
                 h.Add("beginDate", beginDate.Text);

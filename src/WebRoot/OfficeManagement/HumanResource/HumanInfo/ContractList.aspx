@@ -10,10 +10,10 @@
 <body>
 <form id="myForm" runat="server">
 <div><input type="button" id="btnNewAdd" runat="server" value="新增" /></div>
-<div><input type="button" id="btnLog" runat="server" value="btnLog" /></div>
-<div><asp:Button id="btnUserInfo" runat="server" Text="btnUserInfo" CausesValidation="false" OnClick="btnUserInfo_Click" /></div>
-<div><asp:Button id="btnContract" runat="server" Text="btnContract" CausesValidation="false" OnClick="btnContract_Click" /></div>
-<div><asp:Button id="btnAssiInfo" runat="server" Text="btnAssiInfo" CausesValidation="false" OnClick="btnAssiInfo_Click" /></div>
+<div><input type="button" id="btnLog" runat="server" value="操作日志" /></div>
+<div><asp:Button id="btnUserInfo" runat="server" Text="员工档案" CausesValidation="false" OnClick="btnUserInfo_Click" /></div>
+<div><asp:Button id="btnContract" runat="server" Text="劳动合同" CausesValidation="false" OnClick="btnContract_Click" /></div>
+<div><asp:Button id="btnAssiInfo" runat="server" Text="社会保险" CausesValidation="false" OnClick="btnAssiInfo_Click" /></div>
 </form>
 <div id="grid"></div>
 <script type="text/javascript">
@@ -21,7 +21,9 @@ var uid=(location.search.match(/userid=(\d+)/i)||[])[1]||'';
 var L = WebRoot.OfficeManagement.HumanResource.HumanInfo.ContractList;
 var grid = new Grid('grid', L.Gird, ['序号','姓名','合同编号','合同类型','签订类型','签订次数','2008年后次数','签订日期','开始日期','结束日期','状态','操作'], 20);
 function doDel(id) { if (confirm('删除？')) { var r = L.Del(id); grid.load(null, 1); } }
+var lg=document.getElementById('btnLog'); if(lg) lg.onclick=function(){location='ChangeLogList.aspx?userid='+uid;};
 function doEdit(id){location='ContractEdit.aspx?ID='+id+'&userid='+uid;}
+var nb=document.getElementById('btnNewAdd'); if(nb) nb.onclick=function(){location='ContractAdd.aspx?UserID='+uid;};
 grid.load('A_UserID_I_=_'+uid+'§', 1);
 </script>
 </body>

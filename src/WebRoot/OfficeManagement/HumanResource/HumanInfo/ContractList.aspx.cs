@@ -113,7 +113,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             if (dtObj.Rows.Count > 0)
             {
                 DataRow dr = dtObj.Rows[0];
-                string str = "删除合同信息,合同类型:\"" + dr["ContractTypeName"].ToString() + "\"合同编号:\"" + dr["Number"].ToString() + "\"签订日期:\"" + PublicFuction.CNullToDate(dr["signDate"], "yyyy-MM-dd") + "\"";
+                string str = "删除合同信息,合同类型:\"" + dr["ContractTypeName"].ToString() + "\"合同编号:\"" + dr["ContractCode"].ToString() + "\"签订日期:\"" + PublicFuction.CNullToDate(dr["signDate"], "yyyy-MM-dd") + "\"";
                 new SystemOperationLog().add(str, "1040051050", "UserID", PublicFuction.CNullToInt64(dr["UserID"]));
             }
 

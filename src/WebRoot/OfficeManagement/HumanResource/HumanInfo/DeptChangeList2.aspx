@@ -17,6 +17,7 @@ var uid=(location.search.match(/userid=(\d+)/i)||[])[1]||'';
 var L = WebRoot.OfficeManagement.HumanResource.HumanInfo.DeptChangeList2;
 var grid = new Grid('grid', L.Grid, ['序号','姓名','类型','原部门','原岗位','原职位','原薪资级别','新部门','新岗位','新职位','新薪资级别','生效日期','操作人','操作时间'], 20);
 function doDel(id) { if (confirm('删除？')) { var r = L.Del(id); grid.load(null, 1); } }
+var lg=document.getElementById('btnLog'); if(lg) lg.onclick=function(){location='ChangeLogList.aspx?userid='+uid;};
 
 grid.load(uid, 1);
 </script>
