@@ -20,11 +20,11 @@ namespace HumanResourceLib.HumanInfo
         }
 
         /// <summary>
-        /// 黑名单列表：离职员工(section)与外部人员(sectionNew)，两者再按 sectionIsInner 过滤；条件的别名为 A
+        /// 黑名单列表：离职员工(section)与外部人员(sectionNew)，两者再按 sectionIsInner 过滤；条件的别名为 A；员工在前
         /// </summary>
         public DataTable QueryForBlack(string section, string sectionNew, string sectionIsInner)
         {
-            return GetTable(@"Select * From (
+            return GetTable(@"Select * From (Select * From (
 Select U.UserID As UserID, U.UserID As ID, U.UserName As UserName, U.PostTitle As PostTitle, U.IsDifficulty As IsDifficulty, 0 As isInnerUser, IsNull(U.IsBlackList,0) As IsblackList,
  D.DepartmentName As DepartmentName, D.AncestorName As AncestorName, U.WorkDate As WorkDate, B.ParamValueName As BusinessName, U.Children As Children, F.ParamValueName As fireTypeName,
  C.DimissionReason As DimissionReason, U.Remark As Remark
@@ -39,7 +39,7 @@ Select * From (
 Select Convert(bigint,0) As UserID, L.ID, L.userName As UserName, L.postTitle As PostTitle, 3 As IsDifficulty, 1 As isInnerUser, 1 As IsblackList,
  Convert(varchar(100),'') As DepartmentName, Convert(varchar(1000),'') As AncestorName, Convert(datetime,Null) As WorkDate, Convert(varchar(200),'') As BusinessName,
  Convert(datetime,Null) As Children, Convert(varchar(200),'') As fireTypeName, Convert(varchar(1000),'') As DimissionReason, L.remark As Remark
-From HR_BlackList L) A Where 1=1 " + sectionNew + sectionIsInner, null);
+From HR_BlackList L) A Where 1=1 " + sectionNew + sectionIsInner + ") T Order By T.isInnerUser, T.ID", null);
         }
 
         /// <summary>
