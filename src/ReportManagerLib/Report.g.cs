@@ -37,7 +37,7 @@ namespace ReportManagerLib
         }
 
         /// <summary>
-        /// 按版式 id 的标题与列(Columns：字段=标题，逗号分隔；为空时输出全部列)把 dt 输出为分页的表格，caption 为副标题
+        /// 按版式 id 的标题与列(Columns：字段=标题，逗号分隔；为空时输出全部列)把 dt 输出为分页的表格；caption 为 "(名称)=值|..."，值作副标题，名称以 Logo 结尾的为图片
         /// </summary>
         public string ReportView(string id, DataTable dt, string caption)
         {
@@ -60,8 +60,18 @@ namespace ReportManagerLib
             for (int start = 0; start == 0 || start < dt.Rows.Count; start += pageSize)
             {
                 sb.Append("<div style=\"page-break-after:always\"><h3 align=\"center\">" + HttpUtility.HtmlEncode(title) + "</h3>");
-                if (!string.IsNullOrEmpty(caption))
-                    sb.Append("<div align=\"center\">" + caption + "</div>");
+                foreach (string item in (caption ?? "").Split('|'))
+                {
+                    int eq = item.IndexOf(")=");
+                    string name = eq > 0 ? item.Substring(0, eq).TrimStart('(') : "", value = eq > 0 ? item.Substring(eq + 2) : item;
+                    if (name.EndsWith("Logo"))
+                    {
+                        if (!value.EndsWith("/"))
+                            sb.Append("<img src=\"" + HttpUtility.HtmlAttributeEncode(value) + "\" alt=\"\" />");
+                    }
+                    else if (value.Length > 0)
+                        sb.Append("<div align=\"center\">" + HttpUtility.HtmlEncode(value) + "</div>");
+                }
                 sb.Append("<table border=\"1\" cellspacing=\"0\" cellpadding=\"2\" width=\"100%\"><tr>");
                 foreach (string[] c in cols)
                     sb.Append("<th>" + HttpUtility.HtmlEncode(c[1]) + "</th>");
