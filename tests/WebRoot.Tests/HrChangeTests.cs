@@ -131,6 +131,8 @@ namespace WebRoot.Tests
                 s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "beginWorkDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
                 Assert.Equal("2", Site.Query("select IsDifficulty from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
                 Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=2", "@U", u).Rows.Count);
+                string name = Site.Query("select UserName from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
+                Assert.NotEqual(0, Site.Query("select * from System_TimeMessage where ToUserID=1 and TypeID=10400510 and Content like @C", "@C", name + " 试用期到期%").Rows.Count);
             }
         }
 

@@ -45,5 +45,9 @@ function save(){
 }
 var b=document.getElementById('btnSave'); if(b){b.type='button';b.onclick=function(){save();return false;};}
 </script>
+<script type="text/javascript">
+var ub=unescape(WebRoot.OfficeManagement.HumanResource.HumanInfo.FireAdd.UsingBlackList().value).split('§');
+if(ub[0]=='100'&&ub[1]=='0'){var c=document.getElementById('IsBlackList'); if(c) c.parentNode.style.display='none';} else if(ub[0]!='100') alert(ub[1]);
+</script>
 </body>
 </html>
