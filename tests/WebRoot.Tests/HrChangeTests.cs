@@ -66,13 +66,17 @@ namespace WebRoot.Tests
             using (var s = Admin())
             {
                 string u = Employee(2);
+                Site.Query("update System_Users set IsContract=1 where UserID=@U", "@U", u);
+                int unsigned = DeskCount(s, "合同未签");
                 string path = P + "ContractAdd.aspx?UserID=" + u;
                 s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.ToString("yyyy-MM-dd") },
                     { "beginDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "endDate", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
                 Assert.Equal(0, Site.Query("select * from HR_Contract where UserID=@U", "@U", u).Rows.Count);
+                Assert.Equal(unsigned, DeskCount(s, "合同未签"));
                 s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "signDate", DateTime.Today.ToString("yyyy-MM-dd") },
                     { "beginDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "endDate", "9999-12-31" }, { "btnSave", "btnSave" } });
                 Assert.Equal(1, Site.Query("select * from HR_Contract where UserID=@U", "@U", u).Rows.Count);
+                Assert.Equal(unsigned - 1, DeskCount(s, "合同未签"));
                 Assert.Contains("无固定期限合同", s.GetText(path));
             }
         }
@@ -127,8 +131,11 @@ namespace WebRoot.Tests
             using (var s = Admin())
             {
                 string u = Employee(1);
+                Site.Query("update System_Users set BeginWorkDate=getdate()+3 where UserID=@U", "@U", u);
+                int due = DeskCount(s, "试用期到期");
                 string path = P + "Transport.aspx?userid=" + u;
                 s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "beginWorkDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "btnSave", "btnSave" } });
+                Assert.Equal(due - 1, DeskCount(s, "试用期到期"));
                 Assert.Equal("2", Site.Query("select IsDifficulty from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
                 Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=2", "@U", u).Rows.Count);
                 string name = Site.Query("select UserName from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
