@@ -18,7 +18,7 @@ namespace ReportManagerLib
         {
             ParameterList p = new ParameterList();
             p.addParameter("@MenuID", SqlDbType.VarChar, 20, menuId);
-            return BusinessBase.GetTable("Select ID,ReportName,MenuID From Report_Definition Where MenuID=@MenuID Order By ID", p);
+            return BusinessBase.GetTable("Select ID,ReportName,MenuID From Report_Definition Where MenuID=@MenuID Or ReportCode=@MenuID Order By ID", p);
         }
 
         public void findReport(string id)
@@ -43,6 +43,8 @@ namespace ReportManagerLib
         public string ReportView(string id, DataTable data)
         {
             findReport(id);
+            if (PublicFuction.CNullToStr(fieldByName("ReportContent")).Length == 0)
+                return ReportView(id, data, null);
             string[] parts = Regex.Split(PublicFuction.CNullToStr(fieldByName("ReportContent")), "<!--row-->");
             string head = parts.Length > 2 ? parts[0] : "", row = parts.Length > 2 ? parts[1] : parts[0], foot = parts.Length > 2 ? parts[2] : "";
             StringBuilder sb = new StringBuilder(head);

@@ -29,19 +29,19 @@ namespace HumanResourceLib.HumanInfo
             p.addParameter("@NowPost", SqlDbType.BigInt, 0, nowPost);
             p.addParameter("@NowBusiness", SqlDbType.BigInt, 0, nowBusiness);
             p.addParameter("@NowSalaryLevel", SqlDbType.Int, 0, nowSalaryLevel);
-            p.addParameter("@NewDep", SqlDbType.BigInt, 0, newDep);
-            p.addParameter("@NewPost", SqlDbType.BigInt, 0, newPost);
-            p.addParameter("@NewBusiness", SqlDbType.BigInt, 0, newBusiness);
-            p.addParameter("@NewSalaryLevel", SqlDbType.Int, 0, newSalaryLevel);
+            p.addParameter("@NewDep", SqlDbType.BigInt, 0, NotChosen(newDep));
+            p.addParameter("@NewPost", SqlDbType.BigInt, 0, NotChosen(newPost));
+            p.addParameter("@NewBusiness", SqlDbType.BigInt, 0, NotChosen(newBusiness));
+            p.addParameter("@NewSalaryLevel", SqlDbType.Int, 0, NotChosen(newSalaryLevel));
             p.addParameter("@Remark", SqlDbType.NVarChar, 500, remark);
             p.addParameter("@Status", SqlDbType.Int, 0, status);
             p.addParameter("@ChangeKind", SqlDbType.Int, 0, changeKind);
             p.addParameter("@ForceDate", SqlDbType.DateTime, 0, forceDate);
             p.addParameter("@OpUserID", SqlDbType.BigInt, 0, opUserId);
             ReturnCode rc = DataSource.Execute(@"Insert Into HR_ChangeDetail(TypeID,Title,UserID,NowDep,NowPost,NowBusiness,NowSalaryLevel,NewDep,NewPost,NewBusiness,NewSalaryLevel,
-Remark,Status,ChangeKind,ForceDate,OpUserID,CreateDate)
+Summary,UserStatus,isDifficulty,isCancleWorkNo,ForceDate,OperatorUser,OperatorDate,IsRun)
 Values (@TypeID,@Title,@UserID,@NowDep,@NowPost,@NowBusiness,@NowSalaryLevel,@NewDep,@NewPost,@NewBusiness,@NewSalaryLevel,
-@Remark,@Status,@ChangeKind,@ForceDate,@OpUserID,GetDate())", p);
+@Remark,@Status,@Status,@ChangeKind,@ForceDate,@OpUserID,GetDate(),Case When @ForceDate<=GetDate() Then 1 Else 0 End)", p);
             return rc.Code > 0 ? 100 : rc.Code;
         }
     }

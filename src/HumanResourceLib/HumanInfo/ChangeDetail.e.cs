@@ -35,17 +35,6 @@ namespace HumanResourceLib.HumanInfo
             return dt.Rows.Count > 0 ? PublicFuction.CNullToInt(dt.Rows[0][0]) : 0;
         }
 
-        /// <summary>
-        /// 员工的变动记录(按先后)，含新部门、新职务的名称，Summary 为备注
-        /// </summary>
-        public DataTable find(string userId)
-        {
-            return GetTable(@"Select A.*,A.Remark As Summary,D.DepartmentName As NewDepartmentName,B.ParamValueName As NewBusinessName
-From HR_ChangeDetail A
-Left Join System_Department D On D.DepartmentID=A.NewDep
-Left Join System_ParamValue B On B.ParamTypeID=10400501 And B.ParamValueID=A.NewBusiness
-Where A.UserID=@UserID Order By A.ID", EmployeeParam(userId));
-        }
 
         private static ParameterList EmployeeParam(string userId)
         {

@@ -14,16 +14,6 @@ namespace HumanResourceLib.HumanInfo
             return GetTable("Select A.*,U.UserName From HR_ChangeDetail A Left Join System_Users U On U.UserID=A.UserID Where 1=1 " + where + " Order By A.ForceDate,A.ID", null);
         }
 
-        /// <summary>
-        /// 员工某类变动的最后一条
-        /// </summary>
-        public DataTable LastChargeDetail(string userId, string typeId)
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@UserID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(userId));
-            p.addParameter("@TypeID", SqlDbType.Int, 0, PublicFuction.CNullToInt(typeId));
-            return GetTable("Select Top 1 * From HR_ChangeDetail Where UserID=@UserID And TypeID=@TypeID Order By ForceDate Desc,ID Desc", p);
-        }
 
         /// <summary>
         /// 修改员工某类(ofTypeId)变动记录的标题、生效日期、备注(为 null 的不改)，成功返回 100

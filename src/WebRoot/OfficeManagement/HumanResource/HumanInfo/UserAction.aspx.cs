@@ -182,7 +182,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                                     newContract.Add("Status", "1");
 
                                     long contractResult = 0;
-                                    new HumanResourceLib.HumanInfo.Contract().Add(newContract, out contractResult);
+                                    new HumanResourceLib.HumanInfo.Contract().Add(newContract, ref contractResult);
                                     if (contractResult > 0)
                                     {
                                         DataTable dtSysParam = COSystemLib.Ado.SystemParamValue.GetParam("10405011", dt.Rows[0]["ContractTypeID"].ToString());
