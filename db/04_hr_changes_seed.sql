@@ -22,7 +22,7 @@ alter table "HR_ChangeDetail" add column if not exists "OperatorDate" timestamp;
 
 insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 select v.* from (values
-    ('10400510', '员工档案', '104000', 'OfficeManagement/HumanResource/HumanInfo/UserList.aspx', 2, 1, 10),
+    ('10400510', '员工档案', '104000', 'OfficeManagement/HumanResource/HumanInfo/UserListIndex.aspx', 2, 1, 10),
     ('10400528', '合同查询', '104000', 'OfficeManagement/HumanResource/HumanInfo/ContractSearchList.aspx', 2, 1, 28),
     ('10400525', '人员变动明细', '104000', 'OfficeManagement/HumanResource/HumanInfo/UserChangeDetail.aspx', 2, 1, 25),
     ('10400550', '黑名单', '104000', 'OfficeManagement/HumanResource/HumanInfo/BlackListIndex.aspx', 2, 1, 50)
@@ -45,7 +45,7 @@ select v.* from (values
     (3::bigint, 1, '1', '是', 1), (3, 2, '2', '否', 2),
     (22, 1, '1', '正常离职', 1), (22, 2, '2', '非正常离职', 2),
     (27, 1, '1', '一级', 1), (27, 2, '2', '二级', 2), (27, 3, '3', '三级', 3),
-    (10400503, 1, '1', '养老保险', 1), (10400503, 2, '2', '医疗保险', 2),
+    (10400503, 1, '1', '养老保险', 1), (10400503, 2, '2', '医疗保险', 2), (10400503, 3, '3', '失业保险', 3),
     (10400505, 1, '1', '有效', 1), (10400505, 2, '2', '结束', 2), (10400505, 3, '3', '终止', 3),
     (10400507, 1, '1', '入职', 1), (10400507, 2, '2', '转正', 2), (10400507, 3, '3', '调动', 3),
     (10400507, 4, '4', '离职', 4), (10400507, 5, '5', '复职', 5), (10400507, 6, '6', '离职申请', 6),
@@ -63,9 +63,9 @@ select v.* from (values
 ) as v(t, i, val, name, o)
 where not exists (select 1 from "System_ParamValue" p where p."ParamTypeID" = v.t and p."ParamValueID" = v.i);
 
--- 提醒：2 合同到期(提前 30 天)，3 试用期到期(提前 7 天)
+-- 提醒：2 合同到期(提前 30 天)，3 试用期到期(提前 30 天)
 insert into "System_WakeSetup" ("WakeType", "Roles", "RolesName", "TimeType", "BeforeDays")
-select v.* from (values (2, ',1,', '系统管理员', 0, 30), (3, ',1,', '系统管理员', 0, 7)) as v(w, r, rn, t, d)
+select v.* from (values (2, ',1,', '系统管理员', 0, 30), (3, ',1,', '系统管理员', 0, 30)) as v(w, r, rn, t, d)
 where not exists (select 1 from "System_WakeSetup" x where x."WakeType" = v.w);
 
 insert into "Report_Definition" ("ReportCode", "ReportName", "Columns") values

@@ -61,7 +61,7 @@ where not exists (select 1 from "System_Department" where "DepartmentID" = x.d);
 insert into "System_Users" ("ID", "UserID", "UserName", "Sex", "Birthday", "PostTitle", "CertificateName", "DepartmentID", "Post", "Business",
     "SalaryLevel", "IsDifficulty", "UserStatus", "WorkDate", "BeginWorkDate", "FlowStatus", "userType", "OrderID", "Remark") values
     (2001, 2001, '王芳', 2, '1988-05-12', '110101198805122001', 'HR2001', 2001, 4, 3, 2, 2, 1, '2020-03-01', '2020-06-01', null, 1, 2001, '人事专员'),
-    (2002, 2002, '赵强', 1, '1995-09-03', '110101199509032002', 'HR2002', 2001, 4, 3, 1, 1, 1, '2026-10-01', '2027-01-01', null, 2, 2002, null),
+    (2002, 2002, '赵强', 1, '1995-09-03', '110101199509032002', 'HR2002', 2001, 4, 3, 1, 1, 1, '2026-10-01', current_date + 19, null, 2, 2002, null),
     (2003, 2003, '孙丽', 2, '1998-01-20', '110101199801202003', null, 2002, 4, 3, 1, -1, 1, '2026-12-01', null, null, 3, 2003, null),
     (2004, 2004, '周杰', 1, '1990-07-07', '110101199007072004', 'HR2004', 2002, 4, 3, 1, 3, 2, '2019-04-01', '2019-07-01', null, 3, 2004, null),
     (2005, 2005, '吴敏', 2, '1992-11-30', '110101199211302005', 'HR2005', 2002, 3, 2, 3, 2, 1, '2021-02-01', '2021-05-01', '61', 1, 2005, null);
