@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.CompressFile;
 using LmglClass.Sales;
 using LmglClass.House;
 
