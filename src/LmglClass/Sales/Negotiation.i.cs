@@ -68,11 +68,11 @@ Select SCOPE_IDENTITY() as ID", p).Rows[0]["ID"]);
             ParameterList p = NegotiationParams(ht);
             ParameterList pc = SalesData.Params(ht, CustomerFields);
             p.addParameter("@ID", SqlDbType.BigInt, 0, SalesData.Long(ht["ID"]));
-            pc.addParameter("@ID", SqlDbType.BigInt, 0, SalesData.Long(ht["ID"]));
+            pc.addParameter("@ID", SqlDbType.BigInt, 0, SalesData.Long(BusinessBase.GetTable("Select CustomerID From Lmgl_Charge_Negotiation Where ID=@ID", SalesData.Id(ht["ID"])).Rows[0]["CustomerID"]));
             BusinessBase.Exec(@"Update Lmgl_Charge_Negotiation Set BusinessDate=@BusinessDate,NegotiationContent=@NegotiationContent,CustomerSource=@CustomerSource,
 DepartmentID=@DepartmentID,PrecinctID=@PrecinctID,BusinessUserID=@BusinessUserID Where ID=@ID", p);
             BusinessBase.Exec(@"Update Lmgl_Tenement_CustomerInfo Set CustomerName=@CustomerName,IDType=@IDType,IDNumber=@IDNumber,Gender=@Gender,
-MobilePhone=@MobilePhone,Phone=@Phone,Address=@Address Where ID=(Select CustomerID From Lmgl_Charge_Negotiation Where ID=@ID)", pc);
+MobilePhone=@MobilePhone,Phone=@Phone,Address=@Address Where ID=@ID", pc);
             return new ReturnCode(1, "保存成功");
         }
 

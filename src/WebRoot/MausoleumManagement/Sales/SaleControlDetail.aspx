@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebRoot.MausoleumManagement.Sales.SaleControlDetail" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="webroot.MausoleumManagement.Sales.SaleControlDetail" %>
 <!DOCTYPE html>
 <html>
 <head>
@@ -20,7 +20,7 @@
 </form>
 <div id="toolbar"></div>
 <script type="text/javascript">
-var S = WebRoot.MausoleumManagement.Sales.SaleControlDetail, id = qs('ID');
+var S = webroot.MausoleumManagement.Sales.SaleControlDetail, id = qs('ID');
 function act(n) {
     if (n == 1) {
         var r = S.AddSaleControl(kv(['HouseID', 'StartDate', 'EndDate', 'SaleControlReason']) + 'OpUserID∝<%= UserID %>§').value;

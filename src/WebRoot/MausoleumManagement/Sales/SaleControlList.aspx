@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebRoot.MausoleumManagement.Sales.SaleControlList" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="webroot.MausoleumManagement.Sales.SaleControlList" %>
 <!DOCTYPE html>
 <html>
 <head>
@@ -15,7 +15,7 @@
 <div id="toolbar"></div>
 <div id="grid"></div>
 <script type="text/javascript">
-var L = WebRoot.MausoleumManagement.Sales.SaleControlList;
+var L = webroot.MausoleumManagement.Sales.SaleControlList;
 var grid = new Grid('grid', L.Query, ['', '序号', '发起人', '销控日期', '墓位', '自/至', '状态', '销控原因', '操作'], 20);
 function condition() {
     var c = '';
