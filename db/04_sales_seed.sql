@@ -14,27 +14,29 @@ select 1, m, '11111', 0 from unnest(array['201000', '201505', '201510', '201511'
 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = m);
 
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamInModel", "ParamType") values
+    (20051005, '墓位穴数', '墓园管理', 1),
     (20150520, '销售状态', '墓园管理', 1),
     (20150515, '客户来源', '墓园管理', 1),
     (20150530, '流失原因', '墓园管理', 1),
     (20100505, '证件类型', '墓园管理', 1)
 on conflict do nothing;
 
-insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "Remark") values
-    (20150520, 3001, '1', '洽谈', 1, null),
-    (20150520, 3002, '2', '选购', 2, null),
-    (20150520, 3003, '3', '预留', 3, null),
-    (20150520, 3004, '4', '预定', 4, null),
-    (20150520, 3005, '5', '购买', 5, null),
-    (20150515, 3011, '1', '来电', 1, null),
-    (20150515, 3012, '2', '来访', 2, null),
-    (20150530, 3021, '1', '价格', 1, null),
-    (20150530, 3022, '2', '位置', 2, null),
-    (20150530, 3023, '3', '选择他处', 3, null),
-    (20100505, 3031, '1', '身份证', 1, null),
-    -- 墓位状态的其余状态码：未开放(不可售)、销控(可售而禁售)
-    (20050510, 3041, '#999999', '未开放', 5, '0000000000'),
-    (20050510, 3042, '#996633', '销控', 6, '1001000000');
+insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "Remark")
+select v.* from (values
+    (20051005, 1, '1', '单穴', 1, null), (20051005, 2, '2', '双穴', 2, null),
+    (20150520, 1, '1', '洽谈', 1, null), (20150520, 2, '2', '已选购', 2, null), (20150520, 3, '3', '已预留', 3, null),
+    (20150520, 4, '4', '已预定', 4, null), (20150520, 5, '5', '已购买', 5, null),
+    (20150515, 3011, '1', '来电', 1, null), (20150515, 3012, '2', '来访', 2, null),
+    (20150530, 3021, '1', '价格', 1, null), (20150530, 3022, '2', '位置', 2, null), (20150530, 3023, '3', '选择他处', 3, null),
+    (20100505, 3031, '1', '身份证', 1, null)
+) as v("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "Remark")
+where not exists (select 1 from "System_ParamValue" p where p."ParamTypeID" = v."ParamTypeID" and p."ParamValue" = v."ParamValue");
+
+-- 墓位状态的其余状态码：未开放(不可售)、销控(可售而禁售)
+insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "Remark")
+select v.* from (values (20050510, 3041, '#999999', '未开放', 5, '0000000000'), (20050510, 3042, '#996633', '销控', 6, '1001000000'))
+    as v("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "Remark")
+where not exists (select 1 from "System_ParamValue" p where p."ParamTypeID" = v."ParamTypeID" and p."Remark" = v."Remark");
 
 insert into "System_Area" ("AreaCode", "AreaName", "ParentAreaCode") values ('0086', '中国', '0000') on conflict do nothing;
 
@@ -51,16 +53,13 @@ insert into "Crm_HouseInfo" ("ID", "ParentID", "ResName", "HouseName", "Ancestor
     (3022, 3003, '2号', '福寿园-松区-2排-2号', '|0|3000|3001|3003|', '5', 2, 3000);
 select setval(pg_get_serial_sequence('"Crm_HouseInfo"', 'ID'), (select max("ID") from "Crm_HouseInfo"));
 
-insert into "CRM_RoomInfo" ("HouseID", "RoomStatus", "GraveNum") values
-    (3011, '1000000000', 2), (3012, '1000000000', 2), (3013, '1000000000', 1),
-    (3021, '1000000000', 2), (3022, '2000000000', 2);
+insert into "CRM_RoomPattern" ("ID", "PatternID", "RoomPatternName", "BelongHouseName", "GraveNum", "Remark") values
+    (3001, 'MX3001', '卧碑', '福寿园-松区', '2', '花岗岩'),
+    (3002, 'MX3002', '立碑', '福寿园-松区', '1', '汉白玉');
 
-insert into "CRM_RoomPattern" ("ID", "PatternID", "RoomPatternName", "BelongHouseName", "Remark", "GraveNum") values
-    (3001, 'MX01', '卧碑', '福寿园-松区', '花岗岩', 2),
-    (3002, 'MX02', '立碑', '福寿园-松区', '汉白玉', 2);
-
-insert into "CRM_RoomPatternPrice" ("HouseID", "RoomPatternID", "TombPrice")
-select h, p, case p when 3001 then 28000 else 36000 end from unnest(array[3011, 3012, 3013, 3021, 3022]) h, unnest(array[3001, 3002]) p;
+insert into "CRM_RoomInfo" ("HouseID", "RoomStatus", "GraveNum", "TombPrice", "RoomPatternID") values
+    (3011, '1000000000', '2', 28000, 3001), (3012, '1000000000', '2', 28000, 3001), (3013, '1000000000', '1', 36000, 3002),
+    (3021, '1000000000', '2', 30000, 3001), (3022, '2000000000', '2', 30000, 3001);
 
 insert into "Lmgl_Tenement_CustomerInfo" ("ID", "CustomerID", "CustomerName", "CustomerType", "IsCanceled", "IDType", "IDNumber", "Gender", "MobilePhone", "Address")
 values (3000, 'KH3000', '李购墓', '11000', 0, '1', '310101195001010011', '1', '13900000000', '上海市');

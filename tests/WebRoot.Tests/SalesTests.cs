@@ -5,7 +5,7 @@ using Xunit;
 namespace WebRoot.Tests
 {
     /// <summary>Cemetery sales on the seeded cemetery 福寿园 (3000) -> 松区 (3001) -> 1排 (3002) -> graves 3011, 3012, 3013,
-    /// each for sale (1000000000) with the tomb models 卧碑 (3001, 28000) and 立碑 (3002, 36000); customer 李购墓 (3000).</summary>
+    /// for sale (1000000000) with their tomb model and price (3011: 卧碑 3001, 28000); customer 李购墓 (3000).</summary>
     public class SalesTests
     {
         const string Ns = "WebRoot.MausoleumManagement.Sales.";
@@ -50,9 +50,9 @@ namespace WebRoot.Tests
                 Assert.Contains("福寿园-松区-1排-1号", GlobalObject.unescape(site.Ajax(Ns + "NegotiationDetail", "GetChooseListByNID", new { PageSize = 10, CurrentPage = 1, NID = nid }).ToString()));
                 string patterns = GlobalObject.unescape(site.Ajax(Ns + "ChooseDetail", "GetRoomPatternList", new { HouseID = "3011", NegotiationID = nid }).ToString());
                 Assert.Contains("rdoRoomPattern_3011_3001\" checked", patterns);
-                Assert.Contains(">36000.00</label>", patterns);
+                Assert.Contains(">28000.00</label>", patterns);
                 string chosen = GlobalObject.unescape(site.Ajax(Ns + "ChooseList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "a_IsObligate_I_=_0§c_CustomerName_S_like_" + customer + "§" }).ToString());
-                Assert.Contains("<StatusName CLASS=\"ColC\">选购</StatusName>", chosen);
+                Assert.Contains("<StatusName CLASS=\"ColC\">已选购</StatusName>", chosen);
                 Assert.Contains("<RoomStatus CLASS=\"ColC\">可售</RoomStatus>", chosen);
                 Assert.Equal("1000000000", Status(3011));
             }

@@ -31,25 +31,6 @@ namespace LmglClass.House
         }
 
         /// <summary>
-        /// 墓园(管理区)：PrecinctID 为自身的结点
-        /// </summary>
-        public DataTable GetManagePrecinct()
-        {
-            return BusinessBase.GetTable("Select ID,ResName From Crm_HouseInfo Where PrecinctID=ID Order By OrderID,ID", null);
-        }
-
-        /// <summary>
-        /// 墓位可选的墓型与价格
-        /// </summary>
-        public DataTable GetRoomPattern(string houseId)
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@HouseID", SqlDbType.BigInt, 0, Sales.SalesData.Long(houseId));
-            return BusinessBase.GetTable(@"Select a.RoomPatternID,b.RoomPatternName,convert(varchar(10),b.GraveNum)+'穴' as GraveNumName,a.TombPrice,b.Remark
-From CRM_RoomPatternPrice a Inner Join CRM_RoomPattern b On b.ID=a.RoomPatternID Where a.HouseID=@HouseID Order By b.ID", p);
-        }
-
-        /// <summary>
         /// 洽谈的有效选购与预留的墓位(逗号分隔)
         /// </summary>
         public string GetHouseIdsByNId(int nId)

@@ -120,19 +120,6 @@ Left Join System_Users bu On bu.UserID=n.BusinessUserID ";
             return new ReturnCode(1, "已撤销");
         }
 
-        /// <summary>
-        /// 洽谈在该墓位上最近选定的墓型(RoomPatternID)与其价格(TombPrice)
-        /// </summary>
-        public Hashtable ChooseGetRoomPatternPriceInfo(string nid, string houseId)
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@NegotiationID", SqlDbType.BigInt, 0, SalesData.Long(nid));
-            p.addParameter("@HouseID", SqlDbType.BigInt, 0, SalesData.Long(houseId));
-            return SalesData.Row(BusinessBase.GetTable(@"Select top 1 a.RoomPatternID,p.TombPrice From Lmgl_Charge_Choose a
-Left Join CRM_RoomPatternPrice p On p.HouseID=a.HouseID And p.RoomPatternID=a.RoomPatternID
-Where a.NegotiationID=@NegotiationID And a.HouseID=@HouseID And a.IsCanceled=0 Order By a.ID Desc", p));
-        }
-
         private static string Refused(Hashtable ht)
         {
             DataTable n = BusinessBase.GetTable("Select ID From Lmgl_Charge_Negotiation Where ID=@ID And IsCanceled=0", SalesData.Id(ht["NegotiationID"]));
