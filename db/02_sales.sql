@@ -120,6 +120,11 @@ alter table "Lmgl_Charge_TombBuy" add column if not exists "ActualChargeSum" num
 alter table "Lmgl_Charge_TombBuy" add column if not exists "EarnestSum" numeric(18,2) default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "ObligateStartDate" timestamp;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "ObligateEndDate" timestamp;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "RoomPatternID" bigint;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "PaidStatus" smallint default 1;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "SaleMode" smallint default 0;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "IsEarnestPaid" smallint default 0;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "Remark" varchar(1000);
 
 -- 销控：BStatus 0 销控中、1 已撤控；IsChecked 0 待审核
 create table if not exists "Lmgl_Sales_SaleControl" (

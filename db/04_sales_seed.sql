@@ -5,6 +5,7 @@ select * from (values
     ('201505', '意向洽谈', '201000', 'MausoleumManagement/Sales/NegotiationList.aspx', 2, 1, 5),
     ('201510', '墓位选购', '201000', 'MausoleumManagement/Sales/ChooseList.aspx', 2, 1, 10),
     ('201512', '墓位预留', '201000', 'MausoleumManagement/Sales/PreChooseList.aspx', 2, 1, 12),
+    ('201515', '墓位预定', '201000', 'MausoleumManagement/Sales/PreBuyList.aspx', 2, 1, 15),
     ('201511', '销控', '201000', 'MausoleumManagement/Sales/SaleControlList.aspx', 2, 1, 11)
 ) v("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 where not exists (select 1 from "System_Menu" m where m."MenuID" = v."MenuID");
@@ -16,6 +17,7 @@ where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r.
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamInModel", "ParamType") values
     (20051005, '墓位穴数', '墓园管理', 1),
     (20150520, '销售状态', '墓园管理', 1),
+    (20150525, '合同收款状态', '墓园管理', 1),
     (20150515, '客户来源', '墓园管理', 1),
     (20150530, '流失原因', '墓园管理', 1),
     (20100505, '证件类型', '墓园管理', 1)
@@ -26,6 +28,7 @@ select v.* from (values
     (20051005, 1, '1', '单穴', 1, null), (20051005, 2, '2', '双穴', 2, null),
     (20150520, 1, '1', '洽谈', 1, null), (20150520, 2, '2', '已选购', 2, null), (20150520, 3, '3', '已预留', 3, null),
     (20150520, 4, '4', '已预定', 4, null), (20150520, 5, '5', '已购买', 5, null),
+    (20150525, 1, '1', '待审核', 1, null), (20150525, 2, '2', '待收款', 2, null), (20150525, 3, '3', '已收款', 3, null),
     (20150515, 3011, '1', '来电', 1, null), (20150515, 3012, '2', '来访', 2, null),
     (20150530, 3021, '1', '价格', 1, null), (20150530, 3022, '2', '位置', 2, null), (20150530, 3023, '3', '选择他处', 3, null),
     (20100505, 3031, '1', '身份证', 1, null)

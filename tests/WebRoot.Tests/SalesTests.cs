@@ -146,5 +146,32 @@ namespace WebRoot.Tests
                 Assert.Equal("0|该记录已撤销", site.Ajax(Ns + "PreChooseList", "Delete", new { ID = id }).ToString());
             }
         }
+
+        [Fact]
+        public void PreBookingWithADepositIsListedAndItsDepositContinued()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("定金", site.GetText("/MausoleumManagement/Sales/PreBuyDetail.aspx"));
+                string nid = Negotiation(site, Site.Unique("客户"));
+                Site.Query("update Lmgl_Charge_Negotiation set Status=4 where ID=" + nid);
+                string id = Site.Query(@"insert into Lmgl_Charge_TombBuy(NegotiationID,HouseID,CustomerID,ContractID,TombPrice,ActualChargeSum,EarnestSum,IsObligate,SaleMode,IsEarnestPaid,IsPaid,PaidStatus,OpUserID)
+select ID,3011,CustomerID,'YD'+convert(varchar(20),ID),30000,30000,5000,1,1,2,0,1,1 from Lmgl_Charge_Negotiation where ID=" + nid + " select SCOPE_IDENTITY()").Rows[0][0].ToString();
+                string list = GlobalObject.unescape(site.Ajax(Ns + "PreBuyList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "A_IsObligate_I_=_1§A_ID_I_=_" + id + "§" }).ToString());
+                Assert.Contains("javascript:doSubmitCheck('" + id + "')", list);
+                Assert.Contains("javascript:doAddEarnest('" + id + "','1')", list);
+
+                Assert.Equal(1, (int)site.Ajax(Ns + "PreBuyDetail", "ContinueEarnest", new { tombBuyID = long.Parse(id), continueAmount = "2000", tombMaterial = "汉白玉" }));
+                Assert.Equal(0, (int)site.Ajax(Ns + "PreBuyDetail", "ContinueEarnest", new { tombBuyID = long.Parse(id), continueAmount = "2000", tombMaterial = "" }));
+                Assert.Equal(1, (int)site.Ajax(Ns + "PreBuyDetail", "ChangeArtInfo", new { tombBuyID = long.Parse(id), basePrice = "12000", saleArea = "2.5", tombMaterial = "3000.5" }));
+                var row = Site.Query("select EarnestSum, IsEarnestPaid, TombPrice, ActualChargeSum from Lmgl_Charge_TombBuy where ID=" + id).Rows[0];
+                Assert.Equal(7000m, (decimal)row[0]);
+                Assert.Equal("1", row[1].ToString());
+                Assert.Equal(33000.5m, (decimal)row[2]);
+                Assert.Equal(33000.5m, (decimal)row[3]);
+                Assert.Equal(0, (int)site.Ajax(Ns + "PreBuyDetail", "ChangeArtInfo", new { tombBuyID = 0L, basePrice = "1", saleArea = "1", tombMaterial = "0" }));
+            }
+        }
     }
 }

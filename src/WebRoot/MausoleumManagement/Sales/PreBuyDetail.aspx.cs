@@ -9,8 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using DevExpress.Web;
 using COSystemLib;
 using COSystemLib.Base;
-using COSystemLib.DateMode;
-using COSystemLib.CompressFile;
 using LmglClass.Sales;
 using LmglClass.House;
 
