@@ -22,6 +22,27 @@ namespace LmglClass.House
             return StatusParam(code, "ParamValue");
         }
 
+        /// <summary>
+        /// 特殊角色所见的墓位状态名：只分可售与已售(不是可售的都作已售)
+        /// </summary>
+        public static string GetSpecialStatusName(string code)
+        {
+            return GetStatusName(SpecialCode(code));
+        }
+
+        /// <summary>
+        /// 特殊角色所见的墓位状态颜色
+        /// </summary>
+        public static string GetRoomSpecialColor(string code)
+        {
+            return GetRoomStatusColor(SpecialCode(code));
+        }
+
+        private static string SpecialCode(string code)
+        {
+            return code == "1000000000" ? code : "2000000000";
+        }
+
         private static string StatusParam(string code, string column)
         {
             ParameterList p = new ParameterList();
