@@ -83,7 +83,7 @@ namespace WebRoot.Tests
             {
                 site.Login("admin", "admin");
                 string nid = Negotiation(site, Site.Unique("客户"));
-                string end = DateTime.Now.AddDays(2).ToString("yyyy-MM-dd HH:mm");
+                string end = DateTime.Now.AddMinutes(30).ToString("yyyy-MM-dd HH:mm");
                 string answer = site.Ajax(Ns + "PreChooseDetail", "AddPreChoose", new { insert_string = "NegotiationID∝" + nid + "§HouseID∝3012§RoomPatternID∝3002§ObligateEndDate∝" + end + "§OpUserID∝1§" }).ToString();
                 Assert.StartsWith("1|", answer);
                 string id = answer.Substring(2);
@@ -91,6 +91,7 @@ namespace WebRoot.Tests
                 Assert.Contains("预留", GlobalObject.unescape(site.Ajax(Ns + "NegotiationDetail", "GetPreChooseListByNID", new { PageSize = 10, CurrentPage = 1, NID = nid }).ToString()));
                 Assert.Contains("ObligateEndDate=" + end, site.Ajax(Ns + "PreChooseDetail", "GetPreChoose", new { ID = id }).ToString());
                 
+                Assert.Contains("ViewPreChoose(" + id + ")", site.GetText("/OfficeManagement/ReminderObligate.aspx"));
                 Assert.Equal("3", Site.Query("select Status from Lmgl_Charge_Negotiation where ID=" + nid).Rows[0][0].ToString());
 
                 Site.Query("update Lmgl_Charge_Choose set ObligateEndDate=dateadd(hh,-1,getdate()) where ID=" + id);
