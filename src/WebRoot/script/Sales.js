@@ -24,3 +24,5 @@ function negotiations(xml, sel) {
     }
     document.getElementById(sel).innerHTML = h;
 }
+// 房产选择页点选墓位后调用本页的 HouseSelected(编号, 全称, 类别)
+function pickHouse() { window.open('../../PublicInfo/OfficeManagement/ShowSelect/HouseSelect.aspx', 'HouseSelect', 'width=420,height=560,scrollbars=yes'); }

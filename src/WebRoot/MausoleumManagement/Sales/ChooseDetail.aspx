@@ -13,7 +13,7 @@
 <table>
 <tr><td>客户姓名</td><td><input id="CName" /> <input type="button" value="查找洽谈" onclick="findNegotiation()" /></td></tr>
 <tr><td>意向洽谈</td><td><select id="NegotiationID"></select></td></tr>
-<tr><td>墓位编号</td><td><input id="HouseID" size="8" onchange="patterns()" /> <span id="HouseName"></span></td></tr>
+<tr><td>墓位编号</td><td><input id="HouseID" size="8" onchange="patterns()" /> <input type="button" value="选择墓位" onclick="pickHouse()" /> <span id="HouseName"></span></td></tr>
 <tr><td>墓型</td><td><div id="RoomPatterns"></div></td></tr>
 <tr class="ob"><td>预留时段</td><td><input id="ObligateStartDate" value="<%= CurrDate %>" size="16" /> 至 <input id="ObligateEndDate" size="16" /></td></tr>
 </table>
@@ -50,6 +50,7 @@ var obligate = 0, id = qs('ID') || '', from = qs('FromID');
 if (!obligate) { var rows = document.querySelectorAll('.ob'); for (var i = 0; i < rows.length; i++) rows[i].style.display = 'none'; }
 function findNegotiation() { negotiations(P.GetCustomerNegotiationListByName($v('CName')).value, 'NegotiationID'); patterns(); }
 function setNegotiation(nid, text) { document.getElementById('NegotiationID').innerHTML = '<option value="' + nid + '">' + text + '</option>'; }
+function HouseSelected(hid, name, kind) { if (kind != '5') return; $s('HouseID', hid); document.getElementById('HouseName').innerHTML = name; patterns(); }
 function patterns() { document.getElementById('RoomPatterns').innerHTML = $v('HouseID') ? unescape(C.GetRoomPatternList($v('HouseID'), $v('NegotiationID') || '0').value) : ''; }
 function pattern() { var r = document.querySelector('input[name=rdoRoomPattern' + $v('HouseID') + ']:checked'); return r ? r.value : ''; }
 function data() { return 'ID∝' + id + '§NegotiationID∝' + $v('NegotiationID') + '§HouseID∝' + $v('HouseID') + '§RoomPatternID∝' + pattern() + '§ObligateStartDate∝' + $v('ObligateStartDate') + '§ObligateEndDate∝' + $v('ObligateEndDate') + '§OpUserID∝<%= UserID %>§'; }

@@ -11,7 +11,7 @@
 <body>
 <form id="form1" runat="server">
 <table>
-<tr><td>墓位编号</td><td><input id="HouseID" /> (多个以逗号分隔) <span id="HouseName"></span></td></tr>
+<tr><td>墓位编号</td><td><input id="HouseID" /> <input type="button" value="选择墓位" onclick="pickHouse()" /> (多个以逗号分隔) <span id="HouseName"></span></td></tr>
 <tr><td>销控时段</td><td><input id="StartDate" size="10" /> 至 <input id="EndDate" size="10" /></td></tr>
 <tr><td>销控原因</td><td><textarea id="SaleControlReason" rows="3" cols="50"></textarea></td></tr>
 <tr><td>发起人</td><td><span id="BllUserName"><%= UserName %></span> <span id="StatusName"></span></td></tr>
@@ -21,6 +21,7 @@
 <div id="toolbar"></div>
 <script type="text/javascript">
 var S = webroot.MausoleumManagement.Sales.SaleControlDetail, id = qs('ID');
+function HouseSelected(hid, name, kind) { if (kind != '5') return; $s('HouseID', ($v('HouseID') ? $v('HouseID') + ',' : '') + hid); document.getElementById('HouseName').innerHTML += name + ' '; }
 function act(n) {
     if (n == 1) {
         var r = S.AddSaleControl(kv(['HouseID', 'StartDate', 'EndDate', 'SaleControlReason']) + 'OpUserID∝<%= UserID %>§').value;
