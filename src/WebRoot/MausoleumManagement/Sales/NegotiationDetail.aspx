@@ -73,7 +73,7 @@ if (id) {
     var o = record(D.GetNegotiation(id).value);
     fill(o, ['CustomerID', 'CustomerName', 'IDNumber', 'MobilePhone', 'Address', 'BusinessDate', 'NegotiationContent']);
     $s('cIDType', o.IDType); $s('cGender', o.Gender); $s('Department', o.DepartmentID); $s('PrecinctID', o.PrecinctID);
-    if (o.Status != '1' || o.IsCanceled != '0' || qs('View')) document.getElementById('btnSave').style.display = 'none';
+    if (o.Status != '1' || o.IsCanceled != '0' || qs('View') || qs('Action') == 'view') document.getElementById('btnSave').style.display = 'none';
     document.getElementById('links').style.display = '';
     document.getElementById('aChoose').href = 'ChooseDetail.aspx?NID=' + id;
     document.getElementById('aObligate').href = 'PreChooseDetail.aspx?NID=' + id;
