@@ -11,10 +11,8 @@ using Microsoft.JScript;
 using WebRoot;
 using LmglClass;
 using LmglClass.Sales;
-using WebControl;
 using COSystemLib;
 using COSystemLib.Base;
-using LmglClass.Project;
 
 namespace WebRoot.MausoleumManagement.Sales
 {

@@ -11,7 +11,6 @@ using Microsoft.JScript;
 using WebRoot;
 using LmglClass;
 using LmglClass.Sales;
-using WebControl;
 using COSystemLib;
 using COSystemLib.Base;
 

@@ -8,19 +8,13 @@ using System.Web.UI.HtmlControls;
 using System.Collections;
 
 //==form7
-using websiteCommon;
 using AjaxPro;
 using Microsoft.JScript;
 using COSystemLib;
 using COSystemLib.Base;
 using COSystemLib.Ado;
-using LmglClass.Lease;
 using LmglClass.House;
 using LmglClass.Sales;
-using BPMLib;
-using LmglClass.CrmManage;
-using LmglClass.RoomLease;
-using COSystemLib.Wf;
 //==endform7
 
 namespace WebRoot.MausoleumManagement.Sales
