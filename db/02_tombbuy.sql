@@ -1,5 +1,9 @@
 -- 墓园购墓合同：合同、收费明细、使用人、合同变更、换墓与退墓申请、收费标准
 
+-- 参数的启用标志与主/副标志(折扣审批人 20150535：1 主审批人、0 副审批人)
+alter table "System_ParamValue" add column if not exists "Status" smallint default 1;
+alter table "System_ParamValue" add column if not exists "ParamFlag" smallint default 0;
+
 alter table "Crm_HouseInfo" add column if not exists "ResKind" varchar(10);
 alter table "Crm_HouseInfo" add column if not exists "PrecinctID" bigint default 0;
 alter table "CRM_RoomInfo" add column if not exists "GraveNum" varchar(10);

@@ -36,7 +36,7 @@ namespace COSystemLib.Ado
         {
             ParameterList p = new ParameterList();
             p.addParameter("@ParamTypeID", SqlDbType.BigInt, 0, typeId);
-            return GetTable(@"Select ID,ParamTypeID,ParamValueID,ParamValue,ParamValueName,OrderID,PrecinctID From System_ParamValue
+            return GetTable(@"Select ID,ParamTypeID,ParamValueID,ParamValue,ParamValueName,OrderID,PrecinctID,ParamFlag From System_ParamValue
 Where ParamTypeID=@ParamTypeID Order By OrderID,ParamValueID", p);
         }
 

@@ -20,7 +20,7 @@ namespace LmglClass.Sales
         public const string SoldStatus = "2000000000", ForSaleStatus = "1000000000";
 
         /// <summary>
-        /// 查询条件：PublicFrame 的 "别名_字段_类型_运算符_值§" 项，另有 "IN_别名_字段_值,值§" 项与 "MenuType=1"(只看本人经办)
+        /// 查询条件：PublicFrame 的 "别名_字段_类型_运算符_值§" 项，另有 "IN_别名_字段_值,值§" 项(字段 RoomStatusName 为墓位状态名)与 "MenuType=1"(只看本人经办)
         /// </summary>
         public static string FormatCondition(string condition)
         {
@@ -32,7 +32,8 @@ namespace LmglClass.Sales
                 {
                     string[] s = item.Split(new char[] { '_' }, 4);
                     if (s.Length == 4 && PublicFuction.FormatIN(s[3]).Length > 0 && IsName(s[1]) && IsName(s[2]))
-                        sb.Append(" And cast(" + s[1] + "." + s[2] + " as varchar(20)) in (" + PublicFuction.FormatIN(s[3]) + ")");
+                        sb.Append(" And " + (s[2] == "RoomStatusName" ? "dbo.Get_RoomStatusName(" + s[1] + ".RoomStatus)" : "cast(" + s[1] + "." + s[2] + " as varchar(20))")
+                            + " in (" + PublicFuction.FormatIN(s[3]) + ")");
                 }
                 else if (item == "MenuType=1")
                     sb.Append(" And A.OpUserID = " + SystemUsers.UserID);
