@@ -7,6 +7,14 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+</head>
+<body>
+<form id="paramForm" runat="server">
+<div id="toolbar"></div>
+<div class="q"><span>名称 <input type="text" data-c="A_ChargeName_S_like" /></span><span>编号 <input type="text" data-c="A_ChargeID_S_like" /></span></div>
+<div id="GridList"></div>
+<input type="button" value="确定" onclick="doSelect()" /> <input type="button" value="关闭" onclick="window.close()" />
+</form>
 <script type="text/javascript">
 // 选择收费标准：勾选后交给打开者的 addCharges([[ID,编号,名称,项目,规格,单位,单价],...])
 var grid, P = WebRoot.MausoleumManagement.Sales.ChargeStandardList, action = '<%= Action %>';
@@ -23,13 +31,5 @@ window.onload = function () {
     grid.load(buildCondition(), 1);
 };
 </script>
-</head>
-<body>
-<form id="paramForm" runat="server">
-<div id="toolbar"></div>
-<div class="q"><span>名称 <input type="text" data-c="A_ChargeName_S_like" /></span><span>编号 <input type="text" data-c="A_ChargeID_S_like" /></span></div>
-<div id="GridList"></div>
-<input type="button" value="确定" onclick="doSelect()" /> <input type="button" value="关闭" onclick="window.close()" />
-</form>
 </body>
 </html>

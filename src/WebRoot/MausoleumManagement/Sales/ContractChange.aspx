@@ -7,6 +7,18 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+</head>
+<body>
+<form id="paramForm" runat="server">
+<div id="toolbar"></div>
+<div class="q">
+<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span>
+<span>墓位 <input type="text" data-c="H_HouseName_S_like" /></span><br />
+收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" />
+</div>
+<div id="GridList"></div>
+<div id="detailBox" style="display:none"><h4>变更明细</h4><div id="DetailList"></div></div>
+</form>
 <script type="text/javascript">
 // 合同变更：已审核的合同可变更；明细列出合同的变更记录
 var grid, detail, P = Webroot.MausoleumManagement.Sales.ContractChange;
@@ -22,17 +34,5 @@ window.onload = function () {
     grid.load(cond(), 1);
 };
 </script>
-</head>
-<body>
-<form id="paramForm" runat="server">
-<div id="toolbar"></div>
-<div class="q">
-<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span>
-<span>墓位 <input type="text" data-c="H_HouseName_S_like" /></span><br />
-收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" />
-</div>
-<div id="GridList"></div>
-<div id="detailBox" style="display:none"><h4>变更明细</h4><div id="DetailList"></div></div>
-</form>
 </body>
 </html>

@@ -6,31 +6,7 @@
 <title>合同变更</title>
 <style>body { font:13px sans-serif; margin:6px; } td { padding:3px; } fieldset { margin-bottom:6px; } #charges td, #charges th { border:1px solid #ccc; }</style>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
-<script type="text/javascript">
-var P = WebRoot.MausoleumManagement.Sales.ContractChangeDetail, CurrDate = '<%= CurrDate %>', UserID = '<%= UserID %>', DisRate = '<%= DisRate %>',
-    DiscountApproveUserID = '<%= DiscountUserID %>', HasContractReview = '<%= HasContractReview %>', DisRatePermission = '<%= DisRatePermission %>',
-    CanChangeUserName = '<%= CanChangeUserName %>';
-</script>
 <script type="text/javascript" src="../../script/MausoleumManagement/TombBuyDetail.js"></script>
-<script type="text/javascript">
-// 变更：记下改动的字段(购买信息)与收费，交服务端保存
-var Names = { ContractID: '合同编号', ContractDate: '签约日期', Emptor: '买受人', EmptorPhone: '联系电话', EmptorAddress: '联系地址', TombPrice: '墓位价格',
-    DiscountRate: '折扣率', EarnestSum: '定金', MaintenanceFee: '管理费', CouponsNo: '优惠券', ContractUserID: '业务员', Remark: '备注' };
-function save() {
-    if (!$s('ChangeReason').value) { alert('请填写变更原因！'); return; }
-    var change = '购买信息：', charge = '';
-    if ($s('HouseID').value != Old.HouseID) change += '墓位 ' + Old.HouseName + '→' + $s('HouseID').options[$s('HouseID').selectedIndex].text + ',';
-    for (var k in Names) if (($s(k).value || '') != (Old[k] || '')) change += Names[k] + ' ' + (Old[k] || '') + '→' + $s(k).value + ',';
-    if (chargeString() != OldCharges) charge = '收费附件：' + chargeString() + ',';
-    answer(P.ModifyTombBuy(record(), change + '原因：' + $s('ChangeReason').value + ',', charge), function () { load(ID); OldCharges = chargeString(); });
-}
-var OldCharges = '';
-window.addEventListener('load', function () {
-    OldCharges = chargeString();
-    if (CanChangeUserName != '1') $s('Emptor').readOnly = $s('ContractUserID').readOnly = true;
-    if (DisRatePermission == '0') $s('DiscountRate').readOnly = true;
-});
-</script>
 </head>
 <body>
 <form id="form1" runat="server">
@@ -82,5 +58,29 @@ window.addEventListener('load', function () {
 <select id="cuRelation" runat="server"></select>
 </fieldset>
 </form>
+<script type="text/javascript">
+var P = WebRoot.MausoleumManagement.Sales.ContractChangeDetail, CurrDate = '<%= CurrDate %>', UserID = '<%= UserID %>', DisRate = '<%= DisRate %>',
+    DiscountApproveUserID = '<%= DiscountUserID %>', HasContractReview = '<%= HasContractReview %>', DisRatePermission = '<%= DisRatePermission %>',
+    CanChangeUserName = '<%= CanChangeUserName %>';
+</script>
+<script type="text/javascript">
+// 变更：记下改动的字段(购买信息)与收费，交服务端保存
+var Names = { ContractID: '合同编号', ContractDate: '签约日期', Emptor: '买受人', EmptorPhone: '联系电话', EmptorAddress: '联系地址', TombPrice: '墓位价格',
+    DiscountRate: '折扣率', EarnestSum: '定金', MaintenanceFee: '管理费', CouponsNo: '优惠券', ContractUserID: '业务员', Remark: '备注' };
+function save() {
+    if (!$s('ChangeReason').value) { alert('请填写变更原因！'); return; }
+    var change = '购买信息：', charge = '';
+    if ($s('HouseID').value != Old.HouseID) change += '墓位 ' + Old.HouseName + '→' + $s('HouseID').options[$s('HouseID').selectedIndex].text + ',';
+    for (var k in Names) if (($s(k).value || '') != (Old[k] || '')) change += Names[k] + ' ' + (Old[k] || '') + '→' + $s(k).value + ',';
+    if (chargeString() != OldCharges) charge = '收费附件：' + chargeString() + ',';
+    answer(P.ModifyTombBuy(record(), change + '原因：' + $s('ChangeReason').value + ',', charge), function () { load(ID); OldCharges = chargeString(); });
+}
+var OldCharges = '';
+window.addEventListener('load', function () {
+    OldCharges = chargeString();
+    if (CanChangeUserName != '1') $s('Emptor').readOnly = $s('ContractUserID').readOnly = true;
+    if (DisRatePermission == '0') $s('DiscountRate').readOnly = true;
+});
+</script>
 </body>
 </html>

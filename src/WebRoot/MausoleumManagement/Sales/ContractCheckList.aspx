@@ -7,6 +7,18 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+</head>
+<body>
+<form id="paramForm" runat="server">
+<div id="toolbar"></div>
+<div class="q">
+<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span>
+<span>墓位 <input type="text" data-c="H_HouseName_S_like" /></span><br />
+销售状态 <asp:PlaceHolder id="holder" runat="server" /><br />
+收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" />
+</div>
+<div id="GridList"></div>
+</form>
 <script type="text/javascript">
 // 合同审核：审核在合同页中通过或退回；已审核未收款的可反审核
 var grid, P = WebRoot.MausoleumManagement.Sales.ContractCheckList;
@@ -21,17 +33,5 @@ window.onload = function () {
     grid.load(cond(), 1);
 };
 </script>
-</head>
-<body>
-<form id="paramForm" runat="server">
-<div id="toolbar"></div>
-<div class="q">
-<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span>
-<span>墓位 <input type="text" data-c="H_HouseName_S_like" /></span><br />
-销售状态 <asp:PlaceHolder id="holder" runat="server" /><br />
-收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" />
-</div>
-<div id="GridList"></div>
-</form>
 </body>
 </html>

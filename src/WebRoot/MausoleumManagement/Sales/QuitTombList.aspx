@@ -7,6 +7,13 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+</head>
+<body>
+<form id="paramForm" runat="server">
+<div id="toolbar"></div>
+<div class="q"><span>合同编号 <input type="text" data-c="B_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span></div>
+<div id="GridList"></div>
+</form>
 <script type="text/javascript">
 // 退墓申请：申请与审批在工作流中，退款在财务结算
 var grid, P = WebRoot.MausoleumManagement.Sales.QuitTombList;
@@ -19,12 +26,5 @@ window.onload = function () {
     grid.load(cond(), 1);
 };
 </script>
-</head>
-<body>
-<form id="paramForm" runat="server">
-<div id="toolbar"></div>
-<div class="q"><span>合同编号 <input type="text" data-c="B_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span></div>
-<div id="GridList"></div>
-</form>
 </body>
 </html>

@@ -7,6 +7,17 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+</head>
+<body>
+<form id="paramForm" runat="server">
+<div id="toolbar"></div>
+<div class="q">
+<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span><br />
+销售状态 <asp:PlaceHolder id="holder" runat="server" /><br />
+收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" />
+</div>
+<div id="GridList"></div>
+</form>
 <script type="text/javascript">
 // 选择合同：SearchSource 决定列表(1 施工、2 加急施工、3 收款、其他 洽谈)；选中交给打开者的 selectTombBuy(ID)
 var grid, P = WebRoot.MausoleumManagement.Sales.SelectTombBuyList, source = '<%= SearchSource %>';
@@ -24,16 +35,5 @@ window.onload = function () {
     grid.load(cond(), 1);
 };
 </script>
-</head>
-<body>
-<form id="paramForm" runat="server">
-<div id="toolbar"></div>
-<div class="q">
-<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span><br />
-销售状态 <asp:PlaceHolder id="holder" runat="server" /><br />
-收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" />
-</div>
-<div id="GridList"></div>
-</form>
 </body>
 </html>

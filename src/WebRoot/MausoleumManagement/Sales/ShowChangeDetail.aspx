@@ -5,6 +5,9 @@
 <meta charset="utf-8" />
 <title>合同变更明细</title>
 <style>body { font:13px sans-serif; margin:10px; }</style>
+</head>
+<body>
+<form id="form1" runat="server"><div id="box"></div><input type="button" value="关闭" onclick="window.close()" /></form>
 <script type="text/javascript">
 window.onload = function () {
     var id = (/[?&]ID=(\d+)/.exec(location.search) || [])[1];
@@ -13,8 +16,5 @@ window.onload = function () {
     document.getElementById('box').innerHTML = '<div>合同编号：' + r.value.ContractID + '　变更人：' + r.value.ChangeName + '　变更日期：' + r.value.ChangeDate + '</div><div>' + r.value.ChangeSummary + '</div>';
 };
 </script>
-</head>
-<body>
-<form id="form1" runat="server"><div id="box"></div><input type="button" value="关闭" onclick="window.close()" /></form>
 </body>
 </html>

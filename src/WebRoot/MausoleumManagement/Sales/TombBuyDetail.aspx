@@ -6,23 +6,7 @@
 <title>墓位购买</title>
 <style>body { font:13px sans-serif; margin:6px; } td { padding:3px; } fieldset { margin-bottom:6px; } #charges td, #charges th { border:1px solid #ccc; }</style>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
-<script type="text/javascript">
-var P = WebRoot.MausoleumManagement.Sales.TombBuyDetail, CurrDate = '<%= CurrDate %>', UserID = '<%= UserID %>', DisRate = '<%= DisRate %>',
-    DiscountApproveUserID = '<%= DiscountApproveUserID %>', HasContractReview = '<%= HasContractReview %>';
-</script>
 <script type="text/javascript" src="../../script/MausoleumManagement/TombBuyDetail.js"></script>
-<script type="text/javascript">
-// 新合同登记(成功返回新 ID)，已有合同修改
-function save() {
-    if (ID) { answer(P.ModifyTombBuy(record()), function () { load(ID); }); return; }
-    var r = P.AddTombBuy(record());
-    if (r.error) { alert(r.error.Message); return; }
-    if (String(r.value).indexOf('-1|') == 0) { alert(r.value.substring(3)); return; }
-    alert('保存成功！');
-    load(r.value);
-    if (window.opener && window.opener.grid) window.opener.grid.load();
-}
-</script>
 </head>
 <body>
 <form id="form1" runat="server">
@@ -73,5 +57,21 @@ function save() {
 <select id="cuRelation" runat="server"></select>
 </fieldset>
 </form>
+<script type="text/javascript">
+var P = WebRoot.MausoleumManagement.Sales.TombBuyDetail, CurrDate = '<%= CurrDate %>', UserID = '<%= UserID %>', DisRate = '<%= DisRate %>',
+    DiscountApproveUserID = '<%= DiscountApproveUserID %>', HasContractReview = '<%= HasContractReview %>';
+</script>
+<script type="text/javascript">
+// 新合同登记(成功返回新 ID)，已有合同修改
+function save() {
+    if (ID) { answer(P.ModifyTombBuy(record()), function () { load(ID); }); return; }
+    var r = P.AddTombBuy(record());
+    if (r.error) { alert(r.error.Message); return; }
+    if (String(r.value).indexOf('-1|') == 0) { alert(r.value.substring(3)); return; }
+    alert('保存成功！');
+    load(r.value);
+    if (window.opener && window.opener.grid) window.opener.grid.load();
+}
+</script>
 </body>
 </html>

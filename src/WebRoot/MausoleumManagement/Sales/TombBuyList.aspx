@@ -7,6 +7,20 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+</head>
+<body>
+<form id="paramForm" runat="server">
+<div id="toolbar"></div>
+<div class="q">
+<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span>
+<span>墓位 <input type="text" data-c="H_HouseName_S_like" /></span><span>合同日期 <input type="date" data-c="A_ContractDate_D_&gt;=" /> 至 <input type="date" data-c="A_ContractDate_D_&lt;=" /></span><br />
+销售状态 <asp:PlaceHolder id="holder" runat="server" /><br />
+收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" /><br />
+墓位状态 <asp:PlaceHolder id="holderRoomStatus" runat="server" />
+<asp:HiddenField id="hidMenuType" runat="server" />
+</div>
+<div id="GridList"></div>
+</form>
 <script type="text/javascript">
 // 墓位购买合同列表：查询、购买(登记)、修改、删除、提交审核、导出
 var grid, P = WebRoot.MausoleumManagement.Sales.TombBuyList;
@@ -27,19 +41,5 @@ window.onload = function () {
     grid.load(cond(), 1);
 };
 </script>
-</head>
-<body>
-<form id="paramForm" runat="server">
-<div id="toolbar"></div>
-<div class="q">
-<span>合同编号 <input type="text" data-c="A_ContractID_S_like" /></span><span>购买人 <input type="text" data-c="C_CustomerName_S_like" /></span>
-<span>墓位 <input type="text" data-c="H_HouseName_S_like" /></span><span>合同日期 <input type="date" data-c="A_ContractDate_D_&gt;=" /> 至 <input type="date" data-c="A_ContractDate_D_&lt;=" /></span><br />
-销售状态 <asp:PlaceHolder id="holder" runat="server" /><br />
-收款状态 <asp:PlaceHolder id="holderPaidStatus" runat="server" /><br />
-墓位状态 <asp:PlaceHolder id="holderRoomStatus" runat="server" />
-<asp:HiddenField id="hidMenuType" runat="server" />
-</div>
-<div id="GridList"></div>
-</form>
 </body>
 </html>
