@@ -29,7 +29,7 @@ function doSearchDetail(contractId) { $s('detailBox').style.display = ''; detail
 function doShow(id) { openPage('ShowChangeDetail.aspx?ID=' + id); }
 window.onload = function () {
     grid = new Grid('GridList', P.QueryContract, ['', '洽谈编号', '购买人', '合同编号', '墓位', '合同日期', '合同金额', '定金', '经办日期', '业务员', '经办人', '审核人', '操作']);
-    detail = new Grid('DetailList', P.Query, ['', '序号', '合同编号', '变更人', '变更日期', '操作']);
+    detail = new Grid('DetailList', P.Query, ['', '序号', '合同编号', '变更人', '变更日期', '变更内容', '操作']);
     drawToolbar('toolbar', <%= TopToolbar %>, { button_search: function () { grid.load(cond(), 1); }, button_clear: clearCondition });
     grid.load(cond(), 1);
 };
