@@ -1,4 +1,4 @@
--- 购墓合同的参数、菜单、示例墓位(示例陵园 3500：福区 3501 - 1排 3502 - 墓位 3510..3515)、客户、洽谈与选购
+-- 购墓合同的参数、菜单、示例墓位(示例陵园 3500：福区 3501 - 1排 3502 - 墓位 3510..3513，艺术区 3503 - 艺术墓 3514)、客户、洽谈与选购
 
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamInModel", "ParamType") values
     (20051005, '墓位穴数', '墓园管理', 1),
@@ -18,7 +18,7 @@ select v.* from (values
     (20150520, 1, '1', '洽谈', 1, 0), (20150520, 2, '2', '已选购', 2, 0), (20150520, 3, '3', '已预留', 3, 0),
     (20150520, 4, '4', '已预定', 4, 0), (20150520, 5, '5', '已购买', 5, 0),
     (20150525, 1, '1', '待审核', 1, 0), (20150525, 2, '2', '待收款', 2, 0), (20150525, 3, '3', '已收款', 3, 0),
-    (20150535, 1, 'admin', 'admin', 1, 1),
+    (20150535, 1, '系统管理员', '系统管理员', 1, 1),
     (20150540, 1, '95', '默认折扣率', 1, 0)
 ) as v("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "ParamFlag")
 where not exists (select 1 from "System_ParamValue" p where p."ParamTypeID" = v."ParamTypeID" and p."ParamValue" = v."ParamValue");
@@ -61,17 +61,24 @@ insert into "Crm_HouseInfo" ("ID", "ParentID", "ResName", "HouseName", "Ancestor
     (3510, 3502, '01号', '示例陵园-福区-1排-01号', '|0|3500|3501|3502|', '5', 3500),
     (3511, 3502, '02号', '示例陵园-福区-1排-02号', '|0|3500|3501|3502|', '5', 3500),
     (3512, 3502, '03号', '示例陵园-福区-1排-03号', '|0|3500|3501|3502|', '5', 3500),
-    (3513, 3502, '04号', '示例陵园-福区-1排-04号', '|0|3500|3501|3502|', '5', 3500)
+    (3513, 3502, '04号', '示例陵园-福区-1排-04号', '|0|3500|3501|3502|', '5', 3500),
+    (3503, 3500, '艺术区', '示例陵园-艺术区', '|0|3500|', '2', 3500),
+    (3514, 3503, 'A01', '示例陵园-艺术区-A01', '|0|3500|3503|', '5', 3500)
 on conflict do nothing;
 
 insert into "CRM_RoomInfo" ("ID", "HouseID", "RoomStatus", "GraveNum", "IsArt", "TombPrice", "RoomPatternID") values
     (3510, 3510, '1000000000', '2', 0, 50000, 3500),
     (3511, 3511, '1000000000', '2', 0, 52000, 3500),
     (3512, 3512, '1000000000', '2', 0, 54000, 3500),
-    (3513, 3513, '1000000000', '2', 0, 56000, 3500)
+    (3513, 3513, '1000000000', '2', 0, 56000, 3500),
+    (3514, 3514, '1000000000', '2', 1, 80000, 3500)
 on conflict do nothing;
 
--- 购买人张建国(3500)，使用人张父(3501)、张母(3502)；洽谈 3500..3503 已选购墓位 3510..3513
+-- 艺术墓 A01 在区块 3500(基价 80000)
+insert into "CRM_BlockInfo" ("ID", "BasePrice") values (3500, 80000) on conflict do nothing;
+insert into "CRM_BlockSaleInfo" ("ID", "HouseID", "BlockID", "SaleArea", "ResName") values (3500, 3514, 3500, 2.5, '艺术区A01') on conflict do nothing;
+
+-- 购买人张建国(3500)，使用人张父(3501)、张母(3502)；洽谈 3500..3504 已选购墓位 3510..3514
 insert into "Lmgl_Tenement_CustomerInfo" ("ID", "CustomerID", "CustomerName", "CustomerType", "Gender", "MobilePhone", "Phone", "MailAddress") values
     (3500, 'KH3500', '张建国', '11000', '1', '13900003500', '', '上海市长宁路1号'),
     (3501, 'KH3501', '张父', '00100', '1', '', '', '上海市长宁路1号'),
@@ -80,16 +87,18 @@ on conflict do nothing;
 
 insert into "Lmgl_Charge_Negotiation" ("ID", "CustomerID", "BusinessID", "NegotiationContent", "Status", "OpUserID") values
     (3500, 3500, 'XT3500', '双穴', 2, 1), (3501, 3500, 'XT3501', '双穴', 2, 1),
-    (3502, 3500, 'XT3502', '双穴', 2, 1), (3503, 3500, 'XT3503', '双穴', 2, 1)
+    (3502, 3500, 'XT3502', '双穴', 2, 1), (3503, 3500, 'XT3503', '双穴', 2, 1),
+    (3504, 3500, 'XT3504', '艺术墓', 2, 1)
 on conflict do nothing;
 
 insert into "Lmgl_Charge_NegotiationCustomerUser" ("ID", "NegotiationID", "CustomerUserID") values
-    (3500, 3500, 3501), (3501, 3500, 3502), (3502, 3501, 3501), (3503, 3502, 3501), (3504, 3503, 3502)
+    (3500, 3500, 3501), (3501, 3500, 3502), (3502, 3501, 3501), (3503, 3502, 3501), (3504, 3503, 3502), (3505, 3504, 3501)
 on conflict do nothing;
 
 insert into "Lmgl_Charge_Choose" ("ID", "NegotiationID", "HouseID", "RoomPatternID", "IsObligate", "OpUserID") values
     (3500, 3500, 3510, 3500, 0, 1), (3501, 3501, 3511, 3500, 0, 1),
-    (3502, 3502, 3512, 3500, 0, 1), (3503, 3503, 3513, 3500, 0, 1)
+    (3502, 3502, 3512, 3500, 0, 1), (3503, 3503, 3513, 3500, 0, 1),
+    (3504, 3504, 3514, 3500, 0, 1)
 on conflict do nothing;
 
 -- 销售部门(TypeID 3)

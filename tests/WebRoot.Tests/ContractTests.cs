@@ -117,6 +117,12 @@ namespace WebRoot.Tests
                 Assert.Contains("墓位路径：示例陵园-福区-1排-" + g.Name, settings);
                 Assert.Contains("碑文刻字", settings);
                 Assert.Contains("您没有通过正规途径来打印页面", site.Post(Dir + "PrintContract.aspx", new Dictionary<string, string> { { "TID", "" } }));
+                // an art grave in block 3500 (base price 80000): the agreement's earnest and balance are 20% and 80% of it
+                Site.Query("insert into CRM_BlockSaleInfo(HouseID,BlockID,SaleArea,ResName) values(@H,3500,2.5,@N)", "@H", g.House, "@N", g.Name);
+                string treaty = System.Net.WebUtility.HtmlDecode(site.GetText(Dir + "PrintTreaty.aspx?TID=" + id));
+                Assert.Contains("买受人姓名∝" + g.Buyer + "§", treaty);
+                Assert.Contains("苑名∝福区§墓位名∝1排-" + g.Name + "§面积∝2.50§基价∝捌万元整§基价1∝80000§", treaty);
+                Assert.Contains("定金1∝16000§余款∝陆万肆仟元整§余款1∝64000§", treaty);
             }
         }
 

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="WebRoot.MausoleumManagement.Sales.PrintTreaty" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="webroot.MausoleumManagement.Sales.PrintTreaty" %>
 <!DOCTYPE html>
 <html>
 <head>
