@@ -41,7 +41,7 @@ where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r.
 
 -- 合同配置附件(PrintContractSettings 的模板)
 insert into "System_ReportDefinition" ("ID", "MenuID", "ReportName", "ReportContent") values
-    (3500, '201520', '合同配置附件', '<h3>墓位配置附件</h3><div>合同编号：{合同编号}　经办人：{经办人}</div><div>墓位号：{墓位号}　穴型：{穴型}</div><div>墓位路径：{墓位路径}</div><div>墓型编号：{墓型编号}　墓型材料：{墓型材料}</div><div>配置附件：</div>{配置附件}<div>墓型图片：</div><li>{墓型图片1}</li><li>{墓型图片2}</li><li>{墓型图片3}</li><li>{墓型图片4}</li>')
+    (3500, '201520', '合同配置附件', '<meta charset="utf-8" /><h3>墓位配置附件</h3><div>合同编号：{合同编号}　经办人：{经办人}</div><div>墓位号：{墓位号}　穴型：{穴型}</div><div>墓位路径：{墓位路径}</div><div>墓型编号：{墓型编号}　墓型材料：{墓型材料}</div><div>配置附件：</div>{配置附件}<div>墓型图片：</div><li>{墓型图片1}</li><li>{墓型图片2}</li><li>{墓型图片3}</li><li>{墓型图片4}</li>')
 on conflict do nothing;
 
 insert into "Lmgl_Charge_ChargeStandard" ("ID", "ChargeID", "ChargeName", "Specification", "ChargeItemID", "PriceUnit", "Price") values
