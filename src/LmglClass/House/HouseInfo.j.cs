@@ -6,11 +6,11 @@ namespace LmglClass.House
     public partial class HouseInfo
     {
         /// <summary>
-        /// 园区(ResKind 1)
+        /// 陵园(有墓位的园区，ResKind 1)
         /// </summary>
         public DataTable GetManagePrecinct()
         {
-            return BusinessBase.GetTable("Select ID,ResName From Crm_HouseInfo Where ResKind='1' Order By ID", null);
+            return BusinessBase.GetTable("Select ID,ResName From Crm_HouseInfo Where ResKind='1' And ID In (Select H.PrecinctID From Crm_HouseInfo H Join CRM_RoomInfo R On R.HouseID=H.ID) Order By ID", null);
         }
 
         /// <summary>
