@@ -1,5 +1,3 @@
-// Build shim for branch sales-i only: these members come with the contract work of the same issue
-// (HouseInfo.j.cs); drop this file when they do.
 using System.Data;
 using COSystemLib.Base;
 

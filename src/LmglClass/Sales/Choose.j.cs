@@ -1,5 +1,3 @@
-// Build shim for branch sales-i only: this member comes with the contract work of the same issue
-// (Choose.j.cs); drop this file when it does.
 using System.Collections;
 using System.Data;
 using COSystemLib.Base;

@@ -1,5 +1,3 @@
-// Build shim for branch sales-i only: the same member comes with the contract work of the same issue
-// (Database.j.cs); drop this file when it does.
 using System;
 using System.Data;
 
