@@ -28,20 +28,20 @@ namespace LmglClass.Coupons
     public partial class CouponsBll
     {
         /// <summary>
-        /// 可用(已审核且在有效期内)的优惠券，编号以 mask 开头
+        /// 可用(已批准、在有效期内且未用满张数)的优惠券，编号以 mask 开头
         /// </summary>
         public DataTable GetCanUseCoupons(string mask)
         {
             COSystemLib.Base.ParameterList p = new COSystemLib.Base.ParameterList();
             p.addParameter("@Mask", SqlDbType.VarChar, 50, (mask ?? "") + "%");
-            return COSystemLib.Base.BusinessBase.GetTable("Select CouponsNo From Lmgl_Coupons_Coupons Where CouponsNo Like @Mask And IsSubmitCheck=2 And getdate() Between BeginValidDate And EndValidDate Order By CouponsNo", p);
+            return COSystemLib.Base.BusinessBase.GetTable("Select CouponsNo From Lmgl_Coupons_Coupons Where CouponsNo Like @Mask And IsSubmitCheck=2 And getdate() Between BeginValidDate And EndValidDate And Number>(Select count(*) From Lmgl_Charge_TombBuy t Where t.CouponsNo=Lmgl_Coupons_Coupons.CouponsNo And t.IsCanceled=0) Order By CouponsNo", p);
         }
 
         public DataTable GetCanUseCouponsInfo(string couponsNo)
         {
             COSystemLib.Base.ParameterList p = new COSystemLib.Base.ParameterList();
             p.addParameter("@No", SqlDbType.VarChar, 50, couponsNo ?? "");
-            return COSystemLib.Base.BusinessBase.GetTable("Select ID,CouponsNo,FaceValue,Number,BeginValidDate,EndValidDate From Lmgl_Coupons_Coupons Where CouponsNo=@No And IsSubmitCheck=2 And getdate() Between BeginValidDate And EndValidDate", p);
+            return COSystemLib.Base.BusinessBase.GetTable("Select ID,CouponsNo,FaceValue,Number,BeginValidDate,EndValidDate From Lmgl_Coupons_Coupons Where CouponsNo=@No And IsSubmitCheck=2 And getdate() Between BeginValidDate And EndValidDate And Number>(Select count(*) From Lmgl_Charge_TombBuy t Where t.CouponsNo=Lmgl_Coupons_Coupons.CouponsNo And t.IsCanceled=0)", p);
         }
     }
 }

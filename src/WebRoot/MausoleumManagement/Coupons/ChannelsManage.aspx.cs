@@ -126,7 +126,7 @@ namespace webroot.MausoleumManagement.Coupons
                 sb.Append("</ID>");
 
                 sb.Append("<ID CLASS=\"Col0\">");
-                sb.AppendFormat("<![CDATA[\n{0}\n]]>", PageSize * CurrentPage + idx + 1);
+                sb.AppendFormat("<![CDATA[\n{0}\n]]>", idx + 1);
                 sb.Append("</ID>");
 
                 sb.Append("<UserName CLASS=\"ColL\">");

@@ -38,5 +38,14 @@ namespace webroot.MausoleumManagement.Coupons
             this.Toolbar_Top += "[\"btnBack\", 2, \"返回\"]";
             this.Toolbar_Top += "]";
         }
+
+        /// <summary>
+        /// 导入：批量发放优惠券
+        /// </summary>
+        [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
+        public string Import(string data)
+        {
+            return new LmglClass.Coupons.CouponsBll().CouponsBatchAdd(data);
+        }
     }
 }

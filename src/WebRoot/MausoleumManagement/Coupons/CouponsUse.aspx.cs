@@ -9,13 +9,10 @@ using System.Web.UI.HtmlControls;
 using System.Text;
 using COSystemLib;
 using COSystemLib.Base;
-using WebControlLib;
 using System.Data.OleDb;
 using DevExpress.Web.ASPxGridView;
 using DevExpress.Web.ASPxGridView.Export;
 using DevExpress.XtraPrinting;
-using DevExpress.Web.ASPxEditors;
-using COSystemLib.TreeView;
 using Microsoft.JScript;
 namespace webroot.MausoleumManagement.Coupons
 {

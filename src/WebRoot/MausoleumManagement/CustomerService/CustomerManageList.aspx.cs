@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using AjaxPro;
 using Microsoft.JScript;
 using COSystemLib;
-using COSystemLib.TreeView;
 using COSystemLib.Base;
 using LmglClass.CustomerService;
 
