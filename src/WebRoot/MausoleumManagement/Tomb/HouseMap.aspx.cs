@@ -1092,7 +1092,7 @@ Left Join CRM_OperatorHouse H on a.AncestorID+Convert(varchar(20),a.id)+'|' like
 
         public string GetHouseName(long HouseID, out DataTable dt)
         {
-            HouseInfo houseinfo = new LmglClass.House.HouseInfo();
+            LmglClass.House.HouseInfo houseinfo = new LmglClass.House.HouseInfo();
             dt = houseinfo.getHouseInfo(HouseID.ToString());
             if (dt.Rows.Count > 0)
             {
@@ -1455,7 +1455,7 @@ inner join Lmgl_Tenement_CustomerInfo b on b.ID = a.CustomerID
         /// <returns></returns>
         private bool CanUpload()
         {
-            HouseInfo hi = new HouseInfo();
+            LmglClass.House.HouseInfo hi = new LmglClass.House.HouseInfo();
             return hi.HasUploadArtPicPermission(long.Parse(Session["UserID"].ToString()));
         }
 

@@ -8,17 +8,13 @@ using System.Web.Security;
 using System.Data.OleDb;
 
 using COSystemLib.Base;
-using BPMClass.UserControl;
 
 using COSystemLib.Ado;
-using BPMClass.InfGetData;
-using BPMClass.UserFuction;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.Common;
 using LmglClass.Tomb;
 using LmglClass.House;
-using COSystemLib.System;
 using WebRoot;
 
 namespace WebRoot.MausoleumManagement.Tomb
@@ -29,7 +25,7 @@ namespace WebRoot.MausoleumManagement.Tomb
         protected string htmlPattern = string.Empty;
         protected string htmlIsArt = string.Empty;
         protected string htmlGraveNum = string.Empty;
-        private static readonly HouseInfo houseInfo = new HouseInfo();
+        private static readonly LmglClass.House.HouseInfo houseInfo = new LmglClass.House.HouseInfo();
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -89,16 +85,16 @@ namespace WebRoot.MausoleumManagement.Tomb
             if(roleId==1)
             {
                 sb.AppendFormat("<input type='checkbox' id='ck_0' name='roomStatus' value='可售' /><label style=' background:{0}; cursor:pointer;' for='ck_0'>可售</label>",
-                HouseInfo.GetRoomSpecialColor("1000000000"));
+                LmglClass.House.HouseInfo.GetRoomSpecialColor("1000000000"));
                 sb.AppendFormat("<input type='checkbox' id='ck_1' name='roomStatus' value='已售' /><label style=' background:{0}; cursor:pointer;' for='ck_1'>已售</label>",
-               HouseInfo.GetRoomSpecialColor("2000000000"));
+               LmglClass.House.HouseInfo.GetRoomSpecialColor("2000000000"));
             }
             else
             {
                  for (int i = 0; i < roomStatus.Length; i++)
                 {
                     sb.AppendFormat("<input type='checkbox' id='{0}' name='roomStatus' value='{3}' /><label style=' background:{1}; cursor:pointer;' for='{0}'>{2}</label>",
-                        "ck_" + i, HouseInfo.GetRoomStatusColor(roomStatus[i]), HouseInfo.GetStatusName(roomStatus[i]), roomStatus[i]);
+                        "ck_" + i, LmglClass.House.HouseInfo.GetRoomStatusColor(roomStatus[i]), LmglClass.House.HouseInfo.GetStatusName(roomStatus[i]), roomStatus[i]);
                 }
             }
            htmlStatus = sb.ToString();

@@ -13,7 +13,6 @@ using System.Text;
 using COSystemLib.Base;
 using COSystemLib.Ado;
 using LmglClass.Tomb;
-using DevExpress.Web.ASPxEditors;
 using DevExpress.Web.ASPxGridView.Export;
 using DevExpress.XtraPrinting;
 using LmglClass.House;
