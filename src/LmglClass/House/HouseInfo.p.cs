@@ -36,7 +36,7 @@ namespace LmglClass.House
         }
 
         /// <summary>
-        /// 结点(首行)及其下级：@Map 为地图上的下级(@ResKind 所列类别，空为直接下级)；@Child 为直接下级；
+        /// 结点(首行)及其下级：@Map 为地图上的下级(不含结点)(@ResKind 所列类别，空为直接下级)；@Child 为直接下级；
         /// 其他为全部下级(@ChildHouseID 大于 0 时只取该下级及其下级)
         /// </summary>
         public DataTable getChildHouseList(Hashtable ht)
@@ -45,11 +45,12 @@ namespace LmglClass.House
             long childId = PublicFuction.CNullToInt64(ht["@ChildHouseID"]);
             ParameterList p = Param("@HouseID", houseId);
             p.addParameter("@ChildID", SqlDbType.BigInt, 0, childId);
-            string sub;
+            string sub, node = "Select * From (" + MapSql + "And A.ID=@HouseID) N Union All ";
             if (ht.ContainsKey("@Map"))
             {
                 string kinds = IdString(PublicFuction.CNullToStr(ht["@ResKind"]));
                 sub = kinds.Length > 0 ? "A.AncestorID Like '%|'+convert(varchar(20),@HouseID)+'|%' And A.ResKind In ('" + kinds.Replace(",", "','") + "')" : "A.ParentID=@HouseID";
+                node = "";
             }
             else if (PublicFuction.CNullToStr(ht["@Child"]) == "1")
                 sub = "A.ParentID=@HouseID";
@@ -57,7 +58,7 @@ namespace LmglClass.House
                 sub = "(A.ID=@ChildID Or A.AncestorID Like '%|'+convert(varchar(20),@ChildID)+'|%')";
             else
                 sub = "A.AncestorID Like '%|'+convert(varchar(20),@HouseID)+'|%'";
-            return BusinessBase.GetTable("Select * From (" + MapSql + "And A.ID=@HouseID) N Union All Select * From (" + MapSql + "And " + sub + ") C Order By Level,OrderStr", p);
+            return BusinessBase.GetTable(node + "Select * From (" + MapSql + "And " + sub + ") C Order By Level,OrderStr", p);
         }
 
         private static string IdString(string ids)

@@ -14,7 +14,7 @@ namespace LmglClass.Tomb
 And Exists(Select 1 From CRM_OperatorHouse H Where H.OperatorCode=convert(varchar(20),@UserID) And (G.ID=H.HouseID Or G.AncestorID Like '%|'+convert(varchar(20),H.HouseID)+'|%'))";
 
         /// <summary>
-        /// 墓位查询：condition 为 "键∝值§"，键 PrecinctID、RoomStatus(显示的状态码，已售而未缴清的为预定 1100000000)、IsArt、GraveNum、
+        /// 墓位查询：condition 为 "键∝值§"，键 PrecinctID、StatusName(显示的状态名，已售而未缴清的为预定)、IsArt、GraveNum、
         /// IsCanSaleOnly(1 只查可售)；export 时列为中文
         /// </summary>
         public DataTable SearchRoom(string condition, bool export)
@@ -22,16 +22,14 @@ And Exists(Select 1 From CRM_OperatorHouse H Where H.OperatorCode=convert(varcha
             Hashtable ht = PublicFunction.Str2HashTable(condition);
             ParameterList p = new ParameterList();
             p.addParameter("@UserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
-            string where = "";
-            foreach (string key in new string[] { "PrecinctID", "ShowStatus", "IsArt", "GraveNum" })
+            string where = PublicFuction.CNullToStr(ht["IsCanSaleOnly"]) == "1" ? " And G.ShowStatus='1000000000'" : "";
+            foreach (string key in new string[] { "PrecinctID", "StatusName", "IsArt", "GraveNum" })
             {
-                string value = PublicFuction.CNullToStr(ht[key == "ShowStatus" ? "RoomStatus" : key]);
-                if (PublicFuction.CNullToStr(ht["IsCanSaleOnly"]) == "1" && key == "ShowStatus")
-                    value = "1000000000";
+                string value = PublicFuction.CNullToStr(ht[key]);
                 if (value.Length == 0)
                     continue;
-                p.addParameter("@" + key, SqlDbType.VarChar, 20, value);
-                where += " And convert(varchar(20),G." + key + ")=@" + key;
+                p.addParameter("@" + key, SqlDbType.VarChar, 100, value);
+                where += key == "StatusName" ? " And dbo.Get_RoomStatusName(G.ShowStatus)=@StatusName" : " And convert(varchar(20),G." + key + ")=@" + key;
             }
             string columns = export
                 ? "G.HouseName As 墓位,G.RoomDesign As 墓式,G.RoomPatternName As 墓型,G.GraveNumName As 穴数,dbo.Get_RoomStatusName(G.ShowStatus) As 墓位状态,G.TombPrice As 墓位价格,G.ActualChargeSum As 合同金额,G.DiscountRate As 折扣率"
