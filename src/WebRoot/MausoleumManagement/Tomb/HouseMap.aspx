@@ -43,7 +43,7 @@ var M = WebRoot.MausoleumManagement.Tomb.HouseMap, _Right = {}, curMap = 0, curH
 <%= GetRight %>
 function run(url) { url = String(url || ''); if (url.indexOf('javascript:') == 0) eval(url.substr(11)); }
 function drawMap(xml) {
-    var parts = unescape(xml).split('§'), doc = new DOMParser().parseFromString(parts[0], 'text/xml'), map = doc.documentElement, h = '';
+    var parts = unescape(xml).split('§'), doc = new DOMParser().parseFromString(parts[0].replace(/"(?=[A-Za-z_]+=")/g, '" '), 'text/xml'), map = doc.documentElement, h = '';
     if (!map || map.nodeName != 'map') { document.getElementById('map').innerHTML = '没有地图'; return; }
     curMap = map.getAttribute('HouseID') || 0;
     h += '<div>地图文件：' + map.getAttribute('map_file') + '</div>';
@@ -62,7 +62,8 @@ function drawMap(xml) {
 function GetHouseMap(id) { M.GetHouseMap(id + '|0', function (r) { if (r.error) alert(r.error.Message); else drawMap(r.value); }); }
 function GetHouse(id, kind) { _Map.Table.Get(id); }
 function OpenBlock(id) { M.GetBlockInfo(id, function (r) { document.getElementById('table').innerHTML = '艺术区块：' + (r.value || '无'); }); }
-var _Map = { Table: { Get: function (id) {
+var curTable = 0, _Map = { Table: { Get: function (id) {
+    curTable = id;
     M.GetHouseData(id + '|0|1', function (r) {
         if (r.error) { alert(r.error.Message); return; }
         var o = eval(unescape(r.value));
@@ -73,14 +74,14 @@ var _Map = { Table: { Get: function (id) {
 } } };
 function QueryRoom(name) { if (frames.idx.checkByName) frames.idx.checkByName(name); }
 function Search(val) { M.GetSearchHouseMap(val, String(curMap || 0), function (r) { if (r.error) alert(r.error.Message); else drawMap(r.value); }); }
-function OpenAction(id) {
+function OpenAction(id, keep) {
     curHouse = id;
     M.GetHouseRoomInfo(String(id), function (r) {
         var f = unescape(r.value).split('§'), n = ['墓位', '状态', '墓型', '材料', '所属', '穴数', '客户', '墓价', '折扣', '应收', '实收', '业务员', '墓式', '图片', '买受人'], h = '';
         for (var i = 0; i < f.length; i++) if (f[i] && i != 13) h += n[i] + '：<span id="ri' + i + '">' + f[i] + '</span>　';
         document.getElementById('roomInfo').innerHTML = h;
-        document.getElementById('action').style.display = '';
-        document.getElementById('result').innerHTML = '';
+        document.getElementById('action').style.display = 'block';
+        if (!keep) document.getElementById('result').innerHTML = '';
     });
     M.GetRoomPatternList(String(id), function (r) { document.getElementById('patterns').innerHTML = unescape(r.value); });
 }
@@ -88,7 +89,7 @@ function setPrice(pid) { $s('ActualChargeSum', document.getElementById('lblRoomP
 function pattern() { var c = document.querySelector('input[name=rdoRoomPattern]:checked'); return c ? c.value : ''; }
 function $v(id) { return document.getElementById(id).value; }
 function $s(id, v) { document.getElementById(id).value = v; }
-function done(r) { var v = r.error ? r.error.Message : unescape(r.value); document.getElementById('result').innerHTML = v; OpenAction(curHouse); }
+function done(r) { var v = r.error ? r.error.Message : unescape(r.value); v = v.substr(v.indexOf('|') + 1); document.getElementById('result').innerHTML = v; OpenAction(curHouse, true); if (curTable) _Map.Table.Get(curTable); }
 function showNegotiation() { M.GetNegotiationInfo($v('NID'), function (r) { document.getElementById('negotiation').innerHTML = unescape(r.value).replace('§', ' '); }); }
 function doUnDo() { M.SaveHouseRoomStatus(String(curHouse), $v('Op'), pattern(), $v('Discount'), $v('ActualChargeSum'), $v('CustomerName'), '', $v('Remark'), done); }
 function doChoose() { M.SaveHouseRoomChoose($v('NID'), String(curHouse), '0', '', '', $v('Remark'), pattern(), done); }
