@@ -63,7 +63,7 @@ select a."ID", a."ID" as "HID", a."HouseName", a."ResName", a."ResKind", a."Pare
     r."IsArt", d."ParamValueName" as "RoomDesign", r."RoomPatternID", p."RoomPatternName", p."Remark" as "RoomPatternRemark", p."BelongHouseName",
     coalesce(r."TombPrice", 0) as "TombPrice", r."TombPrice" as "MinTombPrice", r."TombPrice" as "MaxTombPrice",
     coalesce("Lmgl_CustomerUserNameList"(b."NegotiationID"), '') as "CustomerUserNameList",
-    b."ID" as "TombBuyID", b."DiscountRate", b."ActualChargeSum", b."PaidChargeSum", b."NegotiationID", n."BusinessUserID", n."CustomerSource"
+    b."ID" as "TombBuyID", b."ContractID", b."ContractDate", b."DiscountRate", b."ActualChargeSum", b."PaidChargeSum", b."NegotiationID", n."BusinessUserID", n."CustomerSource"
 from "Crm_HouseInfo" a
 left join "House_MapInfo" m on m."HouseID" = a."ID"
 left join "CRM_RoomInfo" r on r."HouseID" = a."ID"

@@ -78,3 +78,28 @@ select setval(pg_get_serial_sequence('"Lmgl_Tenement_CustomerInfo"', 'ID'), (sel
 insert into "Lmgl_Charge_Negotiation" ("ID", "CustomerID", "BusinessID", "NegotiationContent", "Status", "IsCanceled", "CustomerSource", "BusinessUserID")
 select 4700, 4700, 'YX4700', '看墓', 1, 0, '1', 1 where not exists (select 1 from "Lmgl_Charge_Negotiation" where "ID" = 4700);
 select setval(pg_get_serial_sequence('"Lmgl_Charge_Negotiation"', 'ID'), (select max("ID") from "Lmgl_Charge_Negotiation"));
+
+-- 第二个陵园松鹤园 4750 -> 鹤苑 4751 -> 墓位 4752(可售)、4753(已售，已缴清的合同 4750)
+insert into "Crm_HouseInfo" ("ID", "ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "OrderID", "PrecinctID")
+select v.* from (values
+    (4750, 0, '松鹤园', '松鹤园', '|0|', '1', 2, 4750),
+    (4751, 4750, '鹤苑', '松鹤园-鹤苑', '|0|4750|', '2', 1, 4750),
+    (4752, 4751, '1号', '松鹤园-鹤苑-1号', '|0|4750|4751|', '5', 1, 4750),
+    (4753, 4751, '2号', '松鹤园-鹤苑-2号', '|0|4750|4751|', '5', 2, 4750)
+) v("ID", "ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "OrderID", "PrecinctID")
+where not exists (select 1 from "Crm_HouseInfo" h where h."ID" = v."ID");
+select setval(pg_get_serial_sequence('"Crm_HouseInfo"', 'ID'), (select max("ID") from "Crm_HouseInfo"));
+insert into "CRM_RoomInfo" ("HouseID", "RoomStatus", "GraveNum", "TombPrice", "RoomPatternID", "IsArt", "BelongFloor")
+select v.* from (values (4752, '1000000000', '1', 46000, 4700, 0, '1'), (4753, '2000000000', '1', 48000, 4700, 0, '1'))
+    v("HouseID", "RoomStatus", "GraveNum", "TombPrice", "RoomPatternID", "IsArt", "BelongFloor")
+where not exists (select 1 from "CRM_RoomInfo" r where r."HouseID" = v."HouseID");
+insert into "CRM_OperatorHouse" ("OperatorCode", "HouseID", "AncestorID")
+select '1', 4750, '|0|' where not exists (select 1 from "CRM_OperatorHouse" where "OperatorCode" = '1' and "HouseID" = 4750);
+insert into "Lmgl_Charge_Negotiation" ("ID", "CustomerID", "BusinessID", "NegotiationContent", "Status", "IsCanceled", "CustomerSource", "BusinessUserID")
+select 4750, 4700, 'YX4750', '购墓', 5, 0, '2', 1 where not exists (select 1 from "Lmgl_Charge_Negotiation" where "ID" = 4750);
+select setval(pg_get_serial_sequence('"Lmgl_Charge_Negotiation"', 'ID'), (select max("ID") from "Lmgl_Charge_Negotiation"));
+insert into "Lmgl_Charge_TombBuy" ("ID", "ContractID", "NegotiationID", "CustomerID", "HouseID", "RoomPatternID", "ContractDate", "TombPrice", "DiscountRate",
+    "ActualChargeSum", "PaidChargeSum", "IsObligate", "IsSubmitCheck", "PaidStatus", "IsPaid", "IsCanceled", "SaleMode", "OpUserID")
+select 4750, 'HT4750', 4750, 4700, 4753, 4700, current_date - 30, 48000, 100, 48000, 48000, 0, 2, 3, 2, 0, 0, 1
+where not exists (select 1 from "Lmgl_Charge_TombBuy" where "ID" = 4750);
+select setval(pg_get_serial_sequence('"Lmgl_Charge_TombBuy"', 'ID'), (select max("ID") from "Lmgl_Charge_TombBuy"));

@@ -164,6 +164,7 @@ namespace WebRoot.Tests
                 Assert.Contains("Q.InitGraph01(", site.GetText("/MausoleumManagement/ComprehensiveQuery/QueryList.aspx"));
 
                 string[] counted = Counted(site);
+                Assert.Equal(Searched(site, "已售"), int.Parse(counted[0]));
                 Assert.Equal(Searched(site, "可售"), int.Parse(counted[1]));
                 Assert.Equal(Searched(site, "预定"), int.Parse(counted[2]));
                 Assert.Equal(Searched(site, "预留"), int.Parse(counted[3]));
@@ -181,6 +182,20 @@ namespace WebRoot.Tests
                 Assert.Contains("<th>墓位状态</th>", sheet);
                 Assert.Contains("<td>长青园-柏苑-一区-2排-1号</td>", sheet);
                 Assert.DoesNotContain("1排-1号", sheet);
+            }
+        }
+
+        [Fact]
+        public void EachCemeteryGetsItsSubtotalAndContractsAreRankedAndBanded()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string detail = Counted(site)[6];
+                Assert.Matches("长青园-柏苑</td>.*小计</td><td[^>]*>0.00<.*松鹤园-鹤苑</td><td[^>]*>48000.00<.*小计</td><td[^>]*>48000.00</td><td[^>]*>48000.00</td><td[^>]*>0.00<.*合计", detail);
+                Assert.Contains(">系统管理员</td><td style=\"text-align:right;\">48000", Call(site, Graph, "InitGraph02", new { condition = "" }));
+                Assert.StartsWith("0|1|0|0|", Call(site, Graph, "InitGraph03", new { condition = "G_ContractID_S_=_HT4750§" }));
+                Assert.StartsWith("0|0|0|1|0|", Call(site, Graph, "InitGraph04", new { condition = "G_ContractID_S_=_HT4750§" }));
             }
         }
 

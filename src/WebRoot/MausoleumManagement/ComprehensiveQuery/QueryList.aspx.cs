@@ -93,8 +93,7 @@ namespace webroot.MausoleumManagement.ComprehensiveQuery
                     if (i == 0)
                         tmpParentNameId = needLine;
 
-                    if (i != 0 && needLine != tmpParentNameId 
-                        &&i != dt.Rows.Count-1)
+                    if (i != 0 && needLine != tmpParentNameId)
                     {
                         //添加小计行
                         tmpParentNameId = needLine;
