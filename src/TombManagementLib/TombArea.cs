@@ -7,7 +7,7 @@ namespace TombManagementLib
     /// <summary>
     /// 墓区结构(陵园、苑、区、排、墓位等结点，Crm_HouseInfo)
     /// </summary>
-    public class TombArea
+    public partial class TombArea
     {
         /// <summary>
         /// 结点

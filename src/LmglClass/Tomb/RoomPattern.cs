@@ -6,7 +6,7 @@ namespace LmglClass.Tomb
     /// <summary>
     /// 墓型与墓位结点
     /// </summary>
-    public class RoomPattern
+    public partial class RoomPattern
     {
         /// <summary>
         /// 结点的基本信息

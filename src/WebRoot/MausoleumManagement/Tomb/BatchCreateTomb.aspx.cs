@@ -123,7 +123,7 @@ namespace WebRoot.MausoleumManagement.Tomb
                             else
                             {
 
-                                if (iResKind.Equals(Global.TombKind.HOUSE.ToString()))
+                                if (iResKind == (int)TombManagementLib.Global.TombKind.HOUSE)
                                 {
                                     iSavaID = 0;
                                 }

@@ -3,9 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using COSystemLib.Biz;
 using LmglClass.Tomb;
-using LmglClass.Base;
 using COSystemLib.Base;
 using AjaxPro;
 

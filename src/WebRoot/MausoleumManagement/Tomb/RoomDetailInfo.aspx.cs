@@ -13,14 +13,11 @@ using COSystemLib.Base;
 
 
 using COSystemLib.Ado;
-using BPMClass.InfGetData;
-using BPMClass.UserFuction;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.Common;
 using LmglClass.Tomb;
 using WebRoot;
-using COSystemLib.System;
 
 namespace WebRoot.MausoleumManagement.Tomb
 {

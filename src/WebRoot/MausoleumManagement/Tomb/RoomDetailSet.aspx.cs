@@ -8,11 +8,8 @@ using System.Web.Security;
 using System.Data.OleDb;
 
 using COSystemLib.Base;
-using BPMClass.UserControl;
 
 using COSystemLib.Ado;
-using BPMClass.InfGetData;
-using BPMClass.UserFuction;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data.Common;

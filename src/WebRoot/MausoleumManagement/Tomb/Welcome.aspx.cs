@@ -6,14 +6,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
-using LmglClass.Sale;
-using LmglClass.HumanResource;
 using System.Text;
-using LmglClass.Deal;
-using LmglClass.Yard;
 using COSystemLib.Base;
-using LmglClass.Statistic;
-using LmglClass.NorvinixMain;
 
 namespace webroot.MausoleumManagement.Tomb
 {
