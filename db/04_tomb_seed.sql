@@ -1,7 +1,7 @@
 -- 墓区结构与墓型的菜单、墓式参数
 insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 select * from (values
-    ('204005', '墓区结构', '201000', 'TombManagement/TombResult.aspx', 2, 1, 40),
+    ('204005', '墓区结构', '201000', 'TombManagement/TombTree.htm', 2, 1, 40),
     ('204010', '批量建墓位', '201000', 'MausoleumManagement/Tomb/BatchCreateTomb.aspx', 2, 1, 41)
 ) v("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 where not exists (select 1 from "System_Menu" m where m."MenuID" = v."MenuID");

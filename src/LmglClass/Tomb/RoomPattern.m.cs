@@ -132,7 +132,7 @@ Left Join System_File F2 On F2.FileID=P.FileID And P.FileID>0 And F2.FileName Li
                 ? @"Insert Into CRM_RoomPattern(PatternID,RoomPatternName,BelongHouseName,SaleArea,GraveNum,PriceRange,Remark,HouseID,PrecinctID,HouseColor,FileID,OpUserID,OpDate)
 Values(@PatternID,@RoomPatternName,@BelongHouseName,@SaleArea,@GraveNum,@PriceRange,@Remark,@HouseID,@PrecinctID,@HouseColor,@FileID," + userId + ",GetDate())"
                 : @"Update CRM_RoomPattern Set RoomPatternName=@RoomPatternName,BelongHouseName=@BelongHouseName,SaleArea=@SaleArea,GraveNum=@GraveNum,PriceRange=@PriceRange,
-Remark=@Remark,HouseColor=@HouseColor,FileID=Case When @FileID>0 Then @FileID Else FileID End,OpUserID=" + userId + ",OpDate=GetDate() Where HouseID=@HouseID And PatternID=@PatternID", p);
+Remark=@Remark,HouseColor=@HouseColor,FileID=Case When Exists(Select 1 From System_File Where FileID=@FileID) Then @FileID Else FileID End,OpUserID=" + userId + ",OpDate=GetDate() Where HouseID=@HouseID And PatternID=@PatternID", p);
             return rc.Code > 0 ? "success" : rc.Summary;
         }
     }
