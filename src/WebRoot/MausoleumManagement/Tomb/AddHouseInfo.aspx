@@ -5,6 +5,20 @@
 <meta charset="utf-8" />
 <title>墓区结点</title>
 <style>body { font:13px sans-serif; } td { padding:3px; }</style>
+</head>
+<body>
+<form id="ajaxForm" runat="server">
+<h3><%= Flag == "Edit" ? "修改" : Flag == "View" ? "查看" : "添加" %><%= ResTip %>结点</h3>
+<input id="sHouseName" runat="server" type="text" style="display:none" /><input id="Hidden2" runat="server" type="hidden" /><input id="hidParentId" runat="server" type="hidden" />
+<table>
+<tr<%= PageTStyle %>><td>上级</td><td><input id="sParentName" runat="server" type="text" readonly="readonly" /></td></tr>
+<tr><td>编号</td><td><input id="sResId" runat="server" type="text" /></td></tr>
+<tr><td>名称</td><td><input id="sResName" runat="server" type="text" /></td></tr>
+<tr><td>顺序</td><td><input id="sOrderId" runat="server" type="text" /></td></tr>
+<tr><td>说明</td><td><textarea id="comment" rows="3" cols="40"></textarea></td></tr>
+</table>
+<input id="btnSave" type="button" value="保存" onclick="save()" />
+</form>
 <script type="text/javascript">
 // Flag：Add 在本结点下添加，Edit 修改本结点，View 查看，Copy 以本结点为样在同一上级下添加
 var flag = '<%= HttpUtility.JavaScriptStringEncode(Flag) %>', houseId = '<%= HttpUtility.JavaScriptStringEncode(HouseId) %>';
@@ -35,19 +49,5 @@ function save() {
 }
 window.onload = init;
 </script>
-</head>
-<body>
-<form id="ajaxForm" runat="server">
-<h3><%= Flag == "Edit" ? "修改" : Flag == "View" ? "查看" : "添加" %><%= ResTip %>结点</h3>
-<input id="sHouseName" runat="server" type="text" style="display:none" /><input id="Hidden2" runat="server" type="hidden" /><input id="hidParentId" runat="server" type="hidden" />
-<table>
-<tr<%= PageTStyle %>><td>上级</td><td><input id="sParentName" runat="server" type="text" readonly="readonly" /></td></tr>
-<tr><td>编号</td><td><input id="sResId" runat="server" type="text" /></td></tr>
-<tr><td>名称</td><td><input id="sResName" runat="server" type="text" /></td></tr>
-<tr><td>顺序</td><td><input id="sOrderId" runat="server" type="text" /></td></tr>
-<tr><td>说明</td><td><textarea id="comment" rows="3" cols="40"></textarea></td></tr>
-</table>
-<input id="btnSave" type="button" value="保存" onclick="save()" />
-</form>
 </body>
 </html>

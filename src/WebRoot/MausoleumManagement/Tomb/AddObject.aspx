@@ -5,6 +5,24 @@
 <meta charset="utf-8" />
 <title>墓位</title>
 <style>body { font:13px sans-serif; } td { padding:3px; }</style>
+</head>
+<body>
+<form id="ajaxForm" runat="server">
+<h3><%= ResTip %></h3>
+<input id="hidParentId" runat="server" type="hidden" />
+<table>
+<tr<%= PageTStyle %>><td>上级</td><td><input id="sParentName" runat="server" type="text" readonly="readonly" /></td></tr>
+<tr style="display:none"><td>编号</td><td><input id="sHouseId" runat="server" type="text" /><input id="sRoomId" runat="server" type="text" /></td></tr>
+<tr><td>墓位名称</td><td><input id="sResName" runat="server" type="text" /></td></tr>
+<tr><td>状态</td><td><select id="status"><option value="1000000000">可售</option><option value="0000000000">未开放</option><option value="1001000000">销控</option><option value="2000000000">已售</option><option value="1100000000">预定</option><option value="1010000000">预留</option></select></td></tr>
+<tr><td>穴数</td><td><%= graveNumHtml %></td></tr>
+<tr><td>面积</td><td><input id="sSaleArea" runat="server" type="text" /></td></tr>
+<tr><td>墓价</td><td><input id="price" type="text" /></td></tr>
+<tr><td>客户ID</td><td><input id="customer" type="text" /></td></tr>
+<tr><td>墓型价格</td><td><table id="prices"></table><input id="belong" type="text" /> <input type="button" value="选择墓型" onclick="openPatterns()" /></td></tr>
+</table>
+<input id="btnSave" type="button" value="保存" onclick="save()" />
+</form>
 <script type="text/javascript">
 // Flag：Add 在本结点下添加墓位，Edit/Copy/View 修改、复制、查看本墓位；墓型价格行 id|墓型名|墓型ID||价格
 var flag = '<%= HttpUtility.JavaScriptStringEncode(Flag) %>', houseId = '<%= HttpUtility.JavaScriptStringEncode(HouseId) %>';
@@ -53,23 +71,5 @@ function save() {
 }
 window.onload = init;
 </script>
-</head>
-<body>
-<form id="ajaxForm" runat="server">
-<h3><%= ResTip %></h3>
-<input id="hidParentId" runat="server" type="hidden" />
-<table>
-<tr<%= PageTStyle %>><td>上级</td><td><input id="sParentName" runat="server" type="text" readonly="readonly" /></td></tr>
-<tr style="display:none"><td>编号</td><td><input id="sHouseId" runat="server" type="text" /><input id="sRoomId" runat="server" type="text" /></td></tr>
-<tr><td>墓位名称</td><td><input id="sResName" runat="server" type="text" /></td></tr>
-<tr><td>状态</td><td><select id="status"><option value="1000000000">可售</option><option value="0000000000">未开放</option><option value="1001000000">销控</option><option value="2000000000">已售</option><option value="1100000000">预定</option><option value="1010000000">预留</option></select></td></tr>
-<tr><td>穴数</td><td><%= graveNumHtml %></td></tr>
-<tr><td>面积</td><td><input id="sSaleArea" runat="server" type="text" /></td></tr>
-<tr><td>墓价</td><td><input id="price" type="text" /></td></tr>
-<tr><td>客户ID</td><td><input id="customer" type="text" /></td></tr>
-<tr><td>墓型价格</td><td><table id="prices"></table><input id="belong" type="text" /> <input type="button" value="选择墓型" onclick="openPatterns()" /></td></tr>
-</table>
-<input id="btnSave" type="button" value="保存" onclick="save()" />
-</form>
 </body>
 </html>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="false" Inherits="webroot.MausoleumManagement.Tomb.RoomDetailInfo" %>
+<%@ Page Language="C#" AutoEventWireup="false" Inherits="WebRoot.MausoleumManagement.Tomb.RoomDetailInfo" %>
 <!DOCTYPE html>
 <html>
 <head>
@@ -27,7 +27,7 @@
 // OP_FLAG Add：RowId 为结点；Edit：RowId 为墓型
 var flag = '<%= HttpUtility.JavaScriptStringEncode(OP_FLAG) %>', rowId = '<%= HttpUtility.JavaScriptStringEncode(RowID) %>';
 var houseName = '<%= HttpUtility.JavaScriptStringEncode(houseName) %>', precinctId = '<%= HttpUtility.JavaScriptStringEncode(precinctId) %>';
-var houseId = (/[?&]HouseID=(\d+)/.exec(location.search) || [0, rowId])[1], L = webroot.MausoleumManagement.Tomb.RoomDetailInfo;
+var houseId = (/[?&]HouseID=(\d+)/.exec(location.search) || [0, rowId])[1], L = WebRoot.MausoleumManagement.Tomb.RoomDetailInfo;
 var fields = ['PatternID', 'RoomPatternName', 'SaleArea', 'GraveNum', 'PriceRange', 'Remark', 'BelongHouseName', 'HouseColor'];
 function $(id) { return document.getElementById(id); }
 function checkOne(box) { var c = document.getElementsByName('graveNum'); for (var i = 0; i < c.length; i++) if (c[i] != box) c[i].checked = false; }
