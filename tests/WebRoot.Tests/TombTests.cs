@@ -87,5 +87,33 @@ namespace WebRoot.Tests
             // a node with children is not deleted
             Assert.Equal(-1, area.Delete((int)row, 1).Code);
         }
+
+        [Fact]
+        public void DefineATombModelAndSetItOnAGrave()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string area = Site.Unique("墓区");
+                site.Ajax("WebRoot.MausoleumManagement.Tomb.BatchCreateTomb", "DoSave", new { tombAreaName = area, tombAreaID = "0", saveString = Row(1, 1) });
+                string areaId = Site.Query("select ID from Crm_HouseInfo where HouseName=@n", "@n", area).Rows[0][0].ToString();
+                string rowId = Site.Query("select ID from Crm_HouseInfo where HouseName=@n", "@n", area + "-1排").Rows[0][0].ToString();
+                const string Info = "WebRoot.MausoleumManagement.Tomb.RoomDetailInfo", Obj = "webroot.MausoleumManagement.Tomb.AddObject";
+                string model = string.Join("|", "M1", "莲花型", area, "2.5", "2", "3-5万", "花岗岩", areaId, areaId, "灰");
+                Assert.Equal("success", GlobalObject.unescape(site.Ajax(Info, "AddRoomPattern", new { addString = model, flag = 0 }).ToString()));
+                Assert.NotEqual("success", GlobalObject.unescape(site.Ajax(Info, "AddRoomPattern", new { addString = model, flag = 0 }).ToString()));
+                string patternId = Site.Query("select ID from CRM_RoomPattern where HouseID=@h", "@h", areaId).Rows[0][0].ToString();
+                Assert.Contains("莲花型", GlobalObject.unescape(site.Ajax("webroot.MausoleumManagement.Tomb.RoomDetailSet", "Query", new { PageSize = 20, CurrentPage = 1, Condition = areaId }).ToString()));
+
+                // a new grave in the row with the model at its price
+                Assert.Equal("success", site.Ajax(Obj, "AddRoomInfo", new { addString = string.Join("|", rowId, "9号", "2", "0", "1000000000", "2", "36000") + "§0|莲花型|" + patternId + "||38000§" }).ToString());
+                string grave = Site.Query("select ID from Crm_HouseInfo where HouseName=@n", "@n", area + "-1排-9号").Rows[0][0].ToString();
+                string info = GlobalObject.unescape(site.Ajax(Obj, "GetRoomInfo", new { houseId = grave }).ToString());
+                Assert.Contains("|9号", info);
+                Assert.Contains("莲花型|38000.00|" + patternId, info);
+                // a model in use is kept
+                Assert.Equal("false", site.Ajax("webroot.MausoleumManagement.Tomb.RoomDetailSet", "DeletePattern", new { id = patternId }).ToString());
+            }
+        }
     }
 }
