@@ -246,23 +246,5 @@ And RoleID In (Select RoleID From System_RoleUser Where UserID=@UserID)", Param(
             return false;
         }
 
-        /// <summary>
-        /// 结点，不存在时为 null
-        /// </summary>
-        public HouseEntity GetHouseInfo(int id)
-        {
-            DataTable dt = new RoomPattern().GetHouseInfo(id);
-            if (dt.Rows.Count == 0)
-                return null;
-            DataRow r = dt.Rows[0];
-            return new HouseEntity
-            {
-                ID = id, ResKind = PublicFuction.CNullToStr(r["ResKind"]), ResID = PublicFuction.CNullToStr(r["ResID"]), ResName = PublicFuction.CNullToStr(r["ResName"]),
-                OrderID = PublicFuction.CNullToInt(r["OrderID"]), ResComment = PublicFuction.CNullToStr(r["ResComment"]), ParentID = PublicFuction.CNullToInt(r["ParentID"]),
-                AncestorID = PublicFuction.CNullToStr(r["AncestorID"]), OrderStr = PublicFuction.CNullToStr(r["OrderStr"]), HouseName = PublicFuction.CNullToStr(r["HouseName"]),
-                PrecinctID = PublicFuction.CNullToInt(r["PrecinctID"]), DepartmentID = PublicFuction.CNullToStr(r["DepartmentID"]), Level = PublicFuction.CNullToInt(r["Level"]),
-                PinYin = PublicFuction.CNullToStr(r["PinYin"]), PY = PublicFuction.CNullToStr(r["PY"])
-            };
-        }
     }
 }
