@@ -174,5 +174,32 @@ select ID,3011,CustomerID,'YD'+convert(varchar(20),ID),30000,30000,5000,1,1,2,0,
                 Assert.Equal(0, (int)site.Ajax(Ns + "PreBuyDetail", "ChangeArtInfo", new { tombBuyID = 0L, basePrice = "1", saleArea = "1", tombMaterial = "0" }));
             }
         }
+
+        [Fact]
+        public void SavingAPreBookingBooksTheGraveWithItsDepositAndDates()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string name = Site.Unique("墓"), nid = Negotiation(site, Site.Unique("客户"));
+                string house = Site.Query("insert into Crm_HouseInfo(ParentID,ResName,HouseName,AncestorID,ResKind,PrecinctID) values(3002,@N,@N,'|0|3000|3001|3002|','5',3000) select SCOPE_IDENTITY()", "@N", name).Rows[0][0].ToString();
+                Site.Query("insert into CRM_RoomInfo(HouseID,RoomStatus,GraveNum,TombPrice,RoomPatternID) values(" + house + ",'1000000000','2',28000,3001)");
+                string customer = Site.Query("select CustomerID from Lmgl_Charge_Negotiation where ID=" + nid).Rows[0][0].ToString(), code = Site.Unique("YD");
+                string data = "NegotiationID∝" + nid + "§CustomerID∝" + customer + "§HouseID∝" + house + "§ContractID∝" + code + "§TombPrice∝28000§DiscountRate∝100§EarnestSum∝5000"
+                    + "§IsObligate∝1§ObligateStartDate∝2026-12-01§ObligateEndDate∝2026-12-31§DiscountApproveUserID∝0§ContractUserID∝1§";
+                string id = site.Ajax(Ns + "TombBuyDetail", "AddTombBuy", new { insert_string = data }).ToString();
+                var row = Site.Query("select IsObligate, EarnestSum, IsEarnestPaid, ObligateStartDate, ObligateEndDate, PaidStatus from Lmgl_Charge_TombBuy where ID=" + id).Rows[0];
+                Assert.Equal("1|5000.00|1|2026-12-01|2026-12-31|1", row[0] + "|" + row[1] + "|" + row[2] + "|" + ((DateTime)row[3]).ToString("yyyy-MM-dd") + "|" + ((DateTime)row[4]).ToString("yyyy-MM-dd") + "|" + row[5]);
+                Assert.Equal("1100000000", Status(long.Parse(house)));
+                Assert.Equal("4", Site.Query("select Status from Lmgl_Charge_Negotiation where ID=" + nid).Rows[0][0].ToString());
+                string list = GlobalObject.unescape(site.Ajax(Ns + "PreBuyList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "A_IsObligate_I_=_1§A_ID_I_=_" + id + "§" }).ToString());
+                Assert.Contains("javascript:doSubmitCheck('" + id + "')", list);
+
+                Assert.StartsWith("0|", site.Ajax(Ns + "TombBuyDetail", "ModifyTombBuy", new { modify_string = "ID∝" + id + "§" + data.Replace("2026-12-31", "2027-01-15").Replace("5000", "6000") }).ToString());
+                row = Site.Query("select EarnestSum, ObligateEndDate from Lmgl_Charge_TombBuy where ID=" + id).Rows[0];
+                Assert.Equal("6000.00|2027-01-15", row[0] + "|" + ((DateTime)row[1]).ToString("yyyy-MM-dd"));
+                Assert.Equal("1100000000", Status(long.Parse(house)));
+            }
+        }
     }
 }

@@ -15,9 +15,9 @@ namespace LmglClass.Sales
     public partial class TombBuy
     {
         /// <summary>
-        /// 已售的墓位状态码；删除合同后墓位回到可售
+        /// 已售、可售、预定的墓位状态码；删除合同后墓位回到可售
         /// </summary>
-        public const string SoldStatus = "2000000000", ForSaleStatus = "1000000000";
+        public const string SoldStatus = "2000000000", ForSaleStatus = "1000000000", ObligateStatus = "1100000000";
 
         /// <summary>
         /// 查询条件：PublicFrame 的 "别名_字段_类型_运算符_值§" 项，另有 "IN_别名_字段_值,值§" 项(字段 RoomStatusName 为墓位状态名)与 "MenuType=1"(只看本人经办)
@@ -242,20 +242,25 @@ Left Join Lmgl_Charge_CustomerChargeDetail D On D.TombBuyID=A.ID And D.ChargeIte
             p.addParameter("@SaleMode", SqlDbType.Int, 0, PublicFuction.CNullToInt(ht["SaleMode"]));
             p.addParameter("@IsArt", SqlDbType.Int, 0, PublicFuction.CNullToInt(ht["IsArt"]));
             p.addParameter("@OpUserID", SqlDbType.BigInt, 0, SystemUsers.UserID);
+            p.addParameter("@IsObligate", SqlDbType.Int, 0, PublicFuction.CNullToInt(ht["IsObligate"]));
+            p.addParameter("@ObligateStartDate", SqlDbType.DateTime, 0, DateTime.TryParse(PublicFuction.CNullToStr(ht["ObligateStartDate"]), out date) ? (object)date : DBNull.Value);
+            p.addParameter("@ObligateEndDate", SqlDbType.DateTime, 0, DateTime.TryParse(PublicFuction.CNullToStr(ht["ObligateEndDate"]), out date) ? (object)date : DBNull.Value);
             return p;
         }
 
         /// <summary>
-        /// 保存收费明细，并把墓位置为已售、洽谈置为已购买(5)
+        /// 保存收费明细，并把墓位置为已售、洽谈置为已购买(5)；预定(IsObligate 1)时墓位置为预定、洽谈置为已预定(4)
         /// </summary>
         private static void SaveDetail(Hashtable ht, long id)
         {
+            bool obligate = PublicFuction.CNullToInt(ht["IsObligate"]) == 1;
             ParameterList p = new ParameterList();
             p.addParameter("@ID", SqlDbType.BigInt, 0, id);
-            p.addParameter("@Status", SqlDbType.VarChar, 10, SoldStatus);
+            p.addParameter("@Status", SqlDbType.VarChar, 10, obligate ? ObligateStatus : SoldStatus);
+            p.addParameter("@NStatus", SqlDbType.Int, 0, obligate ? 4 : 5);
             BusinessBase.Exec(@"Delete From Lmgl_Charge_CustomerChargeDetail Where TombBuyID=@ID And ChargeItemID In (2,4)
 Update CRM_RoomInfo Set RoomStatus=@Status Where HouseID=(Select HouseID From Lmgl_Charge_TombBuy Where ID=@ID)
-Update Lmgl_Charge_Negotiation Set Status=5 Where ID=(Select NegotiationID From Lmgl_Charge_TombBuy Where ID=@ID)", p);
+Update Lmgl_Charge_Negotiation Set Status=@NStatus Where ID=(Select NegotiationID From Lmgl_Charge_TombBuy Where ID=@ID)", p);
             foreach (string[] c in ParseCharges(PublicFuction.CNullToStr(ht["Charges"])))
             {
                 decimal amount = PublicFuction.CStrToDec(c[1]), price = PublicFuction.CStrToDec(c[2]), discount = PublicFuction.CStrToDec(c[3]);
@@ -285,10 +290,10 @@ Select NegotiationID,ID,4,1,MaintenanceFee,MaintenanceFee,ContractDate,dateadd(y
                 return "-1|" + msg;
             DataTable dt = BusinessBase.GetTable(@"Insert Into Lmgl_Charge_TombBuy(NegotiationID,CustomerID,HouseID,RoomPatternID,ContractUserID,DepartmentID,DiscountApproveUserID,
 Emptor,EmptorPhone,EmptorAddress,ContractID,CouponsNo,Remark,ContractDate,ShouldChargeDate,TombPrice,DiscountRate,EarnestSum,MaintenanceFee,MaintenanceYears,CouponsSum,
-ActualChargeSum,SaleMode,IsArt,OpUserID,OpDate,IsObligate,IsSubmitCheck,PaidStatus,IsPaid,IsCanceled)
+ActualChargeSum,SaleMode,IsArt,OpUserID,OpDate,IsObligate,ObligateStartDate,ObligateEndDate,IsEarnestPaid,IsSubmitCheck,PaidStatus,IsPaid,IsCanceled)
 Values(@NegotiationID,@CustomerID,@HouseID,@RoomPatternID,@ContractUserID,@DepartmentID,@DiscountApproveUserID,@Emptor,@EmptorPhone,@EmptorAddress,@ContractID,
 @CouponsNo,@Remark,@ContractDate,@ShouldChargeDate,@TombPrice,@DiscountRate,@EarnestSum,@MaintenanceFee,@MaintenanceYears,@CouponsSum,@ActualChargeSum,@SaleMode,@IsArt,
-@OpUserID,getdate(),0,0,1,0,0)
+@OpUserID,getdate(),@IsObligate,@ObligateStartDate,@ObligateEndDate,case when @EarnestSum>0 then 1 else 0 end,0,1,0,0)
 Select SCOPE_IDENTITY() As ID", Params(ht, 0));
             long id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
             SaveDetail(ht, id);
@@ -298,7 +303,7 @@ Select SCOPE_IDENTITY() As ID", Params(ht, 0));
         private const string Update = @"Update Lmgl_Charge_TombBuy Set NegotiationID=@NegotiationID,CustomerID=@CustomerID,HouseID=@HouseID,RoomPatternID=@RoomPatternID,
 ContractUserID=@ContractUserID,DepartmentID=@DepartmentID,DiscountApproveUserID=@DiscountApproveUserID,Emptor=@Emptor,EmptorPhone=@EmptorPhone,EmptorAddress=@EmptorAddress,
 ContractID=@ContractID,CouponsNo=@CouponsNo,Remark=@Remark,ContractDate=@ContractDate,ShouldChargeDate=@ShouldChargeDate,TombPrice=@TombPrice,DiscountRate=@DiscountRate,
-EarnestSum=@EarnestSum,MaintenanceFee=@MaintenanceFee,MaintenanceYears=@MaintenanceYears,CouponsSum=@CouponsSum,ActualChargeSum=@ActualChargeSum,SaleMode=@SaleMode,IsArt=@IsArt
+EarnestSum=@EarnestSum,IsEarnestPaid=case when @EarnestSum>0 then 1 else 0 end,ObligateEndDate=case when IsObligate=1 then @ObligateEndDate else ObligateEndDate end,MaintenanceFee=@MaintenanceFee,MaintenanceYears=@MaintenanceYears,CouponsSum=@CouponsSum,ActualChargeSum=@ActualChargeSum,SaleMode=@SaleMode,IsArt=@IsArt
 Where ID=@ID";
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace WebRoot.MausoleumManagement.Finance
         /// 根据接收到的查询条件查询数 据 并 返回
         /// </summary>
         /// <returns></returns>
-        [AjaxMethod(HttpSessionStateRequirement.None)]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public string Query(int PageSize, int CurrentPage, string Condition)
         {
             System.Text.StringBuilder ResultHtml = new System.Text.StringBuilder();
