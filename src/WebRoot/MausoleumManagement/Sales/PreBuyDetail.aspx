@@ -46,7 +46,7 @@
 <select id="cuRelation" runat="server"></select>
 </div>
 </form>
-<input type="button" id="btnSave" value="保存" onclick="save()" /> <input type="button" value="返回" onclick="go('PreBuyList.aspx')" />
+<input type="button" id="btnSave" value="保存" onclick="save()" /> <input type="button" id="btnCheck" value="审核通过" style="display:none" onclick="review(true)" /> <input type="button" id="btnBack" value="退回" style="display:none" onclick="review(false)" /> <input type="button" value="返回" onclick="go('PreBuyList.aspx')" />
 <script type="text/javascript">
 var P = WebRoot.MausoleumManagement.Sales.PreBuyDetail, T = WebRoot.MausoleumManagement.Sales.TombBuyDetail, id = '<%= ID %>';
 function findNegotiation() {
@@ -69,6 +69,7 @@ function save() {
     if (String(r.text).indexOf('-1|') == 0 || (id != '0' && r.code != '0')) { alert(String(r.text).replace('-1|', '')); return; }
     alert('保存成功'); go('PreBuyList.aspx');
 }
+function review(ok) { var C = WebRoot.MausoleumManagement.Sales.ContractCheckList; alert(answer(ok ? C.Check(id) : C.UnSubmitCheck(id)).text); if (window.opener && window.opener.grid) window.opener.grid.load(); window.close(); }
 function continueEarnest() { if (P.ContinueEarnest(parseInt(id, 10), $v('ContinueAmount'), $v('TombMaterial')).value == 1) { alert('已续缴'); go('PreBuyList.aspx'); } else alert('不能续缴'); }
 function artChange() { if (P.ChangeArtInfo(parseInt(id, 10), $v('BasePrice') || '0', $v('SaleArea') || '0', $v('MaterialFee') || '0').value == 1) { alert('已变更'); go('PreBuyList.aspx'); } else alert('不能变更'); }
 if (qs('Action') == 'Earnest') document.getElementById('earnestRow').style.display = '';
@@ -78,6 +79,7 @@ if (id != '0' && T && T.GetTombBuy) {
     document.getElementById('NegotiationID').innerHTML = '<option value="' + o.NegotiationID + '">' + (o.BusinessID || '') + ' ' + (o.CustomerName || '') + '</option>';
     fill(o, ['CustomerID', 'ContractID', 'TombPrice', 'DiscountRate', 'EarnestSum', 'ObligateEndDate']); $s('CName', o.CustomerName); houses(o.HouseID);
     if (qs('View') || qs('Action')) document.getElementById('btnSave').style.display = 'none';
+    if (qs('Action') == 'check' && o.IsSubmitCheck == '1') document.getElementById('btnCheck').style.display = document.getElementById('btnBack').style.display = '';
 } else if ('<%= NegotiationID %>' != '0') {
     var n = record(WebRoot.MausoleumManagement.Sales.NegotiationDetail.GetNegotiation('<%= NegotiationID %>').value);
     document.getElementById('NegotiationID').innerHTML = '<option value="<%= NegotiationID %>">' + n.BusinessID + ' ' + n.CustomerName + '</option>';

@@ -17,6 +17,7 @@
 <div id="toolbar"></div>
 <div id="grid"></div>
 <script type="text/javascript">
+document.getElementById('Department').add(new Option('全部', '', true, true), 0);
 var L = WebRoot.MausoleumManagement.Sales.PreBuyList;
 var grid = new Grid('grid', L.Query, ['', '洽谈编号', '洽谈日期', '购买人', '使用人', '墓位', '墓位状态', '收款状态', '审核', '是否有效', '业务员', '经办人', '审核人', '操作'], 20);
 function condition() {
