@@ -303,7 +303,7 @@ Select SCOPE_IDENTITY() As ID", Params(ht, 0));
         private const string Update = @"Update Lmgl_Charge_TombBuy Set NegotiationID=@NegotiationID,CustomerID=@CustomerID,HouseID=@HouseID,RoomPatternID=@RoomPatternID,
 ContractUserID=@ContractUserID,DepartmentID=@DepartmentID,DiscountApproveUserID=@DiscountApproveUserID,Emptor=@Emptor,EmptorPhone=@EmptorPhone,EmptorAddress=@EmptorAddress,
 ContractID=@ContractID,CouponsNo=@CouponsNo,Remark=@Remark,ContractDate=@ContractDate,ShouldChargeDate=@ShouldChargeDate,TombPrice=@TombPrice,DiscountRate=@DiscountRate,
-EarnestSum=@EarnestSum,IsEarnestPaid=case when @EarnestSum>0 then 1 else 0 end,ObligateEndDate=case when IsObligate=1 then @ObligateEndDate else ObligateEndDate end,MaintenanceFee=@MaintenanceFee,MaintenanceYears=@MaintenanceYears,CouponsSum=@CouponsSum,ActualChargeSum=@ActualChargeSum,SaleMode=@SaleMode,IsArt=@IsArt
+EarnestSum=@EarnestSum,IsEarnestPaid=case when EarnestSum=@EarnestSum then IsEarnestPaid when @EarnestSum>0 then 1 else 0 end,ObligateEndDate=case when IsObligate=1 then @ObligateEndDate else ObligateEndDate end,MaintenanceFee=@MaintenanceFee,MaintenanceYears=@MaintenanceYears,CouponsSum=@CouponsSum,ActualChargeSum=@ActualChargeSum,SaleMode=@SaleMode,IsArt=@IsArt
 Where ID=@ID";
 
         /// <summary>
