@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using COSystemLib;
 using COSystemLib.Base;
-using Obtelix.Member.Bussiness;
 using WebRoot.MemberCS;
 
 namespace WebRoot.CRM.HouseSet

@@ -6,11 +6,9 @@ using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using BPMForms;
 
 using COSystemLib;
 using COSystemLib.Base;
-using Obtelix.Member.Bussiness;
 
 namespace WebRoot.CrmManagement.MemberManagement.SystemSet.Houset
 {
