@@ -65,6 +65,7 @@ insert into "Crm_HouseInfo" ("ID", "ParentID", "ResName", "HouseName", "Ancestor
     (3503, 3500, '艺术区', '示例陵园-艺术区', '|0|3500|', '2', 3500),
     (3514, 3503, 'A01', '示例陵园-艺术区-A01', '|0|3500|3503|', '5', 3500)
 on conflict do nothing;
+select setval(pg_get_serial_sequence('"Crm_HouseInfo"', 'ID'), (select max("ID") from "Crm_HouseInfo"));
 
 insert into "CRM_RoomInfo" ("ID", "HouseID", "RoomStatus", "GraveNum", "IsArt", "TombPrice", "RoomPatternID") values
     (3510, 3510, '1000000000', '2', 0, 50000, 3500),
