@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace WebRoot.Tests
+{
+    /// <summary>The property tree (房产设置): nodes made, changed, copied, deleted and batch-made through the pages.</summary>
+    public class PropertyTests
+    {
+        const string Dir = "/CRM/HouseSet/";
+        const string Tree = "/CrmManagement/MemberManagement/SystemSet/HouseSet/QueryChildren.aspx?ParentID=";
+
+        static string Saved(string answer)
+        {
+            Match m = Regex.Match(answer, @"ExecuteSuccess\('(\d+)'\)");
+            Assert.True(m.Success, answer);
+            return m.Groups[1].Value;
+        }
+
+        static string NewEstate(Site site, string name)
+        {
+            return Saved(site.Post(Dir + "SaveObject.aspx?HouseID=&ParentID=0&ResKind=1", new Dictionary<string, string> {
+                { "sResID", "E" }, { "sResName", name }, { "iOrderID", "99" }, { "sDepartMentID", "1" },
+                { "P_Address", "长江路1号" }, { "P_DeliveryDate", "2020-03-01" }, { "P_PrecinctPropertyType", "2" } }));
+        }
+
+        static string Child(string id, string name)
+        {
+            return Site.Query("select ID from CRM_HouseInfo where ParentID=@P and ResName=@N", "@P", id, "@N", name).Rows[0][0].ToString();
+        }
+
+        [Fact]
+        public void BatchABuildingWithUnitsAndRoomsAndFindThemInTheTree()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string estate = NewEstate(site, Site.Unique("小区"));
+                Assert.Contains("ParentID=" + estate, site.GetText("/CrmManagement/MemberManagement/SystemSet/Houset/HouseTree.aspx"));
+                Assert.Contains("id=\"sRoomDetailID\"", site.GetText(Dir + "BatchRoom.aspx?ParentID=" + estate));
+                string answer = site.GetText(Dir + "SaveBatchRoom.aspx?ParentID=" + estate + "&IsBuilding=1&IsFloor=1&IsLayer=1&iBuildingBegin=5&iBuildingCount=1"
+                    + "&sBuildingPostfix=" + Uri.EscapeDataString("号楼") + "&iFloorBegin=1&iFloorCount=2&sFloorPostfix=" + Uri.EscapeDataString("单元")
+                    + "&iLayerBegin=1&iLayerCount=2&iRoomBegin=9&iRoomCount=2&sRoomDetailID=1&sHouseType=1");
+                Assert.Contains("ExecuteSuccess('|0|" + estate + "|", answer);
+                Assert.Contains("text=\"5号楼\"", site.GetText(Tree + estate));
+                string building = Child(estate, "5号楼");
+                string units = site.GetText(Tree + building);
+                Assert.Contains("text=\"1单元\"", units);
+                Assert.Contains("text=\"2单元\"", units);
+                // rooms: floor number + room number padded to the width of the last room (10 -> two digits)
+                string rooms = site.GetText(Tree + Child(building, "2单元"));
+                foreach (string room in new[] { "109", "110", "209", "210" })
+                    Assert.Contains("text=\"" + room + "\"", rooms);
+                var row = Site.Query("select r.BelongFloor, r.ChargeArea, r.HelpInput, h.OrderID from CRM_RoomInfo r join CRM_HouseInfo h on h.ID=r.HouseID where h.ID=@H",
+                    "@H", Child(Child(building, "2单元"), "209")).Rows[0];
+                Assert.Equal("2", row["BelongFloor"].ToString());
+                Assert.Equal(89.50m, (decimal)row["ChargeArea"]);
+                Assert.Equal("E-5-2-209", row["HelpInput"].ToString());
+                Assert.Equal("209", row["OrderID"].ToString());
+            }
+        }
+
+        [Fact]
+        public void CreateEditViewAndDeleteNodes()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string name = Site.Unique("小区");
+                string estate = NewEstate(site, name);
+                Assert.Equal("1", Site.Query("select count(*) from CRM_OperatorHouse where OperatorCode='1' and HouseID=@H", "@H", estate).Rows[0][0].ToString());
+                string form = site.GetText(Dir + "NewObject.aspx?HouseID=" + estate);
+                Assert.Contains("value=\"长江路1号\"", form);
+                Assert.Contains("value=\"2020-03-01\"", form);
+                Assert.Contains("precinctList.style.display = ''", form);
+
+                Assert.Contains("id=\"iOrderID\" type=\"text\" value=\"1\"", site.GetText(Dir + "NewObject.aspx?ParentID=" + estate + "&ResKind=5"));
+                string room = Saved(site.Post(Dir + "SaveObject.aspx?HouseID=&ParentID=" + estate + "&ResKind=5", new Dictionary<string, string> {
+                    { "sResID", "A1" }, { "sResName", "A1室" }, { "iOrderID", "1" }, { "sRoomDetailID", "2" }, { "sChargeArea", "120.5" },
+                    { "sHouseType", "1" }, { "IsSales", "on" }, { "IsMoveIn", "on" } }));
+                Assert.Equal("1001000000", Site.Query("select RoomStatus from CRM_RoomInfo where HouseID=@H", "@H", room).Rows[0][0].ToString());
+
+                // a new estate name reaches the full names below it
+                Saved(site.Post(Dir + "SaveObject.aspx?HouseID=" + estate, new Dictionary<string, string> { { "sResID", "E" }, { "sResName", name + "新" }, { "iOrderID", "99" } }));
+                string view = site.GetText(Dir + "NewObject.aspx?IsOnlyView=1&HouseID=" + room);
+                Assert.Contains(name + "新-&gt;A1室", view);
+                Assert.Contains("id=\"sChargeArea\" type=\"text\" value=\"120.50\"", view);
+                Assert.Contains("id=\"IsMoveIn\" type=\"checkbox\" checked=\"checked\"", view);
+                Assert.Contains("E-A1", view);
+
+                Assert.Contains("ExecuteError('该节点下还有下级，不能删除！')", site.GetText(Dir + "DeleteObject.aspx?HouseID=" + estate));
+                Assert.Contains("ExecuteError('该房间已售出、入住或出租，不能删除！')", site.GetText(Dir + "DeleteObject.aspx?HouseID=" + room));
+                Saved(site.Post(Dir + "SaveObject.aspx?HouseID=" + room, new Dictionary<string, string> { { "sResID", "A1" }, { "sResName", "A1室" }, { "IsEmpty", "on" } }));
+                Assert.Contains("ExecuteSuccess('|0|" + estate + "|')", site.GetText(Dir + "DeleteObject.aspx?HouseID=" + room));
+                Assert.Contains("ExecuteSuccess('|0|')", site.GetText(Dir + "DeleteObject.aspx?HouseID=" + estate));
+                Assert.Equal(0, Site.Query("select 1 from CRM_HouseInfo where ID in (@E,@R) union all select 1 from CRM_RoomInfo where HouseID=@R union all select 1 from Wygl_Res_Precinct where HouseID=@E",
+                    "@E", estate, "@R", room).Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void CopyABuildingWithItsSubtree()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string estate = NewEstate(site, Site.Unique("小区"));
+                site.GetText(Dir + "SaveBatchRoom.aspx?ParentID=" + estate + "&IsBuilding=1&IsFloor=0&iBuildingBegin=1&iBuildingCount=1&sBuildingPostfix=" + Uri.EscapeDataString("号楼")
+                    + "&iLayerBegin=1&iLayerCount=1&iRoomBegin=1&iRoomCount=2&sRoomDetailID=1&sHouseType=1");
+                string building = Child(estate, "1号楼");
+                Site.Query("update CRM_RoomInfo set RoomStatus='1000000000' where HouseID in (select ID from CRM_HouseInfo where ParentID=@B)", "@B", building);
+                Assert.Contains("id=\"SourceObjectLabel\"", site.GetText(Dir + "CopyObject.aspx?HouseID=" + building));
+
+                string answer = site.GetText(Dir + "BatchCopy.aspx?SourceID=" + building + "&DestResID=2&DestResName=" + Uri.EscapeDataString("2号楼"));
+                string copy = Child(estate, "2号楼");
+                Assert.Contains("ExecuteSuccess('" + estate + "|" + copy + "')", answer);
+                var rooms = Site.Query("select h.ResName, h.HouseName, h.AncestorID, r.RoomStatus, r.ChargeArea from CRM_HouseInfo h join CRM_RoomInfo r on r.HouseID=h.ID where h.ParentID=@C order by h.ResName", "@C", copy);
+                Assert.Equal(2, rooms.Rows.Count);
+                Assert.Equal("101", rooms.Rows[0]["ResName"].ToString());
+                Assert.EndsWith("->2号楼->101", rooms.Rows[0]["HouseName"].ToString());
+                Assert.Equal("|0|" + estate + "|" + copy + "|", rooms.Rows[0]["AncestorID"].ToString());
+                Assert.Equal("0000000000", rooms.Rows[1]["RoomStatus"].ToString());
+                Assert.Equal(89.50m, (decimal)rooms.Rows[1]["ChargeArea"]);
+                Assert.Contains("text=\"102\"", site.GetText(Tree + copy));
+            }
+        }
+    }
+}
