@@ -7,13 +7,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using BPMClass;
 using COSystemLib;
 using COSystemLib.Base;
-using BPM;
-using BPM.Client;
-using BPM.WebControls;
-using BPMClass.Portal;
     
 
 namespace WebRoot.CrmManagement.MemberManagement.SystemSet
