@@ -125,5 +125,44 @@ namespace WebRoot.Tests
                 Assert.Contains("text=\"102\"", site.GetText(Tree + copy));
             }
         }
+            [Fact]
+        public void GrantANodeToAnOperatorWhoThenSeesOnlyIt()
+        {
+            string account = Site.Unique("prop");
+            string user = Site.NewUser(account, 1, false).ToString();
+            const string SystemSet = "/CrmManagement/MemberManagement/SystemSet/";
+            string estate;
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                estate = NewEstate(site, Site.Unique("小区"));
+                site.GetText(Dir + "SaveBatchRoom.aspx?ParentID=" + estate + "&IsBuilding=1&IsFloor=0&iBuildingBegin=1&iBuildingCount=2&sBuildingPostfix=" + Uri.EscapeDataString("号楼")
+                    + "&iLayerBegin=1&iLayerCount=1&iRoomBegin=1&iRoomCount=1&sRoomDetailID=&sHouseType=1");
+                string first = Child(estate, "1号楼"), second = Child(estate, "2号楼");
+                Assert.Contains("goUserHouse(" + user + ")' >房产权限", Microsoft.JScript.GlobalObject.unescape(site.Ajax("WebRoot.SystemManager.system.UserQueryList", "Grid",
+                    new { PageSize = 200, CurrentPage = 1, Condition = "@DepartmentID∝1§@UserStatus∝1§" }).ToString()));
+                Assert.Contains("HouseTreeForGrant.aspx?UserID=", site.GetText(SystemSet + "HousePopedomSet.aspx?UserID=" + user));
+                Assert.Contains("\"0|", site.GetText(SystemSet + "HouseTreeForGrant.aspx?UserID=" + user));
+                Assert.Contains("success();", site.Post(SystemSet + "SaveOperatorHouseRelation.aspx?UserID=" + user,
+                    new Dictionary<string, string> { { "arr", "0_" + estate + "_" + second } }));
+                Assert.Equal("|0|" + estate + "|", Site.Query("select AncestorID from CRM_OperatorHouse where OperatorCode=@U and HouseID=@H", "@U", user, "@H", second).Rows[0][0].ToString());
+                string granted = site.GetText(SystemSet + "HouseSet/ShowGrantedHouse.aspx?UserID=" + user);
+                Assert.Contains("QueryChildren.aspx?ParentID=" + second, granted);
+                Assert.DoesNotContain("ParentID=" + first, granted);
+                string children = site.GetText(SystemSet + "QueryHouseChildren.aspx?UserID=" + user + "&ParentID=" + estate);
+                Assert.Contains("text=\"0|1号楼|", children);
+                Assert.DoesNotContain("text=\"0|2号楼|", children);
+            }
+            using (Site site = new Site())
+            {
+                site.Login(account, "admin");
+                string top = site.GetText("/CrmManagement/MemberManagement/SystemSet/Houset/HouseTree.aspx");
+                Assert.Contains("ParentID=" + estate, top);
+                Assert.DoesNotContain("翠湖苑", top);
+                string below = site.GetText(Tree + estate);
+                Assert.Contains("text=\"2号楼\"", below);
+                Assert.DoesNotContain("text=\"1号楼\"", below);
+            }
+        }
     }
 }
