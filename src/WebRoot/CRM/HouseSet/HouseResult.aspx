@@ -20,29 +20,29 @@ function ExecuteError(msg) { alert(msg); }
 </head>
 <body>
 <div <%= Action %>><img src="<%= ImgPath %>" alt="" /> <span id="ParentDisplayLabel" runat="server"></span></div>
-<a id="LinkPrecinct" runat="server" href="#" onclick="return 新建小区">add(this,1,true)</a><br />
-<a id="LinkBlocking" runat="server" href="#" onclick="return 新建组团">add(this,2)</a><br />
-<a id="LinkBuilding" runat="server" href="#" onclick="return 新建大楼">add(this,3)</a><br />
-<a id="LinkFloor" runat="server" href="#" onclick="return 新建单元">add(this,4)</a><br />
-<a id="LinkRoom" runat="server" href="#" onclick="return 新建房间">add(this,5)</a><br />
-<a id="LinkVilla" runat="server" href="#" onclick="return 新建别墅">add(this,6)</a><br />
-<a id="LinkRowRoom" runat="server" href="#" onclick="return 新建排屋">add(this,7)</a><br />
-<a id="LinkBoxRoom" runat="server" href="#" onclick="return 新建储藏室">add(this,8)</a><br />
-<a id="LinkCarPosition" runat="server" href="#" onclick="return 新建车位">add(this,9)</a><br />
-<a id="LinkCarBarn" runat="server" href="#" onclick="return 新建停车场">add(this,10)</a><br />
-<a id="LinkCarArea" runat="server" href="#" onclick="return 新建车区">add(this,11)</a><br />
-<a id="LinkBikePosition" runat="server" href="#" onclick="return 新建自行车位">add(this,13)</a><br />
-<a id="LinkMoon" runat="server" href="#" onclick="return 新建卫星收视物业地址">add(this,15)</a><br />
-<a id="LinkSelf" runat="server" href="#" onclick="return 修改">go(this,'NewObject.aspx?HouseID='+houseID)</a><br />
-<a id="ViewSelf" runat="server" href="#" onclick="return 查看">go(this,'NewObject.aspx?IsOnlyView=1&HouseID='+houseID)</a><br />
-<a id="LinkCopy" runat="server" href="#" onclick="return 复制">go(this,'CopyObject.aspx?HouseID='+houseID)</a><br />
-<a id="LinkDel" runat="server" href="#" onclick="return 删除">del(this)</a><br />
-<a id="LinkBatchRoom" runat="server" href="#" onclick="return 批量生成房间">go(this,'BatchRoom.aspx?ParentID='+houseID)</a><br />
-<a id="LinkBatchCar" runat="server" href="#" onclick="return 批量生成车位">go(this,sys+'BatchCar.aspx?ParentID='+houseID)</a><br />
-<a id="LinkUpdateRoom" runat="server" href="#" onclick="return 批量修改房间">go(this,sys+'BatchUpdate.aspx?HouseID='+houseID)</a><br />
-<a id="LinkRoomDetail" runat="server" href="#" onclick="return 户型设置">go(this,'RoomDetailSet.aspx?HouseID='+houseID)</a><br />
-<a id="LinkSplitRoom" runat="server" href="#" onclick="return 拆分房间">go(this,sys+'SplitRoom.aspx?HouseID='+houseID)</a><br />
-<a id="LinkUniteRoom" runat="server" href="#" onclick="return 合并房间">go(this,sys+'UniteRoom.aspx?HouseID='+houseID)</a><br />
+<a id="LinkPrecinct" runat="server" disabled="disabled" href="#" onclick="return add(this,1,true)">新建小区</a><br />
+<a id="LinkBlocking" runat="server" disabled="disabled" href="#" onclick="return add(this,2)">新建组团</a><br />
+<a id="LinkBuilding" runat="server" disabled="disabled" href="#" onclick="return add(this,3)">新建大楼</a><br />
+<a id="LinkFloor" runat="server" disabled="disabled" href="#" onclick="return add(this,4)">新建单元</a><br />
+<a id="LinkRoom" runat="server" disabled="disabled" href="#" onclick="return add(this,5)">新建房间</a><br />
+<a id="LinkVilla" runat="server" disabled="disabled" href="#" onclick="return add(this,6)">新建别墅</a><br />
+<a id="LinkRowRoom" runat="server" disabled="disabled" href="#" onclick="return add(this,7)">新建排屋</a><br />
+<a id="LinkBoxRoom" runat="server" disabled="disabled" href="#" onclick="return add(this,8)">新建储藏室</a><br />
+<a id="LinkCarPosition" runat="server" disabled="disabled" href="#" onclick="return add(this,9)">新建车位</a><br />
+<a id="LinkCarBarn" runat="server" disabled="disabled" href="#" onclick="return add(this,10)">新建停车场</a><br />
+<a id="LinkCarArea" runat="server" disabled="disabled" href="#" onclick="return add(this,11)">新建车区</a><br />
+<a id="LinkBikePosition" runat="server" disabled="disabled" href="#" onclick="return add(this,13)">新建自行车位</a><br />
+<a id="LinkMoon" runat="server" disabled="disabled" href="#" onclick="return add(this,15)">新建卫星收视物业地址</a><br />
+<a id="LinkSelf" runat="server" disabled="disabled" href="#" onclick="return go(this,'NewObject.aspx?HouseID='+houseID)">修改</a><br />
+<a id="ViewSelf" runat="server" disabled="disabled" href="#" onclick="return go(this,'NewObject.aspx?IsOnlyView=1&HouseID='+houseID)">查看</a><br />
+<a id="LinkCopy" runat="server" disabled="disabled" href="#" onclick="return go(this,'CopyObject.aspx?HouseID='+houseID)">复制</a><br />
+<a id="LinkDel" runat="server" disabled="disabled" href="#" onclick="return del(this)">删除</a><br />
+<a id="LinkBatchRoom" runat="server" disabled="disabled" href="#" onclick="return go(this,'BatchRoom.aspx?ParentID='+houseID)">批量生成房间</a><br />
+<a id="LinkBatchCar" runat="server" disabled="disabled" href="#" onclick="return go(this,sys+'BatchCar.aspx?ParentID='+houseID)">批量生成车位</a><br />
+<a id="LinkUpdateRoom" runat="server" disabled="disabled" href="#" onclick="return go(this,sys+'BatchUpdate.aspx?HouseID='+houseID)">批量修改房间</a><br />
+<a id="LinkRoomDetail" runat="server" disabled="disabled" href="#" onclick="return go(this,'RoomDetailSet.aspx?HouseID='+houseID)">户型设置</a><br />
+<a id="LinkSplitRoom" runat="server" disabled="disabled" href="#" onclick="return go(this,sys+'SplitRoom.aspx?HouseID='+houseID)">拆分房间</a><br />
+<a id="LinkUniteRoom" runat="server" disabled="disabled" href="#" onclick="return go(this,sys+'UniteRoom.aspx?HouseID='+houseID)">合并房间</a><br />
 <iframe id="work" name="work" style="display:none"></iframe>
 </body>
 </html>
