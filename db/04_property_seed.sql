@@ -1,14 +1,15 @@
--- 物业(房产树)的种子：菜单(物业管理 -> 房产设置)、房型 1019、房间性质 1035、户型格局 1017、朝向 1018、
+-- 物业(房产树)的种子：菜单(物业管理 -> 房产设置、面积变更明细)、房型 1019、房间性质 1035、户型格局 1017、朝向 1018、
 -- 小区物业类型 30150510，两个户型模板
 insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 select * from (values
     ('301000', '物业管理', '', '', 1, 0, 6),
-    ('301505', '房产设置', '301000', 'CRM/HouseSet/HouseSet.aspx', 2, 1, 5)
+    ('301505', '房产设置', '301000', 'CRM/HouseSet/HouseSet.aspx', 2, 1, 5),
+    ('301510', '面积变更明细', '301000', 'CrmManagement/MemberManagement/SystemSet/HouseSet/HouseAreaChageIndex.aspx', 2, 1, 10)
 ) v("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 where not exists (select 1 from "System_Menu" m where m."MenuID" = v."MenuID");
 
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
-select 1, m, '11111', 0 from unnest(array['301000', '301505']) m
+select 1, m, '11111', 0 from unnest(array['301000', '301505', '301510']) m
 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = m);
 
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamInModel", "ParamType") values

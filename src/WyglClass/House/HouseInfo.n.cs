@@ -74,5 +74,92 @@ Delete From Wygl_Res_Precinct Where HouseID=@ID
 Delete From CRM_OperatorHouse Where HouseID=@ID
 Delete From Crm_HouseInfo Where ID=@ID", p);
         }
+
+        /// <summary>
+        /// 拆分出的一间房：与原房间(houseID)同级、同类，带房间属性；返回新编号
+        /// </summary>
+        public string SplitRoom(string resID, string resName, decimal chargeArea, int belongFloor, string roomDetail, string houseType, string helpInput, string houseID, string roomName)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(houseID));
+            DataRow r = GetTable("Select ParentID,AncestorID,ResKind,OrderID,OrderStr From Crm_HouseInfo Where ID=@ID", p).Rows[0];
+            string parentID = PublicFuction.CNullToStr(r["ParentID"]), kind = PublicFuction.CNullToStr(r["ResKind"]);
+            p = new ParameterList();
+            p.addParameter("@ResKind", SqlDbType.VarChar, 10, kind);
+            p.addParameter("@ResID", SqlDbType.VarChar, 50, resID);
+            p.addParameter("@ResName", SqlDbType.VarChar, 100, resName);
+            p.addParameter("@ParentID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(parentID));
+            p.addParameter("@AncestorID", SqlDbType.VarChar, 1000, PublicFuction.CNullToStr(r["AncestorID"]));
+            p.addParameter("@ResIcon", SqlDbType.VarChar, 100, GetIcon(kind, "0000000000"));
+            p.addParameter("@OrderID", SqlDbType.Int, 0, PublicFuction.CNullToInt(r["OrderID"]));
+            p.addParameter("@OrderStr", SqlDbType.VarChar, 100, PublicFuction.CNullToStr(r["OrderStr"]));
+            p.addParameter("@HouseName", SqlDbType.VarChar, 200, GetHouseName(kind, parentID, resName));
+            DataTable dt = GetTable(@"Insert Into Crm_HouseInfo (ResKind,ResID,ResName,ParentID,AncestorID,ResIcon,OrderID,OrderStr,HouseName)
+Values (@ResKind,@ResID,@ResName,@ParentID,@AncestorID,@ResIcon,@OrderID,@OrderStr,@HouseName)
+Select Scope_Identity()", p);
+            string id = PublicFuction.CNullToStr(dt.Rows[0][0]);
+            p = new ParameterList();
+            p.addParameter("@HouseID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(id));
+            p.addParameter("@BelongFloor", SqlDbType.VarChar, 20, belongFloor.ToString());
+            p.addParameter("@RoomDetailID", SqlDbType.BigInt, 0, roomDetail.Length > 0 ? (object)PublicFuction.CNullToInt64(roomDetail) : System.DBNull.Value);
+            p.addParameter("@HouseType", SqlDbType.VarChar, 20, houseType);
+            p.addParameter("@HelpInput", SqlDbType.VarChar, 200, helpInput);
+            p.addParameter("@ChargeArea", SqlDbType.Decimal, 0, chargeArea);
+            Exec(@"Insert Into CRM_RoomInfo (HouseID,BelongFloor,RoomDetailID,HouseType,HelpInput,ChargeArea,RoomStatus)
+Values (@HouseID,@BelongFloor,@RoomDetailID,@HouseType,@HelpInput,@ChargeArea,'0100000000')", p);
+            return id;
+        }
+
+        /// <summary>
+        /// 停用房间(RoomStatus 第6位为 1)
+        /// </summary>
+        public void StopRoom(string id)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(id));
+            Exec("Update CRM_RoomInfo Set RoomStatus=left(RoomStatus,5)+'1'+substring(RoomStatus,7,4) Where HouseID=@ID", p);
+        }
+
+        /// <summary>
+        /// 仪表改挂到房间 resID，位置为 position
+        /// </summary>
+        public void UpdateMeter(string meterID, string resID, string position)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(meterID));
+            p.addParameter("@HouseID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(resID));
+            p.addParameter("@Position", SqlDbType.VarChar, 100, position);
+            Exec("Update Wygl_Charge_HouseMeter Set HouseID=@HouseID,Position=@Position Where ID=@ID", p);
+        }
+
+        /// <summary>
+        /// 把 ids(逗号分隔)各房间并入 houseID：面积相加(记入面积变更明细)，并入的房间停用
+        /// </summary>
+        public void UniteRoom(string ids, string houseID)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(houseID));
+            DataRow own = GetTable("Select ChargeArea,FloorSpace,ChargeAreaSecond From CRM_RoomInfo Where HouseID=@ID", p).Rows[0];
+            decimal chargeArea = PublicFuction.CNullToDec(own["ChargeArea"]), floorSpace = PublicFuction.CNullToDec(own["FloorSpace"]), second = PublicFuction.CNullToDec(own["ChargeAreaSecond"]);
+            foreach (string one in ids.Split(','))
+            {
+                if (PublicFuction.CNullToInt64(one) == 0 || one.Trim() == houseID)
+                    continue;
+                ParameterList q = new ParameterList();
+                q.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(one));
+                DataTable dt = GetTable("Select ChargeArea,FloorSpace,ChargeAreaSecond From CRM_RoomInfo Where HouseID=@ID", q);
+                if (dt.Rows.Count == 0)
+                    continue;
+                chargeArea += PublicFuction.CNullToDec(dt.Rows[0]["ChargeArea"]);
+                floorSpace += PublicFuction.CNullToDec(dt.Rows[0]["FloorSpace"]);
+                second += PublicFuction.CNullToDec(dt.Rows[0]["ChargeAreaSecond"]);
+                StopRoom(one.Trim());
+            }
+            new CRM_RoomInfoChangeDetail().Record(houseID, chargeArea, floorSpace, second);
+            p.addParameter("@ChargeArea", SqlDbType.Decimal, 0, chargeArea);
+            p.addParameter("@FloorSpace", SqlDbType.Decimal, 0, floorSpace);
+            p.addParameter("@ChargeAreaSecond", SqlDbType.Decimal, 0, second);
+            Exec("Update CRM_RoomInfo Set ChargeArea=@ChargeArea,FloorSpace=@FloorSpace,ChargeAreaSecond=@ChargeAreaSecond Where HouseID=@ID", p);
+        }
     }
 }

@@ -77,8 +77,9 @@ values (@Kind, @ResID, @ResName, @ParentID, @AncestorID, @ResIcon, @OrderID, @Re
         {
             string fitment = Form("IsFitmentOver").Length > 0 ? "2" : Form("IsFitment").Length > 0 ? "1" : "0";
             string status = Flag("IsSales") + Flag("IsEmpty") + fitment + Flag("IsMoveIn") + Flag("IsRent") + Flag("IsStop") + "0000";
-            Execute(@"if not exists (select 1 from CRM_RoomInfo where HouseID=@ID) insert into CRM_RoomInfo (HouseID) values (@ID)
-update CRM_RoomInfo set BelongFloor=@BelongFloor, RoomDetailID=@RoomDetailID, ChargeArea=@ChargeArea, ChargeAreaSecond=@ChargeAreaSecond,
+            Execute("if not exists (select 1 from CRM_RoomInfo where HouseID=@ID) insert into CRM_RoomInfo (HouseID) values (@ID)", "@ID", id);
+            new CRM_RoomInfoChangeDetail().Record(id, PublicFuction.CStrToDec(Form("sChargeArea")), PublicFuction.CStrToDec(Form("sFloorSpace")), PublicFuction.CStrToDec(Form("sChargeAreaSecond")));
+            Execute(@"update CRM_RoomInfo set BelongFloor=@BelongFloor, RoomDetailID=@RoomDetailID, ChargeArea=@ChargeArea, ChargeAreaSecond=@ChargeAreaSecond,
 FloorSpace=@FloorSpace, HouseType=@HouseType, HouseKind=@HouseKind, HelpInput=@HelpInput, DoupBeginDate=@DoupBeginDate, DoupEndDate=@DoupEndDate,
 RoomStatus=@RoomStatus where HouseID=@ID",
                 "@ID", id, "@BelongFloor", Form("sBelongFloor"), "@RoomDetailID", Nullable(Form("sRoomDetailID")), "@ChargeArea", Number("sChargeArea"),

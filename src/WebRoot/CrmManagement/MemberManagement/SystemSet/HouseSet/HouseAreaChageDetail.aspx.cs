@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using WyglClass;
-using WyglClass.DataBase;
 using COSystemLib;
 using System.Text;
 

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using WyglClass;
-using WyglClass.DataBase;
 using COSystemLib;
 
 namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
