@@ -164,5 +164,93 @@ namespace WebRoot.Tests
                 Assert.DoesNotContain("text=\"1号楼\"", below);
             }
         }
+        static Dictionary<string, string> PostBack(string html, string button)
+        {
+            var form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(html, "<input type=\"hidden\" name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
+                form[m.Groups[1].Value] = System.Net.WebUtility.HtmlDecode(m.Groups[2].Value);
+            form["__EVENTTARGET"] = button;
+            return form;
+        }
+
+        [Fact]
+        public void SplitARoomAndMergeItBackWithTheAreasSummed()
+        {
+            const string HouseSet = "/CrmManagement/MemberManagement/SystemSet/HouseSet/";
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string estate = NewEstate(site, Site.Unique("小区"));
+                string room = Saved(site.Post(Dir + "SaveObject.aspx?HouseID=&ParentID=" + estate + "&ResKind=5", new Dictionary<string, string> {
+                    { "sResID", "301" }, { "sResName", "301" }, { "sChargeArea", "100" }, { "sBelongFloor", "3" }, { "IsEmpty", "on" } }));
+                Site.Query("insert into Wygl_Charge_HouseMeter(HouseID,MeterID,MeterTypeID,Position) values(@H,'W-301',1,'厨房')", "@H", room);
+
+                string page = HouseSet + "SplitRoom.aspx?HouseID=" + room;
+                var form = PostBack(site.GetText(page), "btnSave");
+                form["nodesnum1"] = "2";
+                string[,] rows = { { "301A", "60.5" }, { "301B", "39.5" } };
+                for (int i = 0; i < 2; i++)
+                    foreach (var f in new Dictionary<string, string> { { "ResID", rows[i, 0] }, { "ResName", rows[i, 0] }, { "ChargeArea", rows[i, 1] },
+                        { "BelongFloor", "3" }, { "RoomDetail", "" }, { "HouseType", "1" }, { "HelpInput", rows[i, 0] } })
+                        form["type1_" + i + "_" + f.Key] = f.Value;
+                Match saved = Regex.Match(site.Post(page, form), @"save\('(\d+)\\u007c(\d+)','301A\\u007c301B','" + room + @"','5'\)");
+                Assert.True(saved.Success);
+                string a = saved.Groups[1].Value, b = saved.Groups[2].Value;
+                Assert.Equal("0100010000", Site.Query("select RoomStatus from CRM_RoomInfo where HouseID=@H", "@H", room).Rows[0][0].ToString());
+                Assert.Contains("text=\"301B\"", site.GetText(Tree + estate));
+
+                // the old room's meter moves to one of the new rooms
+                page = HouseSet + "SplitMeter.aspx?HouseID=" + room + "&ReturnValue=" + a + "|" + b;
+                string meters = site.GetText(page);
+                Assert.Contains("value='W-301'", meters);
+                form = PostBack(meters, "btnSave");
+                form["hid_0_ID"] = Regex.Match(meters, "name='hid_0_ID' value='(\\d+)'").Groups[1].Value;
+                form["sel_0_ResID"] = b;
+                form["txt_0_Position"] = "阳台";
+                Assert.Contains("back();", site.Post(page, form));
+                Assert.Equal("阳台", Site.Query("select Position from Wygl_Charge_HouseMeter where HouseID=@H", "@H", b).Rows[0][0].ToString());
+
+                page = HouseSet + "UniteRoom.aspx?HouseID=" + a;
+                string unite = site.GetText(page);
+                Assert.Contains("301B", Microsoft.JScript.GlobalObject.unescape(site.Ajax("WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet.UniteRoom", "PrintRoom",
+                    new { queryString = b + "," + room, HouseID = a }).ToString()));
+                form = PostBack(unite, "btnSave");
+                form["nodesnum1"] = b;
+                Assert.Contains("save('" + b + "')", site.Post(page, form));
+                var merged = Site.Query("select HouseID, ChargeArea, RoomStatus from CRM_RoomInfo where HouseID in (@A,@B) order by HouseID", "@A", a, "@B", b);
+                Assert.Equal(100m, (decimal)merged.Rows[0]["ChargeArea"]);
+                Assert.Equal("0100010000", merged.Rows[1]["RoomStatus"].ToString());
+
+                // both area changes are in the history, the merge first
+                string history = Microsoft.JScript.GlobalObject.unescape(site.Ajax("WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet.HouseAreaChageDetail", "Grid",
+                    new { PageSize = 20, CurrentPage = 1, Condition = "0#A_OperatorDate_D_>=_" + DateTime.Today.ToString("yyyy-MM-dd") + "§" }).ToString());
+                int merge = history.IndexOf("->301A\n"), create = history.IndexOf("->301\n");
+                Assert.True(merge > 0 && create > merge, history);
+                Assert.Contains("60.50\n]]></PrevChargeArea><chargeArea WIDTH=\"80px\" CLASS=\"ColR\"><![CDATA[\n100.00", history);
+            }
+        }
+
+        [Fact]
+        public void ARoomTemplateInUseCannotBeDeleted()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string name = Site.Unique("户型");
+                Assert.Contains("parent.ExecuteOK(2)", site.Post(Dir + "SaveRoomDetail.aspx?Type=2&RowID=", new Dictionary<string, string> {
+                    { "params", "sRoomDetailName=" + name + "|sPatternID=2|sTowardID=2|iChargeArea=70.5|iBuildingArea=80|iUsefulArea=60" } }));
+                string id = Site.Query("select ID from CRM_RoomDetail where RoomDetailName=@N", "@N", name).Rows[0][0].ToString();
+                Assert.Contains("<u>" + name + "</u></a></td><td>70.50</td><td>80.00</td><td>60.00</td><td>三室两厅</td><td>东西</td>", site.GetText(Dir + "RoomDetailSet.aspx"));
+                Assert.Contains("value=\"70.50\"", site.GetText(Dir + "RoomDetailInfo.aspx?OP_FLAG=3&RowID=" + id));
+
+                string estate = NewEstate(site, Site.Unique("小区"));
+                string room = Saved(site.Post(Dir + "SaveObject.aspx?HouseID=&ParentID=" + estate + "&ResKind=5", new Dictionary<string, string> {
+                    { "sResID", "1" }, { "sResName", "1" }, { "sRoomDetailID", id } }));
+                Assert.Contains("parent.ExecuteError('已有房产设置为该户型暂不能删除!')", site.GetText(Dir + "SaveRoomDetail.aspx?Type=4&RowID=" + id));
+                site.GetText(Dir + "DeleteObject.aspx?HouseID=" + room);
+                Assert.Contains("parent.ExecuteOK(4)", site.GetText(Dir + "SaveRoomDetail.aspx?Type=4&RowID=" + id));
+                Assert.Equal(0, Site.Query("select 1 from CRM_RoomDetail where ID=@I", "@I", id).Rows.Count);
+            }
+        }
     }
 }
