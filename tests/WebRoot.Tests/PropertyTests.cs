@@ -252,5 +252,44 @@ namespace WebRoot.Tests
                 Assert.Equal(0, Site.Query("select 1 from CRM_RoomDetail where ID=@I", "@I", id).Rows.Count);
             }
         }
+            [Fact]
+        public void BatchACarParkAndUpdateItsSpaces()
+        {
+            const string Ns = "WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet.";
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string estate = NewEstate(site, Site.Unique("小区"));
+                string park = Saved(site.Post(Dir + "SaveObject.aspx?HouseID=&ParentID=" + estate + "&ResKind=10", new Dictionary<string, string> { { "sResID", "P" }, { "sResName", "停车场" } }));
+                Assert.Contains("id=\"sRoomDetailID\"", site.GetText("/CrmManagement/MemberManagement/SystemSet/HouseSet/BatchCar.aspx?ParentID=" + park));
+                Assert.Equal("true", site.Ajax(Ns + "BatchCar", "Save", new { sParentID = park, sResKind = "10", ParentResIDs = "P", CarAreaBegin = "1", CarAreaCount = "2",
+                    CarAreaPrefix = "", CarAreaPostfix = "区", CarPositionBegin = "8", CarPositionCount = "3", CarPositionPrefix = "", CarPositionPostfix = "号",
+                    RoomDetailID = "1", HouseType = "1" }).ToString());
+                string area = Child(park, "2区");
+                var spaces = Site.Query("select h.ResID, h.ResName, h.ResKind, r.ChargeArea from CRM_HouseInfo h join CRM_RoomInfo r on r.HouseID=h.ID where h.ParentID=@A order by h.ResID", "@A", area);
+                Assert.Equal(3, spaces.Rows.Count);
+                Assert.Equal("9", spaces.Rows[0]["ResKind"].ToString());
+                // codes padded to the width of the last number (8..10 -> two digits)
+                Assert.Equal("08", spaces.Rows[0]["ResID"].ToString());
+                Assert.Equal("08号", spaces.Rows[0]["ResName"].ToString());
+                Assert.Equal("10号", spaces.Rows[2]["ResName"].ToString());
+                Assert.Equal(89.50m, (decimal)spaces.Rows[2]["ChargeArea"]);
+
+                Assert.Contains("id=\"sChargeArea\"", site.GetText("/CrmManagement/MemberManagement/SystemSet/HouseSet/BatchUpdate.aspx?HouseID=" + park));
+                Assert.Equal("true", site.Ajax(Ns + "BatchUpdate", "batchupdate", new { HouseID = park, isBelongFloor = "1", BelongFloor = "-1", isResKind = "0", ResKind = "5",
+                    isRoomDetailID = "0", RoomDetailID = "", isHouseType = "0", HouseType = "", isChargeArea = "1", ChargeArea = "12.5", isHelpInput = "0", HelpInput = "",
+                    isResComment = "1", ResComment = "地下", isHouseKind = "0", HouseKind = "" }).ToString());
+                var updated = Site.Query("select r.BelongFloor, r.ChargeArea, h.ResComment, h.ResKind from CRM_RoomInfo r join CRM_HouseInfo h on h.ID=r.HouseID where h.AncestorID like @P", "@P", "%|" + park + "|%");
+                Assert.Equal(6, updated.Rows.Count);
+                foreach (System.Data.DataRow r in updated.Rows)
+                {
+                    Assert.Equal("-1", r["BelongFloor"].ToString());
+                    Assert.Equal(12.5m, (decimal)r["ChargeArea"]);
+                    Assert.Equal("地下", r["ResComment"].ToString());
+                    Assert.Equal("9", r["ResKind"].ToString());
+                }
+                Assert.Equal("", Site.Query("select ResComment from CRM_HouseInfo where ID=@A", "@A", area).Rows[0][0].ToString());
+            }
+        }
     }
 }

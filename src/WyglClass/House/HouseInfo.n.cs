@@ -161,5 +161,49 @@ Values (@HouseID,@BelongFloor,@RoomDetailID,@HouseType,@HelpInput,@ChargeArea,'0
             p.addParameter("@ChargeAreaSecond", SqlDbType.Decimal, 0, second);
             Exec("Update CRM_RoomInfo Set ChargeArea=@ChargeArea,FloorSpace=@FloorSpace,ChargeAreaSecond=@ChargeAreaSecond Where HouseID=@ID", p);
         }
+
+        /// <summary>
+        /// 批量修改 HouseID 及其下级各房间的属性：is* 为 "1" 或 "true" 的项改为给定值；收费面积的变更记入面积变更明细
+        /// </summary>
+        public void BatchUpdate(string HouseID, string isBelongFloor, string BelongFloor, string isResKind, string ResKind, string isRoomDetailID, string RoomDetailID,
+            string isHouseType, string HouseType, string isChargeArea, string ChargeArea, string isHelpInput, string HelpInput, string isResComment, string ResComment,
+            string isHouseKind, string HouseKind)
+        {
+            const string rooms = " Where HouseID In (Select ID From Crm_HouseInfo Where ID=@ID Or AncestorID Like '%|'+convert(varchar(20),@ID)+'|%')";
+            ParameterList p = new ParameterList();
+            p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(HouseID));
+            p.addParameter("@BelongFloor", SqlDbType.VarChar, 20, BelongFloor ?? "");
+            p.addParameter("@ResKind", SqlDbType.VarChar, 10, ResKind ?? "");
+            p.addParameter("@RoomDetailID", SqlDbType.BigInt, 0, PublicFuction.CNullToInt64(RoomDetailID) > 0 ? (object)PublicFuction.CNullToInt64(RoomDetailID) : System.DBNull.Value);
+            p.addParameter("@HouseType", SqlDbType.VarChar, 20, HouseType ?? "");
+            p.addParameter("@ChargeArea", SqlDbType.Decimal, 0, PublicFuction.CStrToDec(ChargeArea));
+            p.addParameter("@HelpInput", SqlDbType.VarChar, 200, HelpInput ?? "");
+            p.addParameter("@ResComment", SqlDbType.VarChar, 500, ResComment ?? "");
+            p.addParameter("@HouseKind", SqlDbType.VarChar, 20, HouseKind ?? "");
+            string set = (IsSet(isBelongFloor) ? ",BelongFloor=@BelongFloor" : "") + (IsSet(isRoomDetailID) ? ",RoomDetailID=@RoomDetailID" : "")
+                + (IsSet(isHouseType) ? ",HouseType=@HouseType" : "") + (IsSet(isChargeArea) ? ",ChargeArea=@ChargeArea" : "")
+                + (IsSet(isHelpInput) ? ",HelpInput=@HelpInput" : "") + (IsSet(isHouseKind) ? ",HouseKind=@HouseKind" : "");
+            if (IsSet(isChargeArea))
+                Exec(@"Insert Into CRM_RoomInfoChangeDetail (HouseID,PrevChargeArea,ChargeArea,PrevFloorSpace,FloorSpace,PrevChargeAreaSecond,ChargeAreaSecond,OperatorID,OperatorDate)
+Select HouseID,isnull(ChargeArea,0),@ChargeArea,isnull(FloorSpace,0),isnull(FloorSpace,0),isnull(ChargeAreaSecond,0),isnull(ChargeAreaSecond,0),@OperatorID,getdate() From CRM_RoomInfo"
+                    + rooms + " And isnull(ChargeArea,0)<>@ChargeArea", WithOperator(p));
+            if (set.Length > 0)
+                Exec("Update CRM_RoomInfo Set " + set.Substring(1) + rooms, p);
+            string house = (IsSet(isResKind) ? ",ResKind=@ResKind" : "") + (IsSet(isResComment) ? ",ResComment=@ResComment" : "");
+            if (house.Length > 0)
+                Exec("Update Crm_HouseInfo Set " + house.Substring(1) + " Where ID In (Select HouseID From CRM_RoomInfo" + rooms + ")", p);
+        }
+
+        private static bool IsSet(string flag)
+        {
+            return flag == "1" || string.Equals(flag, "true", System.StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static ParameterList WithOperator(ParameterList p)
+        {
+            System.Web.HttpContext c = System.Web.HttpContext.Current;
+            p.addParameter("@OperatorID", SqlDbType.BigInt, 0, c != null && c.Session != null ? PublicFuction.CNullToInt64(c.Session["UserID"]) : 0);
+            return p;
+        }
     }
 }

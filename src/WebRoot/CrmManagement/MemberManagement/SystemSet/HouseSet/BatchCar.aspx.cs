@@ -293,10 +293,10 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
             , string RoomDetailID, string HouseType, string HelpInputPrefix
             , string ChargeArea, string ParentID, string AncestorID)
         {
-            // The pad width is the larger of the digit counts of Begin and Count. For Begin 1 and
+            // The pad width is the digit count of the last number, Begin+Count-1. For Begin 1 and
             // Count 120, the width is 3, giving "001" through "120". Seven zeros are prepended
             // before the right-hand cut, so the width can be at most 8 digits.
-            int NamePositionLength = iCarPositionBegin.ToString().Length > iCarPositionCount.ToString().Length ? iCarPositionBegin.ToString().Length : iCarPositionCount.ToString().Length;
+            int NamePositionLength = (iCarPositionBegin + iCarPositionCount - 1).ToString().Length;
 
             for (int i = iCarPositionBegin; i < iCarPositionBegin + iCarPositionCount; i++)
             {
