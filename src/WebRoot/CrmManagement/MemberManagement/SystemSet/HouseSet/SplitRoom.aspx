@@ -13,7 +13,6 @@
 <input type="button" id="btnSave" runat="server" causesvalidation="false" value="拆分" />
 <input type="button" value="返回" onclick="back()" />
 </form>
-<asp:PlaceHolder id="javaHolder" runat="server" />
 <script type="text/javascript">
 var n = 0;
 function addRow() {
@@ -29,5 +28,6 @@ window_onload();
 function save(ids, names, houseID, kind) { location = 'SplitMeter.aspx?HouseID=' + houseID + '&ReturnValue=' + ids; }
 function back() { location = '../../../../CRM/HouseSet/HouseResult.aspx?HouseID=<%= HouseID %>'; }
 </script>
+<asp:PlaceHolder id="javaHolder" runat="server" />
 </body>
 </html>

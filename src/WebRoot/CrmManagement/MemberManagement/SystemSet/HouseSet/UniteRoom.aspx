@@ -13,7 +13,6 @@
 <input type="button" id="btnSave" runat="server" causesvalidation="false" value="合并" />
 <input type="button" value="返回" onclick="back()" />
 </form>
-<asp:PlaceHolder id="javaHolder" runat="server" />
 <p>从同级房间中选择：</p>
 <div id="siblings"></div>
 <script type="text/javascript">
@@ -37,5 +36,6 @@ function pick(id, on) {
 function save(ids) { if (parent.TreeFrame) parent.TreeFrame.location.reload(); back(); }
 function back() { location = '../../../../CRM/HouseSet/HouseResult.aspx?HouseID=<%= HouseID %>'; }
 </script>
+<asp:PlaceHolder id="javaHolder" runat="server" />
 </body>
 </html>
