@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using COSystemLib.Biz;
 using COSystemLib.Base;
 using Newsee.Web.Control;
 using System.Data;

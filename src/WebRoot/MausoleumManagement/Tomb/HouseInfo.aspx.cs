@@ -8,16 +8,11 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using CommonClass;
 using COSystemLib.Base;
 using LmglClass;
 using LmglClass.House;
 using System.Text;
-using SMS.Framework.MSGModule;
-using SMS.App.Model;
 using LmglClass.Sales;
-using OA;
-using ContractMoneyBLL;
 
 namespace WebRoot.MausoleumManagement.Tomb
 {

@@ -8,11 +8,8 @@ using System.Web.Security;
 using System.Data.OleDb;
 
 using COSystemLib.Base;
-using BPMClass.UserControl;
 
 using COSystemLib.Ado;
-using BPMClass.InfGetData;
-using BPMClass.UserFuction;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -48,7 +45,7 @@ namespace WebRoot.MausoleumManagement.Tomb
             //当前页从0页开始
             CurrentPage--;
             CurrentPage = CurrentPage < 0 ? 0 : CurrentPage;
-            DataTable dt = new HouseInfo().GetRoomStatusHistory(Condition);
+            DataTable dt = new LmglClass.House.HouseInfo().GetRoomStatusHistory(Condition);
             int vBeginNo = CurrentPage * PageSize > dt.Rows.Count ? dt.Rows.Count - dt.Rows.Count % PageSize : CurrentPage * PageSize;
             int vEndNo = vBeginNo + PageSize > dt.Rows.Count ? dt.Rows.Count : vBeginNo + PageSize;
             sbInfoText.Append("<TABLE>");
@@ -75,11 +72,11 @@ namespace WebRoot.MausoleumManagement.Tomb
                 sbInfoText.Append("\n]]></SubjectDate>");
 
                 sbInfoText.Append("<OrgRoomStatus><![CDATA[\n");
-                sbInfoText.Append(HouseInfo.GetStatusName(dt.Rows[i]["OrgRoomStatus"].ToString()));
+                sbInfoText.Append(LmglClass.House.HouseInfo.GetStatusName(dt.Rows[i]["OrgRoomStatus"].ToString()));
                 sbInfoText.Append("\n]]></OrgRoomStatus>");
 
                 sbInfoText.Append("<NowRoomStatus><![CDATA[\n");
-                sbInfoText.Append(HouseInfo.GetStatusName(dt.Rows[i]["NowRoomStatus"].ToString()));
+                sbInfoText.Append(LmglClass.House.HouseInfo.GetStatusName(dt.Rows[i]["NowRoomStatus"].ToString()));
                 sbInfoText.Append("\n]]></NowRoomStatus>");
 
                 sbInfoText.Append("<Remark><![CDATA[\n");
