@@ -95,5 +95,20 @@ namespace WebRoot.Tests
                 Assert.Equal(0, Count(Grid(site, byGrave + "A_OpDate_D_>=_" + tomorrow + "§")));
             }
         }
+            /// <summary>The property lookup finds a house with its owner, or the house of a customer; nothing found is ID -1.</summary>
+        [Fact]
+        public void GenerIndexFindsAHouseAndItsOwner()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                const string Gener = "WebRoot.MausoleumManagement.Tomb.GenerIndex";
+                Assert.Contains("阳光花园->1号楼->1单元->101", site.GetText("/MausoleumManagement/Tomb/GenerIndex.aspx?HouseID=1004"));
+                string house = Call(site, Gener, "GetHouseInfo", new { HouseID = 1004L, CustomerID = 0L });
+                Assert.Contains("王业主", house);
+                Assert.Contains("1004", Call(site, Gener, "GetHouseInfo", new { HouseID = 0L, CustomerID = 1001L }));
+                Assert.Equal("({ID:-1})", Call(site, Gener, "GetHouseInfo", new { HouseID = 0L, CustomerID = 0L }));
+            }
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace WyglClass.House
     /// <summary>
     /// 房产信息(Crm_HouseInfo)
     /// </summary>
-    public class HouseInfo : BusinessBase
+    public partial class HouseInfo : BusinessBase
     {
         public HouseInfo()
             : base("Crm_HouseInfo", "ID", "ID")

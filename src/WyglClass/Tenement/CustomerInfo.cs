@@ -8,7 +8,7 @@ namespace WyglClass.Tenement
     /// <summary>
     /// 客户信息
     /// </summary>
-    public class CustomerInfo
+    public partial class CustomerInfo
     {
         /// <summary>
         /// 把表 tableName 中满足条件 where 的记录的字段 columnName 改为 value(如图片的附件组)

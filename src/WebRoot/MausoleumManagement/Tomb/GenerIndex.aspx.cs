@@ -31,7 +31,7 @@ namespace WebRoot.MausoleumManagement.Tomb
             hidHouseID.Value = Request.QueryString["HouseID"] != null ? PublicFuction.CNullToInt64(Request.QueryString["HouseID"]).ToString() : "";
             if (!hidHouseID.Value.Equals(string.Empty))
             {
-                DataTable dt = new HouseInfo().getHouseInfo(hidHouseID.Value);
+                DataTable dt = new WyglClass.House.HouseInfo().getHouseInfo(hidHouseID.Value);
                 if (dt.Rows.Count == 1)
                 {
                     HouseID.Value = dt.Rows[0]["HouseName"].ToString();
@@ -56,7 +56,7 @@ namespace WebRoot.MausoleumManagement.Tomb
             DataTable dt;
             if (HouseID > 0)
             {
-                dt = new HouseInfo().QueryHouseCustomer(HouseID);
+                dt = new WyglClass.House.HouseInfo().QueryHouseCustomer(HouseID);
                 if (dt.Rows.Count > 0) return Microsoft.JScript.GlobalObject.escape(PublicFunction.Data2Json(dt.Rows[0]));
             }
             if (CustomerID > 0)
