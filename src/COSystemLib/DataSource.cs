@@ -136,5 +136,38 @@ namespace COSystemLib
                 cmd.Parameters.Add(dp);
             }
         }
+            /// <summary>
+        /// 执行存储过程，各结果集依次填入 ds
+        /// </summary>
+        public static ReturnCode RunProc(string proc, ParameterList p, DataSet ds)
+        {
+            ReturnCode rc = new ReturnCode();
+            try
+            {
+                DbProviderFactory f = Factory;
+                using (DbConnection conn = f.CreateConnection())
+                {
+                    conn.ConnectionString = SysConfig.ConnectionString;
+                    conn.Open();
+                    using (DbCommand cmd = conn.CreateCommand())
+                    {
+                        cmd.CommandText = proc;
+                        cmd.CommandType = CommandType.StoredProcedure;
+                        AddParameters(f, cmd, p);
+                        DbDataAdapter da = f.CreateDataAdapter();
+                        da.SelectCommand = cmd;
+                        da.Fill(ds);
+                        rc.Code = 1;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                new Logger().LogException("存储过程 " + proc, ex);
+                rc.Code = -1;
+                rc.Summary = ex.Message;
+            }
+            return rc;
+        }
     }
 }

@@ -9,6 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Microsoft.Reporting.WebForms;
+using COSystemLib;
 using COSystemLib.Base;
 
 namespace WebRoot.ExtendControl

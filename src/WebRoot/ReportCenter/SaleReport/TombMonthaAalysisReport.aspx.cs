@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using System.Data;
 using System.Web.SessionState;
-using COSystemLib.Factory;
 
 namespace webroot.ReportCenter.SaleReport
 {

@@ -1,0 +1,53 @@
+-- 报表中心：墓位销售汇总(按苑)、现金日报表(收款明细)
+-- 函数读到后面的 db 文件才加的列，建立时不检查函数体
+set check_function_bodies = off;
+
+-- 墓位销售汇总：合同日期 BeginDate..EndDate(含当日)内未作废的购墓合同按苑汇总；PrecinctID 0 为全部项目，
+-- YuanName 空为全部苑；管理员看全部，其他用户只看 CRM_OperatorHouse 授权的项目
+create or replace function "Report_TombSalesDetail_Summary"("PrecinctID" bigint, "BeginDate" varchar, "EndDate" varchar,
+    "UserID" bigint, "YuanName" varchar default '')
+returns table("PrecinctName" varchar, "YuanName" varchar, "SaleCount" bigint, "TombPriceSum" numeric, "ActualChargeSum" numeric, "PaidChargeSum" numeric)
+language sql stable as $$
+select p."ResName", g."ResName", count(*), sum(b."TombPrice"), sum(b."ActualChargeSum"), sum(b."PaidChargeSum")
+from "Lmgl_Charge_TombBuy" b
+join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+join "Crm_HouseInfo" p on p."ID" = t."PrecinctID"
+join "Crm_HouseInfo" g on g."ResKind" = '2' and t."AncestorID" like '%|' || g."ID" || '|%'
+where coalesce(b."IsCanceled", 0) = 0
+  and b."ContractDate" >= cast($2 as date) and b."ContractDate" < cast($3 as date) + 1
+  and ($1 = 0 or t."PrecinctID" = $1)
+  and (coalesce($5, '') = '' or g."ResName" = $5)
+  and ($4 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($4 as varchar) and h."HouseID" = t."PrecinctID"))
+group by p."ResName", g."ResName", p."ID", g."OrderID", g."ID"
+order by p."ID", g."OrderID", g."ID"
+$$;
+
+-- 现金日报表：收款日期(RealDoDate) BeginUsedDate..EndUsedDate 内未作废的收款明细；其余条件空或 0 时不限
+create or replace function "Finance_Report_ChargePaymentDetail"("BeginUsedDate" varchar, "EndUsedDate" varchar,
+    "BeginContractDate" varchar, "EndContractDate" varchar, "PrecinctID" bigint, "DealUserID" bigint, "CustomerSource" varchar,
+    "UserID" bigint, "ContractID" varchar, "CustomerName" varchar, "HouseName" varchar, "YuanName" varchar)
+returns table("RealDoDate" timestamp, "BillNo" varchar, "ContractID" varchar, "CustomerName" varchar, "HouseName" varchar,
+    "ChargePaid" numeric, "DealUserName" varchar)
+language sql stable as $$
+select f."RealDoDate", f."BillNo", b."ContractID", c."CustomerName", t."HouseName", f."ChargePaid", u."UserName"
+from "Lmgl_Finance_Payment" f
+join "Lmgl_Charge_TombBuy" b on b."ID" = f."TombBuyID"
+join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+left join "Lmgl_Tenement_CustomerInfo" c on c."ID" = b."CustomerID"
+left join "Lmgl_Charge_Negotiation" n on n."ID" = b."NegotiationID"
+left join "System_Users" u on u."UserID" = f."DealUserID"
+where coalesce(f."IsCanceled", 0) = 0
+  and (coalesce($1, '') = '' or f."RealDoDate" >= cast($1 as date))
+  and (coalesce($2, '') = '' or f."RealDoDate" < cast($2 as date) + 1)
+  and (coalesce($3, '') = '' or b."ContractDate" >= cast($3 as date))
+  and (coalesce($4, '') = '' or b."ContractDate" < cast($4 as date) + 1)
+  and (coalesce($5, 0) = 0 or t."PrecinctID" = $5)
+  and (coalesce($6, 0) = 0 or f."DealUserID" = $6)
+  and (coalesce($7, '') = '' or n."CustomerSource" = $7)
+  and (coalesce($9, '') = '' or b."ContractID" like '%' || $9 || '%')
+  and (coalesce($10, '') = '' or c."CustomerName" like '%' || $10 || '%')
+  and (coalesce($11, '') = '' or t."HouseName" like '%' || $11 || '%')
+  and (coalesce($12, '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $12) || '|%')
+  and ($8 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($8 as varchar) and h."HouseID" = t."PrecinctID"))
+order by f."RealDoDate", f."ID"
+$$;
