@@ -51,3 +51,38 @@ where coalesce(f."IsCanceled", 0) = 0
   and ($8 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($8 as varchar) and h."HouseID" = t."PrecinctID"))
 order by f."RealDoDate", f."ID"
 $$;
+
+-- 销售排名：合同日期 BeginDate..EndDate(含当日)内未作废合同按签约人(ContractUserID)排名，第二个结果集为各部门的合同数；
+-- PrecinctID 0、BlockName(苑)空、PaidStatus 空、Department 空时不限
+create or replace function "Report_TombSalesRank"("PrecinctID" bigint, "BeginDate" timestamp, "EndDate" timestamp, "UserID" varchar,
+    "BlockName" varchar, "PaidStatus" varchar, "Department" varchar)
+returns setof refcursor language plpgsql as $$
+declare c1 refcursor := 'rank'; c2 refcursor := 'dept';
+begin
+    create temp table if not exists "tmp_SalesRank" ("BuyID" bigint, "SalesUserID" bigint, "DepartmentID" bigint, "ActualChargeSum" numeric) on commit drop;
+    delete from "tmp_SalesRank";
+    insert into "tmp_SalesRank"
+    select b."ID", b."ContractUserID", b."DepartmentID", b."ActualChargeSum"
+    from "Lmgl_Charge_TombBuy" b join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+    where coalesce(b."IsCanceled", 0) = 0
+      and b."ContractDate" >= cast("Report_TombSalesRank"."BeginDate" as date) and b."ContractDate" < cast("Report_TombSalesRank"."EndDate" as date) + 1
+      and (coalesce("Report_TombSalesRank"."PrecinctID", 0) = 0 or t."PrecinctID" = "Report_TombSalesRank"."PrecinctID")
+      and (coalesce("Report_TombSalesRank"."BlockName", '') = '' or exists (select 1 from "Crm_HouseInfo" g where g."ResKind" = '2'
+           and g."ResName" = "Report_TombSalesRank"."BlockName" and t."AncestorID" like '%|' || g."ID" || '|%'))
+      and (coalesce("Report_TombSalesRank"."PaidStatus", '') = '' or cast(b."PaidStatus" as varchar) = "Report_TombSalesRank"."PaidStatus")
+      and (coalesce("Report_TombSalesRank"."Department", '') = '' or cast(b."DepartmentID" as varchar) = "Report_TombSalesRank"."Department")
+      and ("Report_TombSalesRank"."UserID" = '1' or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = "Report_TombSalesRank"."UserID" and h."HouseID" = t."PrecinctID"));
+    open c1 for
+    select cast(rank() over (order by sum(r."ActualChargeSum") desc) as int) as "RankNo", u."UserName" as "SalesName",
+           d."DepartmentName", cast(count(*) as int) as "SaleCount", sum(r."ActualChargeSum") as "ActualChargeSum"
+    from "tmp_SalesRank" r left join "System_Users" u on u."UserID" = r."SalesUserID"
+    left join "System_Department" d on d."DepartmentID" = r."DepartmentID"
+    group by r."SalesUserID", u."UserName", r."DepartmentID", d."DepartmentName"
+    order by 1, 2;
+    return next c1;
+    open c2 for
+    select coalesce(d."DepartmentName", '') as "FDepartment", cast(count(*) as int) as "DepartSum"
+    from "tmp_SalesRank" r left join "System_Department" d on d."DepartmentID" = r."DepartmentID"
+    group by d."DepartmentName" order by 1;
+    return next c2;
+end $$;

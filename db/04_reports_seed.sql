@@ -1,4 +1,4 @@
--- 报表中心菜单(根 203000；报表中心首页 2030 列出 Layer 3 的分组与 Layer 4 的报表)与一笔收款(现金日报表用)
+-- 报表中心菜单(根 203000；报表中心首页 2030 列出 Layer 3 的分组与 Layer 4 的报表)与报表用的一笔销售：报表园 6800 -> 报苑 6801 -> 1号 6802，合同 HT6800(20 天前由系统管理员在墓园销售部签约)及其前天的收款 SJ6800
 insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
 select v.* from (values
     ('203000', '报表中心', '', '', 1, 0, 6),
@@ -16,7 +16,29 @@ insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, m, '11111', 0 from unnest(array['203000', '2030', '203001', '203002', '203005', '20300501', '203010', '20301001']) m
 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = m);
 
+insert into "Crm_HouseInfo" ("ID", "ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "OrderID", "PrecinctID")
+select v.* from (values
+    (6800, 0, '报表园', '报表园', '|0|', '1', 9, 6800),
+    (6801, 6800, '报苑', '报表园-报苑', '|0|6800|', '2', 1, 6800),
+    (6802, 6801, '1号', '报表园-报苑-1号', '|0|6800|6801|', '5', 1, 6800)
+) v("ID", "ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "OrderID", "PrecinctID")
+where not exists (select 1 from "Crm_HouseInfo" h where h."ID" = v."ID");
+select setval(pg_get_serial_sequence('"Crm_HouseInfo"', 'ID'), (select max("ID") from "Crm_HouseInfo"));
+insert into "Lmgl_Tenement_CustomerInfo" ("ID", "CustomerID", "CustomerName", "CustomerType", "IsCanceled")
+select 6800, 'KH6800', '钱报表', '11000', 0 where not exists (select 1 from "Lmgl_Tenement_CustomerInfo" where "ID" = 6800);
+select setval(pg_get_serial_sequence('"Lmgl_Tenement_CustomerInfo"', 'ID'), (select max("ID") from "Lmgl_Tenement_CustomerInfo"));
+insert into "Lmgl_Charge_TombBuy" ("ID", "ContractID", "CustomerID", "HouseID", "ContractDate", "TombPrice", "DiscountRate", "ActualChargeSum",
+    "PaidChargeSum", "IsObligate", "IsSubmitCheck", "PaidStatus", "IsPaid", "IsCanceled", "SaleMode", "OpUserID", "ContractUserID", "DepartmentID")
+select 6800, 'HT6800', 6800, 6802, current_date - 20, 50000, 90, 45000, 45000, 0, 2, 3, 2, 0, 0, 1, 1, 3500
+where not exists (select 1 from "Lmgl_Charge_TombBuy" where "ID" = 6800);
+select setval(pg_get_serial_sequence('"Lmgl_Charge_TombBuy"', 'ID'), (select max("ID") from "Lmgl_Charge_TombBuy"));
 insert into "Lmgl_Finance_Payment" ("ID", "TombBuyID", "PayType", "ChargePaid", "BillNo", "RealDoDate", "DealUserID", "IsCanceled")
-select 6800, 4750, 2, 48000, 'SJ6800', current_date - 2 + time '10:00', 1, 0
+select 6800, 6800, 2, 45000, 'SJ6800', current_date - 2 + time '10:00', 1, 0
 where not exists (select 1 from "Lmgl_Finance_Payment" where "ID" = 6800);
 select setval(pg_get_serial_sequence('"Lmgl_Finance_Payment"', 'ID'), (select max("ID") from "Lmgl_Finance_Payment"));
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select '20300502', '销售排名表', '203005', '/ReportCenter/SaleReport/TombSalesRankReport.aspx', 4, 1, 2
+where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300502');
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, '20300502', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300502');

@@ -3,8 +3,8 @@ using Xunit;
 
 namespace WebRoot.Tests
 {
-    /// <summary>The report centre on the seeded sale HT4750 (松鹤园 -> 鹤苑 -> 2号, contract 30 days ago, 48000) and its
-    /// payment SJ6800 (two days ago).</summary>
+    /// <summary>The report centre on the seeded sale HT6800 (报表园 6800 -> 报苑 -> 1号, signed 20 days ago by the administrator in
+    /// 墓园销售部 3500, 50000 at 90% = 45000, paid) and its payment SJ6800 two days ago.</summary>
     public class ReportTests
     {
         const string NoData = "无符合查询统计条件的数据记录！";
@@ -37,15 +37,33 @@ namespace WebRoot.Tests
             using (Site site = new Site())
             {
                 site.Login("admin", "admin");
-                Assert.Contains("鹤苑", site.GetText("/ReportCenter/SaleReport/TombSalesDetailReport.aspx"));
+                Assert.Contains("报苑", site.GetText("/ReportCenter/SaleReport/TombSalesDetailReport.aspx"));
                 string view = "/ReportCenter/SaleReport/TombSalesDetailReportView.aspx?PrecinctID={0}&BeginDate={1}&EndDate={2}&YuanName={3}";
-                string report = site.GetText(string.Format(view, 4750, Day(30), Day(30), ""));
-                Assert.Contains("<td>松鹤园</td><td>鹤苑</td><td>1</td><td>48000.00</td><td>48000.00</td><td>48000.00</td>", report);
-                Assert.Contains("<td>" + Day(30) + "</td>", report);
-                Assert.Contains("<td>1</td><td>48000.00</td>", site.GetText(string.Format(view, 0, Day(31), Day(30), "鹤苑")));
-                Assert.Contains(NoData, site.GetText(string.Format(view, 4750, Day(29), Day(0), "")));
-                Assert.Contains(NoData, site.GetText(string.Format(view, 4700, Day(30), Day(30), "")));
-                Assert.Contains(NoData, site.GetText(string.Format(view, 4750, Day(30), Day(30), "松苑")));
+                string report = site.GetText(string.Format(view, 6800, Day(20), Day(20), ""));
+                Assert.Contains("<td>报表园</td><td>报苑</td><td>1</td><td>50000.00</td><td>45000.00</td><td>45000.00</td>", report);
+                Assert.Contains("<th>BeginDate</th><td>" + Day(20) + "</td>", report);
+                Assert.Contains("<td>报苑</td><td>1</td><td>50000.00</td>", site.GetText(string.Format(view, 0, Day(21), Day(20), "报苑")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, 6800, Day(19), Day(0), "")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, 4700, Day(20), Day(20), "")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, 6800, Day(20), Day(20), "松苑")));
+            }
+        }
+
+        [Fact]
+        public void TheSalesRankRanksSalesmenAndCountsDepartmentsInTheDepartmentChosen()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("墓园销售部", site.GetText("/ReportCenter/SaleReport/TombSalesRankReport.aspx"));
+                string view = "/ReportCenter/SaleReport/TombSalesRankReportView.aspx?PrecinctID=6800&BeginDate={0}&EndDate={0}&BlockName=&PaidStatus={1}&Department={2}";
+                string report = site.GetText(string.Format(view, Day(20), "", "3500"));
+                Assert.Contains("<td>1</td><td>系统管理员</td><td>墓园销售部</td><td>1</td><td>45000.00</td><td>1</td><td>墓园销售部</td>", report);
+                Assert.Contains("<th>FDepartment0</th>", report);
+                Assert.Contains("45000.00", site.GetText(string.Format(view, Day(20), "3", "")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(20), "1", "")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(20), "", "1")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(21), "", "")));
             }
         }
 
@@ -58,7 +76,7 @@ namespace WebRoot.Tests
                 Assert.Contains("现金日报表", site.GetText("/ReportCenter/PropertyReport/CashDailyReport.aspx"));
                 string view = "/ReportCenter/PropertyReport/CashDailyReportView.aspx?PrecinctID=0&UserID=1&BeginUsedDate={0}&EndUsedDate={0}&ContractId={1}&YuanName=";
                 string report = site.GetText(string.Format(view, Day(2), ""));
-                Assert.Contains("<td>SJ6800</td><td>HT4750</td><td>周看墓</td><td>松鹤园-鹤苑-2号</td><td>48000.00</td>", report);
+                Assert.Contains("<td>SJ6800</td><td>HT6800</td><td>钱报表</td><td>报表园-报苑-1号</td><td>45000.00</td><td>系统管理员</td>", report);
                 Assert.Contains("<th>BeginUsedDate</th><td>" + Day(2) + "</td>", report);
                 Assert.Contains(NoData, site.GetText(string.Format(view, Day(1), "")));
                 Assert.Contains(NoData, site.GetText(string.Format(view, Day(2), "HT9999")));
