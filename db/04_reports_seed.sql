@@ -42,3 +42,9 @@ select '20300502', '销售排名表', '203005', '/ReportCenter/SaleReport/TombSa
 where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300502');
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, '20300502', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300502');
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select '20300503', '墓月度分析表', '203005', '/ReportCenter/SaleReport/TombMonthaAalysisReport.aspx', 4, 1, 3
+where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300503');
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, '20300503', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300503');

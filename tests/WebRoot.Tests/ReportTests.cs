@@ -68,6 +68,25 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheMonthAnalysisShowsTheMonthsTheDailyRunSummed()
+        {
+            string month = DateTime.Today.AddDays(-20).ToString("yyyy-MM");
+            COSystemLib.Base.ParameterList param = new COSystemLib.Base.ParameterList();
+            param.addParameter("@InitMonth", System.Data.SqlDbType.VarChar, 0, month);
+            Assert.True(COSystemLib.DataSource.RunProc("Report_TombMonthaAalysisSearch", param, new System.Data.DataTable()).Code >= 0);
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("报表园", site.GetText("/ReportCenter/SaleReport/TombMonthaAalysisReport.aspx"));
+                const string type = "webroot.ReportCenter.SaleReport.TombMonthaAalysisReport";
+                string found = site.Ajax(type, "Search", new { projectId = 6800, blockId = 6801, beginDate = month + "-01", endDate = month + "-28" }).ToString();
+                Assert.Contains("\"Month\":\"" + month + "\",\"PrecinctID\":\"6800\",\"PrecinctName\":\"报表园\",\"BlockID\":\"6801\",\"BlockName\":\"报苑\",\"SaleCount\":\"1\",\"SaleSum\":\"45000.00\",\"PaidSum\":\"45000.00\"", found);
+                Assert.DoesNotContain("报表园", site.Ajax(type, "Search", new { projectId = 4700, blockId = 0, beginDate = month + "-01", endDate = month + "-28" }).ToString());
+                Assert.DoesNotContain("报表园", site.Ajax(type, "Search", new { projectId = 0, blockId = 0, beginDate = "2000-01-01", endDate = "2000-12-31" }).ToString());
+            }
+        }
+
+        [Fact]
         public void TheCashReportListsThePaymentsOfTheDay()
         {
             using (Site site = new Site())
