@@ -3,7 +3,7 @@
 set check_function_bodies = off;
 
 -- 墓位销售汇总：合同日期 BeginDate..EndDate(含当日)内未作废的购墓合同按苑汇总；PrecinctID 0 为全部项目，
--- YuanName 空为全部苑；管理员看全部，其他用户只看 CRM_OperatorHouse 授权的项目
+-- YuanName 空或“全部苑”为全部；管理员看全部，其他用户只看 CRM_OperatorHouse 授权的项目
 create or replace function "Report_TombSalesDetail_Summary"("PrecinctID" bigint, "BeginDate" varchar, "EndDate" varchar,
     "UserID" bigint, "YuanName" varchar default '')
 returns table("PrecinctName" varchar, "YuanName" varchar, "SaleCount" bigint, "TombPriceSum" numeric, "ActualChargeSum" numeric, "PaidChargeSum" numeric)
@@ -16,7 +16,7 @@ join "Crm_HouseInfo" g on g."ResKind" = '2' and t."AncestorID" like '%|' || g."I
 where coalesce(b."IsCanceled", 0) = 0
   and b."ContractDate" >= cast($2 as date) and b."ContractDate" < cast($3 as date) + 1
   and ($1 = 0 or t."PrecinctID" = $1)
-  and (coalesce($5, '') = '' or g."ResName" = $5)
+  and (coalesce(nullif($5, '全部苑'), '') = '' or g."ResName" = $5)
   and ($4 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($4 as varchar) and h."HouseID" = t."PrecinctID"))
 group by p."ResName", g."ResName", p."ID", g."OrderID", g."ID"
 order by p."ID", g."OrderID", g."ID"
@@ -47,7 +47,7 @@ where coalesce(f."IsCanceled", 0) = 0
   and (coalesce($9, '') = '' or b."ContractID" like '%' || $9 || '%')
   and (coalesce($10, '') = '' or c."CustomerName" like '%' || $10 || '%')
   and (coalesce($11, '') = '' or t."HouseName" like '%' || $11 || '%')
-  and (coalesce($12, '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $12) || '|%')
+  and (coalesce(nullif($12, '全部苑'), '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $12) || '|%')
   and ($8 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($8 as varchar) and h."HouseID" = t."PrecinctID"))
 order by f."RealDoDate", f."ID"
 $$;

@@ -48,3 +48,9 @@ select '20300503', '墓月度分析表', '203005', '/ReportCenter/SaleReport/Tom
 where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300503');
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, '20300503', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300503');
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select '20300504', '门店销售汇总表', '203005', '/ReportCenter/SaleReport/ShopSalesSummaryReport.aspx', 4, 1, 4
+where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300504');
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, '20300504', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300504');

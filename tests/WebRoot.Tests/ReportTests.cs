@@ -39,13 +39,15 @@ namespace WebRoot.Tests
                 site.Login("admin", "admin");
                 Assert.Contains("报苑", site.GetText("/ReportCenter/SaleReport/TombSalesDetailReport.aspx"));
                 string view = "/ReportCenter/SaleReport/TombSalesDetailReportView.aspx?PrecinctID={0}&BeginDate={1}&EndDate={2}&YuanName={3}";
-                string report = site.GetText(string.Format(view, 6800, Day(20), Day(20), ""));
+                string report = site.GetText(string.Format(view, 6800, Day(20), Day(20), "全部苑"));
                 Assert.Contains("<td>报表园</td><td>报苑</td><td>1</td><td>50000.00</td><td>45000.00</td><td>45000.00</td>", report);
                 Assert.Contains("<th>BeginDate</th><td>" + Day(20) + "</td>", report);
                 Assert.Contains("<td>报苑</td><td>1</td><td>50000.00</td>", site.GetText(string.Format(view, 0, Day(21), Day(20), "报苑")));
                 Assert.Contains(NoData, site.GetText(string.Format(view, 6800, Day(19), Day(0), "")));
                 Assert.Contains(NoData, site.GetText(string.Format(view, 4700, Day(20), Day(20), "")));
                 Assert.Contains(NoData, site.GetText(string.Format(view, 6800, Day(20), Day(20), "松苑")));
+                string shop = site.GetText(string.Format(view.Replace("TombSalesDetailReportView", "ShopSalesSummaryReportView"), 6800, Day(20), Day(20), "全部苑"));
+                Assert.Contains("<td>报表园</td><td>报苑</td><td>1</td><td>50000.00</td>", shop);
             }
         }
 

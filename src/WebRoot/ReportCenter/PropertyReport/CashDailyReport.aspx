@@ -14,7 +14,7 @@ function query() {
 <body>
 <form id="form1" runat="server">
 项目：<asp:DropDownList ID="ddlPrecinct" runat="server" />
-苑：<asp:DropDownList ID="ddlHouseName" runat="server" DataTextField="ResName" DataValueField="ResName" AppendDataBoundItems="true"><asp:ListItem Value="">全部苑</asp:ListItem></asp:DropDownList>
+苑：<asp:DropDownList ID="ddlHouseName" runat="server" DataTextField="ResName" DataValueField="ResName" AppendDataBoundItems="true"><asp:ListItem Value="全部苑">全部苑</asp:ListItem></asp:DropDownList>
 部门：<select id="Department" runat="server"></select><br />
 收款日期：<input id="BeginUsedDate" value="<%= CurrDate %>" /> 至 <input id="EndUsedDate" value="<%= CurrDate %>" /><br />
 合同日期：<input id="BeginContractDate" /> 至 <input id="EndContractDate" /><br />

@@ -13,7 +13,7 @@ function query() {
 <body>
 <form id="form1" runat="server">
 项目：<asp:DropDownList ID="ddlPrecinct" runat="server" AppendDataBoundItems="true"><asp:ListItem Value="0">全部项目</asp:ListItem></asp:DropDownList>
-苑：<asp:DropDownList ID="ddlHouseName" runat="server" DataTextField="ResName" DataValueField="ResName" AppendDataBoundItems="true"><asp:ListItem Value="">全部苑</asp:ListItem></asp:DropDownList>
+苑：<asp:DropDownList ID="ddlHouseName" runat="server" DataTextField="ResName" DataValueField="ResName" AppendDataBoundItems="true"><asp:ListItem Value="全部苑">全部苑</asp:ListItem></asp:DropDownList>
 合同日期：<asp:TextBox ID="BeginContractDate" runat="server" /> 至 <asp:TextBox ID="EndContractDate" runat="server" />
 <input type="button" id="btnQuery" value="统计" onclick="query()" />
 </form>

@@ -14,7 +14,7 @@ function query() {
 <body>
 <form id="form1" runat="server">
 项目：<asp:DropDownList ID="ddlPrecinct" runat="server" AppendDataBoundItems="true"><asp:ListItem Value="0">全部项目</asp:ListItem></asp:DropDownList>
-苑：<asp:DropDownList ID="ddlHouseName" runat="server" DataTextField="ResName" DataValueField="ResName" AppendDataBoundItems="true"><asp:ListItem Value="">全部苑</asp:ListItem></asp:DropDownList>
+苑：<asp:DropDownList ID="ddlHouseName" runat="server" DataTextField="ResName" DataValueField="ResName" AppendDataBoundItems="true"><asp:ListItem Value="全部苑">全部苑</asp:ListItem></asp:DropDownList>
 部门：<select id="Department" runat="server"></select>
 缴款状态：<select id="PaidStatus"><option value="">全部</option><option value="1">待审核</option><option value="2">待收款</option><option value="3">已收款</option></select><br />
 合同日期：<input id="BeginDate" /> 至 <input id="EndDate" />
