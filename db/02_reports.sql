@@ -129,3 +129,38 @@ begin
           and (coalesce("BlockId", 0) = 0 or a."BlockID" = "BlockId")
         order by a."Month", a."PrecinctID", a."BlockID";
 end $$;
+
+-- 合同明细：未作废合同，成交金额 BeginActualChargeSum..EndActualChargeSum(0 为不限)、合同日期(含当日)、项目、洽谈业务员、苑、
+-- 审核人、部门、收款状态、有无折扣(HasDisRate 1 有折扣，0 无折扣，空为不限)
+create or replace function "Sales_Report_ContractDetail"("BeginActualChargeSum" numeric, "EndActualChargeSum" numeric,
+    "BeginContractDate" varchar, "EndContractDate" varchar, "PrecinctID" bigint, "BusinessUserID" bigint, "UserID" bigint,
+    "YuanName" varchar, "CheckUserID" int, "Department" varchar, "PaidStatus" varchar, "HasDisRate" varchar)
+returns table("ContractID" varchar, "ContractDate" timestamp, "CustomerName" varchar, "HouseName" varchar, "TombPrice" numeric,
+    "DiscountRate" numeric, "ActualChargeSum" numeric, "PaidChargeSum" numeric, "PaidStatusName" varchar, "BusinessUserName" varchar,
+    "CheckUserName" varchar, "DepartmentName" varchar)
+language sql stable as $$
+select b."ContractID", b."ContractDate", c."CustomerName", t."HouseName", b."TombPrice", b."DiscountRate", b."ActualChargeSum",
+       b."PaidChargeSum", s."ParamValueName", bu."UserName", cu."UserName", d."DepartmentName"
+from "Lmgl_Charge_TombBuy" b
+join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+left join "Lmgl_Tenement_CustomerInfo" c on c."ID" = b."CustomerID"
+left join "Lmgl_Charge_Negotiation" n on n."ID" = b."NegotiationID"
+left join "System_Users" bu on bu."UserID" = n."BusinessUserID"
+left join "System_Users" cu on cu."UserID" = b."CheckedUserID"
+left join "System_Department" d on d."DepartmentID" = b."DepartmentID"
+left join "System_ParamValue" s on s."ParamTypeID" = 20150525 and s."ParamValue" = cast(b."PaidStatus" as varchar)
+where coalesce(b."IsCanceled", 0) = 0
+  and (coalesce($1, 0) = 0 or b."ActualChargeSum" >= $1)
+  and (coalesce($2, 0) = 0 or b."ActualChargeSum" <= $2)
+  and (coalesce($3, '') = '' or b."ContractDate" >= cast($3 as date))
+  and (coalesce($4, '') = '' or b."ContractDate" < cast($4 as date) + 1)
+  and (coalesce($5, 0) = 0 or t."PrecinctID" = $5)
+  and (coalesce($6, 0) = 0 or n."BusinessUserID" = $6)
+  and (coalesce(nullif($8, '全部苑'), '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $8) || '|%')
+  and (coalesce($9, 0) = 0 or b."CheckedUserID" = $9)
+  and (coalesce($10, '') = '' or cast(b."DepartmentID" as varchar) = $10)
+  and (coalesce($11, '') = '' or cast(b."PaidStatus" as varchar) = $11)
+  and (coalesce($12, '') = '' or ($12 = '1') = (b."DiscountRate" < 100))
+  and ($7 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($7 as varchar) and h."HouseID" = t."PrecinctID"))
+order by b."ContractDate", b."ID"
+$$;

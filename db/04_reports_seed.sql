@@ -54,3 +54,9 @@ select '20300504', '门店销售汇总表', '203005', '/ReportCenter/SaleReport/
 where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300504');
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, '20300504', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300504');
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select '20300505', '合同明细表', '203005', '/ReportCenter/SaleReport/TombSalesContractDetailReport.aspx', 4, 1, 5
+where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300505');
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, '20300505', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300505');

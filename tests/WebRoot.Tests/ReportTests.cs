@@ -89,6 +89,24 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheContractDetailListsTheContractsInTheAmountDiscountAndDepartmentChosen()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("全部部门", site.GetText("/ReportCenter/SaleReport/TombSalesContractDetailReport.aspx"));
+                string view = "/ReportCenter/SaleReport/TombSalesContractDetailReportView.aspx?PrecinctID=6800&YuanName=全部苑&BeginContractDate={0}&EndContractDate={0}"
+                    + "&BeginActualChargeSum={1}&EndActualChargeSum=&Department={2}&HasDisRate={3}&PaidStatus=&BusinessUserID=&CheckUserId=";
+                string report = site.GetText(string.Format(view, Day(20), "45000", "3500", "1"));
+                Assert.Contains("<td>HT6800</td>", report);
+                Assert.Contains("<td>钱报表</td><td>报表园-报苑-1号</td><td>50000.00</td><td>90.00</td><td>45000.00</td><td>45000.00</td><td>已收款</td>", report);
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(20), "45001", "", "")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(20), "", "", "0")));
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(20), "", "1", "")));
+            }
+        }
+
+        [Fact]
         public void TheCashReportListsThePaymentsOfTheDay()
         {
             using (Site site = new Site())
