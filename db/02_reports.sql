@@ -164,3 +164,30 @@ where coalesce(b."IsCanceled", 0) = 0
   and ($7 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($7 as varchar) and h."HouseID" = t."PrecinctID"))
 order by b."ContractDate", b."ID"
 $$;
+
+-- 现金汇总表：收款日期 BeginUsedDate..EndUsedDate 内未作废的收款按合同汇总(定金、墓款、退款、合计)；其余条件空或 0 时不限
+create or replace function "Finance_Report_ChargePaymentSum"("BeginUsedDate" varchar, "EndUsedDate" varchar, "PrecinctID" bigint,
+    "DealUserID" bigint, "UserID" bigint, "ContractID" varchar, "CustomerName" varchar, "HouseName" varchar, "YuanName" varchar)
+returns table("ContractID" varchar, "CustomerName" varchar, "HouseName" varchar, "EarnestSum" numeric, "TombSum" numeric,
+    "RefundSum" numeric, "TotalSum" numeric)
+language sql stable as $$
+select b."ContractID", c."CustomerName", t."HouseName",
+       sum(case when f."PayType" = 1 then f."ChargePaid" else 0 end), sum(case when f."PayType" = 2 then f."ChargePaid" else 0 end),
+       sum(case when f."PayType" not in (1, 2) then f."ChargePaid" else 0 end), sum(f."ChargePaid")
+from "Lmgl_Finance_Payment" f
+join "Lmgl_Charge_TombBuy" b on b."ID" = f."TombBuyID"
+join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+left join "Lmgl_Tenement_CustomerInfo" c on c."ID" = b."CustomerID"
+where coalesce(f."IsCanceled", 0) = 0
+  and (coalesce($1, '') = '' or f."RealDoDate" >= cast($1 as date))
+  and (coalesce($2, '') = '' or f."RealDoDate" < cast($2 as date) + 1)
+  and (coalesce($3, 0) = 0 or t."PrecinctID" = $3)
+  and (coalesce($4, 0) = 0 or f."DealUserID" = $4)
+  and (coalesce($6, '') = '' or b."ContractID" like '%' || $6 || '%')
+  and (coalesce($7, '') = '' or c."CustomerName" like '%' || $7 || '%')
+  and (coalesce($8, '') = '' or t."HouseName" like '%' || $8 || '%')
+  and (coalesce(nullif($9, '全部苑'), '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $9) || '|%')
+  and ($5 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($5 as varchar) and h."HouseID" = t."PrecinctID"))
+group by b."ID", b."ContractID", c."CustomerName", t."HouseName"
+order by b."ContractID"
+$$;

@@ -119,6 +119,8 @@ namespace WebRoot.Tests
                 Assert.Contains("<th>BeginUsedDate</th><td>" + Day(2) + "</td>", report);
                 Assert.Contains(NoData, site.GetText(string.Format(view, Day(1), "")));
                 Assert.Contains(NoData, site.GetText(string.Format(view, Day(2), "HT9999")));
+                string sum = site.GetText(string.Format(view.Replace("CashDailyReportView", "CashDetailReportView"), Day(2), "HT6800"));
+                Assert.Contains("<td>HT6800</td><td>钱报表</td><td>报表园-报苑-1号</td><td>0</td><td>45000.00</td><td>0</td><td>45000.00</td>", sum);
             }
         }
     }
