@@ -191,3 +191,19 @@ where coalesce(f."IsCanceled", 0) = 0
 group by b."ID", b."ContractID", c."CustomerName", t."HouseName"
 order by b."ContractID"
 $$;
+
+-- 可售墓位明细：状态为可售(1000000000)的墓位；PrecinctID、BlockID(苑) 0 为全部；BeginDate/EndDate 不限日期
+create or replace function "Report_TombCanSaleDetail"("PrecinctID" bigint, "BeginDate" varchar, "EndDate" varchar, "UserID" bigint, "BlockID" int)
+returns table("PrecinctName" varchar, "BlockName" varchar, "HouseName" varchar, "GraveNum" varchar, "TombPrice" numeric)
+language sql stable as $$
+select p."ResName", g."ResName", t."HouseName", r."GraveNum", r."TombPrice"
+from "CRM_RoomInfo" r
+join "Crm_HouseInfo" t on t."ID" = r."HouseID"
+join "Crm_HouseInfo" p on p."ID" = t."PrecinctID"
+left join "Crm_HouseInfo" g on g."ResKind" = '2' and t."AncestorID" like '%|' || g."ID" || '|%'
+where r."RoomStatus" = '1000000000'
+  and (coalesce($1, 0) = 0 or t."PrecinctID" = $1)
+  and (coalesce($5, 0) = 0 or g."ID" = $5)
+  and ($4 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($4 as varchar) and h."HouseID" = t."PrecinctID"))
+order by p."ID", g."ID", t."OrderID", t."ID"
+$$;

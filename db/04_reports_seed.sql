@@ -66,3 +66,9 @@ select '20301002', '现金汇总表', '203010', '/ReportCenter/PropertyReport/Ca
 where not exists (select 1 from "System_Menu" m where m."MenuID" = '20301002');
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, '20301002', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20301002');
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select '20300506', '可售墓位明细表', '203005', '/ReportCenter/SaleReport/TombCanSaleDetail.aspx', 4, 1, 6
+where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300506');
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, '20300506', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300506');

@@ -107,6 +107,20 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheSaleableTombsAreTheGravesForSaleInTheGardenChosen()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("鹤苑", site.GetText("/ReportCenter/SaleReport/TombCanSaleDetail.aspx"));
+                string report = site.GetText("/ReportCenter/SaleReport/TombCanSaleDetailReportView.aspx?PrecinctID=4750&BlockId=4751");
+                Assert.Contains("<td>松鹤园</td><td>鹤苑</td><td>松鹤园-鹤苑-1号</td><td>1</td><td>46000.00</td>", report);
+                Assert.DoesNotContain("松鹤园-鹤苑-2号", report);
+                Assert.DoesNotContain("松鹤园-鹤苑", site.GetText("/ReportCenter/SaleReport/TombCanSaleDetailReportView.aspx?PrecinctID=0&BlockId=4701"));
+            }
+        }
+
+        [Fact]
         public void TheCashReportListsThePaymentsOfTheDay()
         {
             using (Site site = new Site())
