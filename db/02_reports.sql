@@ -207,3 +207,40 @@ where r."RoomStatus" = '1000000000'
   and ($4 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($4 as varchar) and h."HouseID" = t."PrecinctID"))
 order by p."ID", g."ID", t."OrderID", t."ID"
 $$;
+
+-- 客户来源统计：合同日期 BeginDate..EndDate 内未作废合同按洽谈的客户来源(参数 20150515)汇总；PrecinctID 0、YuanName 空或“全部苑”为全部
+create or replace function "Report_CustomerSource_Summary"("BeginDate" timestamp, "PrecinctID" bigint, "EndDate" timestamp, "UserID" varchar,
+    "YuanName" varchar)
+returns table("CustomerSource" varchar, "SaleCount" bigint, "ActualChargeSum" numeric)
+language sql stable as $$
+select coalesce(s."ParamValueName", ''), count(*), sum(b."ActualChargeSum")
+from "Lmgl_Charge_TombBuy" b
+join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+left join "Lmgl_Charge_Negotiation" n on n."ID" = b."NegotiationID"
+left join "System_ParamValue" s on s."ParamTypeID" = 20150515 and s."ParamValue" = n."CustomerSource"
+where coalesce(b."IsCanceled", 0) = 0
+  and b."ContractDate" >= cast($1 as date) and b."ContractDate" < cast($3 as date) + 1
+  and (coalesce($2, 0) = 0 or t."PrecinctID" = $2)
+  and (coalesce(nullif($5, '全部苑'), '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $5) || '|%')
+  and ($4 = '1' or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = $4 and h."HouseID" = t."PrecinctID"))
+group by s."ParamValueName", s."OrderID"
+order by s."OrderID"
+$$;
+
+-- 销售价格统计：同上范围的合同按苑汇总标价、成交价、优惠额与平均成交价
+create or replace function "Report_SalesPrice_Summary"("BeginDate" timestamp, "PrecinctID" bigint, "EndDate" timestamp, "UserID" varchar,
+    "YuanName" varchar)
+returns table("YuanName" varchar, "SaleCount" bigint, "TombPriceSum" numeric, "ActualChargeSum" numeric, "DiscountSum" numeric, "AvgPrice" numeric)
+language sql stable as $$
+select g."ResName", count(*), sum(b."TombPrice"), sum(b."ActualChargeSum"), sum(b."TombPrice" - b."ActualChargeSum"), round(avg(b."ActualChargeSum"), 2)
+from "Lmgl_Charge_TombBuy" b
+join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+join "Crm_HouseInfo" g on g."ResKind" = '2' and t."AncestorID" like '%|' || g."ID" || '|%'
+where coalesce(b."IsCanceled", 0) = 0
+  and b."ContractDate" >= cast($1 as date) and b."ContractDate" < cast($3 as date) + 1
+  and (coalesce($2, 0) = 0 or t."PrecinctID" = $2)
+  and (coalesce(nullif($5, '全部苑'), '') = '' or g."ResName" = $5)
+  and ($4 = '1' or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = $4 and h."HouseID" = t."PrecinctID"))
+group by g."ID", g."ResName"
+order by g."ID"
+$$;

@@ -72,3 +72,13 @@ select '20300506', '可售墓位明细表', '203005', '/ReportCenter/SaleReport/
 where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300506');
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, '20300506', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300506');
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select v.* from (values
+    ('20300507', '客户来源统计表', '203005', '/ReportCenter/SaleReport/CustomerSourceReport.aspx', 4, 1, 7),
+    ('20300508', '销售价格统计表', '203005', '/ReportCenter/SaleReport/SalesPriceReport.aspx', 4, 1, 8)
+) v("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+where not exists (select 1 from "System_Menu" m where m."MenuID" = v."MenuID");
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, m, '11111', 0 from unnest(array['20300507', '20300508']) m
+where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = m);

@@ -107,6 +107,21 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheSourceAndPriceSummariesCountTheContractsOfTheDates()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("报表园", site.GetText("/ReportCenter/SaleReport/CustomerSourceReport.aspx"));
+                string view = "/ReportCenter/SaleReport/{0}ReportView.aspx?PrecinctID={1}&BeginDate={2}&EndDate={2}&YuanName=全部苑";
+                Assert.Contains("<td>来访</td><td>1</td><td>48000.00</td>", site.GetText(string.Format(view, "CustomerSource", 4750, Day(30))));
+                Assert.Contains(NoData, site.GetText(string.Format(view, "CustomerSource", 4750, Day(29))));
+                Assert.Contains("<td>报苑</td><td>1</td><td>50000.00</td><td>45000.00</td><td>5000.00</td><td>45000.00</td>",
+                    site.GetText(string.Format(view, "SalesPrice", 6800, Day(20))));
+            }
+        }
+
+        [Fact]
         public void TheSaleableTombsAreTheGravesForSaleInTheGardenChosen()
         {
             using (Site site = new Site())
