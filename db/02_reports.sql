@@ -244,3 +244,34 @@ where coalesce(b."IsCanceled", 0) = 0
 group by g."ID", g."ResName"
 order by g."ID"
 $$;
+
+-- 退墓明细：未作废的退墓，退墓日期(BusinessDate)、退款日期(退款收付款 RealDoDate)、合同日期各自为空时不限；项目、洽谈业务员、苑同上
+create or replace function "Sales_Report_QuitTombDetail"("BeginQuitDate" varchar, "EndQuitDate" varchar, "BeginQuitPaidDate" varchar,
+    "EndQuitPaidDate" varchar, "BeginContractDate" varchar, "EndContractDate" varchar, "PrecinctID" bigint, "BusinessUserID" bigint,
+    "UserID" bigint, "YuanName" varchar)
+returns table("ContractID" varchar, "CustomerName" varchar, "HouseName" varchar, "ContractDate" timestamp, "ActualChargeSum" numeric,
+    "QuitDate" timestamp, "QuitChargeSum" numeric, "QuitPaidDate" timestamp, "QuitPaid" numeric, "BusinessUserName" varchar)
+language sql stable as $$
+select b."ContractID", c."CustomerName", t."HouseName", b."ContractDate", b."ActualChargeSum", q."BusinessDate", q."ChargeSum",
+       f."RealDoDate", f."ChargePaid", u."UserName"
+from "Lmgl_Charge_QuitTomb" q
+join "Lmgl_Charge_TombBuy" b on b."ID" = q."TombBuyID"
+join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+left join "Lmgl_Tenement_CustomerInfo" c on c."ID" = b."CustomerID"
+left join "Lmgl_Charge_Negotiation" n on n."ID" = b."NegotiationID"
+left join "System_Users" u on u."UserID" = n."BusinessUserID"
+left join lateral (select max(y."RealDoDate") as "RealDoDate", sum(y."ChargePaid") as "ChargePaid" from "Lmgl_Finance_Payment" y
+    where y."QuitTombID" = q."ID" and coalesce(y."IsCanceled", 0) = 0 having count(*) > 0) f on true
+where coalesce(q."IsCanceled", 0) = 0
+  and (coalesce($1, '') = '' or q."BusinessDate" >= cast($1 as date))
+  and (coalesce($2, '') = '' or q."BusinessDate" < cast($2 as date) + 1)
+  and (coalesce($3, '') = '' or f."RealDoDate" >= cast($3 as date))
+  and (coalesce($4, '') = '' or f."RealDoDate" < cast($4 as date) + 1)
+  and (coalesce($5, '') = '' or b."ContractDate" >= cast($5 as date))
+  and (coalesce($6, '') = '' or b."ContractDate" < cast($6 as date) + 1)
+  and (coalesce($7, 0) = 0 or t."PrecinctID" = $7)
+  and (coalesce($8, 0) = 0 or n."BusinessUserID" = $8)
+  and (coalesce(nullif($10, '全部苑'), '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $10) || '|%')
+  and ($9 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($9 as varchar) and h."HouseID" = t."PrecinctID"))
+order by q."BusinessDate", q."ID"
+$$;

@@ -82,3 +82,13 @@ where not exists (select 1 from "System_Menu" m where m."MenuID" = v."MenuID");
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, m, '11111', 0 from unnest(array['20300507', '20300508']) m
 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = m);
+
+-- 合同 HT6800 五天前申请退墓(退墓明细表用)
+insert into "Lmgl_Charge_QuitTomb" ("ID", "TombBuyID", "BusinessDate", "ChargeSum", "IsSubmitCheck", "PaidStatus", "IsCanceled", "OpUserID")
+select 6800, 6800, current_date - 5, 40000, 2, 2, 0, 1 where not exists (select 1 from "Lmgl_Charge_QuitTomb" where "ID" = 6800);
+select setval(pg_get_serial_sequence('"Lmgl_Charge_QuitTomb"', 'ID'), (select max("ID") from "Lmgl_Charge_QuitTomb"));
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select '20300509', '退墓明细表', '203005', '/ReportCenter/SaleReport/TombQuitDetailReport.aspx', 4, 1, 9
+where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300509');
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, '20300509', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300509');

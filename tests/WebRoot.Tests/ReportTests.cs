@@ -122,6 +122,24 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheQuitDetailListsTheQuitsOfTheDates()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("退墓日期", site.GetText("/ReportCenter/SaleReport/TombQuitDetailReport.aspx"));
+                string view = "/ReportCenter/SaleReport/TombQuitDetailReportView.aspx?PrecinctID=6800&YuanName=报苑&BeginQuitDate={0}&EndQuitDate={0}"
+                    + "&BeginContractDate={1}&EndContractDate=&BeginQuitPaidDate=&EndQuitPaidDate=&BusinessUserID=";
+                string report = site.GetText(string.Format(view, Day(5), Day(20)));
+                Assert.Contains("<td>HT6800</td><td>钱报表</td><td>报表园-报苑-1号</td>", report);
+                Assert.Contains("<td>45000.00</td>", report);
+                Assert.Contains("<td>40000.00</td>", report);
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(4), Day(20))));
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(5), Day(19))));
+            }
+        }
+
+        [Fact]
         public void TheSaleableTombsAreTheGravesForSaleInTheGardenChosen()
         {
             using (Site site = new Site())
