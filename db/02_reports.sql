@@ -275,3 +275,29 @@ where coalesce(q."IsCanceled", 0) = 0
   and ($9 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($9 as varchar) and h."HouseID" = t."PrecinctID"))
 order by q."BusinessDate", q."ID"
 $$;
+
+-- 换墓明细：未作废的换墓，换墓日期(BusinessDate)、合同日期为空时不限；项目、苑按原墓位，业务员为洽谈的业务员
+create or replace function "Sales_Report_ChangeTombDetail"("BeginChangeDate" varchar, "EndChangeDate" varchar, "BeginContractDate" varchar,
+    "EndContractDate" varchar, "PrecinctID" bigint, "BusinessUserID" bigint, "UserID" bigint, "YuanName" varchar)
+returns table("ContractID" varchar, "CustomerName" varchar, "OldHouseName" varchar, "NewHouseName" varchar, "ChangeDate" timestamp,
+    "OldActualChargeSum" numeric, "NewActualChargeSum" numeric, "BusinessUserName" varchar)
+language sql stable as $$
+select b."ContractID", c."CustomerName", t."HouseName", nh."HouseName", x."BusinessDate", x."OldActualChargeSum", x."NewActualChargeSum", u."UserName"
+from "Lmgl_Charge_ChangeTomb" x
+join "Lmgl_Charge_TombBuy" b on b."ID" = x."TombBuyID"
+join "Crm_HouseInfo" t on t."ID" = x."OldHouseID"
+left join "Crm_HouseInfo" nh on nh."ID" = x."NewHouseID"
+left join "Lmgl_Tenement_CustomerInfo" c on c."ID" = b."CustomerID"
+left join "Lmgl_Charge_Negotiation" n on n."ID" = b."NegotiationID"
+left join "System_Users" u on u."UserID" = n."BusinessUserID"
+where coalesce(x."IsCanceled", 0) = 0
+  and (coalesce($1, '') = '' or x."BusinessDate" >= cast($1 as date))
+  and (coalesce($2, '') = '' or x."BusinessDate" < cast($2 as date) + 1)
+  and (coalesce($3, '') = '' or b."ContractDate" >= cast($3 as date))
+  and (coalesce($4, '') = '' or b."ContractDate" < cast($4 as date) + 1)
+  and (coalesce($5, 0) = 0 or t."PrecinctID" = $5)
+  and (coalesce($6, 0) = 0 or n."BusinessUserID" = $6)
+  and (coalesce(nullif($8, '全部苑'), '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $8) || '|%')
+  and ($7 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($7 as varchar) and h."HouseID" = t."PrecinctID"))
+order by x."BusinessDate", x."ID"
+$$;

@@ -92,3 +92,16 @@ select '20300509', '退墓明细表', '203005', '/ReportCenter/SaleReport/TombQu
 where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300509');
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, '20300509', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300509');
+
+-- 合同 HT6800 三天前申请由 1号 换到 2号 6803(换墓明细表用)
+insert into "Crm_HouseInfo" ("ID", "ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "OrderID", "PrecinctID")
+select 6803, 6801, '2号', '报表园-报苑-2号', '|0|6800|6801|', '5', 2, 6800 where not exists (select 1 from "Crm_HouseInfo" h where h."ID" = 6803);
+select setval(pg_get_serial_sequence('"Crm_HouseInfo"', 'ID'), (select max("ID") from "Crm_HouseInfo"));
+insert into "Lmgl_Charge_ChangeTomb" ("ID", "TombBuyID", "BusinessDate", "OldHouseID", "NewHouseID", "OldActualChargeSum", "NewActualChargeSum", "IsSubmitCheck", "IsCanceled", "OpUserID")
+select 6800, 6800, current_date - 3, 6802, 6803, 45000, 47000, 2, 0, 1 where not exists (select 1 from "Lmgl_Charge_ChangeTomb" where "ID" = 6800);
+select setval(pg_get_serial_sequence('"Lmgl_Charge_ChangeTomb"', 'ID'), (select max("ID") from "Lmgl_Charge_ChangeTomb"));
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select '20300510', '换墓明细表', '203005', '/ReportCenter/SaleReport/TombChangeDetailReport.aspx', 4, 1, 10
+where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300510');
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, '20300510', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300510');

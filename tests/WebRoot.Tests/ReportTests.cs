@@ -140,6 +140,20 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheChangeDetailListsTheChangesOfTheDates()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                Assert.Contains("换墓日期", site.GetText("/ReportCenter/SaleReport/TombChangeDetailReport.aspx"));
+                string view = "/ReportCenter/SaleReport/TombChangeDetailReportView.aspx?PrecinctID=6800&YuanName=全部苑&BeginChangeDate={0}&EndChangeDate={0}"
+                    + "&BeginContractDate=&EndContractDate=&BusinessUserID=";
+                Assert.Contains("<td>HT6800</td><td>钱报表</td><td>报表园-报苑-1号</td><td>报表园-报苑-2号</td>", site.GetText(string.Format(view, Day(3))));
+                Assert.Contains(NoData, site.GetText(string.Format(view, Day(2))));
+            }
+        }
+
+        [Fact]
         public void TheSaleableTombsAreTheGravesForSaleInTheGardenChosen()
         {
             using (Site site = new Site())
