@@ -301,3 +301,50 @@ where coalesce(x."IsCanceled", 0) = 0
   and ($7 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($7 as varchar) and h."HouseID" = t."PrecinctID"))
 order by x."BusinessDate", x."ID"
 $$;
+
+-- 合同收款统计：未作废合同(合同日期、项目、业务员、合同号、客户、墓位、苑、部门为空或 0 时不限)及其在收款日期
+-- BeginUsedDate..EndUsedDate 内的收款(给了收款日期时只列该期间有收款的合同)；Type 1 逐合同，Type 2 按部门汇总
+create or replace function "Sales_Report_ContractPaid"("BeginUsedDate" varchar, "EndUsedDate" varchar, "BeginContractDate" varchar,
+    "EndContractDate" varchar, "PrecinctID" bigint, "BusinessUserID" bigint, "UserID" bigint, "Type" int, "ContractID" varchar,
+    "CustomerName" varchar, "HouseName" varchar, "YuanName" varchar, "Department" varchar)
+returns setof refcursor language plpgsql as $$
+declare c refcursor := 'paid';
+begin
+    create temp table if not exists "tmp_ContractPaid" ("ContractID" varchar, "CustomerName" varchar, "HouseName" varchar, "ContractDate" timestamp,
+        "DepartmentName" varchar, "BusinessUserName" varchar, "ActualChargeSum" numeric, "PaidChargeSum" numeric, "PaidInDates" numeric) on commit drop;
+    delete from "tmp_ContractPaid";
+    insert into "tmp_ContractPaid"
+    select b."ContractID", cu."CustomerName", t."HouseName", b."ContractDate", d."DepartmentName", u."UserName", b."ActualChargeSum", b."PaidChargeSum",
+           coalesce((select sum(f."ChargePaid") from "Lmgl_Finance_Payment" f where f."TombBuyID" = b."ID" and coalesce(f."IsCanceled", 0) = 0
+               and (coalesce($1, '') = '' or f."RealDoDate" >= cast($1 as date))
+               and (coalesce($2, '') = '' or f."RealDoDate" < cast($2 as date) + 1)), 0)
+    from "Lmgl_Charge_TombBuy" b
+    join "Crm_HouseInfo" t on t."ID" = b."HouseID"
+    left join "Lmgl_Tenement_CustomerInfo" cu on cu."ID" = b."CustomerID"
+    left join "Lmgl_Charge_Negotiation" n on n."ID" = b."NegotiationID"
+    left join "System_Users" u on u."UserID" = n."BusinessUserID"
+    left join "System_Department" d on d."DepartmentID" = b."DepartmentID"
+    where coalesce(b."IsCanceled", 0) = 0
+      and (coalesce($3, '') = '' or b."ContractDate" >= cast($3 as date))
+      and (coalesce($4, '') = '' or b."ContractDate" < cast($4 as date) + 1)
+      and (coalesce($5, 0) = 0 or t."PrecinctID" = $5)
+      and (coalesce($6, 0) = 0 or n."BusinessUserID" = $6)
+      and (coalesce($9, '') = '' or b."ContractID" like '%' || $9 || '%')
+      and (coalesce($10, '') = '' or cu."CustomerName" like '%' || $10 || '%')
+      and (coalesce($11, '') = '' or t."HouseName" like '%' || $11 || '%')
+      and (coalesce(nullif($12, '全部苑'), '') = '' or t."AncestorID" like '%|' || (select min(g."ID") from "Crm_HouseInfo" g where g."ResKind" = '2' and g."ResName" = $12) || '|%')
+      and (coalesce($13, '') = '' or cast(b."DepartmentID" as varchar) = $13)
+      and ((coalesce($1, '') = '' and coalesce($2, '') = '') or exists (select 1 from "Lmgl_Finance_Payment" f where f."TombBuyID" = b."ID"
+           and coalesce(f."IsCanceled", 0) = 0
+           and (coalesce($1, '') = '' or f."RealDoDate" >= cast($1 as date))
+           and (coalesce($2, '') = '' or f."RealDoDate" < cast($2 as date) + 1)))
+      and ($7 = 1 or exists (select 1 from "CRM_OperatorHouse" h where h."OperatorCode" = cast($7 as varchar) and h."HouseID" = t."PrecinctID"));
+    if $8 = 2 then
+        open c for select coalesce(p."DepartmentName", '') as "DepartmentName", cast(count(*) as int) as "ContractCount", sum(p."ActualChargeSum") as "ActualChargeSum",
+            sum(p."PaidInDates") as "PaidInDates", sum(p."ActualChargeSum" - p."PaidChargeSum") as "UnPaidSum"
+            from "tmp_ContractPaid" p group by p."DepartmentName" order by 1;
+    else
+        open c for select p.*, p."ActualChargeSum" - p."PaidChargeSum" as "UnPaidSum" from "tmp_ContractPaid" p order by p."ContractDate", p."ContractID";
+    end if;
+    return next c;
+end $$;

@@ -105,3 +105,13 @@ select '20300510', '换墓明细表', '203005', '/ReportCenter/SaleReport/TombCh
 where not exists (select 1 from "System_Menu" m where m."MenuID" = '20300510');
 insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
 select 1, '20300510', '11111', 0 where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = '20300510');
+
+insert into "System_Menu" ("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+select v.* from (values
+    ('20301003', '合同收款明细表', '203010', '/ReportCenter/PropertyReport/SalesContractPaidReport.aspx?ac=1', 4, 1, 3),
+    ('20301004', '合同收款汇总表', '203010', '/ReportCenter/PropertyReport/SalesContractPaidReport.aspx?ac=2', 4, 1, 4)
+) v("MenuID", "MenuName", "FatherMenuID", "URL", "Layer", "IsLeaf", "OrderID")
+where not exists (select 1 from "System_Menu" m where m."MenuID" = v."MenuID");
+insert into "System_RoleRight" ("RoleID", "MenuID", "MenuRight", "ViewRight")
+select 1, m, '11111', 0 from unnest(array['20301003', '20301004']) m
+where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r."MenuID" = m);

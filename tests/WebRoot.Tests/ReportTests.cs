@@ -182,6 +182,11 @@ namespace WebRoot.Tests
                 Assert.Contains(NoData, site.GetText(string.Format(view, Day(2), "HT9999")));
                 string sum = site.GetText(string.Format(view.Replace("CashDailyReportView", "CashDetailReportView"), Day(2), "HT6800"));
                 Assert.Contains("<td>HT6800</td><td>钱报表</td><td>报表园-报苑-1号</td><td>0</td><td>45000.00</td><td>0</td><td>45000.00</td>", sum);
+                string paid = "/ReportCenter/PropertyReport/SalesContractPaidReportView.aspx?ac={0}&PrecinctID=6800&YuanName=全部苑&Department={1}&BeginUsedDate={2}&EndUsedDate={2}"
+                    + "&BeginContractDate=&EndContractDate=&BusinessUserID=&ContractId=&CustomerName=&HouseName=";
+                Assert.Contains("<td>HT6800</td><td>钱报表</td><td>报表园-报苑-1号</td>", site.GetText(string.Format(paid, 1, "3500", Day(2))));
+                Assert.Contains("<td>墓园销售部</td><td>1</td><td>45000.00</td><td>45000.00</td><td>0.00</td>", site.GetText(string.Format(paid, 2, "", Day(2))));
+                Assert.Contains(NoData, site.GetText(string.Format(paid, 1, "", Day(1))));
             }
         }
     }
