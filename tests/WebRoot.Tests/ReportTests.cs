@@ -73,9 +73,11 @@ namespace WebRoot.Tests
         public void TheMonthAnalysisShowsTheMonthsTheDailyRunSummed()
         {
             string month = DateTime.Today.AddDays(-20).ToString("yyyy-MM");
+            Site.Connect();
             COSystemLib.Base.ParameterList param = new COSystemLib.Base.ParameterList();
             param.addParameter("@InitMonth", System.Data.SqlDbType.VarChar, 0, month);
-            Assert.True(COSystemLib.DataSource.RunProc("Report_TombMonthaAalysisSearch", param, new System.Data.DataTable()).Code >= 0);
+            COSystemLib.Base.ReturnCode rc = COSystemLib.DataSource.RunProc("Report_TombMonthaAalysisSearch", param, new System.Data.DataTable());
+            Assert.True(rc.Code >= 0, rc.Summary);
             using (Site site = new Site())
             {
                 site.Login("admin", "admin");
