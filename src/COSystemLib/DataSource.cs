@@ -62,7 +62,15 @@ namespace COSystemLib
             return Run(proc, CommandType.StoredProcedure, p, null);
         }
 
-        private static ReturnCode Run(string text, CommandType type, ParameterList p, DataTable dt)
+        /// <summary>
+        /// 执行存储过程，各结果集依次填入 ds
+        /// </summary>
+        public static ReturnCode RunProc(string proc, ParameterList p, DataSet ds)
+        {
+            return Run(proc, CommandType.StoredProcedure, p, null, ds);
+        }
+
+        private static ReturnCode Run(string text, CommandType type, ParameterList p, DataTable dt, DataSet ds = null)
         {
             ReturnCode rc = new ReturnCode();
             try
@@ -86,19 +94,22 @@ namespace COSystemLib
                             ret.Direction = ParameterDirection.ReturnValue;
                             cmd.Parameters.Add(ret);
                         }
-                        if (dt != null)
+                        if (dt != null || ds != null)
                         {
                             DbDataAdapter da = f.CreateDataAdapter();
                             if (da != null)
                             {
                                 da.SelectCommand = cmd;
-                                da.Fill(dt);
+                                if (ds != null)
+                                    da.Fill(ds);
+                                else
+                                    da.Fill(dt);
                             }
                             else
                             {
                                 using (DbDataReader dr = cmd.ExecuteReader())
                                 {
-                                    dt.Load(dr);
+                                    (dt ?? ds.Tables.Add()).Load(dr);
                                 }
                             }
                         }
@@ -135,39 +146,6 @@ namespace COSystemLib
                 dp.Value = item.Value ?? DBNull.Value;
                 cmd.Parameters.Add(dp);
             }
-        }
-            /// <summary>
-        /// 执行存储过程，各结果集依次填入 ds
-        /// </summary>
-        public static ReturnCode RunProc(string proc, ParameterList p, DataSet ds)
-        {
-            ReturnCode rc = new ReturnCode();
-            try
-            {
-                DbProviderFactory f = Factory;
-                using (DbConnection conn = f.CreateConnection())
-                {
-                    conn.ConnectionString = SysConfig.ConnectionString;
-                    conn.Open();
-                    using (DbCommand cmd = conn.CreateCommand())
-                    {
-                        cmd.CommandText = proc;
-                        cmd.CommandType = CommandType.StoredProcedure;
-                        AddParameters(f, cmd, p);
-                        DbDataAdapter da = f.CreateDataAdapter();
-                        da.SelectCommand = cmd;
-                        da.Fill(ds);
-                        rc.Code = 1;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                new Logger().LogException("存储过程 " + proc, ex);
-                rc.Code = -1;
-                rc.Summary = ex.Message;
-            }
-            return rc;
         }
     }
 }
