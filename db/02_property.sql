@@ -1,10 +1,7 @@
 -- 房产树(物业)：节点的编号、排序、说明与所属机构，房间属性(所属楼层、户型模板、面积、房型、性质、助记码)，
 -- 户型模板 CRM_RoomDetail，小区档案 Wygl_Res_Precinct(日期外各项为文字)
 
-alter table "Crm_HouseInfo" add column if not exists "ResKind" varchar(10);
 alter table "Crm_HouseInfo" add column if not exists "ResID" varchar(50);
-alter table "Crm_HouseInfo" add column if not exists "ResIcon" varchar(100);
-alter table "Crm_HouseInfo" add column if not exists "OrderID" int default 0;
 alter table "Crm_HouseInfo" add column if not exists "OrderStr" varchar(100);
 alter table "Crm_HouseInfo" add column if not exists "ResComment" varchar(500);
 alter table "Crm_HouseInfo" add column if not exists "DepartmentID" bigint;

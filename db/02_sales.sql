@@ -1,7 +1,6 @@
 -- 墓园销售：洽谈、选购与预留、预定、销控(在 02_cemetery.sql 之后载入)
 
 -- 与购墓合同共用的列与表(定义同 02_tombbuy.sql)：墓位的穴数、墓型与价格
-alter table "Crm_HouseInfo" add column if not exists "ResKind" varchar(10);
 alter table "Crm_HouseInfo" add column if not exists "PrecinctID" bigint default 0;
 alter table "CRM_RoomInfo" add column if not exists "GraveNum" varchar(10);
 alter table "CRM_RoomInfo" add column if not exists "IsArt" smallint default 0;
@@ -118,12 +117,9 @@ alter table "Lmgl_Charge_TombBuy" add column if not exists "NegotiationID" bigin
 alter table "Lmgl_Charge_TombBuy" add column if not exists "TombPrice" numeric(18,2) default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "ActualChargeSum" numeric(18,2) default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "EarnestSum" numeric(18,2) default 0;
-alter table "Lmgl_Charge_TombBuy" add column if not exists "ObligateStartDate" timestamp;
-alter table "Lmgl_Charge_TombBuy" add column if not exists "ObligateEndDate" timestamp;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "RoomPatternID" bigint;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "PaidStatus" smallint default 1;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "SaleMode" smallint default 0;
-alter table "Lmgl_Charge_TombBuy" add column if not exists "IsEarnestPaid" smallint default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "Remark" varchar(1000);
 
 -- 销控：BStatus 0 销控中、1 已撤控；IsChecked 0 待审核

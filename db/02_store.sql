@@ -72,13 +72,6 @@ create table "Wygl_Charge_BillBuyDetail" (
 );
 
 -- 墓区结构结点(陵园 1、苑 2、区 3、排 4、墓位 5 ...)：PrecinctID 所属陵园，Level 层次
-alter table "Crm_HouseInfo" add column if not exists "ResKind" varchar(10);
-alter table "Crm_HouseInfo" add column if not exists "ResID" varchar(50);
-alter table "Crm_HouseInfo" add column if not exists "OrderID" int default 0;
-alter table "Crm_HouseInfo" add column if not exists "ResComment" varchar(500);
-alter table "Crm_HouseInfo" add column if not exists "OrderStr" varchar(100);
-alter table "Crm_HouseInfo" add column if not exists "DepartmentID" bigint;
-alter table "Crm_HouseInfo" add column if not exists "PrecinctID" bigint default 0;
 alter table "Crm_HouseInfo" add column if not exists "Level" int default 0;
 alter table "Crm_HouseInfo" add column if not exists "PinYin" varchar(200);
 alter table "Crm_HouseInfo" add column if not exists "PY" varchar(100);

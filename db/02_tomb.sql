@@ -1,19 +1,5 @@
 -- 墓区结构：结点、墓位、墓型与墓型价格所用的列(在 02_cemetery.sql、02_sales.sql 之后载入)
-alter table "Crm_HouseInfo" add column if not exists "ResKind" varchar(10);
-alter table "Crm_HouseInfo" add column if not exists "ResID" varchar(50);
-alter table "Crm_HouseInfo" add column if not exists "OrderID" int default 0;
-alter table "Crm_HouseInfo" add column if not exists "ResComment" varchar(500);
-alter table "Crm_HouseInfo" add column if not exists "OrderStr" varchar(100);
-alter table "Crm_HouseInfo" add column if not exists "DepartmentID" bigint;
-alter table "Crm_HouseInfo" add column if not exists "PrecinctID" bigint default 0;
-alter table "Crm_HouseInfo" add column if not exists "Level" int default 0;
-alter table "Crm_HouseInfo" add column if not exists "PinYin" varchar(200);
-alter table "Crm_HouseInfo" add column if not exists "PY" varchar(100);
 
-alter table "CRM_RoomInfo" add column if not exists "GraveNum" varchar(10);
-alter table "CRM_RoomInfo" add column if not exists "IsArt" smallint default 0;
-alter table "CRM_RoomInfo" add column if not exists "TombPrice" numeric(18,2) default 0;
-alter table "CRM_RoomInfo" add column if not exists "RoomPatternID" bigint;
 alter table "CRM_RoomInfo" add column if not exists "HelpInput" varchar(50);
 alter table "CRM_RoomInfo" add column if not exists "Address" varchar(200);
 alter table "CRM_RoomInfo" add column if not exists "SaleArea" numeric(18,2) default 0;

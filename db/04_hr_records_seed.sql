@@ -3,7 +3,6 @@
 -- 离职记录上高级查询所用的字段(HR_ChangeDetail 由 02_users.sql 建立，在本文件之前)
 alter table "HR_ChangeDetail" add column if not exists "isCancleWorkNo" varchar(20);
 alter table "HR_ChangeDetail" add column if not exists "DimissionReason" varchar(500);
-alter table "HR_ChangeDetail" add column if not exists "SalaryEndDate" timestamp;
 
 insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID")
 select v.* from (values

@@ -1,7 +1,6 @@
 -- 人事管理(员工档案列表、新增员工)的种子数据：人事管理菜单与权限、参数、两个部门的员工及其变动记录、简历模板
 
 -- 变动记录的离职原因与员工列表视图(变动记录表由 02_users.sql 建立，晚于 02_hr.sql)
-alter table "HR_ChangeDetail" add column if not exists "DimissionReason" varchar(500);
 
 -- 员工列表：员工及其部门、性别、岗位、职务、薪资级别、状态、工种的名称，最近的离职(申请)原因；
 -- DeptPath 为部门及其上级的路径，按部门查含下级
