@@ -8,7 +8,6 @@ using BPM.Client;
 using BPM;
 using COSystemLib.Tools;
 using Obtelix.Interface;
-using BPM.NETStudio.FrameObject;
 using ObteLixBPM.Process;
 using System.Web.UI;
 

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using BPM;
-using BPM.Web;
 using BPM.WebControls;
 using BPM.Client;
 

@@ -4,7 +4,7 @@ using WebRoot;
 /// <summary>
 /// 工作流门户的登录辅助
 /// </summary>
-public class AspxHelper
+public partial class AspxHelper
 {
     public static void SignOut()
     {

@@ -8,7 +8,7 @@ using COSystemLib.Base;
 
 namespace BPM.Client
 {
-    public class BPMConnection
+    public partial class BPMConnection
     {
         private bool _open;
         private string _account = "";
@@ -24,24 +24,10 @@ namespace BPM.Client
             _account = page.User != null ? page.User.Identity.Name : "";
         }
 
-        /// <summary>The open account's unfinished tasks (BPM_Task), oldest first.</summary>
+        /// <summary>The open account's unfinished tasks (BPM_Task), oldest first; a condition names a folder of processes.</summary>
         public BPMTaskListCollection GetMyTaskList(string condition)
         {
-            ParameterList param = new ParameterList();
-            param.addParameter("@Account", SqlDbType.VarChar, 0, _account);
-            DataTable dt = new DataTable();
-            DataSource.Query("select TaskID,StepID,ProcessName,StepName,Description from BPM_Task where Account=@Account and Finished=0 order by CreateDate,TaskID", param, dt);
-            BPMTaskListCollection list = new BPMTaskListCollection();
-            foreach (DataRow dr in dt.Rows)
-                list.Add(new BPMTaskListItem
-                {
-                    TaskID = System.Convert.ToInt32(dr["TaskID"]),
-                    StepID = System.Convert.ToInt32(dr["StepID"]),
-                    ProcessName = dr["ProcessName"].ToString(),
-                    StepName = dr["StepName"].ToString(),
-                    Description = dr["Description"].ToString()
-                });
-            return list;
+            return TaskList("t.Account=@Account and t.Finished=0", condition);
         }
 
         public void Close()
@@ -83,6 +69,12 @@ namespace BPM.Client
         public string ProcessName;
         public string StepName;
         public string Description;
+        public string SerialNum;
+        public string OwnerDisplayName;
+        public string AgentDisplayName;
+        public bool Share;
+        public BPM.TaskState TaskState;
+        public System.DateTime CreateAt;
     }
 
     public class BPMTaskListCollection : System.Collections.Generic.List<BPMTaskListItem>

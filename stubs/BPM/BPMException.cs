@@ -6,7 +6,9 @@ namespace BPM
     public enum BPMExceptionType
     {
         Unknown,
-        UserNotExist
+        UserNotExist,
+        FormDataInvalid,
+        NoPermision
     }
 
     public class BPMException : Exception
@@ -16,6 +18,10 @@ namespace BPM
         public BPMException(BPMExceptionType type, string message) : base(message)
         {
             _type = type;
+        }
+
+        public BPMException(string message) : this(BPMExceptionType.Unknown, message)
+        {
         }
 
         public BPMExceptionType ExpetionType

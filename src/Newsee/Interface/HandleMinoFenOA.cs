@@ -7,7 +7,7 @@ namespace Newsee.Interface
     /// <summary>
     /// 与工作流(BPM)数据库的接口
     /// </summary>
-    public class HandleMinoFenOA
+    public partial class HandleMinoFenOA
     {
         /// <summary>
         /// BPM数据库连接串(web.config ConnectionString_BPM，未配置时为空)
