@@ -42,12 +42,18 @@ namespace BPM.Client
             isOpenForcBPMIdentity = false;
         }
 
-        /// <summary>The account is known when the application has an active user with it.</summary>
+        /// <summary>
+        /// The account is known when the application has an active user with it; a password given must be the user's
+        /// (an empty one is the application's own sign-in, which has checked it).
+        /// </summary>
         public static bool Authenticate(string serverName, string account, string password, out string accountID)
         {
             DataTable dt = FindAccount(account);
             if (dt.Rows.Count == 0)
                 throw new BPMException(BPMExceptionType.UserNotExist, "用户" + account + "不存在");
+            accountID = null;
+            if (!string.IsNullOrEmpty(password) && COSystemLib.Util.Encode(password) != dt.Rows[0]["Password"].ToString())
+                return false;
             accountID = dt.Rows[0]["Account"].ToString();
             return true;
         }
@@ -57,7 +63,7 @@ namespace BPM.Client
             ParameterList param = new ParameterList();
             param.addParameter("@Account", SqlDbType.VarChar, 0, account);
             DataTable dt = new DataTable();
-            DataSource.Query("select Account,UserName from System_Users where Account=@Account and UserStatus='1'", param, dt);
+            DataSource.Query("select Account,UserName,Password from System_Users where Account=@Account and UserStatus='1'", param, dt);
             return dt;
         }
     }

@@ -155,6 +155,7 @@ namespace BPM.Client
             foreach (DataRow dr in Engine.Nodes(processName).Rows)
             {
                 TaskTrace.NodeItem node = new TaskTrace.NodeItem(dr["NodeName"].ToString(), Convert.ToInt32(dr["X"]), Convert.ToInt32(dr["Y"]));
+                node.TypeName = last == null ? "StartNode" : "ActivityNode";
                 nodes.Add(node);
                 if (last != null)
                     links.Add(new TaskTrace.LinkItem(last.CenterPoint, node.CenterPoint));

@@ -1,9 +1,6 @@
 <%@ Control Language="C#" AutoEventWireup="true" Inherits="Controls_HistoryList" %>
 <%@ Register Assembly="BPM" Namespace="BPM.WebControls" TagPrefix="bpm" %>
 <%@ Register Assembly="BPM" Namespace="XFormDesigner.Framework.Web.UI" TagPrefix="xf" %>
-<script type="text/javascript">
-function doState(tid) { window.open('<%= ResolveUrl("~/BPMSite/Common/TaskState.aspx") %>?tid=' + tid, '', 'height=600,width=900,scrollbars=yes,resizable=yes'); }
-</script>
 <h3><asp:Label id="_labTitle" runat="server" /></h3>
 <asp:Panel id="_pnlResult" runat="server">
 <asp:DropDownList id="_cmbProcessNames" runat="server" /> <asp:TextBox id="_schBox" runat="server" />
