@@ -141,6 +141,16 @@ namespace BPM.Client
             return result;
         }
 
+        /// <summary>The process's human steps after the initiator's.</summary>
+        public static BPMObjectNameCollection GetRuntimeActivityStepNames(BPMConnection cn, string processName, NodePermision permision)
+        {
+            BPMObjectNameCollection names = new BPMObjectNameCollection();
+            DataTable nodes = Engine.Nodes(processName);
+            for (int i = 1; i < nodes.Rows.Count; i++)
+                names.Add(nodes.Rows[i]["NodeName"].ToString());
+            return names;
+        }
+
         /// <summary>The nodes of the request's process in a row, each linked to the next.</summary>
         public static void GetTaskTraceInfo(BPMConnection cn, int taskID, out TaskTrace.NodeItemCollection nodes, out TaskTrace.LinkItemCollection links)
         {

@@ -26,7 +26,8 @@ namespace Resources
             Process_MissForm = "该步骤没有处理表单", Read_MissForm = "该流程没有查看表单", SelMember_Msg_AtleastSelOne = "请至少选择一项",
             SelMember_SelOneOnly = "只能选择一项", TaskTrace_Date = "时间", TaskTrace_HandleBy = "处理人", TaskTrace_Index = "序号", TaskTrace_Memo = "意见",
             TaskTrace_Owner = "所有人", TaskTrace_Process = "操作", TaskTrace_StepID = "步骤号", Trace_Caption = "任务{0}的状态", Trace_Initiator = "发起人：",
-            Trace_SN = "流水号：", Trace_Status = "状态：", Trace_StepID = "步骤号";
+            Trace_SN = "流水号：", Trace_Status = "状态：", Trace_StepID = "步骤号", SendToSelStep_StepName = "步骤", SendToSelStep_Participant = "处理人",
+            RecedeBack_BackToForm = "返回表单", RecedeBack_Opt = "退回";
     }
 }
 
@@ -251,5 +252,62 @@ public class Controls_DraftList : UserControl
                 + "</td><td><a href=\"javascript:DraftList_Delete('" + dr["DraftID"] + "')\">删除</a></td></tr>");
         writer.Write("</table>");
         cn.Close();
+    }
+}
+
+/// <summary>The organisation tree (the application's departments); a department opens its members (NavigateUrl + "oupath=id") in the "memberlist" frame.</summary>
+public class OrgTreeView : UserControl
+{
+    private TreeView _treeView = new TreeView();
+    private string _navigateUrl = "../Common/ListOUMember.aspx?";
+
+    public TreeView TreeView
+    {
+        get { return _treeView; }
+    }
+
+    public string NavigateUrl
+    {
+        set { _navigateUrl = value; }
+    }
+
+    protected override void OnInit(EventArgs e)
+    {
+        base.OnInit(e);
+        _treeView.ID = "_treeView";
+        Controls.Add(_treeView);
+    }
+
+    protected override void OnLoad(EventArgs e)
+    {
+        base.OnLoad(e);
+        if (_treeView.Nodes.Count == 0)
+            Add(_treeView.Nodes, 0, Db.Table("select DepartmentID,DepartmentName,FatherDepartmentID from System_Department where Status=1 order by DepartmentID"));
+    }
+
+    private void Add(TreeNodeCollection nodes, long father, DataTable depts)
+    {
+        foreach (DataRow dr in depts.Select("FatherDepartmentID=" + father))
+        {
+            TreeNode node = new TreeNode(dr["DepartmentName"].ToString(), dr["DepartmentID"].ToString());
+            node.NavigateUrl = _navigateUrl + "oupath=" + dr["DepartmentID"];
+            node.Target = "memberlist";
+            nodes.Add(node);
+            Add(node.ChildNodes, Convert.ToInt64(dr["DepartmentID"]), depts);
+        }
+    }
+}
+
+/// <summary>The active users of the department the query string names (oupath), as the list "mlist": account and name.</summary>
+public class MemberListView : UserControl
+{
+    protected override void Render(HtmlTextWriter writer)
+    {
+        writer.Write("<select id=\"mlist\" multiple=\"multiple\" size=\"15\" style=\"width:100%\">");
+        long dept;
+        if (long.TryParse(Page.Request.QueryString["oupath"], out dept))
+            foreach (DataRow dr in Db.Table("select Account,UserName from System_Users where DepartmentID=@D and UserStatus='1' order by UserName", "@D", dept.ToString()).Rows)
+                writer.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(dr["Account"].ToString()) + "\">" + HttpUtility.HtmlEncode(dr["UserName"] + "(" + dr["Account"] + ")") + "</option>");
+        writer.Write("</select>");
     }
 }

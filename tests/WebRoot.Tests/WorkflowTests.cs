@@ -168,6 +168,33 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void PickersChooseAMemberToTakeOverAStepAndAStepToSendItBackTo()
+        {
+            string account, other = Site.Unique("wf"), title = Site.Unique("移交");
+            Site.NewUser(other, 1, false);
+            using (Site user = User(out account))
+            using (Site admin = new Site())
+            using (Site taker = new Site())
+            {
+                int[] ids = Start(user, title);
+                admin.Login("admin", "admin");
+                Assert.Contains("ListOUMember.aspx?oupath=1", admin.GetText("/BPMSite/FormSupport/SelUser.aspx?idx=0"));
+                Assert.Contains("ListOUMember.aspx?en=n&amp;rt=&amp;oupath=1", admin.GetText("/BPMSite/Common/SelMember.aspx?idx=0"));
+                Assert.Contains("<option value=\"" + other + "\">", admin.GetText("/BPMSite/Common/ListOUMember.aspx?oupath=1"));
+                Assert.Contains("行政办公", admin.GetText("/BPMSite/FormSupport/SelProcessOrStep.aspx"));
+                Assert.Equal("success:" + other, Call(admin, "funcname", "taskopt_transfer", "sid", ids[1].ToString(), "to", other));
+                taker.Login(other, "admin");
+                Assert.Contains(title, taker.GetText("/BPMSite/TaskList/Default.aspx"));
+                string steps = taker.GetText("/BPMSite/Common/RecedeBackSelStep.aspx?pid=" + ids[1]);
+                int first = Convert.ToInt32(Site.Query("select min(StepID) from BPM_TaskStep where TaskID=@T", "@T", ids[0].ToString()).Rows[0][0]);
+                Assert.Contains("<input id=\"" + first + "\" type=\"checkbox\"", steps);
+                Assert.Equal("success:申请:" + account, Call(taker, "funcname", "taskopt_recedeback", "fpid", ids[1].ToString(), "tpid", first.ToString()));
+                Assert.Contains(title, user.GetText("/BPMSite/TaskList/Default.aspx"));
+                Assert.DoesNotContain(title, taker.GetText("/BPMSite/TaskList/Default.aspx"));
+            }
+        }
+
+        [Fact]
         public void OnlyTheAccountAStepWaitsAtMayProcessItAndTheStepMovesOn()
         {
             string account, title = Site.Unique("规则");

@@ -53,6 +53,12 @@ function post(method) {
     alert('已提交，流水号' + doc.querySelector('SN').textContent); location.href = root + 'BPMSite/TaskList/Default.aspx';
 }
 function callFunc(body) { return send('BPMSite/XMLService/CallFunc.aspx', body, 'application/x-www-form-urlencoded'); }
+// 移交：人员选择框选定的人接手本步骤
+function SelMember_Return(idx, accounts, names) {
+    var r = callFunc('funcname=taskopt_transfer&sid=' + q.pid + '&to=' + encodeURIComponent(accounts[0]));
+    if (r.indexOf('success:') != 0) { alert(r); return; }
+    alert('已移交给' + names[0]); location.href = root + 'BPMSite/TaskList/Default.aspx';
+}
 function approve(reject) {
     var r = callFunc('funcname=taskopt_permcheck&tid=' + q.tid + '&pid=' + q.pid + '&perm=' + (reject ? 'Reject' : 'Approve'));
     if (r.indexOf('success:') == 0) r = callFunc(reject ? 'funcname=taskopt_reject&tid=' + q.tid : 'funcname=taskopt_approve&sid=' + q.pid);
@@ -72,7 +78,9 @@ function approve(reject) {
 </table>
 <div id="post" style="display:none"><input type="file" multiple="multiple" onchange="uploadFile(this)" />
 <button type="button" onclick="post('Submit')">提交</button> <button type="button" onclick="post('SaveAsDraft')">保存草稿</button></div>
-<div id="process" style="display:none"><button type="button" onclick="approve(false)">同意</button> <button type="button" onclick="approve(true)">拒绝</button></div>
+<div id="process" style="display:none"><button type="button" onclick="approve(false)">同意</button> <button type="button" onclick="approve(true)">拒绝</button>
+<button type="button" onclick="window.open(root + 'BPMSite/FormSupport/SelUser.aspx?idx=0', 'sel', 'width=600,height=450')">移交</button>
+<button type="button" onclick="location.href = root + 'BPMSite/Common/RecedeBackSelStep.aspx?pid=' + q.pid">退回</button></div>
 <div id="read" style="display:none"></div>
 <div id="state"></div>
 </body>
