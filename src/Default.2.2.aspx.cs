@@ -5,8 +5,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using BPM.Client.Data.Entity;
-using BPM.Client.Entity;
 
 public partial class Template_Default : System.Web.UI.Page 
 {

@@ -19,6 +19,13 @@ namespace BPM.Client
 
     public class BPMStepCollection : List<BPMProcStep> { }
 
+    public class ProcessNode
+    {
+        public string Name;
+    }
+
+    public class NodeCollection : List<ProcessNode> { }
+
     public class BPMProcess
     {
         public string Name;
@@ -221,6 +228,15 @@ namespace BPM.Client
         public static BPMStepCollection GetAllSteps(BPMConnection cn, int taskID)
         {
             return Steps(taskID, "");
+        }
+
+        /// <summary>The human nodes of the task's process, in order.</summary>
+        public static NodeCollection GetAllHumanNodesInProcessDefine(BPMConnection cn, int taskID)
+        {
+            NodeCollection nodes = new NodeCollection();
+            foreach (DataRow dr in Engine.Nodes(Engine.Task(taskID)["ProcessName"].ToString()).Rows)
+                nodes.Add(new ProcessNode { Name = dr["NodeName"].ToString() });
+            return nodes;
         }
 
         /// <summary>

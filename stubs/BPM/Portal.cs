@@ -27,7 +27,9 @@ namespace Resources
             SelMember_SelOneOnly = "只能选择一项", TaskTrace_Date = "时间", TaskTrace_HandleBy = "处理人", TaskTrace_Index = "序号", TaskTrace_Memo = "意见",
             TaskTrace_Owner = "所有人", TaskTrace_Process = "操作", TaskTrace_StepID = "步骤号", Trace_Caption = "任务{0}的状态", Trace_Initiator = "发起人：",
             Trace_SN = "流水号：", Trace_Status = "状态：", Trace_StepID = "步骤号", SendToSelStep_StepName = "步骤", SendToSelStep_Participant = "处理人",
-            RecedeBack_BackToForm = "返回表单", RecedeBack_Opt = "退回";
+            RecedeBack_BackToForm = "返回表单", RecedeBack_Opt = "退回", Jump_StepName = "步骤", Jump_StepParticipant = "处理人",
+            JumpCfm_Caption = "跳转", JumpCfm_Success_Caption = "跳转成功", JumpCfm_Success_Msg = "任务已跳转到所选步骤。", JumpCfm_Fail_Caption = "跳转失败",
+            JumpCfm_Fail_Msg1 = "任务没有跳转。", JumpCfm_Fail_Msg2 = "原因：";
     }
 }
 

@@ -195,6 +195,23 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void JumpingSendsTheTaskToTheChosenNodeOnlyForItsHandler()
+        {
+            string account, title = Site.Unique("跳转");
+            using (Site user = User(out account))
+            using (Site admin = new Site())
+            {
+                int[] ids = Start(user, title);
+                string jump = "/BPMSite/TaskList/JumpToSub.aspx?tid=" + ids[0] + "&fids=" + ids[1] + "&tsns=" + Uri.EscapeDataString("申请");
+                Assert.Contains("跳转失败", user.GetText(jump));
+                admin.Login("admin", "admin");
+                Assert.Contains("type=\"checkbox\" onclick=\"checkrow(this);\" checked", admin.GetText("/BPMSite/TaskList/Jump.aspx?tid=" + ids[0] + "&sid=" + ids[1]));
+                Assert.Contains("跳转成功", admin.GetText(jump));
+                Assert.Contains(title, user.GetText("/BPMSite/TaskList/Default.aspx"));
+            }
+        }
+
+        [Fact]
         public void OnlyTheAccountAStepWaitsAtMayProcessItAndTheStepMovesOn()
         {
             string account, title = Site.Unique("规则");

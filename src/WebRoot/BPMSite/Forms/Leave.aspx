@@ -80,7 +80,8 @@ function approve(reject) {
 <button type="button" onclick="post('Submit')">提交</button> <button type="button" onclick="post('SaveAsDraft')">保存草稿</button></div>
 <div id="process" style="display:none"><button type="button" onclick="approve(false)">同意</button> <button type="button" onclick="approve(true)">拒绝</button>
 <button type="button" onclick="window.open(root + 'BPMSite/FormSupport/SelUser.aspx?idx=0', 'sel', 'width=600,height=450')">移交</button>
-<button type="button" onclick="location.href = root + 'BPMSite/Common/RecedeBackSelStep.aspx?pid=' + q.pid">退回</button></div>
+<button type="button" onclick="location.href = root + 'BPMSite/Common/RecedeBackSelStep.aspx?pid=' + q.pid">退回</button>
+<button type="button" onclick="location.href = root + 'BPMSite/TaskList/Jump.aspx?tid=' + q.tid + '&sid=' + q.pid">跳转</button></div>
 <div id="read" style="display:none"></div>
 <div id="state"></div>
 </body>
