@@ -151,6 +151,27 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void AnOfficeDocumentIsNamedSavedOpenedAndDeleted()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string file = site.GetText("/FileUpload/AjaxGetDocInfo.aspx?act=create&title=" + Uri.EscapeDataString("请示"));
+                Assert.Matches("^" + DateTime.Now.ToString("yyyy/yyyyMM") + "/请示\\d+\\.doc$", file);
+                var body = new MultipartFormDataContent();
+                body.Add(new StringContent(file), "filename");
+                body.Add(new StringContent("请示"), "filetitle");
+                body.Add(new StringContent("1"), "savetype");
+                body.Add(new ByteArrayContent(Encoding.UTF8.GetBytes("正文")), "EDITFILE", "a.doc");
+                Assert.Contains("Files:" + file, site.Client.PostAsync(Site.Url + "/FileUpload/SaveDoc.aspx", body).Result.Content.ReadAsStringAsync().Result);
+                string link = Regex.Match(site.GetText("/FileUpload/GenDoc.aspx?title=x&file=" + Uri.EscapeDataString(file)), "<a id=\"doc\" href=\"\\.\\./([^\"]*)\"").Groups[1].Value;
+                Assert.Equal("正文", site.GetText("/" + link));
+                site.GetText("/FileUpload/AjaxGetDocInfo.aspx?act=del&file=" + Uri.EscapeDataString(file));
+                Assert.DoesNotContain("id=\"doc\"", site.GetText("/FileUpload/ViewDoc.aspx?title=x&file=" + Uri.EscapeDataString(file)));
+            }
+        }
+
+        [Fact]
         public void TaskStateAndFlowChartShowTheSteps()
         {
             string account, title = Site.Unique("状态");
