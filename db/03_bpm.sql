@@ -39,6 +39,8 @@ alter table "BPM_TaskStep" add column if not exists "Finished" smallint default 
 alter table "BPM_TaskStep" add column if not exists "Share" smallint default 0;
 alter table "BPM_TaskStep" add column if not exists "ReceiveAt" timestamp default now();
 alter table "BPM_TaskStep" add column if not exists "FinishAt" timestamp;
+-- 步骤的处理链接(邮件中一键同意 XMLService/ClickToProcess.aspx?ItemGuid=)
+alter table "BPM_TaskStep" add column if not exists "ItemGuid" varchar(36) default gen_random_uuid()::varchar;
 create index if not exists "BPM_TaskStep_TaskID" on "BPM_TaskStep" ("TaskID");
 
 create table if not exists "BPM_Draft" ("DraftID" varchar(36) primary key);

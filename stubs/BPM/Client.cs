@@ -333,6 +333,15 @@ namespace BPM.Client
             Engine.NewStep(taskID, task["StepName"].ToString(), Convert.ToString(Db.Scalar("select RecipientAccount from BPM_TaskStep where StepID=@S", "@S", Convert.ToInt32(task["StepID"]))));
         }
 
+        /// <summary>Approves, as the account it waits at, the waiting step whose link (ItemGuid) was clicked.</summary>
+        public static PostResult ClickToProcess(BPMConnection cn, Guid itemGuid)
+        {
+            DataTable dt = Db.Table("select StepID,RecipientAccount from BPM_TaskStep where ItemGuid=@G and Finished=0", "@G", itemGuid.ToString());
+            if (dt.Rows.Count == 0)
+                throw new BPMException(BPMExceptionType.FormDataInvalid, "该步骤已经处理或不存在");
+            return Engine.Approve(Convert.ToInt32(dt.Rows[0]["StepID"]), dt.Rows[0]["RecipientAccount"].ToString(), "");
+        }
+
         /// <summary>Opens the task to be picked up by others (shared); answers the accounts.</summary>
         public static string Public(BPMConnection cn, int taskID, string to)
         {

@@ -29,7 +29,10 @@ namespace Resources
             Trace_SN = "流水号：", Trace_Status = "状态：", Trace_StepID = "步骤号", SendToSelStep_StepName = "步骤", SendToSelStep_Participant = "处理人",
             RecedeBack_BackToForm = "返回表单", RecedeBack_Opt = "退回", Jump_StepName = "步骤", Jump_StepParticipant = "处理人",
             JumpCfm_Caption = "跳转", JumpCfm_Success_Caption = "跳转成功", JumpCfm_Success_Msg = "任务已跳转到所选步骤。", JumpCfm_Fail_Caption = "跳转失败",
-            JumpCfm_Fail_Msg1 = "任务没有跳转。", JumpCfm_Fail_Msg2 = "原因：";
+            JumpCfm_Fail_Msg1 = "任务没有跳转。", JumpCfm_Fail_Msg2 = "原因：", PostResult_HasSentToOtherUsers = "任务{0}已送给{1}处理。{2}",
+            PostResult_InWaitingOtherUsers = "任务{0}正等待{1}处理。{2}", PostResult_TaskInWaiting = "任务{0}正等待其他步骤。{1}",
+            PostResult_TaskFinishedApproved = "任务{0}已审批通过。{1}", PostResult_TaskFinishedRejected = "任务{0}已被拒绝。{1}",
+            PostResult_RecedeRestarted = "任务{0}已退回给{1}。{2}";
     }
 }
 

@@ -101,6 +101,22 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheStepsMailedLinkApprovesItOnce()
+        {
+            string account, title = Site.Unique("链接");
+            using (Site user = User(out account))
+            using (Site anonymous = new Site())
+            {
+                int[] ids = Start(user, title);
+                string item = Site.Query("select ItemGuid from BPM_TaskStep where StepID=@S", "@S", ids[1].ToString()).Rows[0][0].ToString();
+                Assert.StartsWith("任务" + Site.Query("select SerialNum from BPM_Task where TaskID=@T", "@T", ids[0].ToString()).Rows[0][0] + "已审批通过",
+                    anonymous.GetText("/BPMSite/XMLService/ClickToProcess.aspx?ItemGuid=" + item));
+                Assert.StartsWith("该步骤已经处理或不存在", anonymous.GetText("/BPMSite/XMLService/ClickToProcess.aspx?ItemGuid=" + item));
+                Assert.Equal("admin", Site.Query("select HandlerAccount from BPM_TaskStep where StepID=@S", "@S", ids[1].ToString()).Rows[0][0]);
+            }
+        }
+
+        [Fact]
         public void RejectingEndsTheRequest()
         {
             string account, title = Site.Unique("事假");
