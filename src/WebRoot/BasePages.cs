@@ -6,7 +6,7 @@ namespace COSystemLib.Base
     /// <summary>
     /// 页面基类：与 WebRoot.BasePage 相同(会话超时、pageData、getSession、IPATH)，供以此名引用的页面继承
     /// </summary>
-    public class BasePage : WebRoot.BasePage
+    public partial class BasePage : WebRoot.BasePage
     {
     }
 

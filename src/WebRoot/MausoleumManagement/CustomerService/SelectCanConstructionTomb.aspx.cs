@@ -8,7 +8,7 @@ namespace webroot.MausoleumManagement.CustomerService
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
-    using WebRoot;
+    using Microsoft.JScript;
     using LmglClass.CustomerService;
     using LmglClass.Sales;
     using LmglClass.House;

@@ -11,9 +11,8 @@ namespace webroot.MausoleumManagement.CustomerService
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
-    using WebRoot;
+    using Microsoft.JScript;
     using WebRoot.BPMSite.WorkFlow;
-    using WebRoot.BPMSite.WorkFlow.ConfirmManage;
     using LmglClass.CustomerService;
     public class TombManageList : BasePage
     {

@@ -14,7 +14,7 @@ namespace webroot.MausoleumManagement.EngineeringManagement
     using DevExpress.XtraPrinting;
     using AjaxPro;
     using LmglClass.CustomerService;
-    using WebRoot;
+    using Microsoft.JScript;
     using WebRoot.BPMSite.WorkFlow;
     
    

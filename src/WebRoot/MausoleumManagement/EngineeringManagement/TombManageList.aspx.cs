@@ -13,7 +13,6 @@ namespace webroot.MausoleumManagement.EngineeringManagement
     using AjaxPro;
     using COSystemLib.Base;
     using LmglClass.CustomerService;
-    using WebRoot;
 
     public partial class TombManageList : BasePage
     {

@@ -11,7 +11,6 @@ using System.Web.UI.WebControls.WebParts;
 using AjaxPro;
 using COSystemLib.Base;
 using LmglClass.CustomerService;
-using WebRoot;
 
 namespace webroot.MausoleumManagement.EngineeringManagement
 {
