@@ -39,9 +39,6 @@ select v.* from (values
 ) v("HouseID", "RoomStatus", "GraveNum", "TombPrice", "RoomPatternID", "IsArt")
 where not exists (select 1 from "CRM_RoomInfo" r where r."HouseID" = v."HouseID");
 
-insert into "CRM_OperatorHouse" ("OperatorCode", "HouseID", "AncestorID")
-select '1', 5500, '|0|' where not exists (select 1 from "CRM_OperatorHouse" where "OperatorCode" = '1' and "HouseID" = 5500);
-
 insert into "Lmgl_Tenement_CustomerInfo" ("ID", "CustomerID", "CustomerName", "CustomerType", "IsCanceled", "MobilePhone")
 select v.* from (values (5500, 'KH5500', '钱建墓', '11000', 0, '13955000000'), (5501, 'KH5501', '钱先人', '00100', 0, null))
     v("ID", "CustomerID", "CustomerName", "CustomerType", "IsCanceled", "MobilePhone")
