@@ -290,10 +290,10 @@ Select NegotiationID,ID,4,1,MaintenanceFee,MaintenanceFee,ContractDate,dateadd(y
                 return "-1|" + msg;
             DataTable dt = BusinessBase.GetTable(@"Insert Into Lmgl_Charge_TombBuy(NegotiationID,CustomerID,HouseID,RoomPatternID,ContractUserID,DepartmentID,DiscountApproveUserID,
 Emptor,EmptorPhone,EmptorAddress,ContractID,CouponsNo,Remark,ContractDate,ShouldChargeDate,TombPrice,DiscountRate,EarnestSum,MaintenanceFee,MaintenanceYears,CouponsSum,
-ActualChargeSum,SaleMode,IsArt,OpUserID,OpDate,IsObligate,ObligateStartDate,ObligateEndDate,IsEarnestPaid,IsSubmitCheck,PaidStatus,IsPaid,IsCanceled)
+ActualChargeSum,SaleMode,IsArt,OpUserID,OpDate,IsObligate,ObligateStartDate,ObligateEndDate,IsEarnestPaid,IsSubmitCheck,PaidStatus,IsPaid,IsCanceled,PrecinctID)
 Values(@NegotiationID,@CustomerID,@HouseID,@RoomPatternID,@ContractUserID,@DepartmentID,@DiscountApproveUserID,@Emptor,@EmptorPhone,@EmptorAddress,@ContractID,
 @CouponsNo,@Remark,@ContractDate,@ShouldChargeDate,@TombPrice,@DiscountRate,@EarnestSum,@MaintenanceFee,@MaintenanceYears,@CouponsSum,@ActualChargeSum,@SaleMode,@IsArt,
-@OpUserID,getdate(),@IsObligate,@ObligateStartDate,@ObligateEndDate,case when @EarnestSum>0 then 1 else 0 end,0,1,0,0)
+@OpUserID,getdate(),@IsObligate,@ObligateStartDate,@ObligateEndDate,case when @EarnestSum>0 then 1 else 0 end,0,1,0,0,(Select PrecinctID From Crm_HouseInfo Where ID=@HouseID))
 Select SCOPE_IDENTITY() As ID", Params(ht, 0));
             long id = PublicFuction.CNullToInt64(dt.Rows[0][0]);
             SaveDetail(ht, id);
@@ -303,7 +303,8 @@ Select SCOPE_IDENTITY() As ID", Params(ht, 0));
         private const string Update = @"Update Lmgl_Charge_TombBuy Set NegotiationID=@NegotiationID,CustomerID=@CustomerID,HouseID=@HouseID,RoomPatternID=@RoomPatternID,
 ContractUserID=@ContractUserID,DepartmentID=@DepartmentID,DiscountApproveUserID=@DiscountApproveUserID,Emptor=@Emptor,EmptorPhone=@EmptorPhone,EmptorAddress=@EmptorAddress,
 ContractID=@ContractID,CouponsNo=@CouponsNo,Remark=@Remark,ContractDate=@ContractDate,ShouldChargeDate=@ShouldChargeDate,TombPrice=@TombPrice,DiscountRate=@DiscountRate,
-EarnestSum=@EarnestSum,IsEarnestPaid=case when EarnestSum=@EarnestSum then IsEarnestPaid when @EarnestSum>0 then 1 else 0 end,ObligateEndDate=case when IsObligate=1 then @ObligateEndDate else ObligateEndDate end,MaintenanceFee=@MaintenanceFee,MaintenanceYears=@MaintenanceYears,CouponsSum=@CouponsSum,ActualChargeSum=@ActualChargeSum,SaleMode=@SaleMode,IsArt=@IsArt
+EarnestSum=@EarnestSum,IsEarnestPaid=case when EarnestSum=@EarnestSum then IsEarnestPaid when @EarnestSum>0 then 1 else 0 end,ObligateEndDate=case when IsObligate=1 then @ObligateEndDate else ObligateEndDate end,MaintenanceFee=@MaintenanceFee,MaintenanceYears=@MaintenanceYears,CouponsSum=@CouponsSum,ActualChargeSum=@ActualChargeSum,SaleMode=@SaleMode,IsArt=@IsArt,
+PrecinctID=(Select PrecinctID From Crm_HouseInfo Where ID=@HouseID)
 Where ID=@ID";
 
         /// <summary>

@@ -5,13 +5,12 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Text;
-using PW.Data;
 using AjaxPro;
 using COSystemLib.Base;
 
 namespace WebRoot.DashBorad
 {
-	public class AccuseChart : COSystemLib.BasePage
+	public class AccuseChart : COSystemLib.Base.BasePage
 	{
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected System.Web.UI.HtmlControls.HtmlInputText BeginDate;
