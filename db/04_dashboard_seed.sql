@@ -18,8 +18,6 @@ insert into "CRM_RoomInfo" ("HouseID", "RoomStatus", "GraveNum", "IsArt", "TombP
 select v.* from (values (4502, '2000000000', '2', 0, 30000, 4500), (4503, '2000000000', '2', 0, 40000, 4500), (4504, '2000000000', '2', 1, 80000, 0))
     v("HouseID", "RoomStatus", "GraveNum", "IsArt", "TombPrice", "RoomPatternID")
 where not exists (select 1 from "CRM_RoomInfo" r where r."HouseID" = v."HouseID");
-insert into "CRM_OperatorHouse" ("OperatorCode", "HouseID", "AncestorID")
-select '1', 4500, '|0|' where not exists (select 1 from "CRM_OperatorHouse" where "OperatorCode" = '1' and "HouseID" = 4500);
 insert into "CRM_RoomPattern" ("ID", "PatternID", "RoomPatternName", "BelongHouseName", "GraveNum", "HouseID", "PrecinctID")
 select 4500, 'MX4500', '卧碑', '统计园-甲苑', '2', 4501, 4500 where not exists (select 1 from "CRM_RoomPattern" where "ID" = 4500);
 select setval(pg_get_serial_sequence('"CRM_RoomPattern"', 'ID'), (select max("ID") from "CRM_RoomPattern"));

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace WebRoot.Tests
 {
-    /// <summary>The pattern sales report on the seeded sales of 统计园 4500 -> 甲苑 4501 (signed twelve days ago: pattern 卧碑 30000 paid
+    /// <summary>The pattern sales report on the seeded sales of 统计园 4500 (not among the administrator's operator houses) -> 甲苑 4501 (signed twelve days ago: pattern 卧碑 30000 paid
     /// and 40000 with 5000 earnest, the art grave B01 of block 4500 80000 with 20000 earnest), and the complaint and consultation
     /// dashboards on the seeded complaints (three of the last three days, one forty days ago) and consultations.</summary>
     public class DashboardTests
@@ -45,7 +45,7 @@ namespace WebRoot.Tests
                 Assert.Contains("甲苑", form);
                 const string row = "<td>统计园</td><td></td><td>4500</td><td>统计园-甲苑</td><td>卧碑</td><td>规格墓</td><td>70000.00</td><td>2</td><td>35000.00</td><td>35000.00</td>";
                 Assert.Contains(row, Report(site, "4500", 12, 12, "全部苑", "0"));
-                Assert.Contains(row, Report(site, "0", 20, 0, "甲苑", "0"));
+                Assert.Contains(row, Report(site, "4500", 20, 0, "甲苑", "0"));
                 Assert.Contains("<th>BeginDate</th><td>" + Day(12) + "</td>", Report(site, "4500", 12, 12, "全部苑", "0"));
                 Assert.Contains("<td>4501</td><td>统计园-甲苑</td><td>艺术墓</td><td></td><td>1</td><td>80000.00</td><td>20000.00</td><td>60000.00</td>",
                     Report(site, "0", 12, 12, "甲苑", "1"));
@@ -62,6 +62,7 @@ namespace WebRoot.Tests
                 Assert.Contains(NoData, Report(site, "4500", 20, 13, "全部苑", "0"));
                 Assert.Contains(NoData, Report(site, "6800", 12, 12, "全部苑", "0"));
                 Assert.Contains(NoData, Report(site, "4500", 12, 12, "乙苑", "0"));
+                Assert.DoesNotContain("统计园-甲苑", Report(site, "0", 12, 12, "全部苑", "0"));
                 Assert.DoesNotContain("统计园-甲苑", Report(site, "0", 12, 12, "报苑", "1"));
             }
         }
