@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using WebRoot;
-using ReportManager;
 using COSystemLib.Base;
 using WebRoot.MemberCS;
 

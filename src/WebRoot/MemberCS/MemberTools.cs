@@ -8,7 +8,7 @@ namespace WebRoot.MemberCS
     /// <summary>
     /// 会员中心的操作员权限：超级操作员(同 PublicFrame 的)不受会所、房产授权限制
     /// </summary>
-    public class MemberTools
+    public partial class MemberTools
     {
         private HttpSessionState Session;
 

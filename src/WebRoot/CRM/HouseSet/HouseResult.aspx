@@ -35,6 +35,7 @@ function ExecuteError(msg) { alert(msg); }
 <a id="LinkMoon" runat="server" disabled="disabled" href="#" onclick="return add(this,15)">新建卫星收视物业地址</a><br />
 <a id="LinkSelf" runat="server" disabled="disabled" href="#" onclick="return go(this,'NewObject.aspx?HouseID='+houseID)">修改</a><br />
 <a id="ViewSelf" runat="server" disabled="disabled" href="#" onclick="return go(this,'NewObject.aspx?IsOnlyView=1&HouseID='+houseID)">查看</a><br />
+<% if (ResKind == "1") { %><a href="#" onclick="return go(this,sys+'HouseSetInfo.aspx?PrecinctID='+houseID)">小区档案</a><br /><% } %>
 <a id="LinkCopy" runat="server" disabled="disabled" href="#" onclick="return go(this,'CopyObject.aspx?HouseID='+houseID)">复制</a><br />
 <a id="LinkDel" runat="server" disabled="disabled" href="#" onclick="return del(this)">删除</a><br />
 <a id="LinkBatchRoom" runat="server" disabled="disabled" href="#" onclick="return go(this,'BatchRoom.aspx?ParentID='+houseID)">批量生成房间</a><br />
