@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="false" ContentType="text/xml" Inherits="WebRoot.CrmManagement.MemberManagement.SystemSet.QueryChildren" %>
