@@ -80,10 +80,10 @@ namespace WebRoot.Tests
         [Fact]
         public void OnlyTheSuperOperatorMaintainsSalons()
         {
-            string account = Site.Unique("u");
-            Site.NewUser(account, 1, true);
             using (Site site = new Site())
             {
+                string account = Site.Unique("u");
+                Site.NewUser(account, 1, true);
                 site.Login(account, "admin");
                 string page = site.GetText(Salon + "MemberSalonSet.aspx");
                 Assert.Contains("self.location = \"../NoPopedom.htm\"", page);
