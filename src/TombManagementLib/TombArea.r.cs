@@ -1,30 +1,14 @@
-using System.Data;
-using COSystemLib;
 using COSystemLib.Base;
 
 namespace TombManagementLib
 {
-    public partial class TombArea
+    /// <summary>
+    /// 按表读取结点(findById 后 Datatable)：表 Crm_HouseInfo，主键 ID
+    /// </summary>
+    public partial class TombArea : BusinessBase
     {
-        private DataTable datatable = new DataTable();
-
-        /// <summary>
-        /// findById 查得的结点(0 或 1 行)
-        /// </summary>
-        public DataTable Datatable
+        public TombArea() : base("Crm_HouseInfo", "ID", "ID")
         {
-            get { return datatable; }
-        }
-
-        /// <summary>
-        /// 按编号查结点(Crm_HouseInfo)，结果在 Datatable
-        /// </summary>
-        public ReturnCode findById(string id)
-        {
-            ParameterList p = new ParameterList();
-            p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CStrToInt64(id));
-            datatable = new DataTable();
-            return DataSource.Query("Select * From Crm_HouseInfo Where ID=@ID", p, datatable);
         }
     }
 }
