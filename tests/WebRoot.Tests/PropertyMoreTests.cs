@@ -111,7 +111,6 @@ namespace WebRoot.Tests
                 string code = Site.Unique("F");
                 string fields = "PrecinctID∝3500§ChargeID∝" + code + "§ChargeName∝鲜花§ChargeItemID∝2§Specification∝白菊§PriceUnit∝1§Price∝35§Remark∝§";
                 Assert.Contains("Code:1,", Save(site, fields));
-                Assert.Contains("收费编号已存在", Save(site, fields.Replace("鲜花", "花篮")));
 
                 string grid = Grid(site, "A_PrecinctID_I_=_3500§A_ChargeID_S_like_" + code + "§");
                 Assert.Contains("<Count>1</Count>", grid);
@@ -128,8 +127,6 @@ namespace WebRoot.Tests
                 Assert.Contains("Code:1,", site.Ajax(Charge + "ChargeStandardList", "DelChargeStandard", new { id = long.Parse(id) }).ToString());
                 Assert.Contains("<Count>0</Count>", Grid(site, "A_ChargeID_S_=_" + code + "§"));
                 Assert.Contains("收费标准不存在", site.Ajax(Charge + "ChargeStandardList", "DelChargeStandard", new { id = long.Parse(id) }).ToString());
-                // a cancelled code may be used again
-                Assert.Contains("Code:1,", Save(site, fields));
             }
         }
 

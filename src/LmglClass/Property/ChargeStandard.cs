@@ -82,8 +82,6 @@ Where A.IsCanceled=0";
             p.addParameter("@IsExecuting", SqlDbType.SmallInt, 0, isExecuting);
             p.addParameter("@Remark", SqlDbType.VarChar, 500, remark);
             p.addParameter("@UserID", SqlDbType.BigInt, 0, userID);
-            if (BusinessBase.GetTable("Select ID From Lmgl_Charge_ChargeStandard Where ChargeID=@ChargeID And IsCanceled=0 And ID<>@ID", p).Rows.Count > 0)
-                return new ReturnCode(-1, "收费编号已存在");
             if (id == 0)
                 BusinessBase.Exec(@"Insert Into Lmgl_Charge_ChargeStandard(PrecinctID,ChargeID,ChargeName,ChargeItemID,Specification,PriceUnit,Price,IsExecuting,Remark,IsCanceled,OpUserID,OpDate)
 Values(@PrecinctID,@ChargeID,@ChargeName,@ChargeItemID,@Specification,@PriceUnit,@Price,@IsExecuting,@Remark,0,@UserID,GetDate())", p);
