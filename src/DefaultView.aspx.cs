@@ -17,7 +17,6 @@ using BPM.Client;
 
 using BPM.Client.Data.Common;
 
-using BPM.Client.Data.SqlClient;
 
 using BPM.WebControls;
 

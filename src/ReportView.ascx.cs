@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using Resources;
 
 using BPM;
-using BPM.Web;
 using BPM.WebControls;
 using BPM.Client;
 

@@ -1,0 +1,4 @@
+public partial class Reports_Default
+{
+    protected global::Controls_PageHeader PageHeader;
+}
