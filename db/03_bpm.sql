@@ -82,3 +82,6 @@ create or replace function "System_RunTime_ForBPM"() returns void language sql a
       and not exists (select 1 from "BPM_TaskStep" s join "System_Users" u on u."Account" = s."RecipientAccount"
                       where s."TaskID" = m."WorkID" and s."Finished" = 0 and u."UserID" = m."ToUserID");
 $$;
+
+-- 用户的管理范围：工作流单点登录(Forms/Read.aspx)按此名读取，值即用户表的 ManageDepartmentsID
+create or replace view "System_UserPermission" as select "UserID", "ManageDepartmentsID" from "System_Users";

@@ -205,6 +205,12 @@ public class Controls_Login : UserControl
             if (_txtPassword.Text.Length > 0 && BPMConnection.Authenticate(null, _txtAccount.Text.Trim(), _txtPassword.Text, out account))
             {
                 FormsAuthentication.SetAuthCookie(account, false);
+                // the application's session, as its pages under the portal (WebRoot.BasePage) need it
+                DataTable user = Db.Table("select a.UserID,a.UserName,b.ManageDepartmentsID from System_Users a left join System_UserPermission b on a.UserID=b.UserID where a.Account=@A", "@A", account);
+                Session["UserID"] = user.Rows[0]["UserID"].ToString();
+                Session["EmailUserID"] = account;
+                Session["UserName"] = user.Rows[0]["UserName"].ToString();
+                Session["ManageDepartmentsID"] = user.Rows[0]["ManageDepartmentsID"].ToString();
                 HttpCookie cookie = new HttpCookie("bpmFromLogout", "");
                 cookie.Expires = new DateTime(1999, 10, 12);
                 Response.Cookies.Add(cookie);

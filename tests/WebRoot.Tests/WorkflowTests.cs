@@ -72,7 +72,10 @@ namespace WebRoot.Tests
                 site.Submit("/BPMSite/Home/Login.aspx", page,
                     new Dictionary<string, string> { { "Login1$_txtAccount", "admin" }, { "Login1$_txtPassword", "admin" }, { "Login1$_btnLogin", "登录" } });
                 Assert.Contains("全部任务", site.GetText("/BPMSite/TaskList/Default.aspx"));
+                Assert.EndsWith("/BPMSite/Home/Login.aspx", site.Get("/BPMSite/Common/Logout.aspx").Headers.Location.ToString());
             }
+            using (Site site = new Site())
+                Assert.Contains("不合法的登录账号", site.GetText("/BPMSite/Forms/Read.aspx?tid=1&session=0123456789ABCDEF"));
         }
 
         [Fact]
