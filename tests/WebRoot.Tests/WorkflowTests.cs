@@ -136,6 +136,20 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void TheFormsDataServiceReadsTheApplicationsTablesAndRefusesOtherSources()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string data = Send(site, "/BPMSite/DataProvider.aspx", "<Param><Method>GetSettingData</Method><DataSource>Default</DataSource><TableName>System_Department</TableName>"
+                    + "<OrderBy>DepartmentID</OrderBy><Filters><Filter name=\"DepartmentID\">1</Filter></Filters></Param>");
+                Assert.Matches("(?s)<System_Department IsRepeatableTable=\"true\">.*<DepartmentID>1</DepartmentID>", data);
+                Assert.Contains("<Result Type=\"exception\">", Send(site, "/BPMSite/DataProvider.aspx",
+                    "<Param><Method>GetSettingData</Method><DataSource>OA</DataSource><TableName>System_Department</TableName><OrderBy></OrderBy></Param>"));
+            }
+        }
+
+        [Fact]
         public void ADraftIsSavedReopenedAndGoneOnceSubmitted()
         {
             string account, title = Site.Unique("草稿");
