@@ -65,10 +65,10 @@ alter table "BPM_TaskRule" add column if not exists "Account" varchar(50);
 -- 提醒所属的工作流任务(删除任务时一并删除其提醒)
 alter table "System_TimeMessage" add column if not exists "WorkID" int;
 
--- 每日工作流任务：给每个等待处理的步骤的处理人补上待办提醒(每个任务一条)，已不在等他处理的任务的提醒标为完成
+-- 每日工作流任务：给每个等待处理的步骤的处理人补上待办提醒(每个任务一条，类型为菜单"我的待办"10105001)，已不在等他处理的任务的提醒标为完成
 create or replace function "System_RunTime_ForBPM"() returns void language sql as $$
     insert into "System_TimeMessage" ("SendUserName", "ToUserID", "TypeID", "Title", "Content", "Location", "WakeDateTime", "BusinessDateTime", "WorkID")
-    select distinct on (u."UserID", t."TaskID") '工作流', u."UserID", 5000, t."ProcessName",
+    select distinct on (u."UserID", t."TaskID") '工作流', u."UserID", 10105001, t."ProcessName",
            coalesce(t."SerialNum", '') || ' ' || coalesce(t."Description", '') || ' 待您处理(' || s."NodeName" || ')',
            'BPMSite/Forms/Process.aspx?tid=' || t."TaskID" || '&pid=' || s."StepID", now(), s."ReceiveAt", t."TaskID"
     from "BPM_TaskStep" s

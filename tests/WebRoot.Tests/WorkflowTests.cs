@@ -297,12 +297,14 @@ namespace WebRoot.Tests
         }
 
         [Fact]
-        public void TheDailyRunRemindsTheApproverOfWaitingTasks()
+        public void ThePostAndTheDailyRunRemindTheApproverOfWaitingTasks()
         {
             string account, title = Site.Unique("提醒");
             using (Site user = User(out account))
             {
                 int[] ids = Start(user, title);
+                // the post reminded the approver already; the daily run makes up a missing reminder
+                Assert.Equal(1, Site.Query("select * from System_TimeMessage where WorkID=@T and TypeID=10105001", "@T", ids[0].ToString()).Rows.Count);
                 Site.Query("delete from System_TimeMessage where WorkID=@T", "@T", ids[0].ToString());
                 Site.Query("exec System_RunTime_ForBPM");
                 var wake = Site.Query("select u.Account,m.Location from System_TimeMessage m join System_Users u on u.UserID=m.ToUserID where m.WorkID=@T and m.IsFinish=0", "@T", ids[0].ToString());

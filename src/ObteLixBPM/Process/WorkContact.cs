@@ -27,13 +27,13 @@ namespace ObteLixBPM.Process
             DataSource.Execute(@"Update System_TimeMessage Set IsFinish=1 Where WorkID=@TaskID And IsFinish=0
  And Not Exists (Select 1 From BPM_TaskStep s, System_Users u Where s.TaskID=@TaskID And s.Finished=0 And u.Account=s.RecipientAccount And u.UserID=System_TimeMessage.ToUserID)
 Insert Into System_TimeMessage(SendUserName,ToUserID,TypeID,Title,Content,Location,WakeDateTime,BusinessDateTime,WorkID)
-Select '工作流',u.UserID,5000,t.ProcessName,IsNull(t.SerialNum,'')+' '+IsNull(t.Description,'')+' 待您处理('+s.NodeName+')',
+Select '工作流',u.UserID,10105001,t.ProcessName,IsNull(t.SerialNum,'')+' '+IsNull(t.Description,'')+' 待您处理('+s.NodeName+')',
  'BPMSite/Forms/Process.aspx?tid='+Convert(varchar(10),t.TaskID)+'&pid='+Convert(varchar(10),s.StepID),GetDate(),s.ReceiveAt,t.TaskID
 From BPM_TaskStep s Join BPM_Task t On t.TaskID=s.TaskID Join System_Users u On u.Account=s.RecipientAccount
 Where s.TaskID=@TaskID And s.Finished=0 And Not Exists (Select 1 From System_TimeMessage m Where m.WorkID=@TaskID And m.ToUserID=u.UserID And m.IsFinish=0)", p);
             if (isFinished == "1")
                 DataSource.Execute(@"Insert Into System_TimeMessage(SendUserName,ToUserID,TypeID,Title,Content,Location,WakeDateTime,BusinessDateTime,WorkID)
-Select '工作流',u.UserID,5000,t.ProcessName,IsNull(t.SerialNum,'')+' '+IsNull(t.Description,'')+' 已审批通过',
+Select '工作流',u.UserID,10105001,t.ProcessName,IsNull(t.SerialNum,'')+' '+IsNull(t.Description,'')+' 已审批通过',
  'BPMSite/Forms/Read.aspx?tid='+Convert(varchar(10),t.TaskID),GetDate(),t.FinishAt,t.TaskID
 From BPM_Task t Join System_Users u On u.Account=t.OwnerAccount Where t.TaskID=@TaskID", p);
         }
