@@ -94,6 +94,8 @@ namespace WebRoot.Tests
                 Site.Query("update BPM_Task set CreateDate='2000-01-01' where TaskID=@T", "@T", ids[0].ToString());
                 Assert.Contains(title, admin.GetText("/OfficeManagement/Main/BPMTask.aspx"));
                 Assert.Contains("id=\"Title\"", admin.GetText("/OfficeManagement/Forms/Process.aspx?tid=" + ids[0] + "&pid=" + ids[1]));
+                Assert.Contains("/Forms/Process.aspx?tid=", admin.Get("/BPMSite/WorkFlow/GotoNextTask.aspx").Headers.Location.ToString());
+                Assert.Contains("所有待办流程都已处理", user.GetText("/BPMSite/WorkFlow/GotoNextTask.aspx"));
                 Assert.Contains("<Title>" + title + "</Title>", Send(admin, "/BPMSite/DataProvider.aspx", "<Param><Method>GetFormProcessData</Method><PID>" + ids[1] + "</PID></Param>"));
                 Assert.StartsWith("success:", Call(admin, "funcname", "taskopt_permcheck", "tid", ids[0].ToString(), "pid", ids[1].ToString(), "perm", "Approve"));
                 Assert.Equal("success:", Call(admin, "funcname", "taskopt_approve", "sid", ids[1].ToString()));
