@@ -43,13 +43,14 @@ namespace BPM.Client
         }
 
         /// <summary>
-        /// The account is known when the application has an active user with it; a password given must be the user's
+        /// The account is known when the application has an active user with it (employees without an account are no
+        /// accounts); a password given must be the user's
         /// (an empty one is the application's own sign-in, which has checked it).
         /// </summary>
         public static bool Authenticate(string serverName, string account, string password, out string accountID)
         {
             DataTable dt = FindAccount(account);
-            if (dt.Rows.Count == 0)
+            if (dt.Rows.Count == 0 || string.IsNullOrEmpty(account))
                 throw new BPMException(BPMExceptionType.UserNotExist, "用户" + account + "不存在");
             accountID = null;
             if (!string.IsNullOrEmpty(password) && COSystemLib.Util.Encode(password) != dt.Rows[0]["Password"].ToString())
