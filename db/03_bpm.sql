@@ -65,10 +65,10 @@ alter table "BPM_TaskRule" add column if not exists "Account" varchar(50);
 -- 提醒所属的工作流任务(删除任务时一并删除其提醒)
 alter table "System_TimeMessage" add column if not exists "WorkID" int;
 
--- 每日工作流任务：给每个等待处理的步骤的处理人补上待办提醒(每个任务一条)，已不在等他处理的任务的提醒标为完成
+-- 每日工作流任务：给每个等待处理的步骤的处理人补上待办提醒(每个任务一条，类型为菜单"我的待办"10105001)，已不在等他处理的任务的提醒标为完成
 create or replace function "System_RunTime_ForBPM"() returns void language sql as $$
     insert into "System_TimeMessage" ("SendUserName", "ToUserID", "TypeID", "Title", "Content", "Location", "WakeDateTime", "BusinessDateTime", "WorkID")
-    select distinct on (u."UserID", t."TaskID") '工作流', u."UserID", 5000, t."ProcessName",
+    select distinct on (u."UserID", t."TaskID") '工作流', u."UserID", 10105001, t."ProcessName",
            coalesce(t."SerialNum", '') || ' ' || coalesce(t."Description", '') || ' 待您处理(' || s."NodeName" || ')',
            'BPMSite/Forms/Process.aspx?tid=' || t."TaskID" || '&pid=' || s."StepID", now(), s."ReceiveAt", t."TaskID"
     from "BPM_TaskStep" s
@@ -82,3 +82,6 @@ create or replace function "System_RunTime_ForBPM"() returns void language sql a
       and not exists (select 1 from "BPM_TaskStep" s join "System_Users" u on u."Account" = s."RecipientAccount"
                       where s."TaskID" = m."WorkID" and s."Finished" = 0 and u."UserID" = m."ToUserID");
 $$;
+
+-- 用户的管理范围：工作流单点登录(Forms/Read.aspx)按此名读取，值即用户表的 ManageDepartmentsID
+create or replace view "System_UserPermission" as select "UserID", "ManageDepartmentsID" from "System_Users";

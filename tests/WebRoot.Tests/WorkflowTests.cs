@@ -72,7 +72,10 @@ namespace WebRoot.Tests
                 site.Submit("/BPMSite/Home/Login.aspx", page,
                     new Dictionary<string, string> { { "Login1$_txtAccount", "admin" }, { "Login1$_txtPassword", "admin" }, { "Login1$_btnLogin", "登录" } });
                 Assert.Contains("全部任务", site.GetText("/BPMSite/TaskList/Default.aspx"));
+                Assert.EndsWith("/BPMSite/Home/Login.aspx", site.Get("/BPMSite/Common/Logout.aspx").Headers.Location.ToString());
             }
+            using (Site site = new Site())
+                Assert.Contains("不合法的登录账号", site.GetText("/BPMSite/Forms/Read.aspx?tid=1&session=0123456789ABCDEF"));
         }
 
         [Fact]
@@ -91,6 +94,8 @@ namespace WebRoot.Tests
                 Site.Query("update BPM_Task set CreateDate='2000-01-01' where TaskID=@T", "@T", ids[0].ToString());
                 Assert.Contains(title, admin.GetText("/OfficeManagement/Main/BPMTask.aspx"));
                 Assert.Contains("id=\"Title\"", admin.GetText("/OfficeManagement/Forms/Process.aspx?tid=" + ids[0] + "&pid=" + ids[1]));
+                Assert.Contains("/Forms/Process.aspx?tid=", admin.Get("/BPMSite/WorkFlow/GotoNextTask.aspx").Headers.Location.ToString());
+                Assert.Contains("所有待办流程都已处理", user.GetText("/BPMSite/WorkFlow/GotoNextTask.aspx"));
                 Assert.Contains("<Title>" + title + "</Title>", Send(admin, "/BPMSite/DataProvider.aspx", "<Param><Method>GetFormProcessData</Method><PID>" + ids[1] + "</PID></Param>"));
                 Assert.StartsWith("success:", Call(admin, "funcname", "taskopt_permcheck", "tid", ids[0].ToString(), "pid", ids[1].ToString(), "perm", "Approve"));
                 Assert.Equal("success:", Call(admin, "funcname", "taskopt_approve", "sid", ids[1].ToString()));
@@ -129,6 +134,20 @@ namespace WebRoot.Tests
                 Assert.Equal("Rejected", Site.Query("select State from BPM_Task where TaskID=@T", "@T", ids[0].ToString()).Rows[0][0]);
                 Assert.Matches("(?s)" + title + ".*?已拒绝", user.GetText("/BPMSite/History/All.aspx?sm=s&kw=" + Uri.EscapeDataString(title)));
                 Assert.DoesNotContain(title, admin.GetText("/OfficeManagement/WorkFlow/TaskList.aspx"));
+            }
+        }
+
+        [Fact]
+        public void TheFormsDataServiceReadsTheApplicationsTablesAndRefusesOtherSources()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                string data = Send(site, "/BPMSite/DataProvider.aspx", "<Param><Method>GetSettingData</Method><DataSource>Default</DataSource><TableName>System_Department</TableName>"
+                    + "<OrderBy>DepartmentID</OrderBy><Filters><Filter name=\"DepartmentID\">1</Filter></Filters></Param>");
+                Assert.Matches("(?s)<System_Department IsRepeatableTable=\"true\">.*<DepartmentID>1</DepartmentID>", data);
+                Assert.Contains("<Result Type=\"exception\">", Send(site, "/BPMSite/DataProvider.aspx",
+                    "<Param><Method>GetSettingData</Method><DataSource>OA</DataSource><TableName>System_Department</TableName><OrderBy></OrderBy></Param>"));
             }
         }
 
@@ -280,12 +299,14 @@ namespace WebRoot.Tests
         }
 
         [Fact]
-        public void TheDailyRunRemindsTheApproverOfWaitingTasks()
+        public void ThePostAndTheDailyRunRemindTheApproverOfWaitingTasks()
         {
             string account, title = Site.Unique("提醒");
             using (Site user = User(out account))
             {
                 int[] ids = Start(user, title);
+                // the post reminded the approver already; the daily run makes up a missing reminder
+                Assert.Equal(1, Site.Query("select * from System_TimeMessage where WorkID=@T and TypeID=10105001", "@T", ids[0].ToString()).Rows.Count);
                 Site.Query("delete from System_TimeMessage where WorkID=@T", "@T", ids[0].ToString());
                 Site.Query("exec System_RunTime_ForBPM");
                 var wake = Site.Query("select u.Account,m.Location from System_TimeMessage m join System_Users u on u.UserID=m.ToUserID where m.WorkID=@T and m.IsFinish=0", "@T", ids[0].ToString());
