@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 
 using BPM;
 using BPM.Client;
-using BPM.Security;
 
 public partial class Common_GetBack : WebRoot.BasePage
 {

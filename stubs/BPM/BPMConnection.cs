@@ -87,7 +87,7 @@ namespace BPM.Client
     {
     }
 
-    public class UserCommonInfo
+    public partial class UserCommonInfo
     {
         public string Account;
         public string DisplayName;

@@ -512,7 +512,7 @@ namespace BPM.Client
         }
     }
 
-    public class TaskRule
+    public partial class TaskRule
     {
         public static void Delete(BPMConnection cn, int ruleID)
         {

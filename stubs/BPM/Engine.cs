@@ -48,7 +48,7 @@ namespace BPM.Client
         }
     }
 
-    internal static class Engine
+    internal static partial class Engine
     {
         public const string StepColumns = "s.StepID,s.TaskID,s.NodeName,s.OwnerAccount,s.RecipientAccount,s.AgentAccount,s.HandlerAccount,s.SelAction,s.Comments,s.Finished,s.Share,s.ReceiveAt,s.FinishAt,t.ProcessName,"
             + "(select UserName from System_Users where Account=s.OwnerAccount) as OwnerFullName,(select UserName from System_Users where Account=s.RecipientAccount) as RecipientFullName,"
@@ -110,6 +110,7 @@ namespace BPM.Client
                 "@TaskID", taskID, "@N", nodeName, "@A", account));
             Db.Exec("update BPM_Task set StepID=@StepID,StepName=@N,Account=@A,Finished=0,State='Running',FinishAt=null where TaskID=@TaskID",
                 "@StepID", stepID, "@N", nodeName, "@A", account, "@TaskID", taskID);
+            Route(taskID, stepID, nodeName, account);
             return stepID;
         }
 

@@ -12,7 +12,7 @@ using BPM.Client;
 
 namespace Resources
 {
-    public class BPMResource
+    public partial class BPMResource
     {
         public const string AdvS_Back = "返回", AdvS_Date = "发起日期", AdvS_DateDate = "某日", AdvS_DateDesc = "按发起日期查找", AdvS_DatePeriod = "时间段",
             AdvS_KeyWord = "关键字", AdvS_KeyWordDesc = "流水号、发起人、说明中含有", AdvS_PostUser = "发起人", AdvS_PostUserDesc = "发起人或代理人的帐号",

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="Controls_LeftMenuAccount" %>
+<%@ Register Src="~/BPMSite/Controls/LeftMenu1.ascx" TagPrefix="uc" TagName="LeftMenu1" %>
+<uc:LeftMenu1 id="_mainMenu" runat="server" />
