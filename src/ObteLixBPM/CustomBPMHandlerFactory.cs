@@ -3,13 +3,13 @@ using COSystemLib.BPMWorkFlow;
 namespace ObteLixBPM
 {
     /// <summary>
-    /// 流程提交后的业务处理类，按流程名：本系统的流程(种子中的请假申请)提交后没有另外的业务处理
+    /// 流程提交后的业务处理类，按流程名：陵园业务流程(TombBPMHandler)写业务单据，其他流程(如请假申请)没有另外的业务处理
     /// </summary>
     public class CustomBPMHandlerFactory
     {
         public static CustomBPMHandler Create(string processName, int taskID)
         {
-            return null;
+            return TombBPMHandler.Create(processName, taskID);
         }
     }
 }

@@ -7,6 +7,7 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+<script type="text/javascript" src="../../script/MausoleumManagement/StartBPM.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Construction.js"></script>
 </head>
 <body>
@@ -26,9 +27,10 @@ var grid, P = webroot.MausoleumManagement.CustomerService.TombManageList;
 function selectTombBuy(id) { clearCondition(); $s('sTombBuyID').value = id; grid.load(buildCondition(), 1); }
 window.onload = function () {
     grid = new Grid('GridList', P.Query, ['', '申请日期', '申请人', '使用人', '联系电话', '合同编号', '合同日期', '墓位', '施工', '工程部验收', '营销部验收', '客户验收', '经办人', '经办日期', '操作']);
-    drawToolbar('toolbar', [['button_search', 1, '查询'], ['button_clear', 2, '重置'], ['button_select', 3, '可施工合同']], {
+    drawToolbar('toolbar', [['button_search', 1, '查询'], ['button_clear', 2, '重置'], ['button_select', 3, '可施工合同'], ['button_add', 4, '新增施工单']], {
         button_search: function () { grid.load(buildCondition(), 1); }, button_clear: clearCondition,
-        button_select: function () { openPage('SelectCanConstructionTomb.aspx?SearchSource=TombManageList'); }
+        button_select: function () { openPage('SelectCanConstructionTomb.aspx?SearchSource=TombManageList'); },
+        button_add: function () { startBPM(201810, 'TombBuyID=' + $s('sTombBuyID').value); }
     });
     grid.load(buildCondition(), 1);
 };

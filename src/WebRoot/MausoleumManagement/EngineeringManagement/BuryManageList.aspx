@@ -7,6 +7,7 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+<script type="text/javascript" src="../../script/MausoleumManagement/StartBPM.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Construction.js"></script>
 </head>
 <body>
@@ -31,9 +32,10 @@ function cond() { return buildCondition({ ProcessState: 'IN_A_ProcessState' }); 
 window.onload = function () {
     fillSelect('sDepartment', P.InitDepartment().value, 'DepartmentName', 'DepartmentName');
     grid = new Grid('GridList', P.Query, ['', '单号', '申请日期', '合同编号', '申请人', '联系电话', '落葬人', '墓位', '墓式', '墓型', '落葬日期', '落葬内容', '完成日期', '状态', '有效', '加急', '拟稿人', '操作']);
-    drawToolbar('toolbar', [['button_search', 1, '查询'], ['button_clear', 2, '重置'], ['button_excel', 3, '导出']], {
+    drawToolbar('toolbar', [['button_search', 1, '查询'], ['button_clear', 2, '重置'], ['button_excel', 3, '导出'], ['button_add', 4, '新增']], {
         button_search: function () { grid.load(cond(), 1); }, button_clear: clearCondition,
-        button_excel: function () { exportExcel('BuryManageList.aspx', cond()); }
+        button_excel: function () { exportExcel('BuryManageList.aspx', cond()); },
+        button_add: function () { startBPM(202520); }
     });
     grid.load(cond(), 1);
 };

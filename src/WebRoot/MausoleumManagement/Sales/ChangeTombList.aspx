@@ -7,6 +7,7 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+<script type="text/javascript" src="../../script/MausoleumManagement/StartBPM.js"></script>
 </head>
 <body>
 <form id="paramForm" runat="server">
@@ -18,12 +19,12 @@
 // 换墓申请：申请与审批在工作流中，这里查看
 var grid, P = WebRoot.MausoleumManagement.Sales.ChangeTombList;
 function doTombBuyView(id) { openPage('TombBuyDetail.aspx?ID=' + id + '&Action=view'); }
-function doView(taskId) { openPage('../../OfficeManagement/Main/BPMTask.aspx'); }
+function doView(taskId) { openPage('../../BPMSite/Forms/Read.aspx?tid=' + taskId); }
 window.onload = function () {
     grid = new Grid('GridList', P.Query, ['', '申请日期', '申请人', '合同编号', '购买人', '合同日期', '原墓位', '新墓位', '原金额', '新金额', '审批', '有效', '经办日期', '经办人', '操作']);
     drawToolbar('toolbar', <%= Toolbar_Top %>, {
         button_search: function () { grid.load(buildCondition(), 1); }, button_clear: clearCondition,
-        button_add: function () { alert('换墓申请在工作流中发起。'); }
+        button_add: function () { startBPM(201535); }
     });
     grid.load(buildCondition(), 1);
 };

@@ -7,6 +7,7 @@
 <style>body { font:13px sans-serif; margin:4px; } table.grid { border-collapse:collapse; margin-top:6px; } .q span { margin-right:10px; }</style>
 <script type="text/javascript" src="../../script/JsSet.js"></script>
 <script type="text/javascript" src="../../script/MausoleumManagement/Sales.js"></script>
+<script type="text/javascript" src="../../script/MausoleumManagement/StartBPM.js"></script>
 </head>
 <body>
 <form id="paramForm" runat="server">
@@ -29,8 +30,8 @@ function doView(id) { openPage('TombBuyDetail.aspx?ID=' + id + '&Action=view'); 
 function doEdit(id) { openPage('TombBuyDetail.aspx?ID=' + id); }
 function doDelete(id) { if (confirm('确定删除该合同？')) answer(P.Delete(id), function () { grid.load(); }); }
 function doSubmiCheck(id) { if (confirm('确定提交审核？')) answer(P.SubmitCheck(id), function () { grid.load(); }); }
-function doQuit(id) { alert('退墓申请在工作流中发起。'); }
-function doQuitView(taskId) { openPage('../../OfficeManagement/Main/BPMTask.aspx'); }
+function doQuit(id) { startBPM(201540, 'TombBuyID=' + id); }
+function doQuitView(taskId) { openPage('../../BPMSite/Forms/Read.aspx?tid=' + taskId); }
 window.onload = function () {
     grid = new Grid('GridList', P.Query, ['', '合同编号', '合同日期', '购买人', '使用人', '墓位', '墓位状态', '收款状态', '审核', '有效', '业务员', '经办人', '审核人', '操作']);
     drawToolbar('toolbar', <%= Toolbar_Top %>, {

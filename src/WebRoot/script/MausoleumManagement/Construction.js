@@ -10,5 +10,5 @@ function exportExcel(page, condition) {
     location.href = page + '?toexcel=1&Condition=' + encodeURIComponent(encodeURIComponent(condition));
 }
 function doTombBuyView(id) { openPage('../Sales/TombBuyDetail.aspx?ID=' + id + '&Action=view'); }
-// 施工与落葬单在工作流中办理，查看即打开待办
-function doView(taskId) { openPage('../../OfficeManagement/Main/BPMTask.aspx'); }
+// 施工与落葬单在工作流中办理，查看即打开任务的表单
+function doView(taskId) { openPage('../../BPMSite/Forms/Read.aspx?tid=' + taskId); }
