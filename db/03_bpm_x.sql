@@ -4,6 +4,13 @@ alter table "Lmgl_Charge_TombBuy" add column if not exists "ChangeStatus" smalli
 alter table "Lmgl_Charge_TombBuy" add column if not exists "QuitStatus" smallint default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "ChangeTombID" bigint;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "QuitTombID" bigint;
+-- 换墓表单按合同填入的金额
+alter table "Lmgl_Charge_TombBuy" add column if not exists "DiscountRateMoney" numeric(18,2) default 0;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "DiscountTrade" numeric(18,2) default 0;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "Discount" numeric(18,2) default 0;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "ChargeStandardSum" numeric(18,2) default 0;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "MaintenanceSum" numeric(18,2) default 0;
+alter table "Lmgl_Charge_TombBuy" add column if not exists "ChargeSum" numeric(18,2) default 0;
 create or replace view "Lmgl_BPM_ChangeTomb" as select * from "Lmgl_Charge_ChangeTomb";
 create or replace view "Lmgl_BPM_QuitTomb" as select * from "Lmgl_Charge_QuitTomb";
 

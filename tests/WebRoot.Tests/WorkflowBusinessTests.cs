@@ -104,7 +104,7 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 var quit = Site.Query("select IsSubmitCheck,PaidStatus,ChargeSum from Lmgl_Charge_QuitTomb where TombBuyID=@T", "@T", approved).Rows[0];
                 Assert.Equal("2,2,30000.00", quit["IsSubmitCheck"] + "," + quit["PaidStatus"] + "," + quit["ChargeSum"]);
                 string contract = Site.Query("select ContractID from Lmgl_Charge_TombBuy where ID=@T", "@T", approved).Rows[0][0].ToString();
-                string refunds = GlobalObject.unescape(site.Ajax("WebRoot.MausoleumManagement.Finance.SaleList", "Query3", new { PageSize = 20, CurrentPage = 1, Condition = "A_ContractID_S_like_" + contract + "§" }).ToString());
+                string refunds = GlobalObject.unescape(site.Ajax("WebRoot.MausoleumManagement.Finance.SalesList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "A_IsObligate_I_=_0§Q_PaidStatus_I_=_2§A_ContractID_S_like_" + contract + "§" }).ToString());
                 Assert.Contains("<Count>1</Count>", refunds);
                 Assert.NotEqual("({QuitTombID:0})", Call(site, "JudgeContractStatusForQuit", "TombBuyID=" + approved));
 
@@ -199,7 +199,7 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓型施工单", "Lmgl_BPM_TombPatternConstruction", "<TombBuyID>5500</TombBuyID><Proposer>" + proposer + "</Proposer>"));
                 var next = site.Get("/BPMSite/WorkFlow/GotoNextTask.aspx");
                 Assert.Equal(HttpStatusCode.Redirect, next.StatusCode);
-                Assert.Contains("../Forms/Process.aspx?tid=", next.Headers.Location.ToString());
+                Assert.Contains("/BPMSite/Forms/Process.aspx?tid=", next.Headers.Location.ToString());
             }
             string account = Site.Unique("wfn");
             Site.NewUser(account, 1, false);
