@@ -97,7 +97,7 @@ function post(method) {
 </head>
 <body onload="load()">
 <h3 id="h"></h3>
-<div id="search" class="p">购买人 <input id="ProposerName" /> <button type="button" onclick="searchProposer()">查合同</button><div id="proposers"></div></div>
+<div id="search" style="display:none">购买人 <input id="ProposerName" /> <button type="button" onclick="searchProposer()">查合同</button><div id="proposers"></div></div>
 <table>
 <tr id="r_Title" class="p"><td>标题</td><td><input id="Title" size="40" /></td></tr>
 <tr id="r_OrderID" class="p"><td>单号</td><td><input id="OrderID" readonly="readonly" /></td></tr>
