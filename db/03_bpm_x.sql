@@ -13,6 +13,8 @@ alter table "Lmgl_Charge_TombBuy" add column if not exists "MaintenanceSum" nume
 alter table "Lmgl_Charge_TombBuy" add column if not exists "ChargeSum" numeric(18,2) default 0;
 create or replace view "Lmgl_BPM_ChangeTomb" as select * from "Lmgl_Charge_ChangeTomb";
 create or replace view "Lmgl_BPM_QuitTomb" as select * from "Lmgl_Charge_QuitTomb";
+-- 墓位的户型与价格(在 CRM_RoomInfo)，表单帮助页以 CRM_RoomRoomPatternPrce 读
+create or replace view "CRM_RoomRoomPatternPrce" as select "HouseID", "RoomPatternID", "TombPrice" from "CRM_RoomInfo";
 
 -- 业务与流程的设置：业务类别(参数 100802 的值)、流程设置时间
 alter table "BPM_Business2BPM" add column if not exists "StyleID" int;

@@ -34,13 +34,13 @@ namespace NewSeeBPM
     }
 
     /// <summary>
-    /// 任务操作的业务处理类，按任务：本系统的流程没有另外的业务处理
+    /// 任务操作的业务处理类，按任务：陵园业务流程的任务(TombBPMTaskHandler)改其单据状态，其他流程没有另外的业务处理
     /// </summary>
     public class CustomBPMHandlerFactory
     {
         public static CustomBPMTaskHandler Create(int taskID)
         {
-            return null;
+            return TombBPMTaskHandler.Create(taskID);
         }
     }
 }

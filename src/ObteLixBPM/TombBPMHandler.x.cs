@@ -36,7 +36,7 @@ namespace ObteLixBPM
             return null;
         }
 
-        private bool Charge
+        internal bool Charge
         {
             get { return table.StartsWith("Lmgl_Charge_"); }
         }
@@ -58,13 +58,26 @@ namespace ObteLixBPM
                 Start(taskID, form, p);
                 return string.Empty;
             }
+            SetState(taskID, method == "Reject" ? "1" : isFinished == "1" ? (Charge ? "2" : "4") : "0");
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// 任务的单据改为某状态(见类说明；2 对施工与落葬单为已退回，对换墓、退墓单为已审批)
+        /// </summary>
+        internal void SetState(string taskID, string state)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@TaskID", SqlDbType.VarChar, 50, taskID);
+            DataTable row = BusinessBase.GetTable("Select ID From " + table + " Where TaskID=@TaskID", p);
+            if (row.Rows.Count == 0)
+                return;
             p.addParameter("@ID", SqlDbType.BigInt, 0, row.Rows[0]["ID"]);
-            string state = method == "Reject" ? "1" : isFinished == "1" ? (Charge ? "2" : "4") : "0";
             if (Charge)
             {
                 string flag = table == "Lmgl_Charge_ChangeTomb" ? "ChangeStatus" : "QuitStatus";
                 if (state == "0")
-                    return string.Empty;
+                    return;
                 BusinessBase.Exec("Update " + table + " Set IsSubmitCheck=" + state + (state == "2" && flag == "QuitStatus" ? ",PaidStatus=2" : "") + " Where ID=@ID", p);
                 if (state == "2" && flag == "ChangeStatus")
                     BusinessBase.Exec("Update Lmgl_Charge_TombBuy Set HouseID=(Select NewHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID),ActualChargeSum=(Select NewActualChargeSum From Lmgl_Charge_ChangeTomb Where ID=@ID) Where ID=(Select TombBuyID From Lmgl_Charge_ChangeTomb Where ID=@ID)", p);
@@ -75,7 +88,6 @@ namespace ObteLixBPM
                 BusinessBase.Exec("Update " + table + " Set ProcessState=" + state + (state == "4" ? ",ProjectCompleteDate=getdate()" : "")
                     + (state == "4" && table == "Lmgl_BPM_TombConstruction" ? ",ConstructionState=2" : "") + " Where ID=@ID", p);
             }
-            return string.Empty;
         }
 
         /// <summary>
@@ -121,6 +133,43 @@ namespace ObteLixBPM
         {
             HttpContext c = HttpContext.Current;
             return c == null || c.Session == null || c.Session[key] == null ? (object)DBNull.Value : c.Session[key];
+        }
+    }
+}
+
+namespace NewSeeBPM
+{
+    /// <summary>
+    /// 陵园业务流程的任务操作(在任务列表、退回页等经 XMLService/CallFunc.aspx)：拒绝时单据为已拒绝，退回时施工与落葬单为已退回
+    /// </summary>
+    public class TombBPMTaskHandler : CustomBPMTaskHandler
+    {
+        private ObteLixBPM.TombBPMHandler handler;
+        private string taskID;
+
+        public static CustomBPMTaskHandler Create(int taskID)
+        {
+            ParameterList p = new ParameterList();
+            p.addParameter("@TaskID", SqlDbType.Int, 0, taskID);
+            DataTable task = BusinessBase.GetTable("Select ProcessName From BPM_Task Where TaskID=@TaskID", p);
+            ObteLixBPM.TombBPMHandler h = task.Rows.Count == 0 ? null : ObteLixBPM.TombBPMHandler.Create(task.Rows[0][0].ToString(), taskID) as ObteLixBPM.TombBPMHandler;
+            return h == null ? null : new TombBPMTaskHandler { handler = h, taskID = taskID.ToString() };
+        }
+
+        public override void Reject(bool isOA)
+        {
+            handler.SetState(taskID, "1");
+        }
+
+        public override void RecedeBack(bool isOA, int fromStepID, int[] toStepIDs)
+        {
+            if (!handler.Charge)
+                handler.SetState(taskID, "2");
+        }
+
+        public override void RecedeRestart(bool isOA)
+        {
+            RecedeBack(isOA, 0, null);
         }
     }
 }

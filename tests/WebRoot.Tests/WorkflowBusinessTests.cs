@@ -68,6 +68,8 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Contains("\"ContractID\":\"" + contract + "\"", Call(site, "SetContractInfoForChangeTomb", "TombBuyID=" + id));
                 Assert.Equal("({\"RoomStatusName\":\"可售\"})", Call(site, "JudgeRoomStatus", "HouseID=5515"));
                 Assert.Equal("({ChangeTombID:0})", Call(site, "JudgeContractStatus", "TombBuyID=" + id));
+                Assert.Contains("setPriceForRoomPattern('5500')", Call(site, "GetRoomPatternList", "HouseID=5515"));
+                Assert.Contains("\"RoomPatternName\":\"安宁\"", Call(site, "GetRoomPatternName", "HouseID=5515&RoomPatternID=5500"));
 
                 Assert.Contains("<PostResult>GenerateStep</PostResult>", PostForm(site, "Submit", "换墓申请", "Lmgl_Charge_ChangeTomb",
                     "<TombBuyID>" + id + "</TombBuyID><ContractID>" + contract + "</ContractID><NewHouseID>5515</NewHouseID><NewActualChargeSum>42000</NewActualChargeSum>"));
@@ -119,19 +121,26 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
             using (Site site = Admin())
             {
                 Assert.Contains("startBPM(201810, 'TombBuyID='", site.GetText("/MausoleumManagement/CustomerService/TombManageList.aspx"));
-                Assert.Contains("\"TombAddress\":\"安息园-安区-1号\"", Call(site, "SetConstructionTombInfo", "TombBuyID=5500"));
+                string id = Contract(Site.Unique("SG"));
+                Assert.Contains("\"TombAddress\":\"安息园-安区-2号\"", Call(site, "SetConstructionTombInfo", "TombBuyID=" + id));
                 Assert.Equal("({TombBuyID:'-1'})", Call(site, "SetConstructionTombInfo", "TombBuyID=999999"));
                 string order = Call(site, "CreateOrderId", "");
                 Assert.StartsWith(DateTime.Today.ToString("yyyyMM"), order);
 
                 string proposer = Site.Unique("施工");
-                Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓位施工单", "Lmgl_BPM_TombConstruction", "<OrderID>" + order + "</OrderID><TombBuyID>5500</TombBuyID><Proposer>" + proposer
-                    + "</Proposer><ContractID>HT5500</ContractID><TombAddress>安息园-安区-1号</TombAddress><ConstructionContent>刻碑文</ConstructionContent><TotalMoney>800</TotalMoney>"));
+                Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓位施工单", "Lmgl_BPM_TombConstruction", "<OrderID>" + order + "</OrderID><TombBuyID>" + id + "</TombBuyID><Proposer>" + proposer
+                    + "</Proposer><TombAddress>安息园-安区-2号</TombAddress><ConstructionContent>刻碑文</ConstructionContent><TotalMoney>800</TotalMoney>"));
                 const string list = "webroot.MausoleumManagement.CustomerService.TombManageList";
                 object condition = new { PageSize = 20, CurrentPage = 1, Condition = "A_Proposer_S_like_" + proposer + "§" };
                 Assert.Contains("<Count>1</Count>", GlobalObject.unescape(site.Ajax(list, "Query", condition).ToString()));
                 Assert.Equal("3", Site.Query("select ProcessState from Lmgl_BPM_TombConstruction where Proposer=@V", "@V", proposer).Rows[0][0].ToString());
 
+                // sent back to the applicant it is returned (2); resubmitted and confirmed (0)
+                string step = Waiting("Lmgl_BPM_TombConstruction", "a.Proposer", proposer);
+                string first = Site.Query("select min(s.StepID) from BPM_TaskStep s join Lmgl_BPM_TombConstruction a on s.TaskID=a.TaskID where a.Proposer=@V", "@V", proposer).Rows[0][0].ToString();
+                Assert.StartsWith("success:", site.Post("/BPMSite/XMLService/CallFunc.aspx", new System.Collections.Generic.Dictionary<string, string> { { "funcname", "taskopt_recedeback" }, { "fpid", step }, { "tpid", first } }));
+                Assert.Equal("2", Site.Query("select ProcessState from Lmgl_BPM_TombConstruction where Proposer=@V", "@V", proposer).Rows[0][0].ToString());
+                Assert.Contains("GenerateStep", PostForm(site, "Approve", "墓位施工单", "Lmgl_BPM_TombConstruction", "", Waiting("Lmgl_BPM_TombConstruction", "a.Proposer", proposer)));
                 Assert.Contains("GenerateStep", PostForm(site, "Approve", "墓位施工单", "Lmgl_BPM_TombConstruction", "", Waiting("Lmgl_BPM_TombConstruction", "a.Proposer", proposer)));
                 Assert.Equal("0", Site.Query("select ProcessState from Lmgl_BPM_TombConstruction where Proposer=@V", "@V", proposer).Rows[0][0].ToString());
                 Assert.Contains("TaskFinishedApproved", PostForm(site, "Approve", "墓位施工单", "Lmgl_BPM_TombConstruction", "", Waiting("Lmgl_BPM_TombConstruction", "a.Proposer", proposer)));

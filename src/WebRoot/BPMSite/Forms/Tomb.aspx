@@ -65,7 +65,10 @@ function setContract() {
 }
 // 换墓：新墓位的户型与价格(GetRoomPatternList)，选中的价格为新金额
 function listPattern() { $('patterns').innerHTML = xmlCall('GetRoomPatternList', 'HouseID=' + encodeURIComponent($('NewHouseID').value)); }
-function setPriceForRoomPattern(id) { $('NewActualChargeSum').value = $('lblRoomPatternPrice_' + id).innerHTML; }
+function setPriceForRoomPattern(id) {
+    var r = json('GetRoomPatternName', 'HouseID=' + encodeURIComponent($('NewHouseID').value) + '&RoomPatternID=' + encodeURIComponent(id));
+    if (r.RoomPatternID != '-1') $('NewActualChargeSum').value = r.TombPrice;
+}
 function listBury() {
     var rows = json('SearchBuryInfo', 'TombBuyID=' + encodeURIComponent($('TombBuyID').value)), html = '';
     if (rows.length) rows.forEach(function (r) { html += '<div>' + esc(r.OrderID + ' ' + r.SingleUserName + ' ' + r.BuryDate) + '</div>'; });
@@ -127,7 +130,8 @@ function post(method) {
 <tr><td>意见</td><td><input id="Comment" size="40" /></td></tr>
 </table>
 <div id="post" style="display:none"><button type="button" onclick="post('Submit')">提交</button></div>
-<div id="process" style="display:none"><button type="button" onclick="post('Approve')">同意</button> <button type="button" onclick="post('Reject')">拒绝</button></div>
+<div id="process" style="display:none"><button type="button" onclick="post('Approve')">同意</button> <button type="button" onclick="post('Reject')">拒绝</button>
+<button type="button" onclick="location.href = root + 'BPMSite/Common/RecedeBackSelStep.aspx?pid=' + q.pid">退回</button></div>
 <div id="read" style="display:none"></div>
 <div id="state"></div>
 </body>
