@@ -43,3 +43,20 @@ where not exists (select 1 from "System_RoleRight" r where r."RoleID" = 1 and r.
 -- 一张投诉处理单(任务 7000)的费用
 insert into "BPM_投诉处理单" ("TaskID", "维修级别", "费用确认_维修费用_公司承担", "费用确认_合计", "费用确认_支付日期")
 select 7000, '一般', 100, 100, current_date where not exists (select 1 from "BPM_投诉处理单" where "TaskID" = 7000);
+
+-- 换墓、退墓、施工与落葬流程的示例：陵园永安园 7000 -> 东区 7001 -> 墓位 7011(已售)、7012(可售)，买受人孙换墓 7000
+insert into "Crm_HouseInfo" ("ID", "ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "OrderID", "PrecinctID")
+select v.* from (values
+    (7000, 0, '永安园', '永安园', '|0|', '1', 70, 7000),
+    (7001, 7000, '东区', '永安园-东区', '|0|7000|', '2', 1, 7000),
+    (7011, 7001, '1号', '永安园-东区-1号', '|0|7000|7001|', '5', 1, 7000),
+    (7012, 7001, '2号', '永安园-东区-2号', '|0|7000|7001|', '5', 2, 7000)
+) v("ID", "ParentID", "ResName", "HouseName", "AncestorID", "ResKind", "OrderID", "PrecinctID")
+where not exists (select 1 from "Crm_HouseInfo" h where h."ID" = v."ID");
+select setval(pg_get_serial_sequence('"Crm_HouseInfo"', 'ID'), (select max("ID") from "Crm_HouseInfo"));
+insert into "CRM_RoomInfo" ("HouseID", "RoomStatus", "GraveNum", "TombPrice", "RoomPatternID", "IsArt")
+select v.* from (values (7011, '2000000000', '2', 40000, 5500, 0), (7012, '1000000000', '2', 42000, 5500, 0)) v("HouseID", "RoomStatus", "GraveNum", "TombPrice", "RoomPatternID", "IsArt")
+where not exists (select 1 from "CRM_RoomInfo" r where r."HouseID" = v."HouseID");
+insert into "Lmgl_Tenement_CustomerInfo" ("ID", "CustomerID", "CustomerName", "CustomerType", "IsCanceled", "MobilePhone")
+select 7000, 'KH7000', '孙换墓', '11000', 0, '13970000000' where not exists (select 1 from "Lmgl_Tenement_CustomerInfo" c where c."ID" = 7000);
+select setval(pg_get_serial_sequence('"Lmgl_Tenement_CustomerInfo"', 'ID'), (select max("ID") from "Lmgl_Tenement_CustomerInfo"));

@@ -44,11 +44,11 @@ namespace WebRoot.Tests
             return Site.Query("select s.StepID from " + table + " a join BPM_TaskStep s on s.TaskID=cast(a.TaskID as int) and s.Finished=0 where " + where + "=@V", "@V", value).Rows[0][0].ToString();
         }
 
-        /// <summary>A new reviewed and paid contract of the seeded buyer 5500 on grave 5512.</summary>
+        /// <summary>A new reviewed and paid contract of the seeded buyer 7000 on grave 7011 (永安园-东区-1号; 7012 is for sale).</summary>
         static string Contract(string contractId)
         {
             return Site.Query(@"insert into Lmgl_Charge_TombBuy(ContractID,NegotiationID,CustomerID,HouseID,ContractDate,TombPrice,ActualChargeSum,PaidChargeSum,IsObligate,IsSubmitCheck,PaidStatus,IsPaid,IsCanceled,OpUserID)
-values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_IDENTITY()", "@C", contractId).Rows[0][0].ToString();
+values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_IDENTITY()", "@C", contractId).Rows[0][0].ToString();
         }
 
         static string BPMName(Site site, int code)
@@ -66,15 +66,15 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Contains("\"ProcessName\":\"换墓申请\"", BPMName(site, 201535));
                 Assert.Contains("SetContractInfoForChangeTomb", site.GetText("/BPMSite/Forms/Post.aspx?pn=" + Uri.EscapeDataString("换墓申请") + "&TombBuyID=" + id));
                 Assert.Contains("\"ContractID\":\"" + contract + "\"", Call(site, "SetContractInfoForChangeTomb", "TombBuyID=" + id));
-                Assert.Equal("({\"RoomStatusName\":\"可售\"})", Call(site, "JudgeRoomStatus", "HouseID=5515"));
+                Assert.Equal("({\"RoomStatusName\":\"可售\"})", Call(site, "JudgeRoomStatus", "HouseID=7012"));
                 Assert.Equal("({ChangeTombID:0})", Call(site, "JudgeContractStatus", "TombBuyID=" + id));
-                Assert.Contains("setPriceForRoomPattern('5500')", Call(site, "GetRoomPatternList", "HouseID=5515"));
-                Assert.Contains("\"RoomPatternName\":\"安宁\"", Call(site, "GetRoomPatternName", "HouseID=5515&RoomPatternID=5500"));
+                Assert.Contains("setPriceForRoomPattern('5500')", Call(site, "GetRoomPatternList", "HouseID=7012"));
+                Assert.Contains("\"RoomPatternName\":\"安宁\"", Call(site, "GetRoomPatternName", "HouseID=7012&RoomPatternID=5500"));
 
                 Assert.Contains("<PostResult>GenerateStep</PostResult>", PostForm(site, "Submit", "换墓申请", "Lmgl_Charge_ChangeTomb",
-                    "<TombBuyID>" + id + "</TombBuyID><ContractID>" + contract + "</ContractID><NewHouseID>5515</NewHouseID><NewActualChargeSum>42000</NewActualChargeSum>"));
+                    "<TombBuyID>" + id + "</TombBuyID><ContractID>" + contract + "</ContractID><NewHouseID>7012</NewHouseID><NewActualChargeSum>42000</NewActualChargeSum>"));
                 var row = Site.Query("select ID,OldHouseID,NewHouseID,IsSubmitCheck from Lmgl_Charge_ChangeTomb where TombBuyID=@T", "@T", id).Rows[0];
-                Assert.Equal("5512,5515,0", row["OldHouseID"] + "," + row["NewHouseID"] + "," + row["IsSubmitCheck"]);
+                Assert.Equal("7011,7012,0", row["OldHouseID"] + "," + row["NewHouseID"] + "," + row["IsSubmitCheck"]);
                 // a contract in an exchange is refused a second one
                 Assert.Equal("({\"ChangeTombID\":\"" + row["ID"] + "\"})", Call(site, "JudgeContractStatus", "TombBuyID=" + id));
                 string grid = GlobalObject.unescape(site.Ajax("WebRoot.MausoleumManagement.Sales.ChangeTombList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "B_ContractID_S_like_" + contract + "§" }).ToString());
@@ -83,7 +83,7 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Contains("<PostResult>TaskFinishedApproved</PostResult>", PostForm(site, "Approve", "换墓申请", "Lmgl_Charge_ChangeTomb", "", Waiting("Lmgl_Charge_ChangeTomb", "a.TombBuyID", id)));
                 Assert.Equal("2", Site.Query("select IsSubmitCheck from Lmgl_Charge_ChangeTomb where TombBuyID=@T", "@T", id).Rows[0][0].ToString());
                 var buy = Site.Query("select HouseID,ActualChargeSum,ChangeStatus from Lmgl_Charge_TombBuy where ID=@T", "@T", id).Rows[0];
-                Assert.Equal("5515,42000.00,2", buy["HouseID"] + "," + buy["ActualChargeSum"] + "," + buy["ChangeStatus"]);
+                Assert.Equal("7012,42000.00,2", buy["HouseID"] + "," + buy["ActualChargeSum"] + "," + buy["ChangeStatus"]);
             }
         }
 
@@ -122,14 +122,14 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
             {
                 Assert.Contains("startBPM(201810, 'TombBuyID='", site.GetText("/MausoleumManagement/CustomerService/TombManageList.aspx"));
                 string id = Contract(Site.Unique("SG"));
-                Assert.Contains("\"TombAddress\":\"安息园-安区-2号\"", Call(site, "SetConstructionTombInfo", "TombBuyID=" + id));
+                Assert.Contains("\"TombAddress\":\"永安园-东区-1号\"", Call(site, "SetConstructionTombInfo", "TombBuyID=" + id));
                 Assert.Equal("({TombBuyID:'-1'})", Call(site, "SetConstructionTombInfo", "TombBuyID=999999"));
                 string order = Call(site, "CreateOrderId", "");
                 Assert.StartsWith(DateTime.Today.ToString("yyyyMM"), order);
 
                 string proposer = Site.Unique("施工");
                 Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓位施工单", "Lmgl_BPM_TombConstruction", "<OrderID>" + order + "</OrderID><TombBuyID>" + id + "</TombBuyID><Proposer>" + proposer
-                    + "</Proposer><TombAddress>安息园-安区-2号</TombAddress><ConstructionContent>刻碑文</ConstructionContent><TotalMoney>800</TotalMoney>"));
+                    + "</Proposer><TombAddress>永安园-东区-1号</TombAddress><ConstructionContent>刻碑文</ConstructionContent><TotalMoney>800</TotalMoney>"));
                 const string list = "webroot.MausoleumManagement.CustomerService.TombManageList";
                 object condition = new { PageSize = 20, CurrentPage = 1, Condition = "A_Proposer_S_like_" + proposer + "§" };
                 Assert.Contains("<Count>1</Count>", GlobalObject.unescape(site.Ajax(list, "Query", condition).ToString()));
@@ -158,14 +158,14 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
             using (Site site = Admin())
             {
                 Assert.Contains("startBPM(202520)", site.GetText("/MausoleumManagement/EngineeringManagement/BuryManageList.aspx"));
-                string proposer = Site.Unique("落葬");
-                Assert.Contains("GenerateStep", PostForm(site, "Submit", "落葬单", "Lmgl_BPM_Bury", "<OrderID>LZ1</OrderID><TombBuyID>5501</TombBuyID><Proposer>" + proposer
-                    + "</Proposer><ContractID>HT5501</ContractID><BuryUsers>赵甲,赵乙</BuryUsers><BuryDate>" + DateTime.Today.ToString("yyyy-MM-dd") + "</BuryDate><BuryContent>合葬</BuryContent>"));
+                string proposer = Site.Unique("落葬"), id = Contract(Site.Unique("LZ"));
+                Assert.Contains("GenerateStep", PostForm(site, "Submit", "落葬单", "Lmgl_BPM_Bury", "<OrderID>LZ1</OrderID><TombBuyID>" + id + "</TombBuyID><Proposer>" + proposer
+                    + "</Proposer><BuryUsers>赵甲,赵乙</BuryUsers><BuryDate>" + DateTime.Today.ToString("yyyy-MM-dd") + "</BuryDate><BuryContent>合葬</BuryContent>"));
                 string grid = GlobalObject.unescape(site.Ajax("webroot.MausoleumManagement.EngineeringManagement.BuryManageList", "Query",
                     new { PageSize = 20, CurrentPage = 1, Condition = "A_Proposer_S_like_" + proposer + "§" }).ToString());
                 Assert.Contains("赵甲,赵乙", grid);
                 Assert.Contains("已发起", grid);
-                Assert.Contains("赵甲,赵乙", Call(site, "SearchBuryInfo", "TombBuyID=5501"));
+                Assert.Contains("赵甲,赵乙", Call(site, "SearchBuryInfo", "TombBuyID=" + id));
             }
         }
 
@@ -205,7 +205,7 @@ values(@C,5500,5500,5512,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
             using (Site site = Admin())
             {
                 string proposer = Site.Unique("墓型");
-                Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓型施工单", "Lmgl_BPM_TombPatternConstruction", "<TombBuyID>5500</TombBuyID><Proposer>" + proposer + "</Proposer>"));
+                Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓型施工单", "Lmgl_BPM_TombPatternConstruction", "<TombBuyID>" + Contract(Site.Unique("MX")) + "</TombBuyID><Proposer>" + proposer + "</Proposer>"));
                 var next = site.Get("/BPMSite/WorkFlow/GotoNextTask.aspx");
                 Assert.Equal(HttpStatusCode.Redirect, next.StatusCode);
                 Assert.Contains("/BPMSite/Forms/Process.aspx?tid=", next.Headers.Location.ToString());

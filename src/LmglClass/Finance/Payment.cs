@@ -69,7 +69,7 @@ Y.IsTombVoucher,Y.IsDayClosing,Y.IsCheck,Y.IsClosing,Q.ChargeSum,Q.BusinessDate 
         {
             ParameterList p = new ParameterList();
             p.addParameter("@ID", SqlDbType.BigInt, 0, id);
-            return BusinessBase.GetTable(@"Select A.*,Q.ID As QuitTombID,Q.ChargeSum As QuitChargeSum,
+            return BusinessBase.GetTable(@"Select Q.ID As QuitTombID,A.*,Q.ChargeSum As QuitChargeSum,
 (Select isnull(sum(ChargePaid),0) From Lmgl_Finance_Payment Where QuitTombID=Q.ID And PayType=3 And IsCanceled=0) As QuitPaidSum
 From Lmgl_Charge_TombBuy A Left Join Lmgl_Charge_QuitTomb Q On Q.TombBuyID=A.ID And Q.IsCanceled=0 And Q.PaidStatus=2
 Where A.ID=@ID And A.IsCanceled=0", p);
