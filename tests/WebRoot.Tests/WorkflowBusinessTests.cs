@@ -178,6 +178,10 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 string grid = GlobalObject.unescape(site.Ajax(Binding + "Business2BPMList", "Grid", new { PageSize = 20, CurrentPage = 1, Condition = "A_StyleID_I_=_4§" }).ToString());
                 Assert.Contains("doEdit(202515)", grid);
                 Assert.Contains("设置(1)", grid);
+                site.Ajax(Binding + "Business2BPMList", "Save", new { BusinessCode = 202515, Status = 0 });
+                Assert.Equal("0", Site.Query("select Status from BPM_Business2BPM where BusinessCode=202515").Rows[0][0].ToString());
+                site.Ajax(Binding + "Business2BPMList", "Save", new { BusinessCode = 202515, Status = 1 });
+                Assert.Equal("1", Site.Query("select Status from BPM_Business2BPM where BusinessCode=202515").Rows[0][0].ToString());
 
                 Assert.Contains("请假申请", site.GetText("/BPMSite/WorkFlow/PostRequestAll.aspx"));
                 Assert.Contains("({Code:0,", GlobalObject.unescape(site.Ajax(Binding + "BPMList", "Add", new { BusinessCode = 202515, BPMName = "请假申请" }).ToString()));
