@@ -80,7 +80,13 @@ namespace ObteLixBPM
                     return;
                 BusinessBase.Exec("Update " + table + " Set IsSubmitCheck=" + state + (state == "2" && flag == "QuitStatus" ? ",PaidStatus=2" : "") + " Where ID=@ID", p);
                 if (state == "2" && flag == "ChangeStatus")
+                {
+                    // 新墓位取原墓位的状态，原墓位回到可售
+                    p.addParameter("@Free", SqlDbType.VarChar, 10, "1000000000");
+                    BusinessBase.Exec("Update CRM_RoomInfo Set RoomStatus=(Select R.RoomStatus From CRM_RoomInfo R Join Lmgl_Charge_ChangeTomb C On C.OldHouseID=R.HouseID Where C.ID=@ID) Where HouseID=(Select NewHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID)", p);
+                    BusinessBase.Exec("Update CRM_RoomInfo Set RoomStatus=@Free Where HouseID=(Select OldHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID)", p);
                     BusinessBase.Exec("Update Lmgl_Charge_TombBuy Set HouseID=(Select NewHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID),ActualChargeSum=(Select NewActualChargeSum From Lmgl_Charge_ChangeTomb Where ID=@ID) Where ID=(Select TombBuyID From Lmgl_Charge_ChangeTomb Where ID=@ID)", p);
+                }
                 BusinessBase.Exec("Update Lmgl_Charge_TombBuy Set " + flag + "=" + (state == "1" ? "0" : "2") + " Where ID=(Select TombBuyID From " + table + " Where ID=@ID)", p);
             }
             else

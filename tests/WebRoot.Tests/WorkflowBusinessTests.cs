@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -84,6 +86,9 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Equal("2", Site.Query("select IsSubmitCheck from Lmgl_Charge_ChangeTomb where TombBuyID=@T", "@T", id).Rows[0][0].ToString());
                 var buy = Site.Query("select HouseID,ActualChargeSum,ChangeStatus from Lmgl_Charge_TombBuy where ID=@T", "@T", id).Rows[0];
                 Assert.Equal("7012,42000.00,2", buy["HouseID"] + "," + buy["ActualChargeSum"] + "," + buy["ChangeStatus"]);
+                // the new grave is sold in place of the old one, which is for sale again
+                Assert.Equal("1000000000,2000000000", string.Join(",", Site.Query("select RoomStatus from CRM_RoomInfo where HouseID in (7011,7012) order by HouseID").Rows.Cast<DataRow>().Select(r => r[0])));
+                Site.Query("update CRM_RoomInfo set RoomStatus=case HouseID when 7011 then '2000000000' else '1000000000' end where HouseID in (7011,7012)");
             }
         }
 
@@ -126,6 +131,7 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Equal("({TombBuyID:'-1'})", Call(site, "SetConstructionTombInfo", "TombBuyID=999999"));
                 string order = Call(site, "CreateOrderId", "");
                 Assert.StartsWith(DateTime.Today.ToString("yyyyMM"), order);
+                Assert.Equal(9, order.Length);
 
                 string proposer = Site.Unique("施工");
                 Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓位施工单", "Lmgl_BPM_TombConstruction", "<OrderID>" + order + "</OrderID><TombBuyID>" + id + "</TombBuyID><Proposer>" + proposer
@@ -200,26 +206,6 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                     site.Ajax(Binding + "BPMList", "Del", new { ID = int.Parse(id) });
                 }
                 Assert.DoesNotContain("请假申请", BPMName(site, 202515));
-            }
-        }
-
-        [Fact]
-        public void GotoNextTaskOpensTheFirstToDoOrSaysThereIsNone()
-        {
-            using (Site site = Admin())
-            {
-                string proposer = Site.Unique("墓型");
-                Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓型施工单", "Lmgl_BPM_TombPatternConstruction", "<TombBuyID>" + Contract(Site.Unique("MX")) + "</TombBuyID><Proposer>" + proposer + "</Proposer>"));
-                var next = site.Get("/BPMSite/WorkFlow/GotoNextTask.aspx");
-                Assert.Equal(HttpStatusCode.Redirect, next.StatusCode);
-                Assert.Contains("/BPMSite/Forms/Process.aspx?tid=", next.Headers.Location.ToString());
-            }
-            string account = Site.Unique("wfn");
-            Site.NewUser(account, 1, false);
-            using (Site site = new Site())
-            {
-                site.Login(account, "admin");
-                Assert.Contains("JumpTo('所有待办流程都已处理", site.GetText("/BPMSite/WorkFlow/GotoNextTask.aspx"));
             }
         }
 

@@ -86,6 +86,7 @@ namespace WebRoot.BPMSite.Forms
             // characters. It is returned as is, with no increment here.
             strSql.Append(" select top 1 @orderNo = OrderId from Lmgl_BPM_TombConstruction order by ID desc ");
             strSql.Append(" select @orderNo = right(@orderNo,3) ");
+            strSql.Append(" select @orderNo ");
             strSql.Append(" end ");
 
             DataSource.Query(strSql.ToString(), null, dtOrderNo);
