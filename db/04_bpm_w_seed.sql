@@ -60,11 +60,11 @@ select v.* from (values
     (6503, '请假申请', '调休', 'admin', 'admin', 'QJ202004020001', 'Running', timestamp '2020-04-02 09:00', null::timestamp, 0, 6507, '审批',
      '<FormData><Leave><Title>调休</Title><Days>1</Days><Reason>加班调休</Reason></Leave></FormData>'),
 -- 施工单、墓型施工单与落葬单(db/04_construction_seed.sql)的任务
-    (5500, '墓碑施工', '钱先人墓碑施工', 'admin', 'admin', 'MB' || to_char(current_date, 'YYYYMMDD') || '5500', 'Running', current_date - 10, null, 0, 6511, '工程施工',
+    (5500, '墓位施工单', '钱先人墓碑施工', 'admin', 'admin', 'MB' || to_char(current_date, 'YYYYMMDD') || '5500', 'Running', current_date - 10, null, 0, 6511, '工程确认',
      '<FormData><Lmgl_BPM_TombConstruction><Proposer>钱建墓</Proposer><TombAddress>安息园-安区-1号</TombAddress><ConstructionContent>立碑刻字</ConstructionContent></Lmgl_BPM_TombConstruction></FormData>'),
-    (5501, '墓碑施工', '钱先人碑文刻字', 'admin', 'admin', 'MB' || to_char(current_date, 'YYYYMMDD') || '5501', 'Approved', current_date - 30, current_date - 5, 1, 6516, '客户验收',
+    (5501, '墓位施工单', '钱先人碑文刻字', 'admin', 'admin', 'MB' || to_char(current_date, 'YYYYMMDD') || '5501', 'Approved', current_date - 30, current_date - 5, 1, 6516, '客户验收',
      '<FormData><Lmgl_BPM_TombConstruction><Proposer>钱建墓</Proposer><TombAddress>安息园-安区-2号</TombAddress><ConstructionContent>刻字</ConstructionContent></Lmgl_BPM_TombConstruction></FormData>'),
-    (5520, '落葬申请', '钱先人落葬', 'admin', 'admin', 'LZ' || to_char(current_date, 'YYYYMMDD') || '5520', 'Approved', current_date - 3, current_date - 1, 1, 6518, '审批',
+    (5520, '落葬单', '钱先人落葬', 'admin', 'admin', 'LZ' || to_char(current_date, 'YYYYMMDD') || '5520', 'Approved', current_date - 3, current_date - 1, 1, 6518, '审批',
      '<FormData><Lmgl_BPM_Bury><Proposer>钱建墓</Proposer><TombAddress>安息园-安区-2号</TombAddress><BuryContent>骨灰安放，家属十人</BuryContent></Lmgl_BPM_Bury></FormData>')
 ) v("TaskID", "ProcessName", "Description", "OwnerAccount", "Account", "SerialNum", "State", "CreateAt", "FinishAt", "Finished", "StepID", "StepName", "FormData")
 where not exists (select 1 from "BPM_Task" t where t."TaskID" = v."TaskID");
@@ -81,7 +81,7 @@ select v.* from (values
     (6506, 6503, '申请', 'admin', 'admin', 'admin', '提交', '', 1, timestamp '2020-04-02 09:00', timestamp '2020-04-02 09:00'),
     (6507, 6503, '审批', 'admin', 'admin', null, null, null, 0, timestamp '2020-04-02 09:00', null),
     (6510, 5500, '申请', 'admin', 'admin', 'admin', '提交', '', 1, current_date - 10, current_date - 10),
-    (6511, 5500, '工程施工', 'admin', 'admin', null, null, null, 0, current_date - 10, null),
+    (6511, 5500, '工程确认', 'admin', 'admin', null, null, null, 0, current_date - 10, null),
     (6512, 5501, '申请', 'admin', 'admin', 'admin', '提交', '', 1, current_date - 30, current_date - 30),
     (6513, 5501, '工程施工', 'admin', 'admin', 'admin', '同意', '已按设计图完工', 1, current_date - 30, current_date - 8),
     (6514, 5501, '工程部验收', 'admin', 'admin', 'admin', '同意', '验收合格', 1, current_date - 8, current_date - 7),
