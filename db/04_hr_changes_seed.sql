@@ -73,7 +73,7 @@ insert into "Report_Definition" ("ReportCode", "ReportName", "Columns") values
     ('10400525', '人员变动明细', 'UserName=姓名,DepartmentName=部门,TypeName=变动类型,NowDepartmentName=原部门,NewDepartmentName=新部门,NowPostName=原岗位,NewPostName=新岗位,NowBusinessName=原职位,NewBusinessName=新职位,NowSalaryLevelName=原薪资级别,NewSalaryLevelName=新薪资级别,WorkDate=入职日期,ForceDate=生效日期,Summary=备注');
 
 insert into "BPM_Business2BPM" ("BusinessCode", "BusinessName", "StyleName", "Status")
-select v.* from (values (1001, '入职', '人事', 0), (1002, '转正', '人事', 0), (1003, '入职', '人事', 0), (1004, '转正', '人事', 0), (1005, '变动', '人事', 0)) as v(c, n, s, st)
+select v.* from (values (1001, '离职', '人事管理', 0), (1002, '离职申请', '人事管理', 0), (1003, '入职', '人事管理', 0), (1004, '转正', '人事管理', 0), (1005, '人员变动', '人事管理', 0)) as v(c, n, s, st)
 where not exists (select 1 from "BPM_Business2BPM" x where x."BusinessCode" = v.c);
 
 insert into "System_Department" ("DepartmentID", "DepartmentName", "FatherDepartmentID", "AncestorID", "AncestorName", "Status", "OrderID")
