@@ -237,7 +237,13 @@ namespace WebRoot.Tests
                 Assert.Contains("ListOUMember.aspx?oupath=1", admin.GetText("/BPMSite/FormSupport/SelUser.aspx?idx=0"));
                 Assert.Contains("ListOUMember.aspx?en=n&amp;rt=&amp;oupath=1", admin.GetText("/BPMSite/Common/SelMember.aspx?idx=0"));
                 Assert.Contains("<option value=\"" + other + "\">", admin.GetText("/BPMSite/Common/ListOUMember.aspx?oupath=1"));
-                Assert.Contains("行政办公", admin.GetText("/BPMSite/FormSupport/SelProcessOrStep.aspx"));
+                string tree = admin.GetText("/BPMSite/FormSupport/SelProcessOrStep.aspx");
+                Assert.Contains("行政办公", tree);
+                // a folder opens on its callback to the processes in it
+                var callback = Site.Form(tree);
+                callback["__CALLBACKID"] = "_treeView";
+                callback["__CALLBACKPARAM"] = "1|行政办公|../Images/com_flowfolder.gif||";
+                Assert.Contains("请假申请", admin.Post("/BPMSite/FormSupport/SelProcessOrStep.aspx", callback));
                 Assert.Equal("success:" + other, Call(admin, "funcname", "taskopt_transfer", "sid", ids[1].ToString(), "to", other));
                 taker.Login(other, "admin");
                 Assert.Contains(title, taker.GetText("/BPMSite/TaskList/Default.aspx"));

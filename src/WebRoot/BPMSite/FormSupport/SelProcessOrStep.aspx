@@ -1,4 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="FormSupport_SelProcessOrStep" %>
+<%@ Register Assembly="WebRoot" Namespace="WebRoot.ExtendControl" TagPrefix="ext" %>
 <%@ Register Assembly="BPM" Namespace="BPM.WebControls" TagPrefix="bpm" %>
 <!DOCTYPE html>
 <html>
@@ -18,7 +19,7 @@ function SelProcess_Close() {
 </head>
 <body>
 <form id="form1" runat="server">
-<asp:TreeView id="_treeView" runat="server" ExpandDepth="0" OnTreeNodePopulate="_treeView_TreeNodePopulate" />
+<ext:CallbackTreeView id="_treeView" runat="server" ExpandDepth="0" OnTreeNodePopulate="_treeView_TreeNodePopulate" />
 <asp:Button id="_bs" runat="server" Text="确定" OnClientClick="SelProcess_Close();return false;" CausesValidation="false" />
 <asp:Button id="_bc" runat="server" Text="取消" OnClientClick="window.close();return false;" CausesValidation="false" />
 </form>
