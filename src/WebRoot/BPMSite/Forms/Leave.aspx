@@ -23,6 +23,7 @@ function load() {
     if (doc) fields.forEach(function (f) { var n = doc.querySelector('Leave Data Row ' + f); if (n) document.getElementById(f).value = n.textContent; });
     if (mode != 'post') fields.forEach(function (f) { document.getElementById(f).readOnly = true; });
     if (q.tid) document.getElementById('state').innerHTML = '<a href="' + root + 'BPMSite/Common/TaskState.aspx?tid=' + q.tid + '">任务状态</a>';
+    if (q.tid) { var f = document.forms.print; f.action = root + 'BPMSite/Print/PrintForm.aspx'; f.taskid.value = q.tid; f.style.display = ''; }
     listFiles();
 }
 function listFiles() {
@@ -84,5 +85,7 @@ function approve(reject) {
 <button type="button" onclick="location.href = root + 'BPMSite/TaskList/Jump.aspx?tid=' + q.tid + '&sid=' + q.pid">跳转</button></div>
 <div id="read" style="display:none"></div>
 <div id="state"></div>
+<form id="print" method="post" target="_blank" style="display:none"><input type="hidden" name="taskid" /><input type="hidden" name="hdnTemplate" value="" />
+<input type="hidden" name="hdnPrintBookmark" value="Title,Days,Reason" /><input type="hidden" name="hdnCommentBookmark" value="审批" /><button type="submit">打印</button></form>
 </body>
 </html>

@@ -44,6 +44,11 @@ function load() {
     }
     if (pn == '落葬单' && $('TombBuyID').value) listBury();
     if (q.tid) $('state').innerHTML = '<a href="' + root + 'BPMSite/Common/TaskState.aspx?tid=' + q.tid + '">任务状态</a>';
+    if (q.tid) {
+        var f = document.forms.print, page = { '墓位施工单': 'PrintTombConstruction.aspx', '落葬单': 'PrintTombBury.aspx' }[pn] || 'PrintForm.aspx';
+        f.action = root + 'BPMSite/Print/' + page; f.taskid.value = q.tid; f.hdnPrintBookmark.value = fields.join(',');
+        f.hdnCommentBookmark.value = { '墓位施工单': '工程确认,完工', '墓型施工单': '工程确认,完工', '落葬单': '确认,完成' }[pn] || '审批'; f.style.display = '';
+    }
 }
 // 按购买人查合同(SearchProposerList)，选中后填入合同信息
 function searchProposer() {
@@ -134,5 +139,7 @@ function post(method) {
 <button type="button" onclick="location.href = root + 'BPMSite/Common/RecedeBackSelStep.aspx?pid=' + q.pid">退回</button></div>
 <div id="read" style="display:none"></div>
 <div id="state"></div>
+<form id="print" method="post" target="_blank" style="display:none"><input type="hidden" name="taskid" /><input type="hidden" name="hdnTemplate" value="" />
+<input type="hidden" name="hdnPrintBookmark" /><input type="hidden" name="hdnCommentBookmark" /><button type="submit">打印</button></form>
 </body>
 </html>
