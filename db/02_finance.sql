@@ -16,11 +16,9 @@ alter table "Lmgl_Finance_Payment" add column if not exists "IsCheck" smallint d
 alter table "Lmgl_Finance_Payment" add column if not exists "IsClosing" smallint default 0;
 alter table "Lmgl_Finance_Payment" add column if not exists "IsCanceled" smallint default 0;
 
-alter table "Lmgl_Charge_TombBuy" add column if not exists "IsPaid" smallint default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "PaidChargeSum" numeric(18,2) default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "PaidEarnestSum" numeric(18,2) default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "IsEarnestPaid" smallint default 0;
-alter table "Lmgl_Charge_TombBuy" add column if not exists "IsObligate" smallint default 0;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "ObligateStartDate" timestamp;
 alter table "Lmgl_Charge_TombBuy" add column if not exists "ObligateEndDate" timestamp;
 -- 退墓申请(退款在此结算)；PaidStatus 2 待结算、3 已结算

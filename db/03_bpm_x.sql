@@ -44,19 +44,3 @@ returns table ("TombBuyID" bigint, "OrderID" varchar, "BuryDate" varchar, "Singl
 $$;
 
 -- 投诉处理单(投诉流程的表单数据，按任务)的费用确认
-create table if not exists "BPM_投诉处理单" ("TaskID" bigint primary key);
-alter table "BPM_投诉处理单" add column if not exists "维修级别" varchar(50);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_维修费用_公司承担" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_维修费用_施工单位承担" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_维修费用_客户自行承担" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_维修费用_小计" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_公司承担_赔偿" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_公司承担_住宿" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_公司承担_其他" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_公司承担_小计" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_施工单位承担_赔偿" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_施工单位承担_住宿" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_施工单位承担_其他" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_赔偿费用_施工单位承担_小计" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_合计" numeric(18,2);
-alter table "BPM_投诉处理单" add column if not exists "费用确认_支付日期" timestamp;

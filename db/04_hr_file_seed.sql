@@ -159,10 +159,6 @@ select * from (values
     (10405016, 2, '2', '未育', 2)) v
 where not exists (select 1 from "System_ParamValue" where "ParamTypeID" = 10405016);
 
--- 变动记录的停薪日期等(HR_ChangeDetail 由 02_users.sql 建立，晚于 02_hr_file.sql)
-alter table "HR_ChangeDetail" add column if not exists "IsRun" smallint;
-alter table "HR_ChangeDetail" add column if not exists "OtherInfo" varchar(500);
-
 -- 证书名称(10400537)挂在证书类型(10405010)的值下
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamType") values (10400537, '证书名称', 0) on conflict do nothing;
 insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID", "fatherParamTypeID")

@@ -1,9 +1,5 @@
 -- 人事记录的种子：字典、员工(2300-2399)、证书、奖惩、考核、培训、学习、手续、日志、列设置、报表模板、菜单
 
--- 离职记录上高级查询所用的字段(HR_ChangeDetail 由 02_users.sql 建立，在本文件之前)
-alter table "HR_ChangeDetail" add column if not exists "isCancleWorkNo" varchar(20);
-alter table "HR_ChangeDetail" add column if not exists "DimissionReason" varchar(500);
-
 insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID")
 select v.* from (values
     (6, 1, '1', '男', 1), (6, 2, '2', '女', 2),
