@@ -1,7 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="Common_PublicSelMember" %>
 <%@ Register Assembly="BPM" Namespace="BPM.WebControls" TagPrefix="bpm" %>
 <%@ Register Src="~/BPMSite/Controls/OrgTreeView.ascx" TagPrefix="uc" TagName="OrgTreeView" %>
-<script type="text/javascript" src="../Scripts/Main.js"></script>
 <!DOCTYPE html>
 <html>
 <head id="Head1" runat="server">
