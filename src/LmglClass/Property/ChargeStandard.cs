@@ -66,7 +66,7 @@ Where A.IsCanceled=0";
         }
 
         /// <summary>
-        /// 新增(id 为 0)或修改；收费编号在有效的收费标准中不能重复
+        /// 新增(id 为 0)或修改
         /// </summary>
         private ReturnCode Save(long id, int precinctID, string chargeID, string chargeName, string chargeItemID, string specification, int priceUnit, decimal price, int isExecuting, string remark, long userID)
         {
