@@ -76,14 +76,6 @@ select * from (values
     (30, 2, '2', '主管', 2),
     (30, 3, '3', '职员', 3)) v
 where not exists (select 1 from "System_ParamValue" where "ParamTypeID" = 30);
-insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamType") values (31, '员工状态', 0) on conflict do nothing;
-insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID")
-select * from (values
-    (31, 1, '-1', '未入职', 1),
-    (31, 2, '1', '试用', 2),
-    (31, 3, '2', '正式', 3),
-    (31, 4, '3', '离职', 4)) v
-where not exists (select 1 from "System_ParamValue" where "ParamTypeID" = 31);
 insert into "System_ParamType" ("ParamTypeID", "ParamTypeName", "ParamType") values (10400502, '民族', 0) on conflict do nothing;
 insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID")
 select * from (values

@@ -3,7 +3,6 @@
 insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "ParamValueName", "OrderID")
 select v.* from (values
     (6, 1, '1', '男', 1), (6, 2, '2', '女', 2),
-    (31, 1, '1', '试用', 1), (31, 2, '2', '正式', 2), (31, 3, '3', '离职', 3), (31, 4, '-1', '新员工', 4),
     (3, 1, '1', '是', 1), (3, 2, '0', '否', 2),
     (10405010, 1, '1', '职业资格', 1), (10405010, 2, '2', '特种作业', 2),
     (10400506, 1, '1', '档案转移', 1), (10400506, 2, '2', '社保转移', 2),
@@ -89,8 +88,8 @@ where not exists (select 1 from "System_Area" a where a."AreaCode" = v."AreaCode
 -- 高级查询(菜单 10400520)的列
 insert into "System_GridColumn" ("MenuID", "ColumnEN", "ColumnCN", "IsShow", "OrderID")
 select 10400520, v.* from (values ('DepartmentName', '部门', 1, 1), ('UserName', '姓名', 1, 2), ('SexName', '性别', 1, 3), ('PostName', '岗位', 1, 4),
-    ('isDifficultyName', '状态', 1, 5), ('WorkDate', '入职日期', 1, 6), ('BeginWorkDate', '转正日期', 1, 7), ('MobilePhone', '手机号码', 1, 8),
-    ('Birthday', '出生年月', 0, 9), ('homePlace', '籍贯', 0, 10), ('Children', '最后工作日', 0, 11))
+    ('isDifficultyName', '状态', 1, 5), ('workDate', '入职日期', 1, 6), ('BeginWorkDate', '转正日期', 1, 7), ('mobilephone', '手机号码', 1, 8),
+    ('birthday', '出生年月', 0, 9), ('homeplace', '籍贯', 0, 10), ('Children', '最后工作日', 0, 11))
     v("ColumnEN", "ColumnCN", "IsShow", "OrderID")
 where not exists (select 1 from "System_GridColumn" g where g."MenuID" = 10400520 and g."ColumnEN" = v."ColumnEN");
 

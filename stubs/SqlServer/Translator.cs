@@ -361,7 +361,13 @@ namespace SqlServer
             return Kind.Unknown;
         }
 
-        static bool IsEmptyString(ScalarExpression e) { var s = e as StringLiteral; return s != null && s.Value == ""; }
+        // '' written in the batch, or held by a variable (a command's parameter)
+        bool IsEmptyString(ScalarExpression e)
+        {
+            var s = e as StringLiteral;
+            var v = e as VariableReference;
+            return s != null ? s.Value == "" : v != null && "".Equals(b.Get(v.Name));
+        }
 
         // A value assigned to a column of the given kind: SQL Server turns '' into 0 or 1900-01-01.
         string Assigned(ScalarExpression e, Kind target)

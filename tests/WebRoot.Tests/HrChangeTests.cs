@@ -162,7 +162,7 @@ namespace WebRoot.Tests
                 Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=4", "@U", u).Rows.Count);
                 string path = P + "UserReback.aspx?userid=" + u;
                 s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "rebackDate", DateTime.Today.ToString("yyyy-MM-dd") },
-                    { "WorkDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "beginWorkDate", DateTime.Today.AddMonths(3).ToString("yyyy-MM-dd") }, { "isDifficulty", "1" }, { "btnSave", "btnSave" } });
+                    { "WorkDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "beginWorkDate", "" }, { "isDifficulty", "1" }, { "btnSave", "btnSave" } });
                 user = Site.Query("select IsDifficulty, UserStatus from System_Users where UserID=@U", "@U", u).Rows[0];
                 Assert.Equal("1", user["IsDifficulty"].ToString());
                 Assert.Equal("1", user["UserStatus"].ToString());
@@ -203,16 +203,18 @@ namespace WebRoot.Tests
         {
             using (var s = Admin())
             {
-                string card = Site.Unique("BL");
-                string save = "userName∝" + Site.Unique("黑") + "§postTitle∝" + card + "§remark∝§";
+                string card = Site.Unique("BL"), outsider = Site.Unique("黑");
+                string save = "userName∝" + outsider + "§postTitle∝" + card + "§remark∝§";
                 s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
                 s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
                 Assert.Equal(1, Site.Query("select * from HR_BlackList where postTitle=@P", "@P", card).Rows.Count);
+                Assert.Contains("'A_userName_S_like_'", s.GetText(P + "Blacklist.aspx"));
+                Assert.Contains(outsider, Microsoft.JScript.GlobalObject.unescape(s.Ajax(NS + "Blacklist", "Grid", new { PageSize = 200, CurrentPage = 1, Condition = "A_isBlackList_I_=_1§A_userName_S_like_" + outsider }).ToString()));
                 string u = Employee(3);
                 string name = Site.Query("select UserName from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
                 s.Ajax(NS + "Blacklist", "Add", new { CID = u });
                 Assert.Equal("1", Site.Query("select IsBlackList from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
-                Assert.Contains(name, Uri.UnescapeDataString(s.Ajax(NS + "Blacklist", "Grid", new { PageSize = 200, CurrentPage = 1, Condition = "A_isBlackList_I_=_1§A_UserName_S_like_" + name + "§" }).ToString()));
+                Assert.Contains(name, Uri.UnescapeDataString(s.Ajax(NS + "Blacklist", "Grid", new { PageSize = 200, CurrentPage = 1, Condition = "A_isBlackList_I_=_1§A_userName_S_like_" + name + "§" }).ToString()));
                 string pt = Site.Query("select PostTitle from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
                 Assert.Contains("已经存在", s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = "userName∝" + name + "§postTitle∝" + pt + "§remark∝§" }).ToString());
                 s.Ajax(NS + "Blacklist", "Del", new { CID = u });

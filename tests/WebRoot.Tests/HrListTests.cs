@@ -66,6 +66,7 @@ namespace WebRoot.Tests
                 string found = Grid(site, "A_UserName_S_like_王芳§A_DeptPath_S_like_|2001|§ζNull");
                 Assert.Contains("<Count>1</Count>", found);
                 Assert.Contains("人事部", found);
+                Assert.Matches("<isDifficultyName[^>]*><!\\[CDATA\\[\\s*<span[^>]*>正式</span>", found);
                 // 薪资等级须有页面控件的读权限
                 Site.Query("delete from System_PageControlRoleRights where RoleID=1 and PageControlID in (select ID from System_PageControl where PageID='10400510_01')");
                 Assert.DoesNotContain("二级", Grid(site, "A_UserName_S_like_王芳§ζNull"));

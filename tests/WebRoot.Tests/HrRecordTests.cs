@@ -94,15 +94,26 @@ namespace WebRoot.Tests
             {
                 site.Login("admin", "admin");
                 Assert.Contains("QueryCondition.aspx", site.GetText(Info + "UserMuster.aspx"));
-                Assert.Contains("保存成功", Unescape(site.Ajax(Page + "QueryCondition", "Save", new { SaveString = "MenuID∝10400520§homePlace∝1§" })));
-                Assert.Contains("\"homePlace\"", Unescape(site.Ajax(Page + "QueryCondition", "GetColumns", new { })));
+                Assert.Contains("保存成功", Unescape(site.Ajax(Page + "QueryCondition", "Save", new { SaveString = "MenuID∝10400520§homeplace∝1§" })));
+                string columns = Unescape(site.Ajax(Page + "QueryCondition", "GetColumns", new { }));
+                Assert.Contains("\"homeplace\"", columns);
 
                 string condition = "a_username_l=档案|a_isdifficulty_i=1,2|a_departmentId_ee=2301|┃";
                 string grid = Unescape(site.Ajax(Page + "QueryResult", "Grid", new { PageSize = 20, CurrentPage = 1, Condition = condition }));
                 Assert.Contains("OpenUser(2301)", grid);
                 Assert.Contains("OpenUser(2302)", grid);
                 Assert.DoesNotContain("OpenUser(2303)", grid);
-                Assert.Contains("<homePlace>", grid);
+                Assert.Contains("<homeplace>", grid);
+
+                // 导出所选列：条件页送出的列名(GetColumns 的 ColumnEN)各有其值
+                string results = string.Concat(Regex.Matches(columns, "\"ColumnEN\":\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value + "=1|"));
+                string path = Info + "QueryResult.aspx?params=" + Uri.EscapeDataString("a_username_l=档案甲|") + "&results=" + Uri.EscapeDataString(results);
+                var form = Site.Form(site.GetText(path));
+                form["ExportXlsBtn"] = "导出所选列";
+                var exported = site.Client.PostAsync(Site.Url + path, new System.Net.Http.FormUrlEncodedContent(form)).Result;
+                string file = site.GetText(exported.Headers.Location.OriginalString.Replace('\\', '/'));
+                foreach (string value in new[] { "13900002301", "2020-03-01", "江苏南京" })
+                    Assert.Contains(value, file);
 
                 var export = site.Get(Info + "QueryResult.aspx?jzr_Grid_ToExcel=1&Condition=" + Uri.EscapeDataString(PublicFunction.escape(condition)));
                 Assert.Equal("application/vnd.ms-excel", export.Content.Headers.ContentType.MediaType);
@@ -212,6 +223,10 @@ namespace WebRoot.Tests
                 Assert.Contains("已关账", Unescape(site.Ajax(Closing + "MonthClosingList", "Del", new { ID = id })));
                 Assert.Contains("Code:-1", Unescape(site.Ajax(Closing + "MonthClosingList", "Add", new { SaveString = "BeginMonth∝" + last + "§EndMonth∝" + last + "§CloseDay∝0§" })));
                 Assert.Contains("\"Code\":\"-1\"", Unescape(site.Ajax(Closing + "MonthClosing", "Closing", new { SaveString = "ID∝" + id + "§" })));
+                // 人事变动页保存前以 GetCloseMonth 检查：都已关账时它起于最后关账期间的次日，关账月份的日期早于它
+                DateTime closedEnd = (DateTime)Site.Query("select max(EndDate) from HR_MonthClosing where IsClose=1").Rows[0][0];
+                Assert.Contains("\"BeginDate\":\"" + closedEnd.AddDays(1).ToString("yyyy-MM-dd"), Unescape(site.Ajax(Closing + "MonthClosing", "GetCloseMonth", new { })));
+                Assert.Contains("return CloseMonth(", site.GetText(Info + "DeptChangeAdd.aspx?userid=2301"));
                 Assert.Contains(last, Unescape(site.Ajax(Closing + "MonthClosingLog", "Grid", new { PageSize = 20, CurrentPage = 1, condition = "" })));
             }
         }

@@ -15,11 +15,20 @@ U.UserName As CloseUserName,Case When IsNull(A.IsClose,0)=1 Then 0 Else 1 End As
 From HR_MonthClosing A Left Join System_Users U On U.UserID=A.CloseUserID Where 1=1 ";
 
         /// <summary>
-        /// 当前要关账的月份：最早的未关账期间
+        /// 当前要关账的月份：最早的未关账期间；都已关账时为上次关账月份的下一月(尚未设置，没有 ID)，起于上一期间结束的次日
         /// </summary>
         public DataTable GetCloseMonth()
         {
-            return BusinessBase.GetTable("Select Top 1 * From (" + Select + " And IsNull(A.IsClose,0)=0) T Order By CloseMonth", null);
+            DataTable dt = BusinessBase.GetTable("Select Top 1 * From (" + Select + " And IsNull(A.IsClose,0)=0) T Order By CloseMonth", null);
+            DataTable last = dt.Rows.Count > 0 ? dt : GetLastCloseMonth();
+            if (dt.Rows.Count == 0 && last.Rows.Count > 0)
+            {
+                DataRow row = dt.NewRow();
+                row["CloseMonth"] = row["CurCloseMonth"] = DateTime.ParseExact(last.Rows[0]["CloseMonth"].ToString(), "yyyyMM", null).AddMonths(1).ToString("yyyyMM");
+                row["BeginDate"] = PublicFuction.CNullToDate(last.Rows[0]["EndDate"]).AddDays(1);
+                dt.Rows.Add(row);
+            }
+            return dt;
         }
 
         /// <summary>
@@ -57,7 +66,7 @@ Where 1=1 " + condition + " Order By A.ID Desc", null);
             Hashtable ht = PublicFunction.Str2HashTable(SaveString);
             DataTable cur = GetCloseMonth();
             ReturnCode rc = new ReturnCode(1, "关账成功");
-            if (cur.Rows.Count == 0)
+            if (cur.Rows.Count == 0 || cur.Rows[0]["ID"] == DBNull.Value)
                 rc = new ReturnCode(-1, "没有可以关账的月份");
             else if (PublicFuction.CNullToStr(cur.Rows[0]["ID"]) != PublicFuction.CNullToStr(ht["ID"]))
                 rc = new ReturnCode(-1, "只能关账最早未关账的月份" + cur.Rows[0]["CloseMonth"]);

@@ -36,7 +36,7 @@ function doDelNew(id){if(confirm('删除？')){msg(L.DelNew(id));grid.load(null,
 function sel(){var a=[],b=document.getElementsByName('UserID');for(var i=0;i<b.length;i++)if(b[i].checked)a.push(b[i].value);return a.join(',');}
 function v(id){var e=document.getElementById(id);return e?e.value.replace(/[§_]/g,''):'';}
 function condition(){var c=[]; if(document.getElementById('onlyBlack').checked) c.push('A_isBlackList_I_=_1');
- if(v('userName'))c.push('A_UserName_S_like_'+v('userName')); if(v('postTitle'))c.push('A_PostTitle_S_like_'+v('postTitle'));
+ if(v('userName'))c.push('A_userName_S_like_'+v('userName')); if(v('postTitle'))c.push('A_postTitle_S_like_'+v('postTitle'));
  if(v('txtDepartmentName'))c.push('A_DepartmentName_S_like_'+v('txtDepartmentName')); if(v('BusinessName'))c.push('A_BusinessName_S_like_'+v('BusinessName')); return c.join('§');}
 function bind(id,text,fn){var b=document.getElementById(id); if(b){b.value=text;b.onclick=fn;}}
 bind('btnQuery','查询',function(){grid.load(condition(),1);});

@@ -5,12 +5,13 @@
 <meta charset="utf-8" />
 <title>员工变动</title>
 <script type="text/javascript" src="../../../script/JsSet.js"></script>
+<script type="text/javascript" src="../MonthClosing/CloseMonth.js"></script>
 <style>body { font:13px sans-serif; } form span, form input, form select { margin:2px; }</style>
 <script type="text/javascript">function doLoad(u){ location="DeptChangeList.aspx?userid="+u; }</script>
 </head>
 <body>
 <form id="myForm" runat="server">
-<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" /></div>
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['ForceDate'])" /></div>
 <div><asp:Button id="btnBack" runat="server" Text="返回" CausesValidation="false" OnClick="btnBack_Click" /></div>
 <div><asp:Label id="Label8" runat="server" Text="" /></div>
 <div>变动类型 <asp:DropDownList id="ChangeTypeID" runat="server" /></div>

@@ -5,6 +5,7 @@
 <meta charset="utf-8" />
 <title>离职申请</title>
 <script type="text/javascript" src="../../../script/JsSet.js"></script>
+<script type="text/javascript" src="../MonthClosing/CloseMonth.js"></script>
 <style>body { font:13px sans-serif; } form span, form input, form select { margin:2px; }</style>
 </head>
 <body>
@@ -25,6 +26,7 @@
 function v(id){var e=document.getElementById(id);return e?(e.type=='checkbox'?(e.checked?'1':'0'):e.value):'';}
 function t(id){var e=document.getElementById(id);return e&&e.selectedIndex>=0?e.options[e.selectedIndex].text:'';}
 function save(){
+ if(!CloseMonth(['workEndDate','salaryEndDate'])) return;
  var s='UserID∝'+((location.search.match(/userid=(\d+)/i)||[])[1]||'')+'§ID∝'+((location.search.match(/[?&]id=(\d+)/i)||[])[1]||'0')
  +'§FireType∝'+v('fireType')+'§FireTypeName∝'+t('fireType')+'§DimissionReasonID∝'+v('DimissionReasonID')+'§DimissionReason∝'+v('DimissionReason')
  +'§WorkEndDate∝'+v('workEndDate')+'§SalaryEndDate∝'+v('salaryEndDate')+'§Remark∝'+v('remark')+'§IssuranceInfo∝'+v('issuranceInfo')+'§IssuranceInfoName∝'+t('issuranceInfo')

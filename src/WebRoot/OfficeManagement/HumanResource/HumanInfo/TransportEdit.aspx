@@ -5,12 +5,13 @@
 <meta charset="utf-8" />
 <title>修改转正</title>
 <script type="text/javascript" src="../../../script/JsSet.js"></script>
+<script type="text/javascript" src="../MonthClosing/CloseMonth.js"></script>
 <style>body { font:13px sans-serif; } form span, form input, form select { margin:2px; }</style>
 <script type="text/javascript">function Location(){ var u=(location.search.match(/userid=(\d+)/i)||[])[1]; (parent||window).location="UserInfo.aspx?userid="+u; }</script>
 </head>
 <body>
 <form id="myForm" runat="server">
-<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" /></div>
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['beginWorkDate'])" /></div>
 <input type="hidden" id="workDate" runat="server" />
 <div>转正日期 <asp:TextBox id="beginWorkDate" runat="server" /></div>
 <div>需签合同 <asp:CheckBox id="isToContract" runat="server" /></div>

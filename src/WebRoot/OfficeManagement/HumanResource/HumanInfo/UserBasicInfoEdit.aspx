@@ -8,6 +8,7 @@
 <script src="../../../script/File.js"></script>
 <script src="../../../script/DepartmentLookup.js"></script>
 <script src="HumanInfo.js"></script>
+<script src="../MonthClosing/CloseMonth.js"></script>
 <script>
 var HI = function () { return WebRoot.OfficeManagement.HumanResource.HumanInfo; };
 function el(id) { return document.getElementById(id); }
@@ -42,11 +43,36 @@ function otherDep() {
 }
 function delOtherDep(id) { if (confirm('确定删除此任职部门？')) { HI().UserBasicInfoEdit.DelOtherDep(id); otherDep(); } }
 window.onload = function () { DepartmentLookup('txtDepartmentName', 'departmentId'); otherDep(); };
+// 保存前(员工档案的保存或本页的下一步)：入职、转正、定薪日期不能改在已关账的月份
+function checkDates() { return CloseMonth(['workDate', 'beginWorkDate', 'fixSalaryDate']); }
+// 不在员工档案中时(新增员工的第二步)本页自己保存：字段同员工档案的基本信息页签(_do.aspx?type=1)，存后进入员工档案
+function SaveUserInfo() {
+    if (!checkDates()) return;
+    var f = 'certificateName,RecordCode,userName,postTitle,birthday,sex,departmentId,post,postType,probationPost,business,teachDutyClass,workType,userType,isDifficulty,residenceType,bankType,bankCode,publicCatsh,salaryAccountSet,salaryLevel,fixSalaryDate,workDate,beginWorkDate,BusinessDate,Children,BackupDate,workCompany,OrderID,fixedPers,IsContract,assuranceInfo,remark,homePhone'.split(',');
+    var combine = [], other = [];
+    for (var i = 0; i < f.length; i++) {
+        var e = el(f[i]), v;
+        if (!e || e.disabled) continue;
+        if (e.tagName == 'TABLE' || e.tagName == 'SPAN') {
+            var boxes = e.getElementsByTagName('input'), c = [];
+            for (var k = 0; k < boxes.length; k++) if (boxes[k].checked) c.push(boxes[k].value);
+            v = boxes.length == 1 ? (c.length ? '1' : '0') : c.join(',');
+        } else v = e.value.replace(/^\s+|\s+$/g, '');
+        combine.push(f[i] + '=' + (v === '' ? 'Null' : "'" + v.replace(/'/g, "''") + "'"));
+        other.push(f[i] + '=' + v);
+    }
+    var form = el('doForm');
+    form.action = '_do.aspx?type=1&userId=' + userId;
+    form.combineStr.value = combine.join(',');
+    form.otherInfo.value = other.join('|');
+    form.submit();
+}
+function doLoad() { location = 'UserInfo.aspx?userid=' + userId; }
 </script>
 </head>
 <body>
 <form id="myForm" runat="server">
-<span id="PageT" runat="server">新增员工：基本信息 <input type="button" id="btnNext" runat="server" value="下一步" causesvalidation="false" onclick="parent.SaveUserInfo(null)" /></span>
+<span id="PageT" runat="server">新增员工：基本信息 <input type="button" id="btnNext" runat="server" value="下一步" causesvalidation="false" onclick="(parent.SaveUserInfo ? parent : window).SaveUserInfo(null)" /></span>
 <asp:ValidationSummary id="ValidationSummary2" runat="server" EnableClientScript="false" />
 <%= IsReJoin %>
 <table class="f">
@@ -93,5 +119,7 @@ window.onload = function () { DepartmentLookup('txtDepartmentName', 'departmentI
 </table>
 <div class="hid"><select id="NewBankType" runat="server"></select><input type="text" id="NewBankCode" runat="server" /><input type="text" id="ChangeDate" runat="server" /></div>
 </form>
+<form id="doForm" method="post" target="doFrame" class="hid"><input type="hidden" name="combineStr" /><input type="hidden" name="otherInfo" /></form>
+<iframe name="doFrame" class="hid"></iframe>
 </body>
 </html>

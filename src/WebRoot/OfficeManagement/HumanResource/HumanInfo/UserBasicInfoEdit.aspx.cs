@@ -272,6 +272,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             fixedPers.Text = su.fieldByName("FixedPers").ToString();
             OrderID.Text = su.fieldByName("OrderID").ToString();
             publicCatsh.Text = su.fieldByName("publicCatsh").ToString();
+            homePhone.Text = su.fieldByName("HomePhone").ToString();
 
             fixSalaryDate.Text = COSystemLib.Base.PublicFuction.CNullToDate(su.fieldByName("fixSalaryDate"), "yyyy-MM-dd");
             BackupDate.Text = COSystemLib.Base.PublicFuction.CNullToDate(su.fieldByName("BackupDate"), "yyyy-MM-dd");

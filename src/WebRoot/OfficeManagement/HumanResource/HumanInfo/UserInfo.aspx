@@ -45,7 +45,8 @@ function fieldValue(d, id) {
 
 // 保存当前页签：基本/个人/薪资页为 "字段='值',..." 与 "字段=值|..."，行记录页为 "typeN_行_字段=值|..."
 function SaveUserInfo(uid) {
-    var d = document.getElementById('tabFrame').contentWindow.document, type = Tabs[curTab][1];
+    var w = document.getElementById('tabFrame').contentWindow, d = w.document, type = Tabs[curTab][1];
+    if (w.checkDates && !w.checkDates()) return;
     var combine = [], other = [];
     if (Fields[type]) {
         var f = Fields[type].split(',');

@@ -5,6 +5,7 @@
 <meta charset="utf-8" />
 <title>复职</title>
 <script type="text/javascript" src="../../../script/JsSet.js"></script>
+<script type="text/javascript" src="../MonthClosing/CloseMonth.js"></script>
 <style>body { font:13px sans-serif; } form span, form input, form select { margin:2px; }</style>
 <script type="text/javascript">function Location(){ var u=(location.search.match(/userid=(\d+)/i)||[])[1]; (parent||window).location="UserInfo.aspx?userid="+u; }</script>
 <script type="text/javascript">window.onload=function(){ var g="<%= GoURL %>"; if(g) location=g; };</script>
@@ -15,7 +16,7 @@
 <div><asp:Label id="perLevelLab" runat="server" Text="原薪资级别" /></div>
 <div><asp:Label id="Label2" runat="server" Text="" /></div>
 <div><asp:Label id="Label1" runat="server" Text="" /></div>
-<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" /></div>
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['rebackDate'])" /></div>
 <div>员工状态 <asp:DropDownList id="isDifficulty" runat="server"><asp:ListItem Value="1">试用</asp:ListItem><asp:ListItem Value="2">正式</asp:ListItem></asp:DropDownList></div>
 <div>复职日期 <asp:TextBox id="rebackDate" runat="server" /></div>
 <div>入职日期 <asp:TextBox id="WorkDate" runat="server" /></div>
