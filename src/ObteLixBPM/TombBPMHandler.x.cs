@@ -85,7 +85,11 @@ namespace ObteLixBPM
                     p.addParameter("@Free", SqlDbType.VarChar, 10, "1000000000");
                     BusinessBase.Exec("Update CRM_RoomInfo Set RoomStatus=(Select R.RoomStatus From CRM_RoomInfo R Join Lmgl_Charge_ChangeTomb C On C.OldHouseID=R.HouseID Where C.ID=@ID) Where HouseID=(Select NewHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID)", p);
                     BusinessBase.Exec("Update CRM_RoomInfo Set RoomStatus=@Free Where HouseID=(Select OldHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID)", p);
+                    // 合同的选购记录随之换到新墓位与其墓型(合同的各打印按它取墓型)
+                    BusinessBase.Exec("Update Lmgl_Charge_Choose Set HouseID=(Select NewHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID),RoomPatternID=IsNull((Select R.RoomPatternID From CRM_RoomInfo R Join Lmgl_Charge_ChangeTomb C On C.NewHouseID=R.HouseID Where C.ID=@ID),RoomPatternID) Where HouseID=(Select OldHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID) And NegotiationID=(Select B.NegotiationID From Lmgl_Charge_TombBuy B Join Lmgl_Charge_ChangeTomb C On C.TombBuyID=B.ID Where C.ID=@ID)", p);
                     BusinessBase.Exec("Update Lmgl_Charge_TombBuy Set HouseID=(Select NewHouseID From Lmgl_Charge_ChangeTomb Where ID=@ID),ActualChargeSum=(Select NewActualChargeSum From Lmgl_Charge_ChangeTomb Where ID=@ID) Where ID=(Select TombBuyID From Lmgl_Charge_ChangeTomb Where ID=@ID)", p);
+                    // 新墓位更贵时已收款的合同欠差价，回到待收款
+                    BusinessBase.Exec("Update Lmgl_Charge_TombBuy Set PaidStatus=2,IsPaid=case when PaidChargeSum+PaidEarnestSum>0 then 1 else 0 end Where ID=(Select TombBuyID From Lmgl_Charge_ChangeTomb Where ID=@ID) And PaidStatus=3 And PaidChargeSum+PaidEarnestSum<ActualChargeSum", p);
                 }
                 BusinessBase.Exec("Update Lmgl_Charge_TombBuy Set " + flag + "=" + (state == "1" ? "0" : "2") + " Where ID=(Select TombBuyID From " + table + " Where ID=@ID)", p);
             }

@@ -37,6 +37,12 @@ Select SCOPE_IDENTITY() As ID", p).Rows[0]["ID"]);
             ParameterList q = new ParameterList();
             q.addParameter("@ID", SqlDbType.BigInt, 0, id);
             DataSource.Execute("Update Crm_HouseInfo Set PrecinctID=ID Where ID=@ID And ParentID=0", q);
+            // 新项目(顶级结点)如房产设置中所建，授予建它的用户：墓位查询、综合查询与地图按 CRM_OperatorHouse 列出墓位
+            if (parentId == 0)
+            {
+                q.addParameter("@UserID", SqlDbType.VarChar, 20, userId.ToString());
+                DataSource.Execute("Insert Into CRM_OperatorHouse(OperatorCode,HouseID,AncestorID) Values(@UserID,@ID,'|0|')", q);
+            }
             new COSystemLib.Ado.SystemOperationLog().add(userId.ToString(), "添加墓区结点：" + name, "");
             return id;
         }

@@ -90,6 +90,7 @@ namespace WebRoot.Tests
                 string changed = Record(g, contractId, "96", "3500,10,20,100;3501,1,1200,90;", "ID∝" + id + "§").Replace("13900000000", "13811112222");
                 Assert.Equal("0|变更成功！", site.Ajax(Ns + "ContractChangeDetail", "ModifyTombBuy", new { modify_string = changed, changeStr = "购买信息：联系电话 13900000000→13811112222,", chargeChange = "" }).ToString());
                 Assert.Equal("13811112222", Contract(id)["EmptorPhone"].ToString());
+                Assert.Contains("doSearchDetail('" + id + "')", Ajax(site, "Webroot.MausoleumManagement.Sales.ContractChange", "QueryContract", new { PageSize = 20, CurrentPage = 1, condition = "A_ContractID_S_=_" + contractId + "§" }));
                 string changes = Ajax(site, "Webroot.MausoleumManagement.Sales.ContractChange", "Query", new { PageSize = 20, CurrentPage = 1, condition = "A_ContractID_I_=_" + id + "§" });
                 string changeId = Site.Query("select max(ID) from Lmgl_Charge_ContractChange where ContractID=@I", "@I", id).Rows[0][0].ToString();
                 Assert.Contains("doShow(" + changeId + ")", changes);

@@ -110,10 +110,16 @@ namespace WebRoot.Tests
                 Assert.Contains("ContractID=" + code, Ajax(site, Fin + "EarnestPayment", "GetSalesInfo", new { ID = id }));
                 Assert.StartsWith("0|", Pay(site, "SalesPayment", "DoSalesPayment", id, "36000"));
                 Assert.Equal("3", Site.Query("select PaidStatus from Lmgl_Charge_QuitTomb where TombBuyID=@I", "@I", id).Rows[0][0].ToString());
+                // settled: the contract is ended, its grave for sale and its money no longer received on the grave
+                string house = Contract(id)["HouseID"].ToString();
+                Assert.Equal("1|3", Contract(id)["IsCanceled"] + "|" + Contract(id)["PaidStatus"]);
+                var grave = Site.Query("select RoomStatus, PaidChargeSum from Crm_MapRoomView where ID=@H", "@H", house).Rows[0];
+                Assert.Equal("1000000000|", grave["RoomStatus"] + "|" + grave["PaidChargeSum"]);
                 string refunds = Ajax(site, Fin + "SalesList", "Query3", new { PageSize = 20, CurrentPage = 1, Condition = "A_ContractID_S_=_" + code + "§" });
                 Assert.Contains(">36000.00</PaidQuitSum>", refunds);
                 Assert.StartsWith("0|", site.Ajax(Fin + "SalesList", "doCancel3", new { ID = LastPayment(id, 3) }).ToString());
                 Assert.Equal("2", Site.Query("select PaidStatus from Lmgl_Charge_QuitTomb where TombBuyID=@I", "@I", id).Rows[0][0].ToString());
+                Assert.Equal("0|3|2000000000", Contract(id)["IsCanceled"] + "|" + Contract(id)["PaidStatus"] + "|" + Site.Query("select RoomStatus from CRM_RoomInfo where HouseID=@H", "@H", house).Rows[0][0]);
             }
         }
 

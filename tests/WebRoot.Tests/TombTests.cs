@@ -33,6 +33,8 @@ namespace WebRoot.Tests
                 Assert.Equal(5, graves.Rows.Count);
                 Assert.Equal(area + "-1排-1排1号", graves.Rows[0]["HouseName"]);
                 Assert.All(graves.Rows.Cast<System.Data.DataRow>(), g => Assert.Equal("1000000000", g["RoomStatus"]));
+                string areaNode = Site.Query("select ID from Crm_HouseInfo where HouseName=@n", "@n", area).Rows[0][0].ToString();
+                Assert.Contains("<Count>5</Count>", GlobalObject.unescape(site.Ajax("webroot.MausoleumManagement.Tomb.TombSearch", "Query", new { PageSize = 20, CurrentPage = 1, condition = "PrecinctID∝" + areaNode + "§" }).ToString()));
 
                 // the block's node panel and the lower graves for batch editing
                 string areaId = Site.Query("select ID from Crm_HouseInfo where HouseName=@n", "@n", area).Rows[0][0].ToString();
@@ -111,6 +113,7 @@ namespace WebRoot.Tests
                 string info = GlobalObject.unescape(site.Ajax(Obj, "GetRoomInfo", new { houseId = grave }).ToString());
                 Assert.Contains("|9号", info);
                 Assert.Contains("莲花型|38000.00|" + patternId, info);
+                Assert.Equal("36000.00", info.Split('§')[0].Split('|')[6]);
                 // a model in use is kept
                 Assert.Equal("false", site.Ajax("webroot.MausoleumManagement.Tomb.RoomDetailSet", "DeletePattern", new { id = patternId }).ToString());
             }

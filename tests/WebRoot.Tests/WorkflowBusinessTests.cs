@@ -86,6 +86,10 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Equal("2", Site.Query("select IsSubmitCheck from Lmgl_Charge_ChangeTomb where TombBuyID=@T", "@T", id).Rows[0][0].ToString());
                 var buy = Site.Query("select HouseID,ActualChargeSum,ChangeStatus from Lmgl_Charge_TombBuy where ID=@T", "@T", id).Rows[0];
                 Assert.Equal("7012,42000.00,2", buy["HouseID"] + "," + buy["ActualChargeSum"] + "," + buy["ChangeStatus"]);
+                // the paid contract owes the dearer grave's difference and waits in 销售收款
+                buy = Site.Query("select PaidStatus,IsPaid from Lmgl_Charge_TombBuy where ID=@T", "@T", id).Rows[0];
+                Assert.Equal("2,1", buy["PaidStatus"] + "," + buy["IsPaid"]);
+                Assert.Contains("<Count>1</Count>", GlobalObject.unescape(site.Ajax("WebRoot.MausoleumManagement.Finance.SalesList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "A_IsObligate_I_=_0§A_PaidStatus_I_=_2§A_ContractID_S_like_" + contract + "§" }).ToString()));
                 // the new grave is sold in place of the old one, which is for sale again
                 Assert.Equal("1000000000,2000000000", string.Join(",", Site.Query("select RoomStatus from CRM_RoomInfo where HouseID in (7011,7012) order by HouseID").Rows.Cast<DataRow>().Select(r => r[0])));
                 Site.Query("update CRM_RoomInfo set RoomStatus=case HouseID when 7011 then '2000000000' else '1000000000' end where HouseID in (7011,7012)");

@@ -158,8 +158,12 @@ PaidStatus=case when @Full=1 And IsObligate=1 then 3 else PaidStatus end Where I
                     return new ReturnCode(1, msg);
                 Insert(ht, id, r["QuitTombID"], QuitType, amount);
                 p.addParameter("@QuitTombID", SqlDbType.BigInt, 0, r["QuitTombID"]);
+                // 结清退款：退墓已结算，合同终止(无效、不再待收款)，墓位回到可售
+                p.addParameter("@ForSale", SqlDbType.VarChar, 10, TombBuy.ForSaleStatus);
                 if (amount == remain)
-                    BusinessBase.Exec("Update Lmgl_Charge_QuitTomb Set PaidStatus=3 Where ID=@QuitTombID", p);
+                    BusinessBase.Exec(@"Update Lmgl_Charge_QuitTomb Set PaidStatus=3 Where ID=@QuitTombID
+Update Lmgl_Charge_TombBuy Set IsCanceled=1,PaidStatus=3 Where ID=@ID
+Update CRM_RoomInfo Set RoomStatus=@ForSale Where HouseID=(Select HouseID From Lmgl_Charge_TombBuy Where ID=@ID)", p);
                 return new ReturnCode(0, "退款成功！");
             }
             if (PublicFuction.CNullToInt(r["PaidStatus"]) != 2)
@@ -225,14 +229,23 @@ IsPaid=case when PaidChargeSum-@Amount>0 then 1 else 0 end,PaidStatus=2 Where ID
         }
 
         /// <summary>
-        /// 冲销退款：退墓回到待结算
+        /// 冲销退款：退墓回到待结算；结清时终止的合同恢复有效、墓位回到已售，墓位已另售时不能冲销
         /// </summary>
         public ReturnCode QuitCancel(string ID)
         {
             DataRow y = Open(ID, QuitType);
             if (y == null)
                 return new ReturnCode(1, "该退款不能冲销！");
+            ParameterList p = new ParameterList();
+            p.addParameter("@TombBuyID", SqlDbType.BigInt, 0, y["TombBuyID"]);
+            p.addParameter("@Sold", SqlDbType.VarChar, 10, TombBuy.SoldStatus);
+            DataTable ended = BusinessBase.GetTable("Select R.RoomStatus From Lmgl_Charge_TombBuy A Left Join CRM_RoomInfo R On R.HouseID=A.HouseID Where A.ID=@TombBuyID And A.IsCanceled=1", p);
+            if (ended.Rows.Count > 0 && PublicFuction.CNullToStr(ended.Rows[0][0]) != TombBuy.ForSaleStatus)
+                return new ReturnCode(1, "墓位已另售，该退款不能冲销！");
             BusinessBase.Exec("Update Lmgl_Charge_QuitTomb Set PaidStatus=2 Where ID=@QuitTombID", Cancel(y));
+            if (ended.Rows.Count > 0)
+                BusinessBase.Exec(@"Update Lmgl_Charge_TombBuy Set IsCanceled=0,PaidStatus=case when PaidChargeSum+PaidEarnestSum<ActualChargeSum then 2 else 3 end Where ID=@TombBuyID
+Update CRM_RoomInfo Set RoomStatus=@Sold Where HouseID=(Select HouseID From Lmgl_Charge_TombBuy Where ID=@TombBuyID)", p);
             return new ReturnCode(0, "冲销成功！");
         }
 

@@ -141,7 +141,7 @@ namespace Webroot.MausoleumManagement.Sales
                     string sSaleMode = dt.Rows[i]["SaleMode"].ToString();
                     if (int.Parse(dt.Rows[i]["HasDetail"].ToString()) != 0)
                     {
-                        html.AppendFormat("<a href=\"javascript:doChange('{0}','{1}','{3}');\" >变更</a> <a href=\"javascript:doSearchDetail('{2}');\" >明细</a>", dt.Rows[i]["ID"].ToString(), dt.Rows[i]["PaidType"].ToString(), dt.Rows[i]["ContractID"].ToString(), sSaleMode);
+                        html.AppendFormat("<a href=\"javascript:doChange('{0}','{1}','{3}');\" >变更</a> <a href=\"javascript:doSearchDetail('{2}');\" >明细</a>", dt.Rows[i]["ID"].ToString(), dt.Rows[i]["PaidType"].ToString(), dt.Rows[i]["ID"].ToString(), sSaleMode);
                     }
                     else
                     {

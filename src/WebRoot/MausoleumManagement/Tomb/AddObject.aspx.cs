@@ -86,7 +86,7 @@ namespace webroot.MausoleumManagement.Tomb
                                                     tmpTable.Rows[0]["ID"],
                                                     tmpTable.Rows[0]["HouseID"], tmpTable.Rows[0]["HelpInput"],
                                                     tmpTable.Rows[0]["RoomStatus"], tmpTable.Rows[0]["GraveNum"],
-                                                    tmpTable.Rows[0]["SaleArea"], tmpTable.Rows[0]["TombPrice"],
+                                                    tmpTable.Rows[0]["SaleArea"], tmpTable.Rows[0]["RoomPrice"],
                                                     tmpTable.Rows[0]["CustomerID"], tmpTable.Rows[0]["BelongFloor"],
                                                     tmpTable.Rows[0]["RoomPatternName"], 
                                                     tmpTable.Rows[0]["HouseName"],

@@ -111,5 +111,13 @@ function review(ok) {
 window.onload = function () {
     if (ID) load(ID);
     else { $s('ContractDate').value = CurrDate; $s('DiscountRate').value = DisRate; $s('ContractUserID').value = UserID; $s('DiscountApproveUserID').value = DiscountApproveUserID; }
+    // 墓位选购、预留的“购买”带来洽谈(NID)与墓位(HouseID)
+    if (!ID && param('NID')) {
+        var n = splitRecord(WebRoot.MausoleumManagement.Sales.NegotiationDetail.GetNegotiation(param('NID')).value);
+        $s('CName').value = n.CustomerName || '';
+        pickNegotiation(param('NID'), n.CustomerID, n.CustomerName, n.MobilePhone, n.Address);
+        $s('HouseID').value = param('HouseID');
+        houseChanged();
+    }
     if (Action == 'view' || Action == 'check') $s('btnSave').style.display = 'none';
 };
