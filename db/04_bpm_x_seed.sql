@@ -20,7 +20,6 @@ insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "P
 select 100802, v.i, v.i::varchar, v.n, v.i from (values (1, '人事管理'), (2, '墓园销售'), (3, '客户服务'), (4, '工程管理')) v(i, n)
 where not exists (select 1 from "System_ParamValue" p where p."ParamTypeID" = 100802 and p."ParamValueID" = v.i);
 
-update "BPM_Business2BPM" set "StyleID" = 1 where "StyleID" is null and "StyleName" like '人事%';
 insert into "BPM_Business2BPM" ("BusinessCode", "BusinessName", "StyleName", "StyleID", "Status")
 select v.c, v.n, v.s, v.i, 1 from (values (201535, '换墓', '墓园销售', 2), (201540, '退墓', '墓园销售', 2), (201810, '墓位施工单', '客户服务', 3),
     (202515, '墓型施工', '工程管理', 4), (202520, '落葬', '工程管理', 4)) v(c, n, s, i)

@@ -72,10 +72,6 @@ insert into "Report_Definition" ("ReportCode", "ReportName", "Columns") values
     ('10400528', '劳动合同明细', 'UserName=姓名,DepartmentName=部门,ContractCode=合同编号,ContractTypeName=合同类型,SignDate=签订日期,BeginDate=开始日期,EndDate=结束日期,StatusName=状态'),
     ('10400525', '人员变动明细', 'UserName=姓名,DepartmentName=部门,TypeName=变动类型,NowDepartmentName=原部门,NewDepartmentName=新部门,NowPostName=原岗位,NewPostName=新岗位,NowBusinessName=原职位,NewBusinessName=新职位,NowSalaryLevelName=原薪资级别,NewSalaryLevelName=新薪资级别,WorkDate=入职日期,ForceDate=生效日期,Summary=备注');
 
-insert into "BPM_Business2BPM" ("BusinessCode", "BusinessName", "StyleName", "Status")
-select v.* from (values (1001, '离职', '人事管理', 0), (1002, '离职申请', '人事管理', 0), (1003, '入职', '人事管理', 0), (1004, '转正', '人事管理', 0), (1005, '人员变动', '人事管理', 0)) as v(c, n, s, st)
-where not exists (select 1 from "BPM_Business2BPM" x where x."BusinessCode" = v.c);
-
 insert into "System_Department" ("DepartmentID", "DepartmentName", "FatherDepartmentID", "AncestorID", "AncestorName", "Status", "OrderID")
 select v.* from (values (2200::bigint, '人事部', 1::bigint, '|0|1|', '总公司/人事部', 1, 2200), (2201, '客服部', 1, '|0|1|', '总公司/客服部', 1, 2201)) as v(d, n, f, a, an, s, o)
 where not exists (select 1 from "System_Department" x where x."DepartmentID" = v.d);

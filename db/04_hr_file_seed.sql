@@ -167,11 +167,11 @@ insert into "System_ParamValue" ("ParamTypeID", "ParamValueID", "ParamValue", "P
 select * from (values (10400530, 1, '1', '档案编号按部门缩写生成', 1), (10400550, 1, '1', '录入员工黑名单', 1), (10400553, 1, '1', '按教育经历更新最高学历', 1)) v (t, i, v, n, o)
 where not exists (select 1 from "System_ParamValue" p where p."ParamTypeID" = v.t and p."ParamValueID" = v.i);
 
--- 人事业务(1001 离职申请 ... 1006)直接生效
-insert into "BPM_Business2BPM" ("BusinessCode", "BusinessName", "StyleName", "Status") values
-    (1001, '离职', '人事管理', 0), (1002, '离职申请', '人事管理', 0), (1003, '入职', '人事管理', 0),
-    (1004, '转正', '人事管理', 0), (1005, '人员变动', '人事管理', 0), (1006, '复职', '人事管理', 0)
-on conflict do nothing;
+-- 人事业务(1001 离职 ... 1006 复职，业务类别 1 人事管理)直接生效
+insert into "BPM_Business2BPM" ("BusinessCode", "BusinessName", "StyleName", "StyleID", "Status")
+select v.* from (values (1001, '离职', '人事管理', 1, 0), (1002, '离职申请', '人事管理', 1, 0), (1003, '入职', '人事管理', 1, 0),
+    (1004, '转正', '人事管理', 1, 0), (1005, '人员变动', '人事管理', 1, 0), (1006, '复职', '人事管理', 1, 0)) v(c, n, s, i, st)
+where not exists (select 1 from "BPM_Business2BPM" x where x."BusinessCode" = v.c);
 
 insert into "hr_salaryAccountSet" ("accountName", "AccountFlag") select v, 1 from (values ('银行代发'), ('现金')) t (v)
 where not exists (select 1 from "hr_salaryAccountSet");

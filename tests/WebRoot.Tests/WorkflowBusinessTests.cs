@@ -185,6 +185,10 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
             using (Site site = Admin())
             {
                 Assert.Contains("goList(2)", site.GetText("/BPMSite/WorkFlow/StyleList.aspx"));
+                // the HR businesses each once under 人事管理 (category 1)
+                string hr = GlobalObject.unescape(site.Ajax(Binding + "Business2BPMList", "Grid", new { PageSize = 20, CurrentPage = 1, Condition = "A_StyleID_I_=_1§" }).ToString());
+                foreach (int code in new[] { 1001, 1002, 1003, 1004, 1005, 1006 })
+                    Assert.Equal(2, hr.Split(new[] { "doEdit(" + code + ")" }, StringSplitOptions.None).Length);
                 string grid = GlobalObject.unescape(site.Ajax(Binding + "Business2BPMList", "Grid", new { PageSize = 20, CurrentPage = 1, Condition = "A_StyleID_I_=_4§" }).ToString());
                 Assert.Contains("doEdit(202515)", grid);
                 Assert.Contains("设置(1)", grid);

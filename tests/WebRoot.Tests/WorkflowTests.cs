@@ -14,10 +14,10 @@ namespace WebRoot.Tests
     public class WorkflowTests
     {
         /// <summary>Posts the leave form as its script does (XForm XML to /BPMSite/Post.aspx); returns the answer.</summary>
-        static string PostForm(Site site, string method, string title, string pid = "", string draft = "", string upload = "")
+        static string PostForm(Site site, string method, string title, string pid = "", string draft = "", string upload = "", string comment = "请批准")
         {
             string xml = "<XForm><Header><Method>" + method + "</Method><PID>" + pid + "</PID><ProcessName>请假申请</ProcessName><DraftGuid>" + draft
-                + "</DraftGuid><UploadFileGuid>" + upload + "</UploadFileGuid><Comment>请批准</Comment></Header><FormData><Leave><Title>" + title
+                + "</DraftGuid><UploadFileGuid>" + upload + "</UploadFileGuid><Comment>" + comment + "</Comment></Header><FormData><Leave><Title>" + title
                 + "</Title><Days>3</Days><Reason>回家</Reason></Leave></FormData></XForm>";
             return Send(site, "/BPMSite/Post.aspx", xml);
         }
@@ -102,6 +102,23 @@ namespace WebRoot.Tests
                 Assert.DoesNotContain(title, admin.GetText("/BPMSite/TaskList/Default.aspx"));
                 foreach (string page in new[] { user.GetText("/OfficeManagement/WorkFlow/My.aspx"), admin.GetText("/BPMSite/History/Default.aspx") })
                     Assert.Matches("(?s)" + title + ".*?已通过", page);
+            }
+        }
+
+        [Fact]
+        public void TheApproversCommentIsKeptWithTheStepAndShownInTheTaskState()
+        {
+            string account, title = Site.Unique("意见");
+            using (Site user = User(out account))
+            using (Site admin = new Site())
+            {
+                int[] ids = Start(user, title);
+                admin.Login("admin", "admin");
+                // the leave form's 同意 and 拒绝 post the 意见 typed on it
+                Assert.Contains("post(reject ? 'Reject' : 'Approve')", admin.GetText("/BPMSite/Forms/Leave.aspx?tid=" + ids[0] + "&pid=" + ids[1]));
+                Assert.Contains("TaskFinishedApproved", PostForm(admin, "Approve", title, ids[1].ToString(), comment: "同意，注意安全"));
+                Assert.Equal("同意，注意安全", Site.Query("select Comments from BPM_TaskStep where StepID=@S", "@S", ids[1].ToString()).Rows[0][0]);
+                Assert.Contains("同意，注意安全", admin.GetText("/BPMSite/Common/TaskState.aspx?tid=" + ids[0]));
             }
         }
 

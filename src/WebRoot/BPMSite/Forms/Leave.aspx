@@ -7,7 +7,7 @@
 <style>body{font:13px sans-serif} td{padding:3px 6px}</style>
 <script type="text/javascript">
 // 请假申请表单：发起(?pn=，草稿 &did=)、处理(?tid=&pid=)、查看(?tid=)；数据经 DataProvider.aspx 读取、Post.aspx 提交，
-// 附件经 FileUpload/ReceiveFile.aspx 上传，审批经 XMLService/CallFunc.aspx
+// 附件经 FileUpload/ReceiveFile.aspx 上传，同意与拒绝连同意见经 Post.aspx，其权限检查与移交经 XMLService/CallFunc.aspx
 var root = '<%= ResolveUrl("~/") %>';
 var q = {}; location.search.substring(1).split('&').forEach(function (p) { var kv = p.split('='); if (kv[0]) q[kv[0]] = decodeURIComponent((kv[1] || '').replace(/\+/g, ' ')); });
 var upload = q.did ? '' : newGuid(), fields = ['Title', 'Days', 'Reason'];
@@ -51,7 +51,7 @@ function post(method) {
     if (result.getAttribute('Type') != 'success') { alert(result.textContent); return; }
     var r = doc.querySelector('PostResult').textContent;
     if (r == 'Saved') { q.did = doc.querySelector('Key').textContent; upload = ''; alert('已保存为草稿'); return; }
-    alert('已提交，流水号' + doc.querySelector('SN').textContent); location.href = root + 'BPMSite/TaskList/Default.aspx';
+    alert(method == 'Reject' ? '已拒绝' : q.pid ? '已同意' : '已提交，流水号' + doc.querySelector('SN').textContent); location.href = root + 'BPMSite/TaskList/Default.aspx';
 }
 function callFunc(body) { return send('BPMSite/XMLService/CallFunc.aspx', body, 'application/x-www-form-urlencoded'); }
 // 移交：人员选择框选定的人接手本步骤
@@ -62,9 +62,8 @@ function SelMember_Return(idx, accounts, names) {
 }
 function approve(reject) {
     var r = callFunc('funcname=taskopt_permcheck&tid=' + q.tid + '&pid=' + q.pid + '&perm=' + (reject ? 'Reject' : 'Approve'));
-    if (r.indexOf('success:') == 0) r = callFunc(reject ? 'funcname=taskopt_reject&tid=' + q.tid : 'funcname=taskopt_approve&sid=' + q.pid);
     if (r.indexOf('success:') != 0) { alert(r); return; }
-    alert(reject ? '已拒绝' : '已同意'); location.href = root + 'BPMSite/TaskList/Default.aspx';
+    post(reject ? 'Reject' : 'Approve');
 }
 </script>
 </head>

@@ -30,7 +30,7 @@ function save() {
         + '&IsBuilding=' + (cb_building.checked ? 1 : 0) + '&IsFloor=' + (cb_floor.checked ? 1 : 0) + '&IsLayer=1';
     var ids = ['iBuildingBegin', 'iBuildingCount', 'sBuildingPrefix', 'sBuildingPostfix', 'iFloorBegin', 'iFloorCount', 'sFloorPrefix',
         'sFloorPostfix', 'iLayerBegin', 'iLayerCount', 'iRoomBegin', 'iRoomCount', 'sRoomDetailID', 'sHouseType'];
-    for (var i = 0; i < ids.length; i++) q += '&' + ids[i] + '=' + v(ids[i]);
+    for (var i = 0; ids.length > i; i++) q += '&' + ids[i] + '=' + v(ids[i]);
     document.getElementById('btnSave').disabled = true;
     document.getElementById('work').src = 'SaveBatchRoom.aspx?' + q;
 }

@@ -9,12 +9,12 @@
 <form id="myForm" runat="server" enctype="multipart/form-data">
 <table id="PicShow" runat="server"><tr><td id="TdShow" runat="server"></td></tr></table>
 <asp:Label id="Label1" runat="server" Text="照片文件：" /><input type="file" id="fileImage" runat="server" />
-<asp:RequiredFieldValidator id="RequiredFieldValidator2" runat="server" ControlToValidate="fileImage" ErrorMessage="请选择照片" EnableClientScript="false" Enabled="false" />
-<asp:RegularExpressionValidator id="RegularExpressionValidator1" runat="server" ControlToValidate="fileImage" ValidationExpression=".*" EnableClientScript="false" Enabled="false" />
+<asp:RequiredFieldValidator id="RequiredFieldValidator2" runat="server" ControlToValidate="fileImage" ErrorMessage="请选择照片" Enabled="false" />
+<asp:RegularExpressionValidator id="RegularExpressionValidator1" runat="server" ControlToValidate="fileImage" ValidationExpression=".*" Enabled="false" />
 <asp:Button id="btnSave" runat="server" Text="上传" OnClick="btnSave_Click" CausesValidation="false" />
 <asp:Button id="btnDel" runat="server" Text="删除" OnClick="btnDel_Click" CausesValidation="false" />
 <input type="button" value="关闭" onclick="if (window.opener) window.opener.location.reload(); window.close();" />
-<asp:ValidationSummary id="ValidationSummary1" runat="server" EnableClientScript="false" />
+<asp:ValidationSummary id="ValidationSummary1" runat="server" />
 </form>
 </body>
 </html>

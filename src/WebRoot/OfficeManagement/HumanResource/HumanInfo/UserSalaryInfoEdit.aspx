@@ -13,7 +13,7 @@
 <table class="f">
 <tr><td class="l">发薪</td><td><asp:CheckBoxList id="IsSalary" runat="server" RepeatLayout="Flow"><asp:ListItem Value="1">发放工资</asp:ListItem></asp:CheckBoxList></td></tr>
 <tr><td class="l">发薪部门</td><td><input type="text" id="txtDepartmentName" runat="server" /><input type="text" id="SalaryDepartmentID" runat="server" class="hid" /><img id="cSalaryDepartmentID" runat="server" src="../../../images/icon/s.gif" alt="" /></td></tr>
-<tr><td class="l">社保地区</td><td><asp:DropDownList id="AreaType" runat="server" /><span id="chkAreaType" runat="server" class="req">*</span><asp:CompareValidator id="reqAreaType" runat="server" ControlToValidate="AreaType" ValueToCompare="0" Operator="NotEqual" EnableClientScript="false" Enabled="false" /></td></tr>
+<tr><td class="l">社保地区</td><td><asp:DropDownList id="AreaType" runat="server" /><span id="chkAreaType" runat="server" class="req">*</span><asp:CompareValidator id="reqAreaType" runat="server" ControlToValidate="AreaType" ValueToCompare="0" Operator="NotEqual" Enabled="false" /></td></tr>
 <tr><td class="l">工龄</td><td><%= WorkYear %> 年</td></tr>
 </table>
 </form>

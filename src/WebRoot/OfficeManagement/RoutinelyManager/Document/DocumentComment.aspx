@@ -11,7 +11,7 @@
 <asp:PlaceHolder id="DataHolder" runat="server" />
 <asp:ValidationSummary id="ValidationSummary1" runat="server" />
 <asp:TextBox id="Content" runat="server" TextMode="MultiLine" Rows="4" Columns="70" />
-<asp:RequiredFieldValidator id="rfv" runat="server" ControlToValidate="Content" ErrorMessage="请输入评论内容" EnableClientScript="false" Display="None" />
+<asp:RequiredFieldValidator id="rfv" runat="server" ControlToValidate="Content" ErrorMessage="请输入评论内容" Display="None" />
 <asp:TextBox id="txtAdvice" runat="server" Visible="false" /><br />
 <asp:Button id="btnAdd" runat="server" Text="发表评论" />
 <input type="button" value="返回" onclick="<%= HttpUtility.HtmlAttributeEncode(URL) %>" />

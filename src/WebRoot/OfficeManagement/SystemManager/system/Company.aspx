@@ -26,12 +26,12 @@ function saveLogin() {
 <form id="RolesFrom" runat="server">
 <table>
 <tr><td><asp:Label id="companyNameLab" runat="server" Text="公司名称" /></td><td><asp:TextBox id="companyName" runat="server" Columns="40" />
-    <asp:RequiredFieldValidator id="vrftxtroleName" runat="server" ControlToValidate="companyName" ErrorMessage="请输入公司名称" EnableClientScript="false" /></td></tr>
+    <asp:RequiredFieldValidator id="vrftxtroleName" runat="server" ControlToValidate="companyName" ErrorMessage="请输入公司名称" /></td></tr>
 <tr><td><asp:Label id="Label2" runat="server" Text="公司编号" /></td><td><asp:TextBox id="companyID" runat="server" ReadOnly="true" /></td></tr>
 <tr><td><asp:Label id="addressLab" runat="server" Text="地址" /></td><td><asp:TextBox id="address" runat="server" Columns="40" /></td></tr>
 <tr><td><asp:Label id="contactLab" runat="server" Text="联系方式" /></td><td><asp:TextBox id="contact" runat="server" Columns="40" /></td></tr>
 <tr><td><asp:Label id="Label1" runat="server" Text="系统标题" /></td><td><asp:TextBox id="title" runat="server" Columns="40" />
-    <asp:RequiredFieldValidator id="titleasdasd" runat="server" ControlToValidate="title" ErrorMessage="请输入系统标题" EnableClientScript="false" /></td></tr>
+    <asp:RequiredFieldValidator id="titleasdasd" runat="server" ControlToValidate="title" ErrorMessage="请输入系统标题" /></td></tr>
 <tr><td><asp:Label id="installDateLab" runat="server" Text="安装日期" /></td><td><asp:TextBox id="installDate" runat="server" ReadOnly="true" /></td></tr>
 <tr><td><asp:Label id="upgradeDateLab" runat="server" Text="升级日期" /></td><td><asp:TextBox id="upgradeDate" runat="server" ReadOnly="true" /></td></tr>
 <tr><td><asp:Label id="verLab" runat="server" Text="版本" /></td><td><asp:TextBox id="ver" runat="server" ReadOnly="true" /></td></tr>
@@ -51,9 +51,9 @@ function saveLogin() {
 <tr><td>登录页背景色</td><td><input type="text" id="BackgroundColor" runat="server" /></td></tr>
 <tr><td>登录页背景图片</td><td><input type="text" id="BackgroundImage" runat="server" /></td></tr>
 </table>
-<asp:ValidationSummary id="ValidationSummary1" runat="server" EnableClientScript="false" />
-<asp:ValidationSummary id="ValidationSummary2" runat="server" EnableClientScript="false" Visible="false" />
-<asp:Button id="btnSave" runat="server" Text="保存" OnClick="btnSave_Click" OnClientClick="return saveLogin();" />
+<asp:ValidationSummary id="ValidationSummary1" runat="server" />
+<asp:ValidationSummary id="ValidationSummary2" runat="server" Visible="false" />
+<asp:Button id="btnSave" runat="server" Text="保存" OnClick="btnSave_Click" OnClientClick="if (!Page_ClientValidate()) return false; return saveLogin();" />
 </form>
 </body>
 </html>

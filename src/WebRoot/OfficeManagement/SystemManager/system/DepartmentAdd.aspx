@@ -12,17 +12,17 @@
 <input type="hidden" id="ID" runat="server" />
 <input type="hidden" id="TypeID" runat="server" />
 <input type="hidden" id="IsManage" runat="server" />
-<asp:ValidationSummary id="ValidationSummary1" runat="server" EnableClientScript="false" CssClass="err" />
+<asp:ValidationSummary id="ValidationSummary1" runat="server" CssClass="err" />
 <table>
 <tr><td>部门编号</td><td><asp:TextBox id="departmentID" runat="server" />
-  <asp:RequiredFieldValidator id="vrftxtdepartmentID" runat="server" ControlToValidate="departmentID" ErrorMessage="请输入部门编号" Display="Dynamic" EnableClientScript="false" CssClass="err">*</asp:RequiredFieldValidator>
-  <asp:RegularExpressionValidator id="RegularExpressionValidator1" runat="server" ControlToValidate="departmentID" ValidationExpression="\d+" ErrorMessage="部门编号必须是数字" Display="Dynamic" EnableClientScript="false" CssClass="err">*</asp:RegularExpressionValidator></td></tr>
+  <asp:RequiredFieldValidator id="vrftxtdepartmentID" runat="server" ControlToValidate="departmentID" ErrorMessage="请输入部门编号" Display="Dynamic" CssClass="err">*</asp:RequiredFieldValidator>
+  <asp:RegularExpressionValidator id="RegularExpressionValidator1" runat="server" ControlToValidate="departmentID" ValidationExpression="\d+" ErrorMessage="部门编号必须是数字" Display="Dynamic" CssClass="err">*</asp:RegularExpressionValidator></td></tr>
 <tr><td>部门名称</td><td><asp:TextBox id="departmentName" runat="server" />
-  <asp:RequiredFieldValidator id="RequiredfieldepartmentName" runat="server" ControlToValidate="departmentName" ErrorMessage="请输入部门名称" Display="Dynamic" EnableClientScript="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
+  <asp:RequiredFieldValidator id="RequiredfieldepartmentName" runat="server" ControlToValidate="departmentName" ErrorMessage="请输入部门名称" Display="Dynamic" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
 <tr><td>简称</td><td><asp:TextBox id="deptAbbreviation" runat="server" />
-  <asp:RequiredFieldValidator id="RequiredFielddeptAbbreviation" runat="server" ControlToValidate="deptAbbreviation" ErrorMessage="请输入简称" Display="Dynamic" EnableClientScript="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
+  <asp:RequiredFieldValidator id="RequiredFielddeptAbbreviation" runat="server" ControlToValidate="deptAbbreviation" ErrorMessage="请输入简称" Display="Dynamic" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
 <tr><td>负责人</td><td>人员编号 <asp:TextBox id="managerID" runat="server" Width="60" /> <asp:TextBox id="managerName" runat="server" ReadOnly="true" /> <input type="button" value="选择" onclick="selectManager()" />
-  <asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="managerID" ErrorMessage="请输入负责人" Display="Dynamic" EnableClientScript="false" Enabled="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
+  <asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="managerID" ErrorMessage="请输入负责人" Display="Dynamic" Enabled="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
 <tr><td>上级部门</td><td><input type="text" id="txtDepartmentName" runat="server" placeholder="输入名称查找" style="width:300px" /><input type="hidden" id="hidDepartmentID" runat="server" /></td></tr>
 <tr><td>类型</td><td>
   <input type="radio" id="TypeID_0" name="rdTypeID" value="0" runat="server" /><label for="TypeID_0">部门</label>
@@ -38,7 +38,7 @@
   <input type="radio" id="IsManage_1" name="rdIsManage" value="0" runat="server" /><label for="IsManage_1">否</label></td></tr>
 <tr><td>NC编码</td><td><asp:TextBox id="NCCode" runat="server" /></td></tr>
 <tr><td>排序</td><td><asp:TextBox id="OrderID" runat="server" Width="60" />
-  <asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="OrderID" ErrorMessage="请输入排序" Display="Dynamic" EnableClientScript="false" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
+  <asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="OrderID" ErrorMessage="请输入排序" Display="Dynamic" CssClass="err">*</asp:RequiredFieldValidator></td></tr>
 <tr><td>全称</td><td><asp:TextBox id="AncestorName" runat="server" Width="300" placeholder="空为按上级部门生成" /></td></tr>
 <tr><td>定编人数</td><td><asp:TextBox id="fixedPersons" runat="server" Width="60" /></td></tr>
 <tr><td>备注</td><td><asp:TextBox id="remark" runat="server" TextMode="MultiLine" Rows="3" Columns="40" /></td></tr>

@@ -19,8 +19,8 @@
 <asp:BoundColumn DataField="OrderID" HeaderText="排序" />
 <asp:BoundColumn DataField="PrecinctName" HeaderText="项目" />
 <asp:TemplateColumn HeaderText="操作"><ItemTemplate>
-<asp:LinkButton id="btnEdit" runat="server" CommandName="selected" Text="修改" />
-<asp:LinkButton id="btnDelete" runat="server" CommandName="delete" Text="删除" />
+<asp:LinkButton id="btnEdit" runat="server" CommandName="selected" Text="修改" CausesValidation="false" />
+<asp:LinkButton id="btnDelete" runat="server" CommandName="delete" Text="删除" CausesValidation="false" />
 </ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
@@ -34,16 +34,16 @@
 <asp:Panel id="infoPanel333" runat="server">
 <table>
 <tr><td>名称</td><td><asp:TextBox id="paramValueName" runat="server" />
-    <asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="paramValueName" ErrorMessage="请输入名称" EnableClientScript="false" /></td></tr>
+    <asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="paramValueName" ErrorMessage="请输入名称" /></td></tr>
 <tr><td>参数值</td><td><asp:TextBox id="paramValue" runat="server" />
-    <asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="paramValue" ErrorMessage="请输入参数值" EnableClientScript="false" /></td></tr>
+    <asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="paramValue" ErrorMessage="请输入参数值" /></td></tr>
 <tr><td><asp:Label id="Label2" runat="server" Text="排序" /></td><td><asp:TextBox id="OrderId" runat="server" />
-    <asp:RequiredFieldValidator id="Requiredfieldvalidator3" runat="server" ControlToValidate="OrderId" ErrorMessage="请输入排序" EnableClientScript="false" />
-    <asp:CompareValidator id="CompareValidator3" runat="server" ControlToValidate="OrderId" Operator="DataTypeCheck" Type="Integer" ErrorMessage="排序必须是整数" EnableClientScript="false" />
-    <asp:RangeValidator id="RangeValidator1" runat="server" ControlToValidate="OrderId" Type="Integer" MinimumValue="0" MaximumValue="99999" ErrorMessage="排序在 0 到 99999 之间" EnableClientScript="false" /></td></tr>
+    <asp:RequiredFieldValidator id="Requiredfieldvalidator3" runat="server" ControlToValidate="OrderId" ErrorMessage="请输入排序" />
+    <asp:CompareValidator id="CompareValidator3" runat="server" ControlToValidate="OrderId" Operator="DataTypeCheck" Type="Integer" ErrorMessage="排序必须是整数" />
+    <asp:RangeValidator id="RangeValidator1" runat="server" ControlToValidate="OrderId" Type="Integer" MinimumValue="0" MaximumValue="99999" ErrorMessage="排序在 0 到 99999 之间" /></td></tr>
 <tr><td><asp:Label id="kindLabel" runat="server" Text="项目" /></td><td><asp:TextBox id="PrecinctName" runat="server" ReadOnly="true" Text="所有项目" /><asp:HiddenField id="PrecinctID" runat="server" Value="0" /></td></tr>
 </table>
-<asp:ValidationSummary id="ValidationSummary1" runat="server" EnableClientScript="false" />
+<asp:ValidationSummary id="ValidationSummary1" runat="server" />
 <asp:Button id="btnSave" runat="server" Text="保存" />
 <asp:Button id="btnBack" runat="server" Text="返回" CausesValidation="false" />
 </asp:Panel>

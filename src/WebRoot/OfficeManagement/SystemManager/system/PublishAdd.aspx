@@ -18,7 +18,7 @@ function MessageDone() { if (parent.back) parent.back(); }
 <asp:HiddenField id="hdnTaskID" runat="server" />
 <table class="f">
 <tr><td class="l"><asp:Label id="titleLab" runat="server" Text="标题" /></td>
-    <td colspan="3"><asp:TextBox id="title" runat="server" Columns="60" /><asp:RequiredFieldValidator id="RequiredTitle" runat="server" ControlToValidate="title" ErrorMessage="请输入标题" EnableClientScript="false" /></td></tr>
+    <td colspan="3"><asp:TextBox id="title" runat="server" Columns="60" /><asp:RequiredFieldValidator id="RequiredTitle" runat="server" ControlToValidate="title" ErrorMessage="请输入标题" /></td></tr>
 <tr><td class="l"><asp:Label id="Label5" runat="server" Text="关键字" /></td><td><asp:TextBox id="keyWords" runat="server" /></td>
     <td class="l">栏目</td>
     <td><asp:TextBox id="txtResourceKind" runat="server" ReadOnly="true" /><input type="hidden" id="txtResourceKindID" runat="server" />
@@ -41,10 +41,10 @@ function MessageDone() { if (parent.back) parent.back(); }
 <tr><td class="l">摘要</td><td colspan="3"><textarea id="Summary" runat="server" rows="2" cols="60"></textarea></td></tr>
 <tr><td class="l">链接</td><td colspan="3"><label><input type="checkbox" id="IsUseURL" runat="server" />使用链接地址</label> <asp:TextBox id="txtURL" runat="server" Columns="40" />
     <asp:Label id="Label6" runat="server" Text="链接序号" /> <asp:TextBox id="shedule" runat="server" Width="60" /></td></tr>
-<tr><td class="l">发布时间</td><td><asp:TextBox id="txtPublicDate" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator11" runat="server" ControlToValidate="txtPublicDate" ErrorMessage="*" EnableClientScript="false" /></td>
-    <td class="l">生效日期</td><td><asp:TextBox id="txtStartDate" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="txtStartDate" ErrorMessage="*" EnableClientScript="false" /></td></tr>
+<tr><td class="l">发布时间</td><td><asp:TextBox id="txtPublicDate" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator11" runat="server" ControlToValidate="txtPublicDate" ErrorMessage="*" /></td>
+    <td class="l">生效日期</td><td><asp:TextBox id="txtStartDate" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="txtStartDate" ErrorMessage="*" /></td></tr>
 <tr><td class="l">有效天数</td><td><asp:TextBox id="txtValidDays" runat="server" Text="0" Width="60" /> (0 为不限)
-    <asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="txtValidDays" ErrorMessage="*" EnableClientScript="false" /></td>
+    <asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="txtValidDays" ErrorMessage="*" /></td>
     <td class="l">标记</td><td><label><input type="checkbox" id="TopPoint" runat="server" />置顶</label> <label><input type="checkbox" id="IsScroll" runat="server" />滚动</label>
     <label><input type="checkbox" id="IsBoldRed" runat="server" />红色加粗</label> <label><input type="checkbox" id="IsNew" runat="server" />新</label>
     <asp:TextBox id="txtNewLastDays" runat="server" Width="40" /> 天</td></tr>
@@ -57,7 +57,7 @@ function MessageDone() { if (parent.back) parent.back(); }
     <textarea id="MessageContent" runat="server" rows="2" cols="50"></textarea></td></tr>
 </table>
 <asp:PlaceHolder id="pHolder" runat="server" />
-<input type="button" id="btnSave" runat="server" value="保存发布" onserverclick="save_ServerClick" causesvalidation="false" />
+<input type="button" id="btnSave" runat="server" value="保存发布" onclick="if (!Page_ClientValidate()) return false;" onserverclick="save_ServerClick" causesvalidation="false" />
 <input type="button" id="btnBack" runat="server" value="返回" onclick="parent.back ? parent.back() : history.back()" />
 </form>
 <script type="text/javascript">

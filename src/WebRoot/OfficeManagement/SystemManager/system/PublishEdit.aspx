@@ -19,7 +19,7 @@ function windowGo(url) { window.location = url; }
 <form id="myForm" runat="server">
 <table class="f">
 <tr><td class="l"><asp:Label id="titleLab" runat="server" Text="标题" /></td>
-    <td colspan="3"><asp:TextBox id="title" runat="server" Columns="60" /><asp:RequiredFieldValidator id="RequiredTitle" runat="server" ControlToValidate="title" ErrorMessage="请输入标题" EnableClientScript="false" /></td></tr>
+    <td colspan="3"><asp:TextBox id="title" runat="server" Columns="60" /><asp:RequiredFieldValidator id="RequiredTitle" runat="server" ControlToValidate="title" ErrorMessage="请输入标题" /></td></tr>
 <tr><td class="l"><asp:Label id="Label5" runat="server" Text="关键字" /></td><td><asp:TextBox id="keyWords" runat="server" /></td>
     <td class="l"><asp:Label id="Label7" runat="server" Text="来源" /></td><td><asp:TextBox id="fromBy" runat="server" /></td></tr>
 <tr><td class="l"><asp:Label id="Label2" runat="server" Text="发布范围" /></td>
@@ -37,7 +37,7 @@ function windowGo(url) { window.location = url; }
     <input type="hidden" id="iUserID" runat="server" /><input type="hidden" id="iDepartmentID" runat="server" />
     <input type="hidden" id="iRoleID" runat="server" /><input type="hidden" id="iTrainClassID" runat="server" /></td></tr>
 <tr><td class="l"><asp:Label id="Label6" runat="server" Text="链接序号" /></td><td><asp:TextBox id="shedule" runat="server" Width="60" /></td>
-    <td class="l">发布时间</td><td><asp:TextBox id="txtPublicDate" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator11" runat="server" ControlToValidate="txtPublicDate" ErrorMessage="*" EnableClientScript="false" /></td></tr>
+    <td class="l">发布时间</td><td><asp:TextBox id="txtPublicDate" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator11" runat="server" ControlToValidate="txtPublicDate" ErrorMessage="*" /></td></tr>
 <tr><td class="l"><asp:Label id="lblStartDate" runat="server" Text="生效日期" /></td><td><asp:TextBox id="txtStartDate" runat="server" /></td>
     <td class="l"><asp:Label id="Label1" runat="server" Text="有效天数" /></td><td><asp:TextBox id="txtValidDays" runat="server" Width="60" /> (0 为不限)</td></tr>
 <tr><td class="l">置顶</td><td><asp:RadioButtonList id="rblTopPoint" runat="server" RepeatDirection="Horizontal" RepeatLayout="Flow"><asp:ListItem Value="1">是</asp:ListItem><asp:ListItem Value="0">否</asp:ListItem></asp:RadioButtonList></td>
@@ -51,7 +51,7 @@ function windowGo(url) { window.location = url; }
     <textarea id="MessageContent" runat="server" rows="2" cols="50"></textarea></td></tr>
 </table>
 <asp:PlaceHolder id="pHolder" runat="server" />
-<input type="button" id="btnSave" runat="server" value="保存" onserverclick="save_ServerClick" causesvalidation="false" />
+<input type="button" id="btnSave" runat="server" value="保存" onclick="if (!Page_ClientValidate()) return false;" onserverclick="save_ServerClick" causesvalidation="false" />
 <input type="button" id="btnBack" runat="server" value="返回" onclick="windowGo('PublishQueryList.aspx')" />
 </form>
 <script type="text/javascript">

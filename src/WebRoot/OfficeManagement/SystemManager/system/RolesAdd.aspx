@@ -10,7 +10,7 @@
 <table>
 <tr><td><asp:Label id="roleNameLab" runat="server" Text="角色名称" /></td>
     <td><asp:TextBox id="roleName" runat="server" MaxLength="100" />
-        <asp:RequiredFieldValidator id="vrftxtroleName" runat="server" ControlToValidate="roleName" EnableClientScript="false" ErrorMessage="*" /></td></tr>
+        <asp:RequiredFieldValidator id="vrftxtroleName" runat="server" ControlToValidate="roleName" ErrorMessage="*" /></td></tr>
 <tr><td><asp:Label id="descriptionLab" runat="server" Text="描述" /></td>
     <td><asp:TextBox id="description" runat="server" TextMode="MultiLine" Rows="3" Columns="40" /></td></tr>
 <tr><td>所属部门</td>

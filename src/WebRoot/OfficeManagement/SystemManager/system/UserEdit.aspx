@@ -18,26 +18,26 @@ label { margin-right:10px; white-space:nowrap; } .hid { display:none; }
 <input type="text" id="escapeUserName" runat="server" class="hid" />
 <table class="f">
 <tr><td class="l"><asp:Label id="userNameLab" runat="server" Text="姓名" /></td>
-<td><asp:TextBox id="userName" runat="server" /><asp:RequiredFieldValidator id="vrftxtflowName" runat="server" ControlToValidate="userName" ErrorMessage="请输入姓名" EnableClientScript="false" /></td>
+<td><asp:TextBox id="userName" runat="server" /><asp:RequiredFieldValidator id="vrftxtflowName" runat="server" ControlToValidate="userName" ErrorMessage="请输入姓名" /></td>
 <td class="l"><asp:Label id="accountLab" runat="server" Text="帐号" /></td>
-<td><asp:TextBox id="account" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="account" Enabled="false" EnableClientScript="false" /></td></tr>
+<td><asp:TextBox id="account" runat="server" /><asp:RequiredFieldValidator id="Requiredfieldvalidator2" runat="server" ControlToValidate="account" Enabled="false" /></td></tr>
 <tr><td class="l"><asp:Label id="postTitleLab" runat="server" Text="身份证号" /></td><td><asp:TextBox id="postTitle" runat="server" /></td>
 <td class="l">坐席工号</td><td><asp:TextBox id="AgentID" runat="server" /></td></tr>
 <tr><td class="l">第三方系统帐号</td><td><asp:TextBox id="AccountForThirdSystem" runat="server" /></td>
 <td class="l"><asp:Label id="passwordLab" runat="server" Text="密码" /></td>
-<td><asp:Panel id="pnPassWord" runat="server"><asp:TextBox id="password" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="Requiredfieldvalidator3" runat="server" ControlToValidate="password" Enabled="false" EnableClientScript="false" /> 6 位以上字母与数字</asp:Panel></td></tr>
+<td><asp:Panel id="pnPassWord" runat="server"><asp:TextBox id="password" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="Requiredfieldvalidator3" runat="server" ControlToValidate="password" Enabled="false" /> 6 位以上字母与数字</asp:Panel></td></tr>
 <tr><td class="l"><asp:Label id="departmentIdLab" runat="server" Text="所在部门" /></td>
 <td><asp:TextBox id="txtDepartmentName" runat="server" autocomplete="off" onkeyup="findDep(this.value)" /><img id="chiDep" runat="server" src="../../../images/icon/s.gif" alt="查找" title="按名称查找部门" onclick="findDep(document.getElementById('txtDepartmentName').value)" />
-<asp:TextBox id="hidDepartmentID" runat="server" CssClass="hid" /><asp:RequiredFieldValidator id="Requiredfieldvalidator12" runat="server" ControlToValidate="txtDepartmentName" ErrorMessage="请选择部门" EnableClientScript="false" />
+<asp:TextBox id="hidDepartmentID" runat="server" CssClass="hid" /><asp:RequiredFieldValidator id="Requiredfieldvalidator12" runat="server" ControlToValidate="txtDepartmentName" ErrorMessage="请选择部门" />
 <div id="depList"></div></td>
 <td class="l"><asp:Label id="roleIDLab" runat="server" Text="角色" /></td>
 <td><input type="hidden" id="hidRolesID" runat="server" /><input type="hidden" id="hidRolesName" runat="server" />
 <input type="text" id="RolesName" runat="server" readonly="readonly" size="30" /> 编号：<asp:TextBox id="RolesID" runat="server" Width="80" />
 <img id="chiRole" runat="server" src="../../../images/icon/s.gif" alt="选择" onclick="selectRole(RolesID,RolesName,'');" />
-<asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="RolesID" Enabled="false" EnableClientScript="false" /></td></tr>
+<asp:RequiredFieldValidator id="Requiredfieldvalidator1" runat="server" ControlToValidate="RolesID" Enabled="false" /></td></tr>
 <tr><td class="l"><asp:Label id="userStatusLab" runat="server" Text="状态" /></td><td><asp:DropDownList id="userStatus" runat="server" /></td>
 <td class="l"><asp:Label id="Label3" runat="server" Text="有效期" /></td>
-<td><asp:TextBox id="validityDate" runat="server" placeholder="yyyy-mm-dd" /><asp:CompareValidator id="Comparevalidator2" runat="server" ControlToValidate="validityDate" Operator="DataTypeCheck" Type="Date" ErrorMessage="日期无效" EnableClientScript="false" /></td></tr>
+<td><asp:TextBox id="validityDate" runat="server" placeholder="yyyy-mm-dd" /><asp:CompareValidator id="Comparevalidator2" runat="server" ControlToValidate="validityDate" Operator="DataTypeCheck" Type="Date" ErrorMessage="日期无效" /></td></tr>
 <tr><td class="l"><asp:Label id="Label4" runat="server" Text="直属领导" /></td>
 <td><input type="hidden" id="hidDirectSupervisorName" runat="server" /><input type="hidden" id="hidDirectSupervisorUserID" runat="server" />
 <asp:TextBox id="DirectSupervisorName" runat="server" ReadOnly="true" /><input type="hidden" id="DirectSupervisorUserID" runat="server" />

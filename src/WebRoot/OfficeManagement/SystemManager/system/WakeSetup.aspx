@@ -10,14 +10,14 @@
 <form id="Form1" runat="server">
 <table>
 <tr><td><asp:Label id="toolTypeLab" runat="server" Text="提醒类型" /></td><td><asp:DropDownList id="wakeType" runat="server" />
-    <asp:CompareValidator id="vcvddlWaterTypeID" runat="server" ControlToValidate="wakeType" Operator="NotEqual" ValueToCompare="" ErrorMessage="请选择提醒类型" EnableClientScript="false" /></td></tr>
+    <asp:CompareValidator id="vcvddlWaterTypeID" runat="server" ControlToValidate="wakeType" Operator="NotEqual" ValueToCompare="" ErrorMessage="请选择提醒类型" /></td></tr>
 <tr><td><asp:Label id="Label1" runat="server" Text="提醒角色" /></td><td><asp:TextBox id="rolesName" runat="server" ReadOnly="true" Columns="40" /><input type="hidden" id="rolesID" runat="server" />
     <input type="button" value="选择" onclick="selectRoles()" />
-    <asp:RequiredFieldValidator id="Requiredtitle1" runat="server" ControlToValidate="rolesName" ErrorMessage="请选择角色" EnableClientScript="false" /></td></tr>
+    <asp:RequiredFieldValidator id="Requiredtitle1" runat="server" ControlToValidate="rolesName" ErrorMessage="请选择角色" /></td></tr>
 <tr><td>时间方式</td><td><select id="TimeType"><option value="0">提前天数</option><option value="1">本周</option><option value="2">本月</option></select></td></tr>
 <tr><td><asp:Label id="Label2" runat="server" Text="提前天数" /></td><td><asp:TextBox id="beforeDays" runat="server" Columns="6" /></td></tr>
 </table>
-<asp:ValidationSummary id="ValidationSummary1" runat="server" EnableClientScript="false" />
+<asp:ValidationSummary id="ValidationSummary1" runat="server" />
 <asp:Button id="btnSave" runat="server" Text="增加" OnClientClick="doAdd(); return false;" CausesValidation="false" />
 <asp:Button id="btnDelete" runat="server" Text="删除选中" OnClientClick="doDelChecked(); return false;" CausesValidation="false" />
 </form>
@@ -31,7 +31,7 @@ function done(res) {
     grid.load(null, null);
 }
 function doAdd() {
-    if (!$('wakeType').value) { alert('请选择提醒类型'); return; }
+    if (!$('wakeType').value || $('wakeType').value == '0') { alert('请选择提醒类型'); return; }
     if (!$('rolesID').value) { alert('请选择角色'); return; }
     done(W.add($('wakeType').value, ',' + $('rolesID').value + ',', $('rolesName').value, $('TimeType').value, $('beforeDays').value));
 }

@@ -11,12 +11,12 @@
 <h3>修改密码</h3>
 <asp:Label id="msg" runat="server" CssClass="msg" />
 <table>
-<tr><td>旧密码</td><td><asp:TextBox id="txtOldPwd" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="vrftxtOldPwd" runat="server" ControlToValidate="txtOldPwd" ErrorMessage="请输入旧密码" Text="*" EnableClientScript="false" /></td></tr>
-<tr><td>新密码</td><td><asp:TextBox id="txtNewPwd" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="vrftxtNewPwd" runat="server" ControlToValidate="txtNewPwd" ErrorMessage="请输入新密码" Text="*" EnableClientScript="false" /> 6 位以上字母与数字</td></tr>
-<tr><td>确认新密码</td><td><asp:TextBox id="txtOKPwd" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="vrftxtOKPwd" runat="server" ControlToValidate="txtOKPwd" ErrorMessage="请再次输入新密码" Text="*" EnableClientScript="false" />
-<asp:CompareValidator id="vcvtxtOKPwd" runat="server" ControlToValidate="txtOKPwd" ControlToCompare="txtNewPwd" ErrorMessage="两次输入的新密码不同" Text="*" EnableClientScript="false" /></td></tr>
+<tr><td>旧密码</td><td><asp:TextBox id="txtOldPwd" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="vrftxtOldPwd" runat="server" ControlToValidate="txtOldPwd" ErrorMessage="请输入旧密码" Text="*" /></td></tr>
+<tr><td>新密码</td><td><asp:TextBox id="txtNewPwd" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="vrftxtNewPwd" runat="server" ControlToValidate="txtNewPwd" ErrorMessage="请输入新密码" Text="*" /> 6 位以上字母与数字</td></tr>
+<tr><td>确认新密码</td><td><asp:TextBox id="txtOKPwd" runat="server" TextMode="Password" /><asp:RequiredFieldValidator id="vrftxtOKPwd" runat="server" ControlToValidate="txtOKPwd" ErrorMessage="请再次输入新密码" Text="*" />
+<asp:CompareValidator id="vcvtxtOKPwd" runat="server" ControlToValidate="txtOKPwd" ControlToCompare="txtNewPwd" ErrorMessage="两次输入的新密码不同" Text="*" /></td></tr>
 </table>
-<asp:ValidationSummary id="ValidationSummary1" runat="server" EnableClientScript="false" />
+<asp:ValidationSummary id="ValidationSummary1" runat="server" />
 <asp:Button id="btnSave" runat="server" Text="保存" /> <asp:Button id="btnClose" runat="server" Text="取消" CausesValidation="false" />
 </form>
 <script type="text/javascript">
