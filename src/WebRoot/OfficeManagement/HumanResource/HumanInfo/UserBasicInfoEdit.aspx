@@ -29,7 +29,7 @@ function checkRecordCode() {
     if (a.msg != '0') { alert('档案编号已经存在，请重新输入！'); }
 }
 // 身份证号：重复与黑名单
-function checkPostTitle() {
+function postTitleChanged() {
     var v = el('postTitle').value;
     if (HI().UserBasicInfoEdit.CheckPostTitle(v, userId).value != '0') alert('已经存在相同身份证号的员工，请确认！');
     if (HI().UserBasicInfoEdit.CheckBlackList(v, userId).value != '0') alert('该身份证号在黑名单中！');
@@ -83,7 +83,7 @@ function doLoad() { location = 'UserInfo.aspx?userid=' + userId; }
 <a href="javascript:getRecordCode()"><asp:Label id="GetRecordCodeLbl" runat="server" Text="获取" /></a><asp:HiddenField id="HidCode" runat="server" /></td>
 <td rowspan="6" id="TdShow" runat="server"></td></tr>
 <tr><td class="l">姓名</td><td><asp:TextBox id="userName" runat="server" /><asp:RequiredFieldValidator id="checkUserName" runat="server" ControlToValidate="userName" ErrorMessage="请输入姓名" /></td>
-<td class="l"><asp:Label id="postTitleLab" runat="server" Text="身份证号" /></td><td><asp:TextBox id="postTitle" runat="server" onchange="checkPostTitle()" /><asp:RequiredFieldValidator id="checkPostTitle" runat="server" ControlToValidate="postTitle" Enabled="false" /><asp:Label id="asdf" runat="server" /></td></tr>
+<td class="l"><asp:Label id="postTitleLab" runat="server" Text="身份证号" /></td><td><asp:TextBox id="postTitle" runat="server" onchange="postTitleChanged()" /><asp:RequiredFieldValidator id="checkPostTitle" runat="server" ControlToValidate="postTitle" Enabled="false" /><asp:Label id="asdf" runat="server" /></td></tr>
 <tr><td class="l"><asp:Label id="birthdayLab" runat="server" Text="出生日期" /></td><td><asp:TextBox id="birthday" runat="server" /><asp:Label id="Label1" runat="server" Text=" 年龄 " /><asp:Label id="lblAge" runat="server" /></td>
 <td class="l"><asp:Label id="sexLab" runat="server" Text="性别" /></td><td><asp:DropDownList id="sex" runat="server" /></td></tr>
 <tr><td class="l"><asp:Label id="departmentIdLab" runat="server" Text="部门" /></td>
