@@ -3,6 +3,36 @@
 var rowindex1 = 0, rowindex2 = 0, rowindex3 = 0, rowindex4 = 0, rowindex5 = 0;
 var userId = (location.search.match(/userid=(\d+)/i) || [])[1];
 
+// 基本信息页签写回员工表的字段
+var BasicFields = 'certificateName,RecordCode,userName,postTitle,birthday,sex,departmentId,post,postType,probationPost,business,teachDutyClass,workType,userType,isDifficulty,residenceType,bankType,bankCode,publicCatsh,salaryAccountSet,salaryLevel,fixSalaryDate,workDate,beginWorkDate,BusinessDate,Children,BackupDate,workCompany,OrderID,fixedPers,IsContract,assuranceInfo,remark,homePhone';
+
+// 员工表字段的保存串(_do.aspx?type=1、2、13)："字段='值',..." 与 "字段=值|..."，取自文档 d；页上没有或禁用的字段不写，
+// 复选框列表为选中项的值(单项时为 1/0)，其他为输入值
+function userFields(d, fields) {
+    var combine = [], other = [];
+    for (var i = 0; i < fields.length; i++) {
+        var el = d.getElementById(fields[i]), v;
+        if (!el || el.disabled) continue;
+        if (el.tagName == 'TABLE' || el.tagName == 'SPAN') {
+            var boxes = el.getElementsByTagName('input'), c = [];
+            for (var k = 0; k < boxes.length; k++) if (boxes[k].checked) c.push(boxes[k].value);
+            v = boxes.length == 1 ? (c.length ? '1' : '0') : c.join(',');
+        } else v = el.value.replace(/^\s+|\s+$/g, '');
+        combine.push(fields[i] + '=' + (v === '' ? 'Null' : "'" + v.replace(/'/g, "''") + "'"));
+        other.push(fields[i] + '=' + v);
+    }
+    return [combine.join(','), other.join('|')];
+}
+
+// 保存串经本页的 doForm 交 _do.aspx?type=，结果在 doFrame 中(保存后调用本页的 doLoad)
+function postUserInfo(type, uid, combineStr, otherInfo) {
+    var form = document.getElementById('doForm');
+    form.action = '_do.aspx?type=' + type + '&userId=' + uid;
+    form.combineStr.value = combineStr;
+    form.otherInfo.value = otherInfo;
+    form.submit();
+}
+
 function WdatePicker() { }
 function check_number2() { var c = window.event ? window.event.keyCode : 0; return c == 0 || c == 46 || (c >= 48 && c <= 57); }
 function isdel() { return confirm('确定删除选中的记录？'); }

@@ -48,24 +48,8 @@ function checkDates() { return CloseMonth(['workDate', 'beginWorkDate', 'fixSala
 // 不在员工档案中时(新增员工的第二步)本页自己保存：字段同员工档案的基本信息页签(_do.aspx?type=1)，存后进入员工档案
 function SaveUserInfo() {
     if (!checkDates()) return;
-    var f = 'certificateName,RecordCode,userName,postTitle,birthday,sex,departmentId,post,postType,probationPost,business,teachDutyClass,workType,userType,isDifficulty,residenceType,bankType,bankCode,publicCatsh,salaryAccountSet,salaryLevel,fixSalaryDate,workDate,beginWorkDate,BusinessDate,Children,BackupDate,workCompany,OrderID,fixedPers,IsContract,assuranceInfo,remark,homePhone'.split(',');
-    var combine = [], other = [];
-    for (var i = 0; i < f.length; i++) {
-        var e = el(f[i]), v;
-        if (!e || e.disabled) continue;
-        if (e.tagName == 'TABLE' || e.tagName == 'SPAN') {
-            var boxes = e.getElementsByTagName('input'), c = [];
-            for (var k = 0; k < boxes.length; k++) if (boxes[k].checked) c.push(boxes[k].value);
-            v = boxes.length == 1 ? (c.length ? '1' : '0') : c.join(',');
-        } else v = e.value.replace(/^\s+|\s+$/g, '');
-        combine.push(f[i] + '=' + (v === '' ? 'Null' : "'" + v.replace(/'/g, "''") + "'"));
-        other.push(f[i] + '=' + v);
-    }
-    var form = el('doForm');
-    form.action = '_do.aspx?type=1&userId=' + userId;
-    form.combineStr.value = combine.join(',');
-    form.otherInfo.value = other.join('|');
-    form.submit();
+    var s = userFields(document, BasicFields.split(','));
+    postUserInfo(1, userId, s[0], s[1]);
 }
 function doLoad() { location = 'UserInfo.aspx?userid=' + userId; }
 </script>

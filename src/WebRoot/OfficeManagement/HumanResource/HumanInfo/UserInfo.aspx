@@ -9,6 +9,7 @@ body{font-size:12px} #tabs div{display:inline-block;padding:3px 10px;border:1px 
 #tabs div.on{background:#dde6f0;font-weight:bold} #tabFrame{width:100%;height:560px;border:1px solid #99a}
 #bank{display:none;border:1px solid #99a;padding:6px;margin:4px 0} #bankList td{border:1px solid #ccd;padding:2px}
 </style>
+<script src="HumanInfo.js"></script>
 <script>
 var userId = '<%= HttpUtility.JavaScriptStringEncode(userId) %>';
 var view = <%= Request["View"] != null ? "true" : "false" %>;
@@ -18,7 +19,7 @@ var Tabs = { 1: ['UserBasicInfoEdit.aspx?UserID=', 1], 2: ['UserPerInfoEdit.aspx
     7: ['UserCertificateEdit.aspx?userid=', 6], 8: ['UserFamilyInfoEdit.aspx?userid=', 7] };
 // 基本信息、个人信息、薪资信息页上写回员工表的字段
 var Fields = {
-    1: 'certificateName,RecordCode,userName,postTitle,birthday,sex,departmentId,post,postType,probationPost,business,teachDutyClass,workType,userType,isDifficulty,residenceType,bankType,bankCode,publicCatsh,salaryAccountSet,salaryLevel,fixSalaryDate,workDate,beginWorkDate,BusinessDate,Children,BackupDate,workCompany,OrderID,fixedPers,IsContract,assuranceInfo,remark,homePhone',
+    1: BasicFields,
     2: 'nation,married,polity,educationType,eduLevel,degree,homePlace,speciality,school,traineeSchool,IsClub,JoinClubDate,joinPartyDate,joinPartyAddress,joinWorkDate,FertilityPlanning,isVeteran,isPolity,isCrime,blood,height,weight,health,DisHistory,strongSuit,mobilePhone,mobileCutty,companyPhone,CompanyCutty,OfficePhone,HomePhone,OtherPhone,urgencyContractPer,urgencyContractPhone,email,nowPlaceAddress,nowPlaceAddressCode,State,City,County,homeAddress,homeAddressCode,policePhone,privadeCash,SocialBase,helpLiveNo,tempLiveNo,Archives',
     13: 'IsSalary,SalaryDepartmentID,AreaType' };
 var curTab = 1;
@@ -31,41 +32,19 @@ function changeUrl(div) {
 }
 function doLoad() { document.getElementById('tabFrame').contentWindow.location.reload(); }
 
-// 字段值：复选框列表为选中项的值(单项时为 1/0)，其他为输入值；页上没有的字段为 null
-function fieldValue(d, id) {
-    var el = d.getElementById(id);
-    if (!el || el.disabled) return null;
-    if (el.tagName == 'TABLE' || el.tagName == 'SPAN') {
-        var boxes = el.getElementsByTagName('input'), v = [];
-        for (var i = 0; i < boxes.length; i++) if (boxes[i].checked) v.push(boxes[i].value);
-        return boxes.length == 1 ? (v.length ? '1' : '0') : v.join(',');
-    }
-    return el.value.replace(/^\s+|\s+$/g, '');
-}
-
 // 保存当前页签：基本/个人/薪资页为 "字段='值',..." 与 "字段=值|..."，行记录页为 "typeN_行_字段=值|..."
 function SaveUserInfo(uid) {
     var w = document.getElementById('tabFrame').contentWindow, d = w.document, type = Tabs[curTab][1];
     if (w.checkDates && !w.checkDates()) return;
-    var combine = [], other = [];
-    if (Fields[type]) {
-        var f = Fields[type].split(',');
-        for (var i = 0; i < f.length; i++) {
-            var v = fieldValue(d, f[i]);
-            if (v === null) continue;
-            combine.push(f[i] + '=' + (v === '' ? 'Null' : "'" + v.replace(/'/g, "''") + "'"));
-            other.push(f[i] + '=' + v);
-        }
-    } else {
-        var els = d.querySelectorAll('input[id^="type"],select[id^="type"]');
+    var s = ['', ''];
+    if (Fields[type]) s = userFields(d, Fields[type].split(','));
+    else {
+        var els = d.querySelectorAll('input[id^="type"],select[id^="type"]'), combine = [];
         for (var i = 0; i < els.length; i++)
             if (/^type\d+_\d+_\w+$/.test(els[i].id)) combine.push(els[i].id + '=' + els[i].value.replace(/[|]/g, ''));
+        s[0] = combine.join('|');
     }
-    var form = document.getElementById('doForm');
-    form.action = '_do.aspx?type=' + type + '&userId=' + (uid || userId);
-    form.combineStr.value = combine.join(type == 1 || type == 2 || type == 13 ? ',' : '|');
-    form.otherInfo.value = other.join('|');
-    form.submit();
+    postUserInfo(type, uid || userId, s[0], s[1]);
 }
 
 function go(page) { window.location = page + '?userid=' + userId; }
