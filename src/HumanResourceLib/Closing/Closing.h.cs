@@ -20,8 +20,8 @@ From HR_MonthClosing A Left Join System_Users U On U.UserID=A.CloseUserID Where 
         public DataTable GetCloseMonth()
         {
             DataTable dt = BusinessBase.GetTable("Select Top 1 * From (" + Select + " And IsNull(A.IsClose,0)=0) T Order By CloseMonth", null);
-            DataTable last = dt.Rows.Count > 0 ? dt : GetLastCloseMonth();
-            if (dt.Rows.Count == 0 && last.Rows.Count > 0)
+            DataTable last = dt.Rows.Count == 0 ? GetLastCloseMonth() : null;
+            if (last != null && last.Rows.Count > 0)
             {
                 DataRow row = dt.NewRow();
                 row["CloseMonth"] = row["CurCloseMonth"] = DateTime.ParseExact(last.Rows[0]["CloseMonth"].ToString(), "yyyyMM", null).AddMonths(1).ToString("yyyyMM");

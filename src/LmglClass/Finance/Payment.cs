@@ -158,12 +158,14 @@ PaidStatus=case when @Full=1 And IsObligate=1 then 3 else PaidStatus end Where I
                     return new ReturnCode(1, msg);
                 Insert(ht, id, r["QuitTombID"], QuitType, amount);
                 p.addParameter("@QuitTombID", SqlDbType.BigInt, 0, r["QuitTombID"]);
-                // 结清退款：退墓已结算，合同终止(无效、不再待收款)，墓位回到可售
-                p.addParameter("@ForSale", SqlDbType.VarChar, 10, TombBuy.ForSaleStatus);
                 if (amount == remain)
+                {
+                    // 结清退款：退墓已结算，合同终止(无效、不再待收款)，墓位回到可售
+                    p.addParameter("@ForSale", SqlDbType.VarChar, 10, TombBuy.ForSaleStatus);
                     BusinessBase.Exec(@"Update Lmgl_Charge_QuitTomb Set PaidStatus=3 Where ID=@QuitTombID
 Update Lmgl_Charge_TombBuy Set IsCanceled=1,PaidStatus=3 Where ID=@ID
 Update CRM_RoomInfo Set RoomStatus=@ForSale Where HouseID=(Select HouseID From Lmgl_Charge_TombBuy Where ID=@ID)", p);
+                }
                 return new ReturnCode(0, "退款成功！");
             }
             if (PublicFuction.CNullToInt(r["PaidStatus"]) != 2)
