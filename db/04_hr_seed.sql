@@ -76,6 +76,7 @@ insert into "HR_ChangeDetail" ("TypeID", "Title", "UserID", "NewDep", "NewPost",
     (4, '周杰离职', 2004, null, null, null, null, '员工离职', '2024-08-31', 1, '个人发展'),
     (1, '吴敏入职', 2005, 2002, 3, 2, 3, '员工入职', '2021-02-01', 1, null),
     (6, '吴敏离职申请', 2005, null, null, null, null, '离职申请', '2027-01-31', 1, '家庭原因');
+update "HR_ChangeDetail" set "certificateName" = 'HR2004' where "UserID" = 2004 and "TypeID" = 4;   -- 离职记下的工号，复职时取回
 
 insert into "hr_education" ("UserId", "graduateDate", "graduateSchool", "graduateMajor") values
     (2001, '2010-07', '北京大学', '人力资源管理');

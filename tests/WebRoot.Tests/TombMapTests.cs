@@ -58,7 +58,7 @@ namespace WebRoot.Tests
                 Assert.Contains("value=\"销控\" onclick=\"doUnDo()\"", page);
                 Assert.Contains("value=\"选购\" onclick=\"doChoose()\"", page);
 
-                string map = Call(site, Map, "GetHouseMap", new { val = "4700|0" });
+                string map = Call(site, Map, "GetHouseMap", new { val = "0|0" });
                 Assert.Contains("HouseID=\"4700\"", map);
                 Assert.Contains("url=\"javascript:GetHouse(4703,'map');\"", map);
                 string block = Call(site, Map, "GetHouseData", new { val = "4703|0|1" });

@@ -140,13 +140,14 @@ And (A.ID=H.ID Or H.AncestorID Like '%|'+convert(varchar(20),A.ID)+'|%') And A.F
         }
 
         /// <summary>
-        /// 当前用户管理的陵园
+        /// 当前用户管理的陵园，有地图的在前(地图首页打开第一个)
         /// </summary>
         public DataTable getRootHouse()
         {
             ParameterList p = Param("@UserID", SystemUsers.UserID);
             return BusinessBase.GetTable(@"Select A.ID,A.HouseName,IsNull(A.Logo,'') As Logo From Crm_HouseInfo A Where A.ResKind='1' And A.ID=A.PrecinctID
-And Exists(Select 1 From CRM_OperatorHouse H Where H.OperatorCode=convert(varchar(20),@UserID) And H.HouseID=A.ID) Order By A.OrderID,A.ID", p);
+And Exists(Select 1 From CRM_OperatorHouse H Where H.OperatorCode=convert(varchar(20),@UserID) And H.HouseID=A.ID)
+Order By Case When Exists(Select 1 From House_MapInfo M Where M.HouseID=A.ID And M.FlashFile<>'') Then 0 Else 1 End,A.OrderID,A.ID", p);
         }
 
         public DataTable getHouseInfo(string houseId)

@@ -11,7 +11,7 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['ForceDate'])" /></div>
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['ForceDate'], true)" /></div>
 <div><asp:Button id="btnBack" runat="server" Text="返回" CausesValidation="false" OnClick="btnBack_Click" /></div>
 <div><asp:Label id="Label8" runat="server" Text="" /></div>
 <div>变动类型 <asp:DropDownList id="ChangeTypeID" runat="server" /></div>

@@ -11,7 +11,7 @@
 </head>
 <body>
 <form id="myForm" runat="server">
-<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['beginWorkDate'])" /></div>
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['beginWorkDate'], true)" /></div>
 <input type="hidden" id="workDate" runat="server" />
 <div>转正日期 <asp:TextBox id="beginWorkDate" runat="server" /></div>
 <div>原薪资级别 <asp:DropDownList id="perLevel" runat="server" /></div>

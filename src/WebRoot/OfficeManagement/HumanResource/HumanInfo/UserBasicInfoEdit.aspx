@@ -47,7 +47,7 @@ window.onload = function () { DepartmentLookup('txtDepartmentName', 'departmentI
 function checkDates() { return CloseMonth(['workDate', 'beginWorkDate', 'fixSalaryDate']); }
 // 不在员工档案中时(新增员工的第二步)本页自己保存：字段同员工档案的基本信息页签(_do.aspx?type=1)，存后进入员工档案
 function SaveUserInfo() {
-    if (!checkDates()) return;
+    if (!Page_ClientValidate() || !checkDates()) return;
     var s = userFields(document, BasicFields.split(','));
     postUserInfo(1, userId, s[0], s[1]);
 }
@@ -87,14 +87,14 @@ function doLoad() { location = 'UserInfo.aspx?userid=' + userId; }
 <tr><td class="l"><asp:Label id="publicCatshLab" runat="server" Text="公积金帐号" /></td><td><asp:TextBox id="publicCatsh" runat="server" /></td>
 <td class="l">发薪方式</td><td><asp:DropDownList id="salaryAccountSet" runat="server" /></td></tr>
 <tr><td class="l">薪资等级</td><td><asp:DropDownList id="salaryLevel" runat="server" /><span id="chksalaryLevel" runat="server" class="req">*</span><asp:CompareValidator id="ComparesalaryLevel" runat="server" ControlToValidate="salaryLevel" ValueToCompare="0" Operator="NotEqual" Enabled="false" /></td>
-<td class="l">定薪日期</td><td><asp:TextBox id="fixSalaryDate" runat="server" /><span id="chkfixSalaryDate" runat="server" class="req">*</span><asp:CompareValidator id="ComparefixSalaryDate" runat="server" ControlToValidate="fixSalaryDate" Operator="DataTypeCheck" Type="Date" /></td></tr>
+<td class="l">定薪日期</td><td><asp:TextBox id="fixSalaryDate" runat="server" /><span id="chkfixSalaryDate" runat="server" class="req">*</span><asp:CompareValidator id="ComparefixSalaryDate" runat="server" ErrorMessage="定薪日期格式不正确" ControlToValidate="fixSalaryDate" Operator="DataTypeCheck" Type="Date" /></td></tr>
 <tr><td class="l">入职日期</td><td><asp:TextBox id="workDate" runat="server" /><asp:RequiredFieldValidator id="checkWorkDate" runat="server" ControlToValidate="workDate" Enabled="false" /></td>
-<td class="l">转正日期</td><td><asp:TextBox id="beginWorkDate" runat="server" /><span id="chkbeginWorkDate" runat="server" class="req">*</span><asp:CompareValidator id="ComparebeginWorkDate" runat="server" ControlToValidate="beginWorkDate" Operator="DataTypeCheck" Type="Date" /></td></tr>
+<td class="l">转正日期</td><td><asp:TextBox id="beginWorkDate" runat="server" /><span id="chkbeginWorkDate" runat="server" class="req">*</span><asp:CompareValidator id="ComparebeginWorkDate" runat="server" ErrorMessage="转正日期格式不正确" ControlToValidate="beginWorkDate" Operator="DataTypeCheck" Type="Date" /></td></tr>
 <tr><td class="l">任职日期</td><td><input type="text" id="BusinessDate" runat="server" /></td>
 <td class="l">离职日期</td><td><asp:TextBox id="Children" runat="server" /> 停薪日期 <input type="text" id="SalaryEndDate" runat="server" readonly="readonly" /></td></tr>
 <tr><td class="l">备案日期</td><td><asp:TextBox id="BackupDate" runat="server" /></td>
 <td class="l">派遣单位</td><td><asp:DropDownList id="workCompany" runat="server" /></td></tr>
-<tr><td class="l">排序</td><td><asp:TextBox id="OrderID" runat="server" /><asp:CompareValidator id="Comparevalidator1" runat="server" ControlToValidate="OrderID" Operator="DataTypeCheck" Type="Integer" /></td>
+<tr><td class="l">排序</td><td><asp:TextBox id="OrderID" runat="server" /><asp:CompareValidator id="Comparevalidator1" runat="server" ErrorMessage="排序只能是整数" ControlToValidate="OrderID" Operator="DataTypeCheck" Type="Integer" /></td>
 <td class="l">编制</td><td><asp:TextBox id="fixedPers" runat="server" /></td></tr>
 <tr><td class="l"><asp:Label id="fastnessPhoneLab" runat="server" Text="固定电话" /></td><td><asp:TextBox id="homePhone" runat="server" /><asp:TextBox id="Textbox1" runat="server" CssClass="hid" /></td>
 <td class="l">合同</td><td><asp:CheckBoxList id="IsContract" runat="server" RepeatLayout="Flow"><asp:ListItem Value="1">已办理合同</asp:ListItem></asp:CheckBoxList></td></tr>

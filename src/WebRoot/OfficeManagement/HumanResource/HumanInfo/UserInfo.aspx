@@ -35,7 +35,7 @@ function doLoad() { document.getElementById('tabFrame').contentWindow.location.r
 // 保存当前页签：基本/个人/薪资页为 "字段='值',..." 与 "字段=值|..."，行记录页为 "typeN_行_字段=值|..."
 function SaveUserInfo(uid) {
     var w = document.getElementById('tabFrame').contentWindow, d = w.document, type = Tabs[curTab][1];
-    if (w.checkDates && !w.checkDates()) return;
+    if ((w.Page_ClientValidate && !w.Page_ClientValidate()) || (w.checkDates && !w.checkDates())) return;
     var s = ['', ''];
     if (Fields[type]) s = userFields(d, Fields[type].split(','));
     else {

@@ -16,7 +16,7 @@
 <div><asp:Label id="perLevelLab" runat="server" Text="原薪资级别" /></div>
 <div><asp:Label id="Label2" runat="server" Text="" /></div>
 <div><asp:Label id="Label1" runat="server" Text="" /></div>
-<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['rebackDate'])" /></div>
+<div><asp:Button id="btnSave" runat="server" Text="保存" CausesValidation="false" OnClick="btnSave_Click" OnClientClick="return CloseMonth(['rebackDate'], true)" /></div>
 <div>员工状态 <asp:DropDownList id="isDifficulty" runat="server"><asp:ListItem Value="1">试用</asp:ListItem><asp:ListItem Value="2">正式</asp:ListItem></asp:DropDownList></div>
 <div>复职日期 <asp:TextBox id="rebackDate" runat="server" /></div>
 <div>入职日期 <asp:TextBox id="WorkDate" runat="server" /></div>

@@ -67,8 +67,7 @@ function answer(res) {
     return eval(unescape(res.value));
 }
 function save() {
-    if (!/^\d+$/.test(val('departmentID'))) { alert('部门编号必须是数字！'); return; }
-    if (!val('departmentName')) { alert('请输入部门名称！'); return; }
+    if (!Page_ClientValidate()) return;
     if (val('txtDepartmentName') && !val('hidDepartmentID')) { alert('请从查找结果中选择上级部门！'); return; }
     var s = '@ID∝' + val('ID') + '§@DepartmentID∝' + val('departmentID') + '§@DepartmentName∝' + val('departmentName')
         + '§@deptAbbreviation∝' + val('deptAbbreviation') + '§@UserID∝' + val('managerID')
