@@ -10,7 +10,10 @@ public partial class Controls_ActiveUsersList : ListBase
     {
         // Anonymous requests are sent to the login page before any server call.
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            return;
+        }
 
         this.Page.ClientScript.RegisterClientScriptInclude("MyScript", this.ResolveClientUrl("../Scripts/Main.js"));
 
