@@ -111,10 +111,14 @@ public partial class Reports_ColumnView : System.Web.UI.Page
     /// </summary>
     protected void Page_Load(object sender, EventArgs e)
     {
-        // RedirectToLoginPage does not end the response by itself, so the lines below can still
-        // run for a signed-out visitor.
+        // RedirectToLoginPage does not end the response by itself, so it is ended here for a
+        // signed-out visitor.
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+            return;
+        }
 
         string reportName = Request.QueryString["rpt"];
         if (string.IsNullOrEmpty(reportName))
