@@ -18,7 +18,10 @@ public class Common_AccountChgPwd : BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
     }
 }
 
@@ -33,7 +36,10 @@ public class Common_AccountInfo : BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
     }
 }
 
@@ -76,7 +82,10 @@ public class Common_AccountMgr : BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
         //添加js文件
         Page.ClientScript.RegisterClientScriptInclude("MyScript", ResolveClientUrl("../Scripts/Main.js"));
         //绑定语言种类
@@ -213,7 +222,10 @@ public class Common_AccountNotify : BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
     }
 }
 
@@ -228,7 +240,10 @@ public class Common_AgentPostSelMember : BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
         //添加js文件
         Page.ClientScript.RegisterClientScriptInclude(this.GetType(), "MyScript", ResolveClientUrl("../Scripts/Main.js"));
         //根据左边的树型列表自适应调整右边的人员选择列表高度
@@ -255,7 +270,10 @@ public class Common_AssignOwnerSelMember : BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
 
         //添加js文件
         Page.ClientScript.RegisterClientScriptInclude(this.GetType(), "MyScript", ResolveClientUrl("../Scripts/Main.js"));
