@@ -20,7 +20,10 @@ public class Controls_TaskRuleEditor : BPM.WebControls.ListBase
 	protected void Page_Load(object sender, EventArgs e)
 	{
 		if (!AspxHelper.IsAuthenticated)
+		{
 			System.Web.Security.FormsAuthentication.RedirectToLoginPage();
+			return;
+		}
 
 		if(IsPostBack)
 		{
