@@ -28,7 +28,12 @@ public partial class Reports_DefaultView : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+        if (!AspxHelper.IsAuthenticated)
+        {
+            FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+            return;
+        }
 
         String rptName = Request.QueryString["rpt"];
         if (String.IsNullOrEmpty(rptName))
@@ -144,7 +149,7 @@ public partial class Reports_DefaultView : System.Web.UI.Page
             ApplayURLParameterValue(this._dsBPMDataSource.SelectParameters);
             this._quickSearch.ApplayParameterValue(this._dsBPMDataSource.SelectParameters);
 
-            this._labKeyWords.Text = String.Format("{0}:{1}", BPMResource.AdvS_KeyWord, GetKeyWordString(_dsBPMDataSource.SelectParameters));
+            this._labKeyWords.Text = String.Format("{0}:{1}", BPMResource.AdvS_KeyWord, HttpUtility.HtmlEncode(GetKeyWordString(_dsBPMDataSource.SelectParameters)));
             this._labReport.Text = rptName;
 
             if (this._periodPicker.Visible)
