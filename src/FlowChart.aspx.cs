@@ -105,7 +105,7 @@ public partial class Common_FlowChart : System.Web.UI.Page
             }
         }
         else
-        if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+        if (!AspxHelper.IsAuthenticated) { FormsAuthentication.RedirectToLoginPage(); Response.End(); }
         #endregion 单点登录
         //删除视图状态
         this.Page.EnableViewState = false;
@@ -373,7 +373,9 @@ public partial class Common_FlowChart : System.Web.UI.Page
             textToDisplay = textToDisplay.Replace("<br/>", "\n");
         
         //量一下文本的大小
-        Size textSize = _gs.MeasureString(textToDisplay, font).ToSize();
+        Size textSize;
+        lock (_gs)
+            textSize = _gs.MeasureString(textToDisplay, font).ToSize();
         Rectangle textRect = new Rectangle(centerPoint, textSize);
         if (centerTopPoint)
             textRect.Offset(-textSize.Width / 2, 0);
@@ -390,7 +392,7 @@ public partial class Common_FlowChart : System.Web.UI.Page
             textRect.Top,       //2
             font.Name,          //3
             font.SizeInPoints,  //4
-            text,               //5
+            string.IsNullOrEmpty(text) ? text : Server.HtmlEncode(text).Replace("&lt;br/&gt;", "<br/>"),               //5
             ColorTranslator.ToHtml(color)    //6
             );
 
