@@ -19,6 +19,10 @@ public partial class GenDoc : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         docFile = Request.QueryString["file"];
+        if (!string.IsNullOrEmpty(docFile) && !IsInsideServerPath(docFile))
+        {
+            docFile = "";
+        }
 
         //进入相对路径！！
         string serverRelativePath = NTKOOffice.ServerRelativePath;
@@ -31,6 +35,21 @@ public partial class GenDoc : System.Web.UI.Page
         if (System.IO.File.Exists(NTKOOffice.ServerPath + "\\" + docFile))
         {
             IsEdit = "yes";
+        }
+    }
+
+    private static bool IsInsideServerPath(string name)
+    {
+        try
+        {
+            if (System.IO.Path.IsPathRooted(name)) return false;
+            string root = System.IO.Path.GetFullPath(NTKOOffice.ServerPath).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+            string full = System.IO.Path.GetFullPath(root + name);
+            return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
+        }
+        catch (Exception)
+        {
+            return false;
         }
     }
 }
