@@ -258,7 +258,7 @@ public class Controls_HistoryList : TaskListBase
 					if (string.IsNullOrEmpty(taskInfo.Description))
 						txtHL.Text = Resources.BPMResource.Com_None;
 					txtHL.Attributes.Add("title", taskInfo.Description);
-					txtHL.Text = (txtHL.Text.Length > 40) ? (txtHL.Text.Substring(0, 40) + "...") : txtHL.Text;
+					txtHL.Text = HttpUtility.HtmlEncode((txtHL.Text.Length > 40) ? (txtHL.Text.Substring(0, 40) + "...") : txtHL.Text);
 					if (isRunning)
 						txtHL.NavigateUrl = string.Format("../Forms/Process.aspx?tid={0}&pid={1}", taskInfo.TaskID, stepID);
 					else
