@@ -13,6 +13,8 @@ public class FileUpload_ReceiveFile : System.Web.UI.Page
 				string _oriFileName = Request.QueryString["filename"];
 				string _storePath = Request.QueryString["storepath"];
 				int _blockIndex = int.Parse(Request.QueryString["blockindex"]);
+				if (Session["UserID"] == null || Session["UserName"] == null)
+					throw new InvalidOperationException("Session expired.");
 				_cn.WebOpen(this);
 				_cn.UploadFile(_sName, _storePath, _oriFileName, _blockIndex, Request.InputStream);
 
