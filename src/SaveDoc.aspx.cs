@@ -48,7 +48,7 @@ public partial class SaveDoc : System.Web.UI.Page
                 PostedFile = files[k];
                 if (files.GetKey(k).ToUpper() == "EDITFILE")
                 {
-                    var TimeStamp = System.DateTime.Now.ToString();
+                    var TimeStamp = System.DateTime.Now.ToString().Replace("/", ".").Replace("\\", ".");
                     //上传的文件名
                     if (fname == "" || fname == null)
                     {
@@ -64,8 +64,8 @@ public partial class SaveDoc : System.Web.UI.Page
                         return;
                     }
                     PostedFile.SaveAs(targetPath);
-                    Response.Write("Files:" + fname + "<br/>");
-                    Response.Write("Title:" + title + "<br/>");
+                    Response.Write("Files:" + HttpUtility.HtmlEncode(fname) + "<br/>");
+                    Response.Write("Title:" + HttpUtility.HtmlEncode(title) + "<br/>");
                     Response.Write("Size:" + PostedFile.ContentLength.ToString() + "\tbytes<br/>");
 
                 }
