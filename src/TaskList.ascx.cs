@@ -51,7 +51,10 @@ public partial class Controls_TaskList : TaskListBase
         // Unauthenticated users are sent to the login page before any task data is loaded.
         if (!AspxHelper.IsAuthenticated)
             
-            FormsAuthentication.RedirectToLoginPage();
+            {
+                FormsAuthentication.RedirectToLoginPage();
+                return;
+            }
 
         // The "MyScript" key lets the Main.js include be emitted once per page even when several
         // controls register it.
