@@ -28,7 +28,8 @@ public partial class TaskList_SendToSub : WebRoot.BasePage
             {
                 connection.WebOpen(this);
 
-                strResult = BPM.Client.BPMProcStep.Transfer(connection,1, comment);
+                foreach (int taskID in taskIDList)
+                    strResult += BPM.Client.BPMProcStep.Transfer(connection, taskID, comment);
 
                 // This page must use the Template_SubmitCfm master, or the cast yields null.
                 Template_SubmitCfm master = Master as Template_SubmitCfm;
