@@ -21,8 +21,10 @@ public partial class Controls_TaskRule : ListBase
     {
         // Unauthenticated users are redirected before the rules are read.
         if (!AspxHelper.IsAuthenticated)
-
+        {
             FormsAuthentication.RedirectToLoginPage();
+            return;
+        }
 
         this.Page.ClientScript.RegisterClientScriptInclude("MyScript", this.ResolveClientUrl("../Scripts/Main.js"));
         // SpecFunc1.js is registered only when no other control on the page has already registered
