@@ -136,6 +136,7 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 string order = Call(site, "CreateOrderId", "");
                 Assert.StartsWith(DateTime.Today.ToString("yyyyMM"), order);
                 Assert.Equal(9, order.Length);
+                Assert.Equal(0, Site.Query("select * from Lmgl_BPM_TombConstruction where OrderID=@V", "@V", order).Rows.Count);
 
                 string proposer = Site.Unique("施工");
                 Assert.Contains("GenerateStep", PostForm(site, "Submit", "墓位施工单", "Lmgl_BPM_TombConstruction", "<OrderID>" + order + "</OrderID><TombBuyID>" + id + "</TombBuyID><Proposer>" + proposer

@@ -83,9 +83,9 @@ namespace WebRoot.BPMSite.Forms
             strSql.Append(" else ");
             strSql.Append(" begin ");
             // Otherwise the number is taken from that latest OrderId and cut to its last three
-            // characters. It is returned as is, with no increment here.
-            strSql.Append(" select top 1 @orderNo = OrderId from Lmgl_BPM_TombConstruction order by ID desc ");
-            strSql.Append(" select @orderNo = right(@orderNo,3) ");
+            // characters. It is then increased by one and padded to three digits.
+            strSql.Append(" select top 1 @orderNo = right(OrderId,3) from Lmgl_BPM_TombConstruction order by ID desc ");
+            strSql.Append(" select @orderNo = right('00' + cast(cast(@orderNo as int) + 1 as varchar(3)),3) ");
             strSql.Append(" select @orderNo ");
             strSql.Append(" end ");
 
