@@ -102,19 +102,19 @@ namespace webroot.BPMSite.Print
         /// <param name="dt"></param>
         private void InitTxtValue(DataTable dt)
         {
-            lbOrderId.Text = dt.Rows[0].IsNull("OrderID") ? "" : dt.Rows[0]["OrderID"].ToString();
-            lbDraftPerson.Text = dt.Rows[0]["DraftPerson"].ToString();
-            lbCreateDate.Text = dt.Rows[0]["CreateDate"].ToString();
-            lbDepartment.Text = dt.Rows[0]["Department"].ToString();
-            lbProposer.Text = dt.Rows[0]["Proposer"].ToString();
-            lbCustomerUserName.Text = dt.Rows[0]["CustomerUserName"].ToString();
-            lbContactPhone.Text = dt.Rows[0].IsNull("ContactPhone") ? "" : dt.Rows[0]["ContactPhone"].ToString();
-            lbTombAddress.Text = dt.Rows[0]["TombAddress"].ToString();
-            lbContractID.Text = dt.Rows[0]["ContractID"].ToString();
-            lbContractDate.Text = dt.Rows[0]["ContractDate"].ToString();
-            lbConstructionContent.Text = dt.Rows[0].IsNull("ConstructionContent") ? "" : dt.Rows[0]["ConstructionContent"].ToString();
-            lbTotalMoney.Text = dt.Rows[0]["TotalMoney"].ToString();
-            lbTombDesign.Text = dt.Rows[0]["TombDesign"].ToString();
+            lbOrderId.Text = dt.Rows[0].IsNull("OrderID") ? "" : HttpUtility.HtmlEncode(dt.Rows[0]["OrderID"].ToString());
+            lbDraftPerson.Text = HttpUtility.HtmlEncode(dt.Rows[0]["DraftPerson"].ToString());
+            lbCreateDate.Text = HttpUtility.HtmlEncode(dt.Rows[0]["CreateDate"].ToString());
+            lbDepartment.Text = HttpUtility.HtmlEncode(dt.Rows[0]["Department"].ToString());
+            lbProposer.Text = HttpUtility.HtmlEncode(dt.Rows[0]["Proposer"].ToString());
+            lbCustomerUserName.Text = HttpUtility.HtmlEncode(dt.Rows[0]["CustomerUserName"].ToString());
+            lbContactPhone.Text = dt.Rows[0].IsNull("ContactPhone") ? "" : HttpUtility.HtmlEncode(dt.Rows[0]["ContactPhone"].ToString());
+            lbTombAddress.Text = HttpUtility.HtmlEncode(dt.Rows[0]["TombAddress"].ToString());
+            lbContractID.Text = HttpUtility.HtmlEncode(dt.Rows[0]["ContractID"].ToString());
+            lbContractDate.Text = HttpUtility.HtmlEncode(dt.Rows[0]["ContractDate"].ToString());
+            lbConstructionContent.Text = dt.Rows[0].IsNull("ConstructionContent") ? "" : HttpUtility.HtmlEncode(dt.Rows[0]["ConstructionContent"].ToString());
+            lbTotalMoney.Text = HttpUtility.HtmlEncode(dt.Rows[0]["TotalMoney"].ToString());
+            lbTombDesign.Text = HttpUtility.HtmlEncode(dt.Rows[0]["TombDesign"].ToString());
             fFileName = dt.Rows[0].IsNull("FrontPic") ? "" : dt.Rows[0]["FrontPic"].ToString(); ;
             bFileName = dt.Rows[0].IsNull("BackPic") ? "" : dt.Rows[0]["BackPic"].ToString(); 
             fPath = string.Format("../../FileUpload/DownloadFile.aspx?md=task&tid={0}&did=&storepath=1", dt.Rows[0]["TaskID"].ToString());
@@ -123,15 +123,15 @@ namespace webroot.BPMSite.Print
                 fHtml = "<img src=\"#\" id=\"lbFrontPic\" alt=\"#\" width=\"200px\" height=\"180px\" />";
             if (!string.IsNullOrEmpty(bFileName))
                 bHtml = "<img src=\"#\" id=\"lbBackPic\" alt=\"#\" width=\"200px\" height=\"180px\" />";
-            lbFrontFile.Text = dt.Rows[0].IsNull("FrontFile") ? "" : dt.Rows[0]["FrontFile"].ToString();
-            lbBackFile.Text = dt.Rows[0].IsNull("BackFile") ? "" : dt.Rows[0]["BackFile"].ToString();
-            lbFrontGild.Text = dt.Rows[0]["FrontGild"].ToString();
-            lbBackGild.Text = dt.Rows[0]["BackGild"].ToString();
-            lbFrontFont.Text = dt.Rows[0]["FtontFont"].ToString();
-            lbBackFont.Text = dt.Rows[0]["BackFont"].ToString();
-            lbTombLid.Text = dt.Rows[0]["TombLid"].ToString();
-            lbTombLidGild.Text = dt.Rows[0]["TombLidGild"].ToString();
-            lbTombLidFont.Text = dt.Rows[0]["TombLidFont"].ToString();
+            lbFrontFile.Text = dt.Rows[0].IsNull("FrontFile") ? "" : HttpUtility.HtmlEncode(dt.Rows[0]["FrontFile"].ToString());
+            lbBackFile.Text = dt.Rows[0].IsNull("BackFile") ? "" : HttpUtility.HtmlEncode(dt.Rows[0]["BackFile"].ToString());
+            lbFrontGild.Text = HttpUtility.HtmlEncode(dt.Rows[0]["FrontGild"].ToString());
+            lbBackGild.Text = HttpUtility.HtmlEncode(dt.Rows[0]["BackGild"].ToString());
+            lbFrontFont.Text = HttpUtility.HtmlEncode(dt.Rows[0]["FtontFont"].ToString());
+            lbBackFont.Text = HttpUtility.HtmlEncode(dt.Rows[0]["BackFont"].ToString());
+            lbTombLid.Text = HttpUtility.HtmlEncode(dt.Rows[0]["TombLid"].ToString());
+            lbTombLidGild.Text = HttpUtility.HtmlEncode(dt.Rows[0]["TombLidGild"].ToString());
+            lbTombLidFont.Text = HttpUtility.HtmlEncode(dt.Rows[0]["TombLidFont"].ToString());
             string strXml = ParseXmlData(dt.Rows[0].IsNull("Details") ? "" : dt.Rows[0]["Details"].ToString());
             phDetails.Controls.Add(new LiteralControl(strXml));
             lbProjectCompleteDate.Text = dt.Rows[0]["ProjectCompleteDate"].ToString();
@@ -186,17 +186,17 @@ namespace webroot.BPMSite.Print
                 switch (str2[0].ToString())
                 {
                     case "工程施工":
-                            strTagValue = strTagValue + str2[1].ToString().Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
 
                             break;
                     case "工程部验收":
-                            strTagValue = strTagValue + str2[1].ToString().Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
                         break;
                     case "营销部验收":
-                            strTagValue = strTagValue + str2[1].ToString().Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
                         break;
                     case "客户验收":
-                            strTagValue = strTagValue + str2[1].ToString().Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
                         break;
                 }
             }
