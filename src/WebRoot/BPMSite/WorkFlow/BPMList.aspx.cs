@@ -51,10 +51,10 @@ namespace WebRoot.BPMSite.WorkFlow
                 strHtmlTemp.Append(i + 1);
                 strHtmlTemp.Append("\n]]></ID>");
                 strHtmlTemp.Append("<BusinessName><![CDATA[\n");
-                strHtmlTemp.Append(tblTemp.Rows[i]["BusinessName"].ToString());
+                strHtmlTemp.Append(HttpUtility.HtmlEncode(tblTemp.Rows[i]["BusinessName"].ToString()));
                 strHtmlTemp.Append("\n]]></BusinessName>");
                 strHtmlTemp.Append("<BPMName><![CDATA[\n");
-                strHtmlTemp.Append(tblTemp.Rows[i]["BPMName"].ToString());
+                strHtmlTemp.Append(HttpUtility.HtmlEncode(tblTemp.Rows[i]["BPMName"].ToString()));
                 strHtmlTemp.Append("\n]]></BPMName>");
                 strHtmlTemp.Append("<CreateTime><![CDATA[\n");
                 strHtmlTemp.Append(tblTemp.Rows[i]["CreateTime"]);
