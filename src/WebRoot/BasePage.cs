@@ -64,7 +64,8 @@ namespace WebRoot
             string check = HttpContext.Current.Request.QueryString["CHKUL"] != null
                 ? HttpContext.Current.Request.QueryString["CHKUL"].ToString()
                 : string.Empty;
-            if (check == COSystemLib.Base.PublicFuction.Decrypt(check))
+            string plain = COSystemLib.Base.PublicFuction.Decrypt(check);
+            if (check == plain || plain != userName)
                 return false;
 
             try
