@@ -103,7 +103,7 @@ namespace WebRoot.CRM.HouseSet
 
                 //现在返回一个结点的ID用来定位
                 strsql = "select substring(AncestorID,4,len(AncestorID)-2) + convert(varchar(20),ID) AncestorID from CRM_HouseInfo\r\n"
-                    + "where ID in (select Max(ID) from CRM_HouseInfo where ParentID in (select ParentID from CRM_HouseInfo where ID = " + SqlNumber(SourceID) + "))";
+                    + "where ID = " + SqlNumber(FirstItemID);
                 dt = new DataTable();
                 COSystemLib.DataSource.Query(strsql, null, dt);
                 string pAncestorID = string.Empty;
@@ -222,11 +222,11 @@ namespace WebRoot.CRM.HouseSet
                 }
 
                 System.Data.DataTable dtHouseInfo = new System.Data.DataTable();
-                strsql = "select Max(ID) from CRM_HouseInfo";
+                strsql = "select Max(ID) from CRM_HouseInfo where ParentID = " + pParentID + " and ResID = '" + SqlText(pResID) + "' and ResName = '" + SqlText(pResName) + "' and AncestorID = '" + SqlText(pAncestorID) + "'";
                 COSystemLib.DataSource.Query(strsql, null, dtHouseInfo);
 
-                // The new ID is read as MAX(ID), so it assumes no concurrent insert. The value
-                // returned has the form "newID/AncestorID".
+                // The new ID is read as the newest row with this parent, number, name and
+                // ancestry. The value returned has the form "newID/AncestorID".
                 return dtHouseInfo.Rows[0][0].ToString() + "/" + pAncestorID;
             }
             catch (Exception ex)
