@@ -272,12 +272,12 @@ namespace WebRoot.CRM.HouseSet
                     else
                     {
                         ImgPath = ImgPathPrefix + "other.gif";
-                        LinkSelf.Disabled = false;
-                        ViewSelf.Disabled = false;
-                        LinkCopy.Disabled = false;
-                        LinkDel.Disabled = false;
+                        LinkSelf.Disabled = !canModifyPrecinct;
+                        ViewSelf.Disabled = !canReadPrecinct;
+                        LinkCopy.Disabled = !canScanPrecinct;
+                        LinkDel.Disabled = !canDeletePrecinct;
                         LinkBatchRoom.Disabled = true;
-                        LinkRoomDetail.Disabled = false;
+                        LinkRoomDetail.Disabled = !canScanPrecinct;
                         LinkPrecinct.Disabled = true;
                         LinkBlocking.Disabled = true;
                         LinkBuilding.Disabled = true;
