@@ -61,7 +61,7 @@ namespace WebRoot.CRM.HouseSet
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
                     val = dt.Rows[i][0].ToString();
-                    text = dt.Rows[i][1].ToString();
+                    text = HttpUtility.HtmlEncode(dt.Rows[i][1].ToString());
                     htmlContainer = htmlContainer + "<input type=radio id=cb_" + typeID + "_" + val + " name=" + typeID
                         + " onclick=" + funcName + "(" + val + ")><label for=cb_" + typeID + "_" + val + ">&nbsp;" + text + "</label>&nbsp;";
                 }
