@@ -42,12 +42,12 @@ namespace WebRoot.CRM.HouseSet
                 }
                 dataHolder.Controls.Add(new LiteralControl("<tr class='" + rowClass + "'> \r\n"));
                 dataHolder.Controls.Add(new LiteralControl("<td>" + (j + 1).ToString() + "</td>"));
-                dataHolder.Controls.Add(new LiteralControl("<td><a href='javascript:modifyInfo(" + id + ")'><u>" + name + "</u></a></td>"));
-                dataHolder.Controls.Add(new LiteralControl("<td>" + ChargeArea + "</td>"));
-                dataHolder.Controls.Add(new LiteralControl("<td>" + BuildingArea + "</td>"));
-                dataHolder.Controls.Add(new LiteralControl("<td>" + UsefulArea + "</td>"));
-                dataHolder.Controls.Add(new LiteralControl("<td>" + PatternName + "</td>"));
-                dataHolder.Controls.Add(new LiteralControl("<td>" + TowardName + "</td>"));
+                dataHolder.Controls.Add(new LiteralControl("<td><a href='javascript:modifyInfo(" + id + ")'><u>" + HttpUtility.HtmlEncode(name) + "</u></a></td>"));
+                dataHolder.Controls.Add(new LiteralControl("<td>" + HttpUtility.HtmlEncode(ChargeArea) + "</td>"));
+                dataHolder.Controls.Add(new LiteralControl("<td>" + HttpUtility.HtmlEncode(BuildingArea) + "</td>"));
+                dataHolder.Controls.Add(new LiteralControl("<td>" + HttpUtility.HtmlEncode(UsefulArea) + "</td>"));
+                dataHolder.Controls.Add(new LiteralControl("<td>" + HttpUtility.HtmlEncode(PatternName) + "</td>"));
+                dataHolder.Controls.Add(new LiteralControl("<td>" + HttpUtility.HtmlEncode(TowardName) + "</td>"));
                 dataHolder.Controls.Add(new LiteralControl("<td><a href='javascript:deleteInfo(" + id + ")'><u>删除</u></a></td>"));
                 dataHolder.Controls.Add(new LiteralControl("</tr> \r\n"));
                 j++;
