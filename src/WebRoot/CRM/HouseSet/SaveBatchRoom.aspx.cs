@@ -36,10 +36,9 @@ namespace WebRoot.CRM.HouseSet
 			string sql = @"declare @OrderStr varchar(100) 
  select @OrderStr=OrderStr from CRM_HouseInfo where ID=" + SqlNumber(pParentID) + @" 
  select @OrderStr=isnull(@OrderStr+right('0000'+'" + SqlText(pOrderID) + @"',5)+'|','|'+right('0000'+'" + SqlText(pOrderID) + @"',5)+'|') 
-insert into CRM_HouseInfo (ResKind, ResID, ResName, ParentID, AncestorID,ResIcon,OrderID,OrderStr,HouseName,DepartMentID) values ('" + SqlText(pResKind) + @"','" + SqlText(pResID) + @"','" + SqlText(pResName) + @"'," + SqlNumber(pParentID) + @",'" + SqlText(pAncestorID) + @"','" + SqlText(pResIcon) + @"','" + SqlText(pOrderID) + @"',@OrderStr,'" + SqlText(sHouseName) + @"','')";
-			COSystemLib.DataSource.Execute(sql, null);
+insert into CRM_HouseInfo (ResKind, ResID, ResName, ParentID, AncestorID,ResIcon,OrderID,OrderStr,HouseName,DepartMentID) values ('" + SqlText(pResKind) + @"','" + SqlText(pResID) + @"','" + SqlText(pResName) + @"'," + SqlNumber(pParentID) + @",'" + SqlText(pAncestorID) + @"','" + SqlText(pResIcon) + @"','" + SqlText(pOrderID) + @"',@OrderStr,'" + SqlText(sHouseName) + @"','')
+ select SCOPE_IDENTITY()";
 			DataTable tb = new DataTable();
-			sql = "select Max(ID) from CRM_HouseInfo";
 			COSystemLib.DataSource.Query(sql, null, tb);
 			return tb.Rows[0][0].ToString() + "/" + pAncestorID + "/" + pResID;
 		}
