@@ -105,7 +105,7 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
 					}
 					strHTML.Append("		</select>");
 					strHTML.Append("	</td>");
-					strHTML.Append("	<td><input type='text' name='txt_"+i+"_Position' value='"+dtMeterDetail.Rows[i]["Position"].ToString()+"' style='width=99%'></td>");
+					strHTML.Append("	<td><input type='text' name='txt_"+i+"_Position' value='"+System.Web.HttpUtility.HtmlEncode(dtMeterDetail.Rows[i]["Position"].ToString()).Replace("'","&#39;")+"' style='width=99%'></td>");
 					strHTML.Append("</tr>");
 				}
 				this.MeterHolder.Controls.Add(new System.Web.UI.LiteralControl(strHTML.ToString()));
