@@ -80,6 +80,10 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
 								retId    = CommandTable.Rows[0]["ID"].ToString();
 								RegName.Add(CommandTable.Rows[0]["ResName"].ToString());	//登记父节点名称
 							}
+							else
+							{
+								break;
+							}
 						}
 						//将名称反向输出
 						for(int i=RegName.Count-1;i>-1;i--)
@@ -158,6 +162,12 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
 			}
 		}
 
+		//属性值文本：只用命名实体，不产生 '#'(客户端按 '#' 切分 PrintRoom 的结果)
+		private static string AttrText(string value)
+		{
+			return value.Replace("&","&amp;").Replace("<","&lt;").Replace(">","&gt;").Replace("\"","&quot;").Replace("'","&apos;");
+		}
+
 		//转换为脚本字符串内容
 		private static string ToJsString(string value)
 		{
@@ -213,7 +223,7 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
 					rowsHtml.Append(
 						"<tr>"+
 						"\t<td><input type='hidden' name='hid_"+i+"_ID' value='"+CommandTable.Rows[i]["ID"]+"'><input type='text' value='"+(i+1)+"' disabled style='width:99%' class='input'></td>" +
-						"\t<td><input type='text' name='txt_"+i+"_RoomName' value='"+CommandTable.Rows[i]["RoomName"].ToString()+CommandTable.Rows[i]["ResName"]+"' disabled style='width:99%' class='input'></td>" +
+						"\t<td><input type='text' name='txt_"+i+"_RoomName' value='"+AttrText(CommandTable.Rows[i]["RoomName"].ToString()+CommandTable.Rows[i]["ResName"])+"' disabled style='width:99%' class='input'></td>" +
 						"\t<td><input type='text' name='txt+"+i+"+_ChargeArea' value='"+CommandTable.Rows[i]["ChargeArea"].ToString()+"' disabled style='width:99%' class='input'></td>" +
 						"\t<td><input type='text' name='txt+"+i+"+_BelongFloor' value='"+CommandTable.Rows[i]["BelongFloor"].ToString()+"' disabled style='width:99%' class='input'></td>" +
 						"");
