@@ -67,6 +67,10 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet
 						tem_ParentID = CommandTable.Rows[0]["ParentID"].ToString();
 						RegName.Add(CommandTable.Rows[0]["SalonName"].ToString());	//登记父节点名称
 					}
+					else
+					{
+						break;
+					}
 				}
 				//将名称反向输出
 				for(int i=RegName.Count-1;i>-1;i--)
