@@ -98,7 +98,7 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet
                         checkbox = "checked";
                     }
 
-                    string tdStr = "<input type=checkbox id=cb" + houseID + " name=precincts " + checkbox + "><label for=cb" + houseID + ">&nbsp;" + ResName + "</label>&nbsp;&nbsp;";
+                    string tdStr = "<input type=checkbox id=cb" + houseID + " name=precincts " + checkbox + "><label for=cb" + houseID + ">&nbsp;" + HttpUtility.HtmlEncode(ResName) + "</label>&nbsp;&nbsp;";
                     PrecinctsHolder.Controls.Add(new LiteralControl(tdStr));
                 }
 
