@@ -20,7 +20,7 @@ namespace WebRoot
         protected System.Web.UI.WebControls.PlaceHolder jsHolder;
         private SystemOperationLog sol = new SystemOperationLog();
         private string Flag = "3";
-        public static Hashtable UserOnline = new Hashtable();
+        public static Hashtable UserOnline = Hashtable.Synchronized(new Hashtable());
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
@@ -37,7 +37,7 @@ namespace WebRoot
                     {
                         strCheck = PublicFuction.CNullToStr(Request.Form["sImgTxt"]).Trim();
                     }
-                    if (System.Web.HttpContext.Current.Session["checkImageText"] != null &&
+                    if (System.Web.HttpContext.Current.Session["checkImageText"] == null ||
                         !strCheck.Equals(System.Web.HttpContext.Current.Session["checkImageText"].ToString()))
                     {
                         throw new Exception("3-输入校验码错误，请重新输入！");
