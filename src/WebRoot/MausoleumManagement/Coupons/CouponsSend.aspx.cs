@@ -91,23 +91,23 @@ namespace webroot.MausoleumManagement.Coupons
                 sb.Append("</ID>");
 
                 sb.Append("<CouponsNo CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["CouponsNo"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CouponsNo"])));
                 sb.Append("</CouponsNo>");
 
                 sb.Append("<ManageUserName CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["ManageUserName"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["ManageUserName"])));
                 sb.Append("</ManageUserName>");
 
                 sb.Append("<ChannelsName CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["ChannelsName"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["ChannelsName"])));
                 sb.Append("</ChannelsName>");
 
                 sb.Append("<IntroduceName CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["IntroduceName"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["IntroduceName"])));
                 sb.Append("</IntroduceName>");
 
                 sb.Append("<MobilePhone CLASS=\"ColR\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["MobilePhone"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["MobilePhone"])));
                 sb.Append("</MobilePhone>");
 
                 sb.Append("<FaceValue CLASS=\"ColR\">");
@@ -127,7 +127,7 @@ namespace webroot.MausoleumManagement.Coupons
                 sb.Append("</SendDate>");
 
                 sb.Append("<Remark CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["Remark"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["Remark"])));
                 sb.Append("</Remark>");
 
                 sb.Append("<Action ><![CDATA[\n");
