@@ -79,16 +79,17 @@ namespace webroot.MausoleumManagement.CustomerService
                     sb.Append("<![CDATA[\n<input type=checkbox value='" + dt.Rows[i]["ID"].ToString() + "' ID=\"CID\" name=\"CID\" style=\"border:0:padding:0;background:null;\">\n]]>");
                     sb.Append("</ID>");
                     sb.AppendFormat("<No CLASS=\"ColC\">{0}</No>", (i + 1).ToString());
-                    sb.AppendFormat("<CustomerName CLASS=\"ColC\">{0}</CustomerName>", dt.Rows[i]["CustomerName"].ToString());
+                    sb.AppendFormat("<CustomerName CLASS=\"ColC\">{0}</CustomerName>", HttpUtility.HtmlEncode(dt.Rows[i]["CustomerName"].ToString()));
                     string sCustomerType = dt.Rows[i]["CustomerType"].ToString();
                     sb.AppendFormat("<CustomerType CLASS=\"ColC\">{0}</CustomerType>",this.getCustomerTypeName(sCustomerType));
                     sb.AppendFormat("<Birthday CLASS=\"ColC\">{0}</Birthday>", (dt.Rows[i].IsNull("Birthday")?"":dt.Rows[i]["Birthday"].ToString()));
                     sb.AppendFormat("<Gender CLASS=\"ColC\">{0}</Gender>", dt.Rows[i]["Gender"].ToString() == "1" ? "男" : "女");
-                    sb.AppendFormat("<MailAddress CLASS=\"ColC\">{0}</MailAddress>", dt.Rows[i]["MailAddress"].ToString()); 
-                    sb.AppendFormat("<MobilePhone CLASS=\"ColC\">{0}</MobilePhone>", dt.Rows[i]["MobilePhone"].ToString());
-                    sb.AppendFormat("<Email CLASS=\"ColC\">{0}</Email>", dt.Rows[i]["Email"].ToString());
+                    sb.AppendFormat("<MailAddress CLASS=\"ColC\">{0}</MailAddress>", HttpUtility.HtmlEncode(dt.Rows[i]["MailAddress"].ToString()));
+
+                    sb.AppendFormat("<MobilePhone CLASS=\"ColC\">{0}</MobilePhone>", HttpUtility.HtmlEncode(dt.Rows[i]["MobilePhone"].ToString()));
+                    sb.AppendFormat("<Email CLASS=\"ColC\">{0}</Email>", HttpUtility.HtmlEncode(dt.Rows[i]["Email"].ToString()));
                     sb.AppendFormat("<OperatorDate CLASS=\"ColC\">{0}</OperatorDate>", dt.Rows[i]["OperatorDate"].ToString());
-                    sb.AppendFormat("<Summary  CLASS=\"WordWarp\"  WIDTH=\"250px\">{0}</Summary>", dt.Rows[i]["Summary"].ToString());
+                    sb.AppendFormat("<Summary  CLASS=\"WordWarp\"  WIDTH=\"250px\">{0}</Summary>", HttpUtility.HtmlEncode(dt.Rows[i]["Summary"].ToString()));
 
                     sb.Append("<Action CLASS=\"ColC\"><![CDATA[\n");
                     sb.AppendFormat("<a href=\"javascript:doView('{0}','{1}');\" >查看</a>", dt.Rows[i]["ID"].ToString(), sCustomerType);                    
