@@ -71,13 +71,13 @@ namespace webroot.MausoleumManagement.CustomerService
                 sb.Append("<BusinessID CLASS=\"ColC\">");
                 sb.Append("<![CDATA[\n" +
                     "<a href=\"#GridList\" onclick=\"javascript:ReadNegotiationDetails('" + dt.Rows[i]["NegotiationID"] + "')\"  title=\"查看意向洽谈详细信息\" class=\"Blue\">");
-                sb.Append(dt.Rows[i]["BusinessID"].ToString());
+                sb.Append(global::System.Web.HttpUtility.HtmlEncode(dt.Rows[i]["BusinessID"].ToString()));
                 sb.Append("</a>\n" +
                     "]]>");
                 sb.Append("</BusinessID>");
 
                 sb.Append("<CustomerName CLASS=\"ColC\">");
-                sb.Append(CNullToStr(dt.Rows[i]["CustomerName"]));
+                sb.Append(global::System.Web.HttpUtility.HtmlEncode(CNullToStr(dt.Rows[i]["CustomerName"])));
                 sb.Append("</CustomerName>");
 
                 sb.Append("<BusinessDate CLASS=\"ColC\">");
