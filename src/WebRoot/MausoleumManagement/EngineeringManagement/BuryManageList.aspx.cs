@@ -169,7 +169,7 @@ namespace webroot.MausoleumManagement.EngineeringManagement
                     sb.Append("</BuryDate>");
 
                     sb.Append("<Remark CLASS=\"WordWarp\"  WIDTH=\"200px\">");
-                    sb.Append(CNullToStr(dt.Rows[i]["BuryContent"]));
+                    sb.Append(System.Security.SecurityElement.Escape(CNullToStr(dt.Rows[i]["BuryContent"])));
                     sb.Append("</Remark>");
 
                     sb.Append("<CompleteDate CLASS=\"ColC\">");
