@@ -299,6 +299,9 @@ namespace WebRoot.MausoleumManagement.Finance
         public string doCancel(string ID)
         {
             string Result = "0";
+            COSystemLib.Base.Authorization a = new COSystemLib.Base.Authorization(MenuID);
+            if (!a.Modify)
+                return "1|没有冲销权限！";
             COSystemLib.Base.ReturnCode rc = new COSystemLib.Base.ReturnCode();
             LmglClass.Finance.Payment clsCI = new LmglClass.Finance.Payment();
             rc = clsCI.EarnestCancel(ID);
