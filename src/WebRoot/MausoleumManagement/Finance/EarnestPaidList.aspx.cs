@@ -75,13 +75,13 @@ namespace WebRoot.MausoleumManagement.Finance
                 ResultHtml.Append("</ID>");
 
                 ResultHtml.Append("<BusinessID CLASS=\"ColC\">");
-                ResultHtml.Append("<![CDATA[\n<a href=\"#GridList\" onclick=\"javascript:ReadNegotiationDetails('" + dt.Rows[i]["NegotiationID"] + "')\"  title=\"查看意向洽谈详细信息\" class=\"Blue\">");
-                ResultHtml.Append(dt.Rows[i]["BusinessID"].ToString());
+                ResultHtml.Append("<![CDATA[\n<a href=\"#GridList\" onclick=\"javascript:ReadNegotiationDetails('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(dt.Rows[i]["NegotiationID"].ToString())) + "')\"  title=\"查看意向洽谈详细信息\" class=\"Blue\">");
+                ResultHtml.Append(HttpUtility.HtmlEncode(dt.Rows[i]["BusinessID"].ToString()));
                 ResultHtml.Append("</a>\n]]>");
                 ResultHtml.Append("</BusinessID>");
 
                 ResultHtml.Append("<CustomerName CLASS=\"ColC\">");
-                ResultHtml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                ResultHtml.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 ResultHtml.Append("</CustomerName>");
 
                 ResultHtml.Append("<StatusName CLASS=\"ColC\">");
