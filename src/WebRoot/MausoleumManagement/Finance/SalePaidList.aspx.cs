@@ -81,11 +81,11 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append("<BusinessID CLASS=\"ColC\">");
                 str.Append("<![CDATA[\n<a href=\"#GridList\" onclick=\"javascript:ReadNegotiationDetails('"
                 + DT.Rows[i]["NegotiationID"] + "')\"  title=\"查看意向洽谈详细信息\" class=\"Blue\">");
-                str.Append(DT.Rows[i]["BusinessID"].ToString());
+                str.Append(HttpUtility.HtmlEncode(DT.Rows[i]["BusinessID"].ToString()));
                 str.Append("</a>\n]]>");
                 str.Append("</BusinessID>");
                 str.Append("<CustomerName CLASS=\"ColC\">");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["CustomerName"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["CustomerName"])));
                 str.Append("</CustomerName>");
                 str.Append("<StatusName CLASS=\"ColC\">");
                 str.Append(DT.Rows[i]["StatusName"].ToString());
@@ -103,7 +103,7 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append("<![CDATA[\n <a href=\"#GridList\" onclick=\"javascript:doView('");
                 str.Append(DT.Rows[i]["ID"].ToString());
                 str.Append("');\" >");
-                str.Append(DT.Rows[i]["ContractID"].ToString());
+                str.Append(HttpUtility.HtmlEncode(DT.Rows[i]["ContractID"].ToString()));
 
                 str.Append("</a>\n]]>");
                 str.Append("</ContractID>");
