@@ -81,11 +81,11 @@ namespace WebRoot.MausoleumManagement.Sales
                 returnStr.Append("</BusinessDate>");
 
                 returnStr.Append("<CustomerName CLASS=\"ColC\">");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["CustomerName"].ToString()));
+                returnStr.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(TblSource.Rows[i]["CustomerName"].ToString())));
                 returnStr.Append("</CustomerName>");
 
                 returnStr.Append("<NegotiationContent CLASS=\"WordWarp\"  WIDTH=\"100px\">");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["NegotiationContent"].ToString()));
+                returnStr.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(TblSource.Rows[i]["NegotiationContent"].ToString())));
                 returnStr.Append("</NegotiationContent>");
 
                 returnStr.Append("<StatusName  CLASS=\"ColC\">");
@@ -143,6 +143,8 @@ namespace WebRoot.MausoleumManagement.Sales
         public string Delete(string ID)
         {
             string Exec = "0";
+            //“流失”链接随本页(意向洽谈 201505)显示；201515 是“墓位预定”菜单
+            if (!new AuthorizationNoMsg(MenuID).Read) return "0|没有权限";
             ReturnCode ReValidate = new ReturnCode();
             Negotiation de = new Negotiation();
             ReValidate = de.NegotiationDelete(ID);
