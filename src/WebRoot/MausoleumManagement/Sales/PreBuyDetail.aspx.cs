@@ -82,7 +82,7 @@ namespace WebRoot.MausoleumManagement.Sales
 
             #region 查询条件地产项目
 
-            System.Data.DataTable precinctTable = new HouseInfo().GetManagePrecinct();
+            System.Data.DataTable precinctTable = new HouseInfo().GetManagePrecinct() ?? new System.Data.DataTable();
             DisRate = new TombBuy().GetDefaultDisRate().ToString();
 
             if (precinctTable != null && precinctTable.Rows.Count > 0)
@@ -119,6 +119,11 @@ namespace WebRoot.MausoleumManagement.Sales
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public int ChangeArtInfo(long tombBuyID, string basePrice, string saleArea,string tombMaterial  )
         {
+            //“变更”链接在墓位预定列表(PreBuyList，菜单 201515)显示；201520 是“墓位购买”
+            if (!new AuthorizationNoMsg("201515").Read)
+            {
+                throw new UnauthorizedAccessException();
+            }
             TombBuy tb = new TombBuy();
             int r = tb.ChangeArtInfo(tombBuyID, decimal.Parse(basePrice), decimal.Parse(saleArea), decimal.Parse(tombMaterial));
             return r;
@@ -127,6 +132,11 @@ namespace WebRoot.MausoleumManagement.Sales
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public int ContinueEarnest(long tombBuyID, string continueAmount, string tombMaterial)
         {
+            //“定金续缴”链接在墓位预定列表(PreBuyList，菜单 201515)显示
+            if (!new AuthorizationNoMsg("201515").Read)
+            {
+                throw new UnauthorizedAccessException();
+            }
             TombBuy tb = new TombBuy();
             int r = tb.ContinueEarnest(tombBuyID, continueAmount, tombMaterial);
             return  r;
@@ -164,11 +174,11 @@ namespace WebRoot.MausoleumManagement.Sales
 
 
                 returnStr.Append("<CustomerID>" );
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["CustomerID"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["CustomerID"])));
                 returnStr.Append("</CustomerID>" );
 
                 returnStr.Append("<CustomerName>" );
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["CustomerName"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["CustomerName"])));
                 returnStr.Append("</CustomerName>" );
 
                 returnStr.Append("<IDType>");
@@ -176,7 +186,7 @@ namespace WebRoot.MausoleumManagement.Sales
                 returnStr.Append("</IDType>");
 
                 returnStr.Append("<IDNumber>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["IDNumber"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["IDNumber"])));
                 returnStr.Append("</IDNumber>");
 
                 returnStr.Append("<Gender>");
@@ -188,7 +198,7 @@ namespace WebRoot.MausoleumManagement.Sales
                 returnStr.Append("</Birthday>");
 
                 returnStr.Append("<NativePlace>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["NativePlace"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["NativePlace"])));
                 returnStr.Append("</NativePlace>");
 
                 returnStr.Append("<CountryID>");
@@ -208,31 +218,31 @@ namespace WebRoot.MausoleumManagement.Sales
                 returnStr.Append("</AreaID>");
 
                 returnStr.Append("<Address>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["Address"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["Address"])));
                 returnStr.Append("</Address>");
 
                 returnStr.Append("<MailAddress>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["MailAddress"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["MailAddress"])));
                 returnStr.Append("</MailAddress>");
 
                 returnStr.Append("<PostCode>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["PostCode"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["PostCode"])));
                 returnStr.Append("</PostCode>");
 
                 returnStr.Append("<Phone>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["Phone"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["Phone"])));
                 returnStr.Append("</Phone>");
 
                 returnStr.Append("<MobilePhone>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["MobilePhone"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["MobilePhone"])));
                 returnStr.Append("</MobilePhone>");
 
                 returnStr.Append("<Email>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["Email"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["Email"])));
                 returnStr.Append("</Email>");
 
                 returnStr.Append("<Hobby>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["Hobby"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["Hobby"])));
                 returnStr.Append("</Hobby>");
 
                 returnStr.Append("<Career>");
@@ -240,7 +250,7 @@ namespace WebRoot.MausoleumManagement.Sales
                 returnStr.Append("</Career>");
 
                 returnStr.Append("<OtherCareer>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["OtherCareer"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["OtherCareer"])));
                 returnStr.Append("</OtherCareer>");
 
                 returnStr.Append("<FamilyIncome>");
@@ -252,21 +262,21 @@ namespace WebRoot.MausoleumManagement.Sales
                 returnStr.Append("</Education>");
 
                 returnStr.Append("<Introducer>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["Introducer"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["Introducer"])));
                 returnStr.Append("</Introducer>");
 
                 returnStr.Append("<Summary>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["Summary"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["Summary"])));
                 returnStr.Append("</Summary>");
 
                 returnStr.Append("<NegotiationID>");
                 returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["NegotiationID"]));
                 returnStr.Append("</NegotiationID>");
                 returnStr.Append("<BusinessID>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["BusinessID"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["BusinessID"])));
                 returnStr.Append("</BusinessID>");
                 returnStr.Append("<NegotiationContent>");
-                returnStr.Append(PublicFuction.CNullToStr(TblSource.Rows[i]["NegotiationContent"]));
+                returnStr.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(TblSource.Rows[i]["NegotiationContent"])));
                 returnStr.Append("</NegotiationContent>");
 
                 returnStr.Append("</Item>");
