@@ -181,11 +181,11 @@ namespace WebRoot.MausoleumManagement.Sales
                 strTB.Append("</BusinessDate>");
 
                 strTB.Append("<CustomerName CLASS=\"ColC\">");
-                strTB.Append(PublicFuction.CNullToStr(dtbData.Rows[i]["CustomerName"]));
+                strTB.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dtbData.Rows[i]["CustomerName"])));
                 strTB.Append("</CustomerName>");
 
                 strTB.Append("<CustomerUserNameList CLASS=\"ColC\">");
-                strTB.Append(PublicFuction.CNullToStr(dtbData.Rows[i]["CustomerUserNameList"]));
+                strTB.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dtbData.Rows[i]["CustomerUserNameList"])));
                 strTB.Append("</CustomerUserNameList>");
 
                 strTB.Append("<HouseName >");
