@@ -265,14 +265,14 @@ and (substring(a.CustomerType,1,1) = '1' or substring(a.CustomerType,2,1) = '1')
 
 
                 strTB.Append("<CustomerName>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 strTB.Append("</CustomerName>");
 
                 strTB.Append("<IDType>");
                 strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["IDType"]));
                 strTB.Append("</IDType>");
                 strTB.Append("<IDNumber>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["IDNumber"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["IDNumber"])));
                 strTB.Append("</IDNumber>");
                 strTB.Append("<Gender>");
                 strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Gender"]));
@@ -283,7 +283,7 @@ and (substring(a.CustomerType,1,1) = '1' or substring(a.CustomerType,2,1) = '1')
                 strTB.Append("</Birthday>");
 
                 strTB.Append("<NativePlace>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["NativePlace"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["NativePlace"])));
                 strTB.Append("</NativePlace>");
 
 
@@ -301,26 +301,26 @@ and (substring(a.CustomerType,1,1) = '1' or substring(a.CustomerType,2,1) = '1')
                 strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["AreaID"]));
                 strTB.Append("</AreaID>");
                 strTB.Append("<Address>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Address"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["Address"])));
                 strTB.Append("</Address>");
                 strTB.Append("<MailAddress>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["MailAddress"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["MailAddress"])));
                 strTB.Append("</MailAddress>");
                 strTB.Append("<PostCode>");
                 strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["PostCode"]));
                 strTB.Append("</PostCode>");
                 strTB.Append("<Phone>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Phone"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["Phone"])));
                 strTB.Append("</Phone>");
                 strTB.Append("<MobilePhone>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["MobilePhone"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["MobilePhone"])));
                 strTB.Append("</MobilePhone>");
                 strTB.Append("<Email>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Email"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["Email"])));
                 strTB.Append("</Email>");
               
                 strTB.Append("<Hobby>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Hobby"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["Hobby"])));
                 strTB.Append("</Hobby>");
 
                 strTB.Append("<Career>");
@@ -328,7 +328,7 @@ and (substring(a.CustomerType,1,1) = '1' or substring(a.CustomerType,2,1) = '1')
                 strTB.Append("</Career>");
 
                 strTB.Append("<OtherCareer>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["OtherCareer"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["OtherCareer"])));
                 strTB.Append("</OtherCareer>");
 
                 strTB.Append("<FamilyIncome>");
@@ -339,20 +339,20 @@ and (substring(a.CustomerType,1,1) = '1' or substring(a.CustomerType,2,1) = '1')
                 strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Education"]));
                 strTB.Append("</Education>");
                 strTB.Append("<Introducer>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Introducer"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["Introducer"])));
                 strTB.Append("</Introducer>");
                 strTB.Append("<Summary>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["Summary"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["Summary"])));
                 strTB.Append("</Summary>");
 
                 strTB.Append("<NegotiationID>");
                 strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["NegotiationID"]));
                 strTB.Append("</NegotiationID>");
                 strTB.Append("<BusinessID>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["BusinessID"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["BusinessID"])));
                 strTB.Append("</BusinessID>");
                 strTB.Append("<NegotiationContent>");
-                strTB.Append(PublicFuction.CNullToStr(dt.Rows[i]["NegotiationContent"]));
+                strTB.Append(System.Security.SecurityElement.Escape(PublicFuction.CNullToStr(dt.Rows[i]["NegotiationContent"])));
                 strTB.Append("</NegotiationContent>");
           
 
