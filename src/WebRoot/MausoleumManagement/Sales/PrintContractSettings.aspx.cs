@@ -99,13 +99,13 @@ left join System_Users j on j.UserID = i.OpUserID
                 COSystemLib.DataSource.Query(strSQL, null, tb);
                 if (tb != null && tb.Rows.Count>0)
                 {
-                    tmpstring = tmpstring.Replace("{合同编号}", tb.Rows[0]["ContractID"].ToString());
-                    tmpstring = tmpstring.Replace("{经办人}", tb.Rows[0]["UserName"].ToString());
-                    tmpstring = tmpstring.Replace("{墓位号}", tb.Rows[0]["ResName"].ToString());
-                    tmpstring = tmpstring.Replace("{穴型}", tb.Rows[0]["GraveNumName"].ToString());
-                    tmpstring = tmpstring.Replace("{墓位路径}", tb.Rows[0]["HouseName"].ToString());
-                    tmpstring = tmpstring.Replace("{墓型编号}", tb.Rows[0]["PatternID"].ToString());
-                    tmpstring = tmpstring.Replace("{墓型材料}", tb.Rows[0]["Remark"].ToString());
+                    tmpstring = tmpstring.Replace("{合同编号}", HttpUtility.HtmlEncode(tb.Rows[0]["ContractID"].ToString()));
+                    tmpstring = tmpstring.Replace("{经办人}", HttpUtility.HtmlEncode(tb.Rows[0]["UserName"].ToString()));
+                    tmpstring = tmpstring.Replace("{墓位号}", HttpUtility.HtmlEncode(tb.Rows[0]["ResName"].ToString()));
+                    tmpstring = tmpstring.Replace("{穴型}", HttpUtility.HtmlEncode(tb.Rows[0]["GraveNumName"].ToString()));
+                    tmpstring = tmpstring.Replace("{墓位路径}", HttpUtility.HtmlEncode(tb.Rows[0]["HouseName"].ToString()));
+                    tmpstring = tmpstring.Replace("{墓型编号}", HttpUtility.HtmlEncode(tb.Rows[0]["PatternID"].ToString()));
+                    tmpstring = tmpstring.Replace("{墓型材料}", HttpUtility.HtmlEncode(tb.Rows[0]["Remark"].ToString()));
                 }
             }
             catch (Exception ex)
@@ -211,15 +211,15 @@ where a.ID = " + TID.ToString() + " order by b.ID asc \r\n";
                     Remark = tb.Rows[i]["Remark"].ToString();
                     PaidChargeSum = tb.Rows[i]["PaidChargeSum"].ToString();
                     reslut.Append("<tr>");
-                    reslut.Append("<td class=\"rightborder bottomborder\" align=\"center\">" + ChargeID + "&nbsp;</td>");
-                    reslut.Append("<td class=\"rightborder bottomborder\">" + ChargeName + "&nbsp;</td>");
-                    reslut.Append("<td class=\"rightborder bottomborder\">" + Specification + "&nbsp;</td>");
-                    reslut.Append("<td class=\"rightborder bottomborder\" align=\"center\">" + PriceUnitName + "&nbsp;</td>");
+                    reslut.Append("<td class=\"rightborder bottomborder\" align=\"center\">" + HttpUtility.HtmlEncode(ChargeID) + "&nbsp;</td>");
+                    reslut.Append("<td class=\"rightborder bottomborder\">" + HttpUtility.HtmlEncode(ChargeName) + "&nbsp;</td>");
+                    reslut.Append("<td class=\"rightborder bottomborder\">" + HttpUtility.HtmlEncode(Specification) + "&nbsp;</td>");
+                    reslut.Append("<td class=\"rightborder bottomborder\" align=\"center\">" + HttpUtility.HtmlEncode(PriceUnitName) + "&nbsp;</td>");
                     reslut.Append("<td class=\"rightborder bottomborder\" align=\"right\">" + Amount + "&nbsp;</td>");
                     reslut.Append("<td class=\"rightborder bottomborder\" align=\"right\">" + Price + "&nbsp;</td>");
                     reslut.Append("<td class=\"rightborder bottomborder\" align=\"right\">" + ActualChargeSum + "&nbsp;</td>");
                     reslut.Append("<td class=\"rightborder bottomborder\" align=\"right\">" + PaidChargeSum + "&nbsp;</td>");
-                    reslut.Append("<td class=\"bottomborder\">" + Remark + "&nbsp;</td>");
+                    reslut.Append("<td class=\"bottomborder\">" + HttpUtility.HtmlEncode(Remark) + "&nbsp;</td>");
                     reslut.Append("</tr>");
                 }
             }
