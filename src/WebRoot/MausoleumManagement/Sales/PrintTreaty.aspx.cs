@@ -157,7 +157,7 @@ namespace webroot.MausoleumManagement.Sales
             {
                 string sHouseBlock = houseName.Split('-')[1];//苑名
                 int iArtIndexs = houseName.IndexOf(sHouseBlock) + sHouseBlock.Length + 1;
-                res = houseName.Substring(iArtIndexs);
+                res = houseName.Substring(Math.Min(iArtIndexs, houseName.Length));
             }
             return res;
         }
