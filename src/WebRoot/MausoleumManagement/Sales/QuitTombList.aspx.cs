@@ -91,15 +91,15 @@ namespace WebRoot.MausoleumManagement.Sales
                 sb.Append("</BusinessDate>");
                 //申请人
                 sb.Append("<DraftPerson CLASS=\"ColC\">");
-                sb.Append(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["DraftPerson"]));
+                sb.Append(HttpUtility.HtmlEncode(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["DraftPerson"])));
                 sb.Append("</DraftPerson>");
                 //合同编号
                 sb.Append("<ContractID CLASS=\"ColC\"><![CDATA[\n");
-                sb.Append("<a href=\"javascript:doTombBuyView('" + dt.Rows[i]["TombBuyID"].ToString() + "');\" >" + COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["ContractID"]) +"</a>");
+                sb.Append("<a href=\"javascript:doTombBuyView('" + dt.Rows[i]["TombBuyID"].ToString() + "');\" >" + HttpUtility.HtmlEncode(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["ContractID"])) +"</a>");
                 sb.Append("\n]]></ContractID>");
                 //客户名称
                 sb.Append("<CustomerName CLASS=\"ColC\">");
-                sb.Append(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                sb.Append(HttpUtility.HtmlEncode(COSystemLib.Base.PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 sb.Append("</CustomerName>");
                 //合同日期
                 sb.Append("<ContractDate CLASS=\"ColC\">");
