@@ -79,7 +79,7 @@ namespace webroot.MausoleumManagement.Sales
 
                 //禁售发起人
                 sb.Append("<BllUserName CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["BllUserName"]));
+                sb.AppendFormat("<![CDATA[{0}]]>", HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["BllUserName"])));
                 sb.Append("</BllUserName>");
 
                 //禁售日期
@@ -89,7 +89,7 @@ namespace webroot.MausoleumManagement.Sales
 
                 //盘号
                 sb.Append("<HouseName CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["HouseName"]));
+                sb.AppendFormat("<![CDATA[{0}]]>", HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["HouseName"])));
                 sb.Append("</HouseName>");
 
                 //自/至
@@ -101,12 +101,12 @@ namespace webroot.MausoleumManagement.Sales
 
                 //状态
                 sb.Append("<BStatus CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["StatusName"]));
+                sb.AppendFormat("<![CDATA[{0}]]>", HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["StatusName"])));
                 sb.Append("</BStatus>");
 
                 //禁售原因
                 sb.Append("<SaleControlReason CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[i]["SaleControlReason"]));
+                sb.AppendFormat("<![CDATA[{0}]]>", HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["SaleControlReason"])));
                 sb.Append("</SaleControlReason>");
                 
                 strID = dt.Rows[i]["ID"].ToString();
