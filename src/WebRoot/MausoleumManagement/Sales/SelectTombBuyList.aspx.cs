@@ -142,14 +142,14 @@ namespace WebRoot.MausoleumManagement.Sales
 
                 strXml.Append("<ContractID CLASS=\"ColC\">");
                 strXml.Append("<![CDATA[\n<a href=\"#GridList\" onclick=\"javascript:doView('" + dt.Rows[i]["ID"] + "')\"  title=\"查看合同细信息\" class=\"Blue\">");
-                strXml.Append(dt.Rows[i]["ContractID"].ToString());
+                strXml.Append(HttpUtility.HtmlEncode(dt.Rows[i]["ContractID"].ToString()));
                 strXml.Append("</a>\n]]>");
                 strXml.Append("</ContractID>");
                 strXml.Append("<ContractDate CLASS=\"ColC\">");
                 strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["ContractDate"]) == "" ? "" : PublicFuction.CNullToDate(dt.Rows[i]["ContractDate"]).ToString("yyyy-MM-dd"));
                 strXml.Append("</ContractDate>");
                 strXml.Append("<CustomerName CLASS=\"ColC\">");
-                strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                strXml.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 strXml.Append("</CustomerName>");
                 strXml.Append("<CustomerUserNameList CLASS=\"ColC\">");
                 strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerUserNameList"]));
@@ -213,14 +213,14 @@ namespace WebRoot.MausoleumManagement.Sales
  
                 strXml.Append("<ContractID CLASS=\"ColC\">");
                 strXml.Append("<![CDATA[\n<a href=\"#GridList\" onclick=\"javascript:doView('" + dt.Rows[i]["ID"] + "')\"  title=\"查看合同细信息\" class=\"Blue\">");
-                strXml.Append(dt.Rows[i]["ContractID"].ToString());
+                strXml.Append(HttpUtility.HtmlEncode(dt.Rows[i]["ContractID"].ToString()));
                 strXml.Append("</a>\n]]>");
                 strXml.Append("</ContractID>");
                 strXml.Append("<ContractDate CLASS=\"ColC\">");
                 strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["ContractDate"]) == "" ? "" : PublicFuction.CNullToDate(dt.Rows[i]["ContractDate"]).ToString("yyyy-MM-dd"));
                 strXml.Append("</ContractDate>");
                 strXml.Append("<CustomerName CLASS=\"ColC\">");
-                strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                strXml.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 strXml.Append("</CustomerName>");
                 strXml.Append("<CustomerUserNameList CLASS=\"ColC\">");
                 strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerUserNameList"]));
@@ -287,14 +287,14 @@ namespace WebRoot.MausoleumManagement.Sales
 
                 strXml.Append("<ContractID CLASS=\"ColC\">");
                 strXml.Append("<![CDATA[\n<a href=\"#GridList\" onclick=\"javascript:doView('" + dt.Rows[i]["ID"] + "')\"  title=\"查看合同细信息\" class=\"Blue\">");
-                strXml.Append(dt.Rows[i]["ContractID"].ToString());
+                strXml.Append(HttpUtility.HtmlEncode(dt.Rows[i]["ContractID"].ToString()));
                 strXml.Append("</a>\n]]>");
                 strXml.Append("</ContractID>");
                 strXml.Append("<ContractDate CLASS=\"ColC\">");
                 strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["ContractDate"]) == "" ? "" : PublicFuction.CNullToDate(dt.Rows[i]["ContractDate"]).ToString("yyyy-MM-dd"));
                 strXml.Append("</ContractDate>");
                 strXml.Append("<CustomerName CLASS=\"ColC\">");
-                strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                strXml.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 strXml.Append("</CustomerName>");
                 strXml.Append("<CustomerUserNameList CLASS=\"ColC\">");
                 strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerUserNameList"]));
@@ -368,7 +368,7 @@ namespace WebRoot.MausoleumManagement.Sales
                 strXml.Append("</a>\n]]>");
                 strXml.Append("</BusinessID>");
                 strXml.Append("<CustomerName CLASS=\"ColC\">");
-                strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                strXml.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 strXml.Append("</CustomerName>");
                 strXml.Append("<BusinessDate CLASS=\"ColC\">");
                 strXml.Append(PublicFuction.CNullToStr(dt.Rows[i]["BusinessDate"]) == "" ? "" : PublicFuction.CNullToDate(dt.Rows[i]["BusinessDate"]).ToString("yyyy-MM-dd"));
@@ -381,7 +381,7 @@ namespace WebRoot.MausoleumManagement.Sales
                 strXml.Append("</PaidStatusName>");
                 strXml.Append("<ContractID CLASS=\"ColC\">");
                 strXml.Append("<![CDATA[\n<a href=\"#GridList\" onclick=\"javascript:doView('" + dt.Rows[i]["ID"] + "')\"  title=\"查看合同细信息\" class=\"Blue\">");
-                strXml.Append(dt.Rows[i]["ContractID"].ToString());
+                strXml.Append(HttpUtility.HtmlEncode(dt.Rows[i]["ContractID"].ToString()));
                 strXml.Append("</a>\n]]>");
                 strXml.Append("</ContractID>");
                 strXml.Append("<ContractDate CLASS=\"ColC\">");
