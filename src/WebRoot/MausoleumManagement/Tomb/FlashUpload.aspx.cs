@@ -133,6 +133,10 @@ namespace WebRoot.MausoleumManagement.Tomb
 
                 if (fileName.Length > 0)
                 {
+                    if (!string.Equals(ext, ".swf", StringComparison.OrdinalIgnoreCase))
+                    {
+                        throw new Exception("只允许上传Flash文件");
+                    }
                     fileName = Guid.NewGuid().ToString() + ext;//文件名随机
                     postedFile.SaveAs(UploadPath + "\\" + fileName);
                 }
