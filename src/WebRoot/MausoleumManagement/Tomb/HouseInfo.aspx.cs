@@ -116,7 +116,7 @@ namespace WebRoot.MausoleumManagement.Tomb
                 XmlString.Append("</a>\n]]>");
                 XmlString.Append("</BusinessID>");
                 XmlString.Append("<CustomerName CLASS=\"ColC\">");
-                XmlString.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                XmlString.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 XmlString.Append("</CustomerName>");
                 XmlString.Append("<BusinessDate CLASS=\"ColC\">");
 
@@ -202,7 +202,7 @@ namespace WebRoot.MausoleumManagement.Tomb
                 XmlString.Append("</a>\n]]>");
                 XmlString.Append("</BusinessID>");
                 XmlString.Append("<CustomerName CLASS=\"ColC\">");
-                XmlString.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                XmlString.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 XmlString.Append("</CustomerName>");
                 XmlString.Append("<BusinessDate CLASS=\"ColC\">");
 
@@ -291,7 +291,7 @@ namespace WebRoot.MausoleumManagement.Tomb
                 XmlString.Append("</a>\n]]>");
                 XmlString.Append("</BusinessID>");
                 XmlString.Append("<CustomerName CLASS=\"ColC\">");
-                XmlString.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                XmlString.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 XmlString.Append("</CustomerName>");
                 XmlString.Append("<BusinessDate CLASS=\"ColC\">");
 
@@ -387,7 +387,7 @@ namespace WebRoot.MausoleumManagement.Tomb
                 XmlString.Append("</a>\n]]>");
                 XmlString.Append("</BusinessID>");
                 XmlString.Append("<CustomerName CLASS=\"ColC\">");
-                XmlString.Append(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"]));
+                XmlString.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["CustomerName"])));
                 XmlString.Append("</CustomerName>");
                 XmlString.Append("<BusinessDate CLASS=\"ColC\">");
 
@@ -488,7 +488,7 @@ namespace WebRoot.MausoleumManagement.Tomb
                 XmlString.Append("</NowRoomStatus>");
 
                 XmlString.Append("<Remark>");
-                XmlString.Append(PublicFuction.CNullToStr(dt.Rows[i]["Remark"]));
+                XmlString.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[i]["Remark"])));
                 XmlString.Append("</Remark>");
 
                 XmlString.Append("<OpDate CLASS=\"ColC\">");
