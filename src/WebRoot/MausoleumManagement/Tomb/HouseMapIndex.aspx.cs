@@ -107,7 +107,7 @@ namespace WebRoot.MausoleumManagement.Tomb
         public string GetHouseInfoByHouseId(int houseId)
         {
             HouseEntity house = houseInfo.GetHouseInfo(houseId);
-            return house == null ? "" : house.HouseName;
+            return house == null ? "" : System.Web.HttpUtility.HtmlEncode(house.HouseName);
         }
 
         /// <summary>
@@ -152,11 +152,11 @@ namespace WebRoot.MausoleumManagement.Tomb
                         {
                             sb.Append("</ul>");
                         }
-                        sb.AppendFormat("<span class='tTitle'>{0}</span>", houseName);
+                        sb.AppendFormat("<span class='tTitle'>{0}</span>", System.Web.HttpUtility.HtmlEncode(houseName));
                         sb.Append("<ul id='searchList' class='tList'>");
                     }
                     sb.AppendFormat("<li value='{1}' title='价格区间：{2} 面积：{3} 穴数：{4} 材料：{5}'>{0}</li>",
-                    patternName,patternId,price,area, num, remark);
+                    System.Web.HttpUtility.HtmlEncode(patternName), System.Web.HttpUtility.HtmlEncode(patternId), System.Web.HttpUtility.HtmlEncode(price), System.Web.HttpUtility.HtmlEncode(area), System.Web.HttpUtility.HtmlEncode(num), System.Web.HttpUtility.HtmlEncode(remark));
                 }
                 sb.Append("</ul>");
                 htmlPattern = sb.ToString();
