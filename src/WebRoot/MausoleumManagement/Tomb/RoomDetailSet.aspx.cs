@@ -166,43 +166,43 @@ namespace webroot.MausoleumManagement.Tomb
                   
                     sbInfoText.Append("<No CLASS=\"ColC\">");
                     sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hRowId\" />\n]]>",Condition);
-                    sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hHouseName\" />\n]]>", houseName);
+                    sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hHouseName\" />\n]]>", System.Web.HttpUtility.HtmlEncode(houseName));
                     sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hPrecinctId\" />\n]]>", precinctId);
                     sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hResKind\" />\n]]>", resKind);
                     sbInfoText.Append((i + 1).ToString());
                     sbInfoText.Append("</No>");
 
                     sbInfoText.Append("<ResName CLASS=\"ColC\">");
-                    sbInfoText.Append(dt.Rows[i]["ResName"].ToString());
+                    sbInfoText.Append(System.Security.SecurityElement.Escape(dt.Rows[i]["ResName"].ToString()));
                     sbInfoText.Append("</ResName>");
 
                     sbInfoText.Append("<BelongHouseName CLASS=\"ColC\">");
-                    sbInfoText.Append(dt.Rows[i]["BelongHouseName"].ToString());
+                    sbInfoText.Append(System.Security.SecurityElement.Escape(dt.Rows[i]["BelongHouseName"].ToString()));
                     sbInfoText.Append("</BelongHouseName>");
 
                     sbInfoText.Append("<RoomPatternName CLASS=\"ColC\">");
                     sbInfoText.AppendFormat("<![CDATA[\n<a href='javascript:modifyInfo({0})'><u>{1}</u></a>\n]]>",
-                        dt.Rows[i]["ID"], dt.Rows[i]["RoomPatternName"].ToString());
+                        dt.Rows[i]["ID"], System.Web.HttpUtility.HtmlEncode(dt.Rows[i]["RoomPatternName"].ToString()));
                     sbInfoText.Append("</RoomPatternName>");
 
                     sbInfoText.Append("<SaleArea CLASS=\"ColC\">");
-                    sbInfoText.Append(dt.Rows[i]["SaleArea"].ToString());
+                    sbInfoText.Append(System.Security.SecurityElement.Escape(dt.Rows[i]["SaleArea"].ToString()));
                     sbInfoText.Append("</SaleArea>");
 
                     sbInfoText.Append("<GraveNum CLASS=\"ColC\">");
-                    sbInfoText.Append(dt.Rows[i]["GraveNum"].ToString());
+                    sbInfoText.Append(System.Security.SecurityElement.Escape(dt.Rows[i]["GraveNum"].ToString()));
                     sbInfoText.Append("</GraveNum>");
 
                     sbInfoText.Append("<PriceRange CLASS=\"ColC\">");
-                    sbInfoText.Append(dt.Rows[i]["PriceRange"].ToString());
+                    sbInfoText.Append(System.Security.SecurityElement.Escape(dt.Rows[i]["PriceRange"].ToString()));
                     sbInfoText.Append("</PriceRange>");
 
                     sbInfoText.Append("<HouseColor CLASS=\"ColC\">");
-                    sbInfoText.Append(dt.Rows[i]["HouseColor"].ToString());
+                    sbInfoText.Append(System.Security.SecurityElement.Escape(dt.Rows[i]["HouseColor"].ToString()));
                     sbInfoText.Append("</HouseColor>");
 
                     sbInfoText.Append("<Remark CLASS=\"ColC\">");
-                    sbInfoText.Append(dt.Rows[i]["Remark"].ToString());
+                    sbInfoText.Append(System.Security.SecurityElement.Escape(dt.Rows[i]["Remark"].ToString()));
                     sbInfoText.Append("</Remark>");
 
                     //动作 
@@ -220,7 +220,7 @@ namespace webroot.MausoleumManagement.Tomb
                
                 sbInfoText.Append("<NoMsg CLASS=\"ColC\">");
                 sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hRowId\" />\n]]>", Condition);
-                sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hHouseName\" />\n]]>", houseName);
+                sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hHouseName\" />\n]]>", System.Web.HttpUtility.HtmlEncode(houseName));
                 sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hPrecinctId\" />\n]]>", precinctId);
                 sbInfoText.AppendFormat("<![CDATA[\n<input type=\"hidden\" value=\"{0}\" id=\"hResKind\" />\n]]>", resKind);
                 sbInfoText.Append("没有对应的墓型信息!");
