@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 
 
 namespace WebRoot.MemberCS
@@ -203,10 +204,14 @@ namespace WebRoot.MemberCS
                 strSql.AppendLine("update CRM_CustomerSalon set ");
                 //joinStatus审核状态0 申请,1 通过,2 不通过 
                 strSql.AppendLine("joinDate = getDate(),");
-                strSql.AppendLine("joinStatus = " + joinStatus);
+                strSql.AppendLine("joinStatus = " + int.Parse(joinStatus));
                 string cardNumber = string.Empty;
                 for (int i = 1; i < fild.Length; i++)
                 {
+                    if (!IsSafeAssignment(fild[i]))
+                    {
+                        throw new ArgumentException("auditString");
+                    }
                     strSql.AppendLine(",");
                     strSql.AppendLine(fild[i]);
                     if (fild[i].ToLower().IndexOf("cardnumber")>=0)
@@ -215,13 +220,13 @@ namespace WebRoot.MemberCS
                     }
                 }
 
-                strSql.AppendLine("where Id=" + fild[0].Split('_')[1]);
+                strSql.AppendLine("where Id=" + long.Parse(fild[0].Split('_')[1]));
                 //如果会员卡号不为空，设置CustomerInfo的CardNumber属性
                 if (!string.IsNullOrEmpty(cardNumber))
                 {
                     strSql.AppendLine("update Wygl_Tenement_CustomerInfo set ");
                     strSql.AppendLine(cardNumber);
-                    strSql.AppendLine("where Id=" + fild[0].Split('_')[0]);
+                    strSql.AppendLine("where Id=" + long.Parse(fild[0].Split('_')[0]));
 
                     //更改会员卡表状态，设置为已审核
                     strSql.AppendLine("update Crm_CardNumberStatus set status=3 where status in(2,1) and "+cardNumber);
@@ -236,6 +241,14 @@ namespace WebRoot.MemberCS
             COSystemLib.Base.ReturnCode returnCode = COSystemLib.DataSource.Execute(sql, null);
 
             return returnCode;
+        }
+
+        /// <summary>
+        /// 字段名=值 (值为数字、字符串常量或null)
+        /// </summary>
+        private static bool IsSafeAssignment(string part)
+        {
+            return Regex.IsMatch(part, @"^\s*\[?[A-Za-z_][A-Za-z0-9_]*\]?\s*=\s*(N?'(?:[^']|'')*'|-?[0-9]+(?:\.[0-9]+)?|null)\s*\z", RegexOptions.IgnoreCase);
         }
     }
 }
