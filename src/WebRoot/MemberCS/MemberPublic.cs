@@ -733,9 +733,9 @@ where a.CustomerStatus = '1'";
             if (PlanKind.Equals("0"))
             {
                 // The overlap check applies only to PlanKind "0". It tests whether either end of
-                // the new range falls inside an existing plan. A new range that fully encloses an
-                // existing one is not detected.
-                string SQLString = @"select PlanName from CRM_PointPlanSet where SalonID = " + SqlNumber(SalonID) + " and ('" + SqlText(BeginDate) + "' between BeginDate and EndDate or '" + SqlText(EndDate) + "' between BeginDate and EndDate)";
+                // the new range falls inside an existing plan, or an existing plan begins inside
+                // the new range.
+                string SQLString = @"select PlanName from CRM_PointPlanSet where SalonID = " + SqlNumber(SalonID) + " and ('" + SqlText(BeginDate) + "' between BeginDate and EndDate or '" + SqlText(EndDate) + "' between BeginDate and EndDate or BeginDate between '" + SqlText(BeginDate) + "' and '" + SqlText(EndDate) + "')";
                 if (IsUpdate)
                 {
                     // No space before "and"; this relies on the closing ")" of the preceding text.
@@ -1028,6 +1028,7 @@ where a.CustomerID in (select ID from Wygl_Tenement_CustomerInfo where CustomerI
                 }
                 SQLString += @" )
 ";
+                SQLString += GetGrantedHouseString(null);
             }
             else
             {
@@ -1196,10 +1197,22 @@ where a.CustomerID in (select ID from Wygl_Tenement_CustomerInfo where CustomerI
             newTable.BeginLoadData();
             foreach (DataRow Row in source.Rows)
             {
-                // Rows are matched on the hash of all their values joined into one string. Two
-                // different rows can therefore collide and the later one is dropped. Joining
-                // without a separator also makes ("ab","c") and ("a","bc") hash the same.
-                int ht = (string.Concat(Row.ItemArray)).GetHashCode();
+                // Rows are matched on a key built from every value, each prefixed with its
+                // length, so different rows give different keys.
+                StringBuilder key = new StringBuilder();
+                foreach (object v in Row.ItemArray)
+                {
+                    if (v == null || v == DBNull.Value)
+                    {
+                        key.Append("N;");
+                    }
+                    else
+                    {
+                        string s = v.ToString();
+                        key.Append(s.Length).Append(':').Append(s);
+                    }
+                }
+                string ht = key.ToString();
                 if (hTable.Contains(ht))
                 {
                     continue;
@@ -1832,14 +1845,11 @@ where a.CustomerID in (select ID from Wygl_Tenement_CustomerInfo where CustomerI
             }
 
             MemberTools mt = new MemberTools(Session);
-            // An explicit salon list filter replaces the grant filter. Otherwise non-super
-            // operators are limited to their granted salons, and "0" when none are granted.
-            if (!hs.ContainsKey("a_iSalonID_i"))
+            // Non-super operators are always limited to their granted salons, and "0" when none
+            // are granted. An explicit salon list filter can only narrow this further.
+            if (!mt.IsSuperOperator())
             {
-                if (!mt.IsSuperOperator())
-                {
-                    requesString += " and a.SalonID in (" + new MemberPublic(Session).GetGrantedSalonString() + ")\r\n";
-                }
+                requesString += " and a.SalonID in (" + new MemberPublic(Session).GetGrantedSalonString() + ")\r\n";
             }
             // The house restriction is always appended. A missing "sHouseInfo_o" key gives null
             // through "as", and that falls to the grant-based branch.
