@@ -54,7 +54,7 @@ namespace WebRoot
             {
                 return true;
             }
-            else if (HttpContext.Current.Session["UserID"] == null && HttpContext.Current.Request.UrlReferrer == null)
+            else if (HttpContext.Current.Session["UserID"] == null)
             {
                 return false;
             }
