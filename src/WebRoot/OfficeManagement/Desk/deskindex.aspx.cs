@@ -51,7 +51,7 @@ namespace WebRoot.OfficeManagement.Desk
             {
                 System.Data.DataRow rowTab = dtTabs.Rows[i];
                 Tabs.Controls.Add(new LiteralControl(@"<span TabID=""" + rowTab["ID"].ToString() + @""" "
-                    + ((TabID.ToString().Equals(rowTab["ID"].ToString()) || (TabID == 0 && i == 0)) ? " class=\"on\"" : string.Empty) + @" " + " ShowMode=\"" + rowTab["ShowMode"].ToString() + "\">" + rowTab["TabName"].ToString() + "</span>"));
+                    + ((TabID.ToString().Equals(rowTab["ID"].ToString()) || (TabID == 0 && i == 0)) ? " class=\"on\"" : string.Empty) + @" " + " ShowMode=\"" + System.Web.HttpUtility.HtmlEncode(rowTab["ShowMode"].ToString()) + "\">" + System.Web.HttpUtility.HtmlEncode(rowTab["TabName"].ToString()) + "</span>"));
             }
 
             DataTable dt = new SystemRoleDesk().QueryUserDesk(Session["UserID"].ToString(), TabID);
@@ -65,7 +65,7 @@ namespace WebRoot.OfficeManagement.Desk
                 else
                     this.Desk.Controls.Add(
                         new LiteralControl(
-                            "<div class=\"HEAD\"><span>" + dt.Rows[i]["ModuleName"].ToString() + "</span></div><IFRAME src=\"" + dt.Rows[i]["ModuleUrl"].ToString() + "\" frameBorder=\"no\" width=\"100%\" style=\"display:none;\" height=\"" + dt.Rows[i]["Height"].ToString() + "\"></IFRAME>"));
+                            "<div class=\"HEAD\"><span>" + System.Web.HttpUtility.HtmlEncode(dt.Rows[i]["ModuleName"].ToString()) + "</span></div><IFRAME src=\"" + System.Web.HttpUtility.HtmlEncode(dt.Rows[i]["ModuleUrl"].ToString()) + "\" frameBorder=\"no\" width=\"100%\" style=\"display:none;\" height=\"" + System.Web.HttpUtility.HtmlEncode(dt.Rows[i]["Height"].ToString()) + "\"></IFRAME>"));
 
                 this.Desk.Controls.Add(new LiteralControl("</div>"));
             }
@@ -148,7 +148,7 @@ namespace WebRoot.OfficeManagement.Desk
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 System.Data.DataRow row = dt.Rows[i];
-                sb.Append(@"<span class=""module_set""><input type=checkbox id=""S_Module_" + i + @""" name=""S_Module"" value=""" + row["MID"].ToString() + @""" " + (!row["ID"].ToString().Equals(string.Empty) ? " checked=checked " : string.Empty) + @" /><label for=""S_Module_" + i + @""">" + row["ModuleName"].ToString() + @"</label></span>");
+                sb.Append(@"<span class=""module_set""><input type=checkbox id=""S_Module_" + i + @""" name=""S_Module"" value=""" + row["MID"].ToString() + @""" " + (!row["ID"].ToString().Equals(string.Empty) ? " checked=checked " : string.Empty) + @" /><label for=""S_Module_" + i + @""">" + System.Web.HttpUtility.HtmlEncode(row["ModuleName"].ToString()) + @"</label></span>");
             }
             return GlobalObject.escape(sb.ToString());
         }
@@ -169,7 +169,7 @@ namespace WebRoot.OfficeManagement.Desk
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 System.Data.DataRow row = dt.Rows[i];
-                sb.Append(@"<span class=""module_set""><span class=""module_left""><input type=checkbox id=""U_Module_" + i + @""" name=""U_Module"" atb=""" + row["Height"].ToString() + @""" url=""" + row["ModuleUrl"].ToString() + @""" value=""" + row["ID"].ToString() + @""" " + ((PublicFuction.CNullToInt64(row["UserModuleID"]) > 0 || (ID > 0 && row["ID"].ToString().Equals(ID.ToString()))) ? " checked=checked " : string.Empty) + @" /><label for=""U_Module_" + i + @""">" + row["ModuleName"].ToString() + @"</label></span><span class=""module_action""><a href=""javascript:void(0)"" onclick=""m_edit(" + i + @");"" class=""Blue"">修改</a><a href=""javascript:void(0)"" onclick=""m_del(" + i + @");"" class=""Blue"">删除</a></span></span>");
+                sb.Append(@"<span class=""module_set""><span class=""module_left""><input type=checkbox id=""U_Module_" + i + @""" name=""U_Module"" atb=""" + System.Web.HttpUtility.HtmlEncode(row["Height"].ToString()) + @""" url=""" + System.Web.HttpUtility.HtmlEncode(row["ModuleUrl"].ToString()) + @""" value=""" + row["ID"].ToString() + @""" " + ((PublicFuction.CNullToInt64(row["UserModuleID"]) > 0 || (ID > 0 && row["ID"].ToString().Equals(ID.ToString()))) ? " checked=checked " : string.Empty) + @" /><label for=""U_Module_" + i + @""">" + System.Web.HttpUtility.HtmlEncode(row["ModuleName"].ToString()) + @"</label></span><span class=""module_action""><a href=""javascript:void(0)"" onclick=""m_edit(" + i + @");"" class=""Blue"">修改</a><a href=""javascript:void(0)"" onclick=""m_del(" + i + @");"" class=""Blue"">删除</a></span></span>");
             }
             return GlobalObject.escape(sb.ToString());
         }
