@@ -264,25 +264,25 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 results.Append("<![CDATA[\n<span style=\"width:22px;text-align:center;\">" + (i + 1).ToString() + "</span>");
                 results.Append("\n]]></ID>");
                 results.Append("<DepartmentName><![CDATA[\n");
-                results.Append("<span title=\""+ myRow["AncestorName"].ToString()+"\">"+myRow["DepartmentName"].ToString()+"</span>");
+                results.Append("<span title=\""+ Server.HtmlEncode(myRow["AncestorName"].ToString())+"\">"+Server.HtmlEncode(myRow["DepartmentName"].ToString())+"</span>");
                 results.Append("\n]]></DepartmentName>");
                 results.Append("<UserName><![CDATA[\n");
                 if (myRow["isInnerUser"].ToString() == "0")
                 {
-                    results.Append("<a href=\"javascript:OpenUser(" + myRow["UserID"] + ");\">" + myRow["UserName"] + "</a>");
+                    results.Append("<a href=\"javascript:OpenUser(" + myRow["UserID"] + ");\">" + Server.HtmlEncode(myRow["UserName"].ToString()) + "</a>");
                 }
                 else if (myRow["isInnerUser"].ToString() == "1")
-                    results.Append(myRow["UserName"]);
+                    results.Append(Server.HtmlEncode(myRow["UserName"].ToString()));
                 results.Append("\n]]></UserName>");
                 results.Append("<PostTitle><![CDATA[\n");
-                results.Append(myRow["PostTitle"].ToString());
+                results.Append(Server.HtmlEncode(myRow["PostTitle"].ToString()));
                 
                 results.Append("\n]]></PostTitle>");
                 results.Append("<WorkDate><![CDATA[\n");
                 results.Append(myRow["WorkDate"].ToString()=="" ? "" : PublicFuction.CNullToDate(myRow["WorkDate"], "yyyy-MM-dd"));
                 results.Append("\n]]></WorkDate>");
                 results.Append("<BusinessName><![CDATA[\n");
-                results.Append(myRow["BusinessName"].ToString());
+                results.Append(Server.HtmlEncode(myRow["BusinessName"].ToString()));
                 results.Append("\n]]></BusinessName>");
                 results.Append("<Children><![CDATA[\n");
                 results.Append(myRow["Children"].ToString()==""?"":PublicFuction.CNullToDateString(myRow["Children"].ToString()));
@@ -297,7 +297,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 }
                 else
                 {
-                    results.Append(dt.Rows[i]["DimissionReason"].ToString());
+                    results.Append(Server.HtmlEncode(dt.Rows[i]["DimissionReason"].ToString()));
                 }
                 results.Append("\n]]></DimissionReason>");
                 results.Append("<remark><![CDATA[\n");
@@ -307,7 +307,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 }
                 else
                 {
-                    results.Append(dt.Rows[i]["remark"].ToString());
+                    results.Append(Server.HtmlEncode(dt.Rows[i]["remark"].ToString()));
                 }
                 results.Append("\n]]></remark>");
                 results.Append("<IsblackListStr CLASS=\"ColC\"><![CDATA[\n");
