@@ -72,6 +72,11 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public string Save(string SaveString)
         {
+            Authorization auth = new Authorization(MenuID);
+            if (!auth.Add)
+            {
+                return "没有新增权限！";
+            }
             
             string[] arrayStr = SaveString.Split('№');
 
