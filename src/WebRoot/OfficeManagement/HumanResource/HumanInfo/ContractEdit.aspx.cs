@@ -312,6 +312,13 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         {
             Hashtable h = COSystemLib.Base.PublicFunction.Str2HashTable(SaveString);
             COSystemLib.Base.ReturnCode ReturnCode = new COSystemLib.Base.ReturnCode();
+            COSystemLib.Base.Authorization jurisdiction = new COSystemLib.Base.Authorization(this.MenuID);
+            if (!jurisdiction.Modify)
+            {
+                ReturnCode.Code = -100;
+                ReturnCode.Summary = "没有修改权限！";
+                return PublicFunction.escape(PublicFunction.Code2Json(ReturnCode));
+            }
             if (h["UserID"] != null)
             {
                 DataTable dtObj = (new Contract() as Contract).Query(" And A.ID=" + ID);
