@@ -109,6 +109,11 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
         public string Del(long ID)
         {
+            COSystemLib.Base.Authorization MyRet = new COSystemLib.Base.Authorization("10400510");
+            if (!MyRet.Modify)
+            {
+                throw new UnauthorizedAccessException();
+            }
             DataTable dtObj = (new Contract() as Contract).Query(" And A.ID=" + ID);
             if (dtObj.Rows.Count > 0)
             {
