@@ -56,6 +56,9 @@ namespace WebRoot.Tests
                 Assert.Equal("2", Site.Query("select max(Number) from HR_Contract where UserID=@U", "@U", u).Rows[0][0].ToString());
                 string name = Site.Query("select UserName from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString();
                 Assert.Contains(name, s.GetText(P + "ContractSearchList.aspx?action=Wake"));
+                // 打印 with no layout chosen comes back to the page
+                string search = P + "ContractSearchList.aspx?action=Wake";
+                Assert.Contains("报表版式", s.Submit(search, s.GetText(search), new Dictionary<string, string> { { "__EVENTTARGET", "printButton" } }));
                 Assert.Equal(due + 1, DeskCount(s, "合同到期"));
             }
         }

@@ -428,6 +428,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 this.ViewState["ReportID"] = ReportID.Text;
             }
+            if (this.ViewState["ReportID"] == null)
+            {
+                return;
+            }
 
             DataTable Dt = ct.findContract(this.ViewState["sql"].ToString());
 
