@@ -92,6 +92,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         [AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public String Del(Int64 ID)
         {
+            if (!new Authorization(MenuID).Delete) return string.Empty;
             DataTable dt = new ChangeDetail().AdvQuery(" And A.ID=" + ID);
             DataRow rows = dt.Rows[0];
             string NowDep = rows["NowDep"].ToString();//所属部门,离职变成无项目
@@ -177,6 +178,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 #region 复职信息
                 string[] otherInfoArr = OtherInfo.Split('|');
+                for (int k = 0; k < otherInfoArr.Length; k++) otherInfoArr[k] = otherInfoArr[k].Replace("'", "''");
                 if (otherInfoArr.Length >= 3)
                 {
                     sql2 += " workDate='" + otherInfoArr[1] + "',beginWorkDate='" + otherInfoArr[2] + "',";
@@ -319,43 +321,43 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 builder.Append("<![CDATA[\n<span style=\"width:22px;text-align:center;\">" + (i + 1).ToString() + "</span>");
                 builder.Append("\n]]></ID>");
                 builder.Append("<UserName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["UserName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["UserName"].ToString()));
                 builder.Append("\n]]></UserName>");
                 builder.Append("<TypeName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["TypeName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["TypeName"].ToString()));
                 builder.Append("\n]]></TypeName>");
                 builder.Append("<NowDepartmentName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NowDepartmentName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NowDepartmentName"].ToString()));
                 builder.Append("\n]]></NowDepartmentName>");
                 builder.Append("<NowPostName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NowPostName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NowPostName"].ToString()));
                 builder.Append("\n]]></NowPostName>");
                 builder.Append("<NowBusinessName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NowBusinessName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NowBusinessName"].ToString()));
                 builder.Append("\n]]></NowBusinessName>");
                 builder.Append("<NowSalaryLevelName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NowSalaryLevelName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NowSalaryLevelName"].ToString()));
                 builder.Append("\n]]></NowSalaryLevelName>");
                 builder.Append("<NewDepartmentName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NewDepartmentName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NewDepartmentName"].ToString()));
                 builder.Append("\n]]></NewDepartmentName>");
                 builder.Append("<NewPostName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NewPostName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NewPostName"].ToString()));
                 builder.Append("\n]]></NewPostName>");
                 builder.Append("<NewBusinessName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NewBusinessName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NewBusinessName"].ToString()));
                 builder.Append("\n]]></NewBusinessName>");
                 builder.Append("<NewSalaryLevelName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["NewSalaryLevelName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["NewSalaryLevelName"].ToString()));
                 builder.Append("\n]]></NewSalaryLevelName>");
                 builder.Append("<ForceDateTime><![CDATA[\n");
-                builder.Append(dt.Rows[i]["ForceDateTime"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["ForceDateTime"].ToString()));
                 builder.Append("\n]]></ForceDateTime>");
                 builder.Append("<Summary><![CDATA[\n");
-                builder.Append(dt.Rows[i]["Summary"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["Summary"].ToString()));
                 builder.Append("\n]]></Summary>");
                 builder.Append("<OperatorUserName><![CDATA[\n");
-                builder.Append(dt.Rows[i]["OperatorUserName"].ToString());
+                builder.Append(HttpUtility.HtmlEncode(dt.Rows[i]["OperatorUserName"].ToString()));
                 builder.Append("\n]]></OperatorUserName>");
                 builder.Append("<OperatorDate><![CDATA[\n");
                 builder.Append(PublicFuction.CNullToDate(dt.Rows[i]["OperatorDate"], "yyyy-MM-dd HH:mm"));
