@@ -57,6 +57,12 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             ReturnCode returnCode = new ReturnCode {
                 Code = 100
             };
+            if (!new Authorization("10400510").Modify)
+            {
+                returnCode.Code = -100;
+                returnCode.Summary = "您没有修改权限！";
+                return PublicFunction.escape(PublicFunction.Code2Json(returnCode));
+            }
             if (dataTable.Rows.Count < 1)
             {
                 returnCode.Code = -100;
