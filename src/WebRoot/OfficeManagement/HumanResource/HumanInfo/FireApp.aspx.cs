@@ -398,6 +398,13 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 		[AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string Save(String SaveString)
         {
+			if (!new COSystemLib.Base.Authorization("10400510").Add)
+			{
+				ReturnCode rcAuth = new ReturnCode();
+				rcAuth.Code = -100;
+				rcAuth.Summary = "没有操作权限！";
+				return PublicFunction.escape(PublicFunction.Code2Json(rcAuth));
+			}
 			Hashtable ht = PublicFunction.Str2HashTable(SaveString);
 			//查询员工基本信息
 			DataTable myUsers = new COSystemLib.Ado.SystemUsers().findUser(PublicFuction.CNullToInt64(ht["UserID"]).ToString());
