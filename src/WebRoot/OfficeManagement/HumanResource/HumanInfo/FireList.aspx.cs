@@ -68,7 +68,9 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 			}
 			if(((LinkButton)e.CommandSource).CommandName == "cancle") 
 			{
+				if (!new COSystemLib.Base.Authorization("10400510").Modify) return;
 				cd.findById(sID);
+				if (!PublicFuction.CNullToStr(cd.fieldByName("UserId")).Equals(this.ViewState["userID"].ToString())) return;
 				String isDifficulty = PublicFuction.CNullToStr(cd.fieldByName("isDifficulty"));
 				String cerName = PublicFuction.CNullToStr(cd.fieldByName("certificateName"));
 				string strSQL = "";
