@@ -266,7 +266,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                             + issuranceInfo.SelectedItem.Text + ",发生日期:" + endDate.Text + ",金额:" + money.Text
                             + ",费用发生日期:" + ChargeDate.Text;
                         new SystemOperationLog().add(iLog, "1040051053", "UserID",PublicFuction.CNullToInt64(ViewState["userId"]));
-                        PublicFunction.StrToScript("window.location=\"InsuranceList.aspx?userid=" + ViewState["userId"].ToString() + "\";");
+                        PublicFunction.StrToScript("window.location=\"InsuranceList.aspx?userid=" + HttpUtility.UrlEncode(ViewState["userId"].ToString()) + "\";");
                     }
                 }
                 #endregion
@@ -332,7 +332,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                             + (PublicFuction.CNullToDec(dr["money"]) == PublicFuction.CNullToDec(pageData.getValue("money")) ? "" : ",金额:\"" + dr["money"].ToString() + "\"调整为\"" + pageData.getValue("money") + "\"")
                             + (PublicFuction.CNullToDate(dr["ChargeDate"],"yyyy-MM-dd").Equals(PublicFuction.CNullToDate(ChargeDate.Text,"yyyy-MM-dd"))?"":",费用发生日期:\"" + PublicFuction.CNullToDate(dr["ChargeDate"],"yyyy-MM-dd") + "\"调整为\"" + ChargeDate.Text + "\"");
                         new SystemOperationLog().add(iLog, "1040051053", "UserID", PublicFuction.CNullToInt64(ViewState["userId"]));
-                        PublicFunction.StrToScript("window.location=\"InsuranceList.aspx?userid=" + ViewState["userId"].ToString() + "\";");
+                        PublicFunction.StrToScript("window.location=\"InsuranceList.aspx?userid=" + HttpUtility.UrlEncode(ViewState["userId"].ToString()) + "\";");
                     }
                 }
                 #endregion
