@@ -126,6 +126,11 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string Del(long ID)
         {
+            Authorization au = new Authorization("10400510");
+            if (!au.Modify)
+            {
+                return string.Empty;
+            }
             DataTable dt = new Insurance().Query(" And A.ID=" + ID);
             if (dt.Rows.Count > 0)
             {
