@@ -95,6 +95,12 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         [AjaxPro.AjaxMethod(HttpSessionStateRequirement.Read)]
         public  string Save(string SaveString)
         {
+            //检查权限
+            Authorization auth = new Authorization("10400510");
+            if (!auth.Modify)
+            {
+                return "-100";//无修改权限就表示没有保存权限
+            }
             Hashtable table = PublicFunction.Str2HashTable(SaveString);
             if (table["UserID"] != null)
             {
