@@ -188,6 +188,23 @@ namespace WebRoot.Tests
         }
 
         [Fact]
+        public void SavingTheProcedureRowsReplacesThemAndARefusedRowKeepsTheOldOnes()
+        {
+            using (Site site = new Site())
+            {
+                site.Login("admin", "admin");
+                long user = Site.NewUser(Site.Unique("sx"), 1, false);
+                string path = Info + "ProcedureInfo.aspx?userid=" + user;
+                Func<string, Dictionary<string, string>> row = place => new Dictionary<string, string> { { "btnSave", "保存" }, { "nodesnum6", "1" },
+                    { "type6_0_typeId", "1" }, { "type6_0_place", place }, { "type6_0_dealTime", "2024-05-06" }, { "type6_0_inOrOut", "1" }, { "type6_0_remark", "" } };
+                site.Submit(path, site.GetText(path), row("市人才中心"));
+                // a place longer than the column is refused: the saved row stays
+                site.Submit(path, site.GetText(path), row(new string('长', 201)));
+                Assert.Equal("市人才中心", Site.Query("select place from HR_ProcedureInfo where userId=@U", "@U", user.ToString()).Rows[0][0].ToString());
+            }
+        }
+
+        [Fact]
         public void ATrainingEntryKeepsItsResultAndWhoChangedIt()
         {
             string content = Site.Unique("消防");

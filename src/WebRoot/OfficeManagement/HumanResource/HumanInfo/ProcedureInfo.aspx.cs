@@ -134,9 +134,9 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
-			DataSource.Execute(" delete from HR_ProcedureInfo where userId='"+ViewState["userId"].ToString().Replace("'","''")+"'  ",null);
-			
 			StringBuilder tmpStr=new StringBuilder();
+			tmpStr.Append(" set xact_abort on begin tran delete from HR_ProcedureInfo where userId='"+ViewState["userId"].ToString().Replace("'","''")+"' \n ");
+			
 			int nodesNum = PublicFuction.CNullToInt(Request.Form["nodesnum6"].ToString());
 			if(nodesNum>0)
 			{
@@ -157,10 +157,15 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				}
 				if(tmpStr!=null&&!tmpStr.ToString().Trim().Equals(""))
 				{
+					tmpStr.Append(" commit tran ");
 					DataSource.Execute(tmpStr.ToString(),null);
 				}
 				PublicFuction.PopMsg("处理成功！");
 				Server.Transfer("UserInfo.aspx?userid="+ViewState["userId"].ToString());
+			}
+			else
+			{
+				DataSource.Execute(tmpStr.ToString()+" commit tran ",null);
 			}
 			
 		}
