@@ -67,13 +67,13 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 sb.Append("<LessonName ><![CDATA[\n");
                 if (dt.Rows[i]["LessonName"].ToString().Length > 13)
                 {
-                    sb.Append("<span title=\"" + dt.Rows[i]["LessonName"].ToString() + "\">" + 
-                        dt.Rows[i]["LessonName"].ToString().Substring(0,10) + "...</span>");
+                    sb.Append("<span title=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["LessonName"].ToString()) + "\">" + 
+                        HttpUtility.HtmlEncode(dt.Rows[i]["LessonName"].ToString().Substring(0,10)) + "...</span>");
                 
                 }
                 else
                 {
-                    sb.Append("<span>" + dt.Rows[i]["LessonName"].ToString() + "</span>");
+                    sb.Append("<span>" + HttpUtility.HtmlEncode(dt.Rows[i]["LessonName"].ToString()) + "</span>");
                 }
                 sb.Append("\n]]></LessonName>");
 
