@@ -114,6 +114,9 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public string Update(string SaveString, long UserID)
         {
+            Authorization Modle = new Authorization(MenuID);
+            if (!Modle.Modify)
+                return string.Empty;
             Hashtable _HashUser = PublicFunction.Str2HashTable(SaveString);
             new SystemUsers().upInfo(_HashUser, UserID.ToString());
             return "100";
@@ -144,7 +147,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     strHtml.Append("<tr>");
                     strHtml.Append("<td><a href=\"#\" id=F" + DTab.Rows[i]["ID"].ToString() + " onclick=\"_File.Del('" + DTab.Rows[i]["ID"].ToString() + "');BandFile();\">删除</a></td>");
                     strHtml.Append("<td class=\"ColC\">" + IsShow(DTab.Rows[i]) + "</td>");
-                    strHtml.Append("<td><a href=\"#\" class=\"File\" oncontextmenu=\"return _File.Mousedown();\" onmouseover=\"_File.onmouseover()\" id=\"" + ID + "\" url=\"" + DTab.Rows[i]["url"].ToString() + "\" onclick=\"_File.Download('" + ID + "')\"><span style=\"background-image:url(" + IPATH + "/images/file/" + new SystemFile().GetFileType(DTab.Rows[i]["FileName"].ToString()) + ");\"></span>" + DTab.Rows[i]["FileName"].ToString() + "</a></td>");
+                    strHtml.Append("<td><a href=\"#\" class=\"File\" oncontextmenu=\"return _File.Mousedown();\" onmouseover=\"_File.onmouseover()\" id=\"" + ID + "\" url=\"" + HttpUtility.HtmlEncode(DTab.Rows[i]["url"].ToString()) + "\" onclick=\"_File.Download('" + ID + "')\"><span style=\"background-image:url(" + IPATH + "/images/file/" + new SystemFile().GetFileType(DTab.Rows[i]["FileName"].ToString()) + ");\"></span>" + HttpUtility.HtmlEncode(DTab.Rows[i]["FileName"].ToString()) + "</a></td>");
                     strHtml.Append("</tr>");
                 }
                 strHtml.Append("</table>");
@@ -166,7 +169,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 case "BMP":
                 case "JPEG":
                 case "PNG":
-                    Str = "<span class=\"Pic\"><img src=\"" + IPATH + (dr["URL"].ToString().Length > 0 && dr["URL"].ToString().Substring(0, 1).Equals("\\") ? dr["URL"].ToString() : "\\" + dr["URL"].ToString()) + "\"/></span>";
+                    Str = "<span class=\"Pic\"><img src=\"" + HttpUtility.HtmlEncode(IPATH + (dr["URL"].ToString().Length > 0 && dr["URL"].ToString().Substring(0, 1).Equals("\\") ? dr["URL"].ToString() : "\\" + dr["URL"].ToString())) + "\"/></span>";
                     break;
                 default:
                     Str = "<span>此文件不能直接预览</span>";
