@@ -235,7 +235,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 result += "<UserName></UserName>\n";
                 result += "<UserID></UserID>\n";
-                result += "<ActionAnswer>找不到编号为:" + id + "的员工！</ActionAnswer>\n";
+                result += "<ActionAnswer>找不到编号为:" + Server.HtmlEncode(id) + "的员工！</ActionAnswer>\n";
                 result += "<ActionDateTime>" + DateTime.Now.ToLocalTime() + "</ActionDateTime>\n";
                 result += "<ActionState>-1</ActionState>\n";
             }
@@ -353,7 +353,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 result += "<UserName></UserName>\n";
                 result += "<UserID></UserID>\n";
-                result += "<ActionAnswer>找不到编号为:" + id + "的员工！</ActionAnswer>\n";
+                result += "<ActionAnswer>找不到编号为:" + Server.HtmlEncode(id) + "的员工！</ActionAnswer>\n";
                 result += "<ActionDateTime>" + System.DateTime.Now.ToLocalTime() + "</ActionDateTime>\n";
                 result += "<ActionState>-1</ActionState>\n";
             }
@@ -388,6 +388,21 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 
                 return;
             }
+            // 与员工列表的“删除所选”按钮一致：须有员工档案(10400510)的删除权限
+            if (!new AuthorizationNoMsg("10400510").Delete)
+            {
+                result += "<UserName></UserName>\n";
+                result += "<UserID></UserID>\n";
+                result += "<ActionAnswer>删除失败！原因：您没有删除员工的权限！</ActionAnswer>\n";
+                result += "<ActionDateTime>" + System.DateTime.Now.ToLocalTime() + "</ActionDateTime>\n";
+                result += "<ActionState>-1</ActionState>\n";
+                result += "</item>\n";
+                result += "</Message>\n";
+                Response.Clear();
+                Response.Write(result);
+                Response.End();
+                return;
+            }
             su.findByfldName("UserID", id);
             if (su.RowsCount > 0)
             {
@@ -417,7 +432,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 result += "<UserName></UserName>\n";
                 result += "<UserID></UserID>\n";
-                result += "<ActionAnswer>找不到编号为:" + id + "的员工！</ActionAnswer>\n";
+                result += "<ActionAnswer>找不到编号为:" + Server.HtmlEncode(id) + "的员工！</ActionAnswer>\n";
                 result += "<ActionDateTime>" + System.DateTime.Now.ToLocalTime() + "</ActionDateTime>\n";
                 result += "<ActionState>-1</ActionState>\n";
             }
@@ -531,7 +546,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 result += "<UserName></UserName>\n";
                 result += "<UserID></UserID>\n";
-                result += "<ActionAnswer>找不到编号为:" + id + "的员工！</ActionAnswer>\n";
+                result += "<ActionAnswer>找不到编号为:" + Server.HtmlEncode(id) + "的员工！</ActionAnswer>\n";
                 result += "<ActionDateTime>" + System.DateTime.Now.ToLocalTime() + "</ActionDateTime>\n";
                 result += "<ActionState>-1</ActionState>\n";
             }
