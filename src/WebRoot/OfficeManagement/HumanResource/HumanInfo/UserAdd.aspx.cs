@@ -114,6 +114,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 if (!auth.Add)
                 {
                     btnAdd.Visible = false;
+                    btnNext.Visible = false;
                 }
             }
         }
@@ -229,6 +230,11 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         private Int64 save()
         {
             Int64 rc = 0;
+            if (!new Authorization("10400510").Add)
+            {
+                PublicFuction.PopMsg("您没有添加权限！");
+                return -1;
+            }
             getData();
             if (userName.Text.IndexOf("%") > 0 || userName.Text.IndexOf("'") > 0)
             {
