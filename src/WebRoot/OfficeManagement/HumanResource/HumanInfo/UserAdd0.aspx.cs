@@ -185,7 +185,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             UserID = su.addInfo(null, null, null, null, null, null, null, null, pageData.getValue("userName"), pageData.getValue("sex"), null, pageData.getValue("birthday"),
            null, null, null, null, null, "-1", null, null, pageData.getValue("departmentId"), null, pageData.getValue("postTitle"), null, null, null, null, null, null, null,
            null, null, null, null, null, null, null, null, null, null, null, null, null, null, new SystemCompany().CompanyID.ToString());
-            if (UserID >= 0)
+            if (UserID > 0)
             {
                 COSystemLib.DataSource.Execute(" update System_Users set userName=N'" + EscapeSql(pageData.getValue("userName")) + "' where UserID= '" + UserID + "' ", null);
                 COSystemLib.DataSource.Execute(" Exec HR_User_Join @UserID=" + UserID + ",@AUserID='" + Session["UserID"].ToString() + "',@ActionType=0 ", null);
