@@ -325,8 +325,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             }
 
             //链接需要区分Add操作
-            string strUploadPhotoLink = "UploadPic.aspx?userId=" + ViewState["userID"].ToString()
-                + "&Action=" + (Request["Action"] != null ? Request["Action"].ToString() : "");
+            string strUploadPhotoLink = "UploadPic.aspx?userId=" + Server.UrlEncode(ViewState["userID"].ToString()).Replace("'", "%27")
+                + "&Action=" + (Request["Action"] != null ? Server.UrlEncode(Request["Action"].ToString()).Replace("'", "%27") : "");
             if (!COSystemLib.Base.PublicFuction.CNullToStr(su.fieldByName("EmployeePicPath")).Equals(""))
             {
                 TdShow.InnerHtml = "<DIV align=center><a href='#' title='点击图片，可修改员工图片！' onclick=\"return OpenWindow('" + strUploadPhotoLink + "')\"><IMG src='../../../upload/user/" + su.fieldByName("EmployeePicPath").ToString() + "' height='130px' border='0'></a></div>";
