@@ -138,19 +138,19 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 strArray.Append("<![CDATA[\n<span style=\"width:22px;text-align:center;\">" + (i + 1).ToString() + "</span>");
                 strArray.Append("\n]]></ID>");
                 strArray.Append("<UserName><![CDATA[\n");
-                strArray.Append("<a href=\"javascript:OpenUser(" + element["UserID"] + ");\">" + element["UserName"] + "</a>");
+                strArray.Append("<a href=\"javascript:OpenUser(" + HttpUtility.HtmlEncode(element["UserID"].ToString()) + ");\">" + HttpUtility.HtmlEncode(element["UserName"].ToString()) + "</a>");
                 strArray.Append("\n]]></UserName>");
                 strArray.Append("<sexName><![CDATA[\n");
 
-                strArray.Append(element["sexName"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["sexName"].ToString()));
                 strArray.Append("\n]]></sexName>");
 
                 strArray.Append("<BusinessName><![CDATA[\n");
-                strArray.Append(element["BusinessName"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["BusinessName"].ToString()));
                 strArray.Append("\n]]></BusinessName>");
 
                 strArray.Append("<DepartmentName><![CDATA[\n");
-                strArray.Append("<span title=\"" + element["AncestorName"].ToString() + "\">" + element["DepartmentName"].ToString() + "</span>");
+                strArray.Append("<span title=\"" + HttpUtility.HtmlEncode(element["AncestorName"].ToString()) + "\">" + HttpUtility.HtmlEncode(element["DepartmentName"].ToString()) + "</span>");
                 strArray.Append("\n]]></DepartmentName>");
 
                 strArray.Append("<TransferDate><![CDATA[\n");
@@ -158,33 +158,33 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 strArray.Append("\n]]></TransferDate>");
 
                 strArray.Append("<CertificateTypeName><![CDATA[\n");
-                strArray.Append(element["CertificateTypeName"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["CertificateTypeName"].ToString()));
                 strArray.Append("\n]]></CertificateTypeName>");
 
                 strArray.Append("<CertificateNameName><![CDATA[\n");
-                strArray.Append(element["CertificateNameName"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["CertificateNameName"].ToString()));
                 strArray.Append("\n]]></CertificateNameName>");
 
                 strArray.Append("<CertificateLevelName><![CDATA[\n");
-                strArray.Append(element["CertificateLevelName"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["CertificateLevelName"].ToString()));
                 strArray.Append("\n]]></CertificateLevelName>");
 
                 strArray.Append("<CertificateNo><![CDATA[\n");
-                strArray.Append(element["CertificateNo"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["CertificateNo"].ToString()));
                 strArray.Append("\n]]></CertificateNo>");
 
                 strArray.Append("<validDateFromTo><![CDATA[\n");
-                strArray.Append(element["validDateFromTo"].ToString().Replace("至", "<br/>至"));
+                strArray.Append(HttpUtility.HtmlEncode(element["validDateFromTo"].ToString()).Replace("至", "<br/>至"));
                 strArray.Append("\n]]></validDateFromTo>");
 
                 strArray.Append("<isDifficultyName><![CDATA[\n");
-                strArray.Append(element["isDifficultyName"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["isDifficultyName"].ToString()));
                 strArray.Append("\n]]></isDifficultyName>");
                 strArray.Append("<reimburseAmount><![CDATA[\n");
                 strArray.Append("<div style=\"text-align:right;\"><span>" + element["deductionAmount"].ToString() + "</span></div>");
                 strArray.Append("\n]]></reimburseAmount>");
                 strArray.Append("<serviceTimeFromTo><![CDATA[\n");
-                strArray.Append(element["serviceTimeFromTo"].ToString().Replace("至", "<br/>至"));
+                strArray.Append(HttpUtility.HtmlEncode(element["serviceTimeFromTo"].ToString()).Replace("至", "<br/>至"));
                 strArray.Append("\n]]></serviceTimeFromTo>");
                 strArray.Append("<reimburseAmount><![CDATA[\n");
                 strArray.Append("<div style=\"text-align:right;\"><span>" + element["reimburseAmount"].ToString() + "</span></div>");
@@ -194,7 +194,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 {
                     strArray.Append("<span><a href=\"javascript:_File.Download('"+
                         PublicFuction.Encrypt(element["FileDown"].ToString()) + "')\" >" + 
-                        element["FileName"].ToString() + "</a></span>");
+                        HttpUtility.HtmlEncode(element["FileName"].ToString()) + "</a></span>");
                 }
                 strArray.Append("\n]]></FileID>");
                 strArray.Append("<FileIDByContract><![CDATA[\n");
@@ -202,18 +202,18 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 {
                     strArray.Append("<span><a href=\"javascript:_File.Download('"+
                         PublicFuction.Encrypt(element["FileByCDown"].ToString()) +"')\" >" + 
-                        element["FileNameByContract"].ToString() + "</a></span>");
+                        HttpUtility.HtmlEncode(element["FileNameByContract"].ToString()) + "</a></span>");
                 }
                 strArray.Append("\n]]></FileIDByContract>");
                 strArray.Append("<isBorrowedName><![CDATA[\n");
-                strArray.Append(element["isBorrowedName"].ToString());
+                strArray.Append(HttpUtility.HtmlEncode(element["isBorrowedName"].ToString()));
                 strArray.Append("\n]]></isBorrowedName>");
 
                 strArray.Append("<Action CLASS=\"ColC\"><![CDATA[\n");
                 if (_Authorization.Add && element["isBorrowed"].ToString() == "1")
-                    strArray.Append("<a href=\"javascript:doBack('" + element["BorrowID"] + "','"+element["CertificateNo"].ToString()+"' );\" >归还</a>");
+                    strArray.Append("<a href=\"javascript:doBack('" + element["BorrowID"] + "','" + JsArg(element["CertificateNo"].ToString()) + "' );\" >归还</a>");
                 if (_Authorization.Add && (element["isBorrowed"].ToString() == "0" || element["isBorrowed"].ToString() == ""))
-                    strArray.Append("<a href=\"javascript:doBorrow('" + element["ID"] + "','" + element["CertificateNo"].ToString() + "');\" >借用</a>");
+                    strArray.Append("<a href=\"javascript:doBorrow('" + element["ID"] + "','" + JsArg(element["CertificateNo"].ToString()) + "');\" >借用</a>");
                 strArray.Append("<a href=\"javascript:doHistory('" + element["ID"] + "');\" >历史记录</a>");
                 strArray.Append("\n]]></Action>");
                 strArray.Append("</Item>");
@@ -224,5 +224,11 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             return Microsoft.JScript.GlobalObject.escape(strArray.ToString());
         }
         #endregion
+
+        /// <summary>href="javascript:..." 中的字符串参数：先按脚本转义，再转义 %(javascript: 地址会先按 URL 解码)，最后按 HTML 属性转义</summary>
+        private static string JsArg(string value)
+        {
+            return HttpUtility.HtmlEncode(HttpUtility.JavaScriptStringEncode(value).Replace("%", "%25"));
+        }
     }
 }
