@@ -317,6 +317,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 this.ViewState["ReportID"] = ReportID.Text;
             }
+            if (this.ViewState["ReportID"] == null)
+            {
+                return;
+            }
 
             // This prints the rows of the last query run, not only the page the grid is showing.
             getTable();
