@@ -449,7 +449,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 System.Data.DataTable ResultTable = new System.Data.DataTable();
                 COSystemLib.Base.ReturnCode rc = new COSystemLib.Base.ReturnCode();
-                rc = COSystemLib.DataSource.Query("Select 1 from system_users where BankType is not null and BankCode is not null and BankType<>'0' and BankCode<>'' and  BankType ='" + ToSqlText(BankType) + "' and  BankCode='" + ToSqlText(BankCode) + "'   and UserID <> " + ToSqlNumber(UserID) + " ", null, ResultTable);
+                string userIdSql = ToSqlNumber(UserID);
+                rc = COSystemLib.DataSource.Query("Select 1 from system_users where BankType is not null and BankCode is not null and BankType<>'0' and BankCode<>'' and  BankType ='" + ToSqlText(BankType) + "' and  BankCode='" + ToSqlText(BankCode) + "'" + (userIdSql == "NULL" ? "" : "   and UserID <> " + userIdSql) + " ", null, ResultTable);
                 if (rc.Code > 0)
                 {
                     if (ResultTable != null && ResultTable.Rows.Count > 0)
