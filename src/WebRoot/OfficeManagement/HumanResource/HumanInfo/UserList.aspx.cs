@@ -231,6 +231,20 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             COSystemLib.Base.ReturnCode rc = new COSystemLib.Base.ReturnCode();
 			try
 			{
+                if (!new Authorization(MenuID).Delete)
+                {
+                    rc.Code = -1;
+                    rc.Summary = "您没有删除员工的权限!";
+                    return Microsoft.JScript.GlobalObject.escape(PublicFunction.Code2Json(rc));
+                }
+                // 与列表的删除命令一致：只删除新进(IsDifficulty=-1)员工
+                DataTable dtDel = su.Query(" And A.ID=" + ID.ToString());
+                if (dtDel.Rows.Count == 0 || !dtDel.Rows[0]["IsDifficulty"].ToString().Equals("-1"))
+                {
+                    rc.Code = -1;
+                    rc.Summary = "该员工不在新进状态不能删除!";
+                    return Microsoft.JScript.GlobalObject.escape(PublicFunction.Code2Json(rc));
+                }
                 rc.Code = su.delete(ID);
                 rc.Summary = rc.Code >= 0 ? "删除成功" : "删除失败，当前员工已经启用不能删除!";
 			}
@@ -375,52 +389,52 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				dataString.Append("</span>  \n]]></Action>");
 				//姓名
 				dataString.Append("<UserName><![CDATA[\n <span style=\"white-space: nowrap\">");
-				dataString.Append(dr["UserName"].ToString());
+				dataString.Append(Server.HtmlEncode(dr["UserName"].ToString()));
 				dataString.Append("</span> \n]]></UserName>");
 				//身份证号
 				dataString.Append("<CertificateName><![CDATA[\n");
-				dataString.Append(dr["CertificateName"].ToString());
+				dataString.Append(Server.HtmlEncode(dr["CertificateName"].ToString()));
 				dataString.Append("\n]]></CertificateName>");
 				if (ShowRecordCode == "1")
 				{
 					dataString.Append("<RecordCode><![CDATA[\n");
-					dataString.Append(dtUser.Rows[i]["RecordCode"].ToString());
+					dataString.Append(Server.HtmlEncode(dtUser.Rows[i]["RecordCode"].ToString()));
 					dataString.Append("\n]]></RecordCode>");
 				}
 				dataString.Append("<DepartmentName><![CDATA[\n");
 				if (ExcelParam == "1")
 				{
-					dataString.Append("<span title=\"" + dr["AncestorName"].ToString() + "\">" + dr["AncestorName"].ToString() + "</span>");
+					dataString.Append("<span title=\"" + Server.HtmlEncode(dr["AncestorName"].ToString()) + "\">" + Server.HtmlEncode(dr["AncestorName"].ToString()) + "</span>");
 				}
 				else
 				{
-					dataString.Append("<span title=\"" + dr["AncestorName"].ToString() + "\">" + dr["DepartmentName"].ToString() + "</span>");
+					dataString.Append("<span title=\"" + Server.HtmlEncode(dr["AncestorName"].ToString()) + "\">" + Server.HtmlEncode(dr["DepartmentName"].ToString()) + "</span>");
 				}
 				dataString.Append("\n]]></DepartmentName>");
 				dataString.Append("<PostName><![CDATA[\n");
-				dataString.Append(dtUser.Rows[i]["PostName"].ToString());
+				dataString.Append(Server.HtmlEncode(dtUser.Rows[i]["PostName"].ToString()));
 				dataString.Append("\n]]></PostName>");
 				dataString.Append("<WorkDate><![CDATA[\n");
 				dataString.Append(PublicFuction.CNullToDate(dr["WorkDate"], "yyyy-MM-dd"));
 				dataString.Append("\n]]></WorkDate>");
 				dataString.Append("<BusinessName><![CDATA[\n");
-				dataString.Append(dr["BusinessName"].ToString());
+				dataString.Append(Server.HtmlEncode(dr["BusinessName"].ToString()));
 				dataString.Append("\n]]></BusinessName>");
 				if (whereAction.Length > 1)
 				{
 					if (whereAction[1].ToString() == "FireApp")
 					{
 						dataString.Append("<userTypeName><![CDATA[\n");
-						dataString.Append(dtUser.Rows[i]["userTypeName"].ToString());
+						dataString.Append(Server.HtmlEncode(dtUser.Rows[i]["userTypeName"].ToString()));
 						dataString.Append("\n]]></userTypeName>");
 					}
 				}
 				dataString.Append("<SalaryLevelName><![CDATA[\n");
-				dataString.Append(clsColRighter.Read ? dr["SalaryLevelName"].ToString() : "***");
+				dataString.Append(clsColRighter.Read ? Server.HtmlEncode(dr["SalaryLevelName"].ToString()) : "***");
 				dataString.Append("\n]]></SalaryLevelName>");
 				//审批状态
 				dataString.Append("<isDifficultyName  CLASS=\"ColC\"><![CDATA[\n <span style=\"white-space: nowrap\">");
-				dataString.Append(dtUser.Rows[i]["isDifficultyName"].ToString());
+				dataString.Append(Server.HtmlEncode(dtUser.Rows[i]["isDifficultyName"].ToString()));
 				dataString.Append("</span> \n]]></isDifficultyName>");
 				if (whereAction.Length > 1)
 				{
@@ -434,7 +448,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 						}
 						else
 						{
-							dataString.Append(dtUser.Rows[i]["DimissionReason"].ToString());
+							dataString.Append(Server.HtmlEncode(dtUser.Rows[i]["DimissionReason"].ToString()));
 						}
 						dataString.Append("\n]]></DimissionReason>");
 					}
@@ -449,7 +463,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 					}
 					else
 					{
-						dataString.Append(dtUser.Rows[i]["remark"].ToString());
+						dataString.Append(Server.HtmlEncode(dtUser.Rows[i]["remark"].ToString()));
 					}
 					dataString.Append("\n]]></remark>");
 				}
