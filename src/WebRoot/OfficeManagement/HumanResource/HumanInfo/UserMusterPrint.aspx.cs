@@ -189,7 +189,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                                     handn.Append(@"<td class='Table_special4' width='70' nowrap>" + PublicFuction.CNullToDate(row["birthday"], "yyyy-MM-dd") + @"</td>");
                                     break;
                                 case "Trial":
-                                    handn.Append(@"<td class='Table_special4' width='50' nowrap>" + row["isDifficultyName"] + @"</td><td class='Table_special4' width='50' nowrap>"
+                                    handn.Append(@"<td class='Table_special4' width='50' nowrap>" + HttpUtility.HtmlEncode(row["isDifficultyName"].ToString()) + @"</td><td class='Table_special4' width='50' nowrap>"
                                     + PublicFuction.CNullToDate(row["BeginWorkDate"], "yyyy-MM-dd") + @"</td>");
                                     break;
                                 default:
@@ -204,7 +204,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                                                 string colName = Columns.Rows[j]["ColumnEN"].ToString();//Columns:显示的字段
                                                 bool IsShow = PublicFuction.CNullToInt(Columns.Rows[j]["IsShow"]) > 0;
 
-                                                string s = dt.Columns.Contains(colName) ? dt.Columns[colName].DataType.Name.Equals("DateTime") ? PublicFuction.CNullToDate(row[colName], "yyyy-MM-dd") : row[colName].ToString() : "&nbsp;";
+                                                string s = dt.Columns.Contains(colName) ? HttpUtility.HtmlEncode(dt.Columns[colName].DataType.Name.Equals("DateTime") ? PublicFuction.CNullToDate(row[colName], "yyyy-MM-dd") : row[colName].ToString()) : "&nbsp;";
                                                 
                                                     handn.Append(@" <TD class='Table_special4'>" + (string.IsNullOrEmpty(s) ? "&nbsp;" : s) + @"</TD>
 ");
@@ -240,17 +240,17 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                                 thtml = "<tr height='21'>\r\n";
                                 if (dt.Rows[p]["layer"].ToString().Equals("1"))
                                 {
-                                    thtml = thtml + "<td class='Table_special4' align=left rowspan=number>" + dt.Rows[p]["departmentName"].ToString() + @"</td>
+                                    thtml = thtml + "<td class='Table_special4' align=left rowspan=number>" + HttpUtility.HtmlEncode(dt.Rows[p]["departmentName"].ToString()) + @"</td>
 ";
                                 }
                                 else
                                 {
-                                    thtml = thtml + "<td class='Table_special4' align=left  rowspan=number>" + dt.Rows[p]["AncestorName"].ToString() + @"</td>
+                                    thtml = thtml + "<td class='Table_special4' align=left  rowspan=number>" + HttpUtility.HtmlEncode(dt.Rows[p]["AncestorName"].ToString()) + @"</td>
 ";
                                 }
                                 thtml = thtml + @"<td class='Table_special4' align=center width='24'>" + irow + @"</td>
-<td class='Table_special4' align=left width='60'>" + dt.Rows[p]["userName"].ToString() + @"</td>
-<td class='Table_special4' align=left >" + dt.Rows[p]["SexName"].ToString() + @"</td>
+<td class='Table_special4' align=left width='60'>" + HttpUtility.HtmlEncode(dt.Rows[p]["userName"].ToString()) + @"</td>
+<td class='Table_special4' align=left >" + HttpUtility.HtmlEncode(dt.Rows[p]["SexName"].ToString()) + @"</td>
 ";
                                 thtml += handn.ToString();
                                 thtml += "</tr>";
@@ -262,8 +262,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                             {
                                 nhtml = @"<tr height='21'>
 <td class='Table_special4' align=center width='24'>" + irow + @"</td>
-<td class='Table_special4' align=left width='60'>" + dt.Rows[p]["userName"].ToString() + @"</td>
-<td class='Table_special4' align=left >" + dt.Rows[p]["SexName"].ToString() + @"</td>
+<td class='Table_special4' align=left width='60'>" + HttpUtility.HtmlEncode(dt.Rows[p]["userName"].ToString()) + @"</td>
+<td class='Table_special4' align=left >" + HttpUtility.HtmlEncode(dt.Rows[p]["SexName"].ToString()) + @"</td>
 ";
                                 nhtml += handn.ToString();
                                 nhtml += "</tr>";
