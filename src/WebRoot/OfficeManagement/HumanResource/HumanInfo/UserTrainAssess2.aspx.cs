@@ -58,7 +58,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				Server.Transfer("UserTrainningEdit2.aspx?id=" + cultivateID + "&userid=" + (string)this.ViewState["userId"]+"&isAdd=2");
 			}
 
-			if( ((LinkButton)e.CommandSource).CommandName=="delete")
+			if( ((LinkButton)e.CommandSource).CommandName=="delete" && (string)this.ViewState["Authorization_Modify"]=="1")
 			{
 				ut.delete(cultivateID);
 				this.BindDataGrid();
