@@ -26,12 +26,20 @@ namespace WebRoot.OfficeManagement.HumanResource.MonthClosing
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public string Add(string SaveString)
         {
+            if (!new Authorization(this.MenuID).Add)
+            {
+                return PublicFunction.escape(PublicFunction.Code2Json(new ReturnCode(-1, "您没有增加权限！")));
+            }
             return PublicFunction.escape(PublicFunction.Code2Json(new Closing().Add(SaveString)));
         }
 
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public string Del(string ID)
         {
+            if (!new Authorization(this.MenuID).Delete)
+            {
+                throw new UnauthorizedAccessException();
+            }
             return PublicFunction.escape(PublicFunction.Code2Json(new Closing().Del(ID)));
         }
 
