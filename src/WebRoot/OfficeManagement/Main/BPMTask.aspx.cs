@@ -52,7 +52,7 @@ namespace WebRoot.OfficeManagement.Main
             {
                 string des = PublicFuction.CNullToStr(item.Description);
                 myTask.Append("<tr>");
-                myTask.Append("<td><div class=\"L\"><a href=\"javascript:ProcessLink_OpenPopupWnd('" + BasePage.IPATH + "/BPMSite/Forms/Process.aspx'," + item.TaskID + "," + item.StepID + ")\" class=class title=\"" + des + "\">" + item.ProcessName + "[<span class=\"C\">" + ((des.Length > 18) ? (des.Substring(0, 0x10) + "...") : des) + "</span>]");
+                myTask.Append("<td><div class=\"L\"><a href=\"javascript:ProcessLink_OpenPopupWnd('" + BasePage.IPATH + "/BPMSite/Forms/Process.aspx'," + item.TaskID + "," + item.StepID + ")\" class=class title=\"" + System.Web.HttpUtility.HtmlEncode(des) + "\">" + item.ProcessName + "[<span class=\"C\">" + System.Web.HttpUtility.HtmlEncode((des.Length > 18) ? (des.Substring(0, 0x10) + "...") : des) + "</span>]");
                 myTask.Append("(" + item.StepName + ")</a></div></td>");
                 myTask.Append("</tr>");
                 if (++i > 6L)
