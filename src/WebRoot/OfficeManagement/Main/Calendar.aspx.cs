@@ -57,7 +57,7 @@ namespace WebRoot.OfficeManagement.Main
             for (int i = 0; i < dataSource.Rows.Count; i++)
             {
                 outHtml = outHtml + (i + 1) + "、<a href=\"javascript:doOpen(" +
-                          dataSource.Rows[i]["ID"] + ")\" class=\"Class\">" + dataSource.Rows[i]["Topic"] +
+                          dataSource.Rows[i]["ID"] + ")\" class=\"Class\">" + Server.HtmlEncode(Convert.ToString(dataSource.Rows[i]["Topic"])) +
                           "</a><br>";
             }
         }
