@@ -32,7 +32,7 @@ namespace WebRoot.OfficeManagement.Main
                     new LiteralControl(
                         "<td class=\"NewsR\" style=\"padding-left:5px\"><Li><a class='Class' href='../ProjectManager/ProjectPlanningList.aspx?date=" +
                         DateTime.Now.ToShortDateString() + "&dutyCell=" +
-                        ViewState["DepartmentID"] + "' target=\"ResultFrame\">" + dataSource.Rows[i]["Content"] +
+                        Server.UrlEncode((string) ViewState["DepartmentID"]).Replace("'", "%27") + "' target=\"ResultFrame\">" + dataSource.Rows[i]["Content"] +
                         "</a>"));
                 DepartmentPlanPc.Controls.Add(new LiteralControl(" 从" + dataSource.Rows[i]["StartDate"] + "至" +
                                                                  dataSource.Rows[i]["finalDate"]));
@@ -53,7 +53,7 @@ namespace WebRoot.OfficeManagement.Main
             string html = " \n<table width=\"100%\" cellpadding=\"2\" cellspacing=\"2\" border=\"0\"> \n<tr> \n\t" +
                           "<td style=\"TEXT-ALIGN: right;height:19\"><span style=\"padding:1;border:1px solid #c0c0c0;height:18\">" +
                           "<a href=\"../ProjectManager/ProjectPlanningList.aspx?date=" + DateTime.Now.ToShortDateString() +
-                          "&dutyCell=" + ViewState["DepartmentID"] + "\" class=\"More\" target=\"ResultFrame\">更多>>></a></span></td> \n" +
+                          "&dutyCell=" + Server.UrlEncode((string) ViewState["DepartmentID"]) + "\" class=\"More\" target=\"ResultFrame\">更多>>></a></span></td> \n" +
                           "</tr>\n</table></span>\n";
             DepartmentPlanPc.Controls.Add(new LiteralControl(html));
         }
