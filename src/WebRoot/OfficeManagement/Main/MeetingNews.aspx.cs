@@ -69,7 +69,7 @@ namespace WebRoot.OfficeManagement.Main
 
             title.Text = mt.fieldByName("title").ToString();
 
-            titleLab.Text = mt.fieldByName("title").ToString();
+            titleLab.Text = HttpUtility.HtmlEncode(mt.fieldByName("title").ToString());
 
             persons.Text = mt.fieldByName("persons").ToString();
 			recordPersons.Text = mt.fieldByName("recordPersons").ToString();
@@ -98,10 +98,10 @@ namespace WebRoot.OfficeManagement.Main
                         bgcolor = "#ffffff";
                     }
                     jsPc.Controls.Add(new LiteralControl("<tr height='20'>"));
-                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dt.Rows[i]["Topic"].ToString() + "</td>"));
-                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dt.Rows[i]["Persons"].ToString() + "</td>"));
-                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dt.Rows[i]["Project"].ToString() + "</td>"));
-                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dt.Rows[i]["Customer"].ToString() + "</td>"));
+                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + HttpUtility.HtmlEncode(dt.Rows[i]["Topic"].ToString()) + "</td>"));
+                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + HttpUtility.HtmlEncode(dt.Rows[i]["Persons"].ToString()) + "</td>"));
+                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + HttpUtility.HtmlEncode(dt.Rows[i]["Project"].ToString()) + "</td>"));
+                    jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + HttpUtility.HtmlEncode(dt.Rows[i]["Customer"].ToString()) + "</td>"));
                     jsPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp是</td>"));
                     jsPc.Controls.Add(new LiteralControl("</tr>"));
                 }
@@ -118,9 +118,9 @@ namespace WebRoot.OfficeManagement.Main
                         bgcolor = "#ffffff";
                     }
                     ksPc.Controls.Add(new LiteralControl("<tr height='20'>"));
-                    ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dts.Rows[i]["Topic"].ToString() + "</td>"));
-                    ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dts.Rows[i]["ExecPerson"].ToString() + "</td>"));
-                    ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dts.Rows[i]["DuePerson"].ToString() + "</td>"));
+                    ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + HttpUtility.HtmlEncode(dts.Rows[i]["Topic"].ToString()) + "</td>"));
+                    ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + HttpUtility.HtmlEncode(dts.Rows[i]["ExecPerson"].ToString()) + "</td>"));
+                    ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + HttpUtility.HtmlEncode(dts.Rows[i]["DuePerson"].ToString()) + "</td>"));
                     ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dts.Rows[i]["BeginDate"].ToString().Substring(0,dts.Rows[i]["BeginDate"].ToString().IndexOf(" ")) + "</td>"));
                     ksPc.Controls.Add(new LiteralControl("<td bgcolor='" + bgcolor + "' align=left>&nbsp" + dts.Rows[i]["EndDate"].ToString().Substring(0,dts.Rows[i]["EndDate"].ToString().IndexOf(" "))+ "</td>"));
                     ksPc.Controls.Add(new LiteralControl("</tr>"));
@@ -149,7 +149,7 @@ namespace WebRoot.OfficeManagement.Main
                         fileInfos[i].URL = dt.Rows[i]["url"].ToString();
                         HyperLink hl = new HyperLink();
                         hl.NavigateUrl = @"../../SystemManager/system/downLoad.aspx?FileName=" + Request.PhysicalApplicationPath + dt.Rows[i]["url"].ToString() + "&textname=" + dt.Rows[i]["fileName"].ToString();
-                        hl.Text = dt.Rows[i]["fileName"].ToString();
+                        hl.Text = HttpUtility.HtmlEncode(dt.Rows[i]["fileName"].ToString());
                         hl.ForeColor = Color.Blue;
                         TableCell cell = new TableCell();
                         cell.Controls.Add(hl);
