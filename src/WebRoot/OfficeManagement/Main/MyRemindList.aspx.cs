@@ -32,7 +32,7 @@ namespace WebRoot.OfficeManagement.Main
 			{
 				ph.Controls.Add(new LiteralControl("<div class=LI>"));
 				ph.Controls.Add(new LiteralControl("<span class=\"L\">"+PublicFuction.CNullToDate(dt.Rows[i]["BeginDate"]).ToString("MM-dd")+"</span>"));
-				ph.Controls.Add(new LiteralControl("<span class=\"R\"><a href=\"javascript:doOpen("+dt.Rows[i]["ID"]+")\" class=\"Class\">"+dt.Rows[i]["Topic"].ToString()+"</a></span>"));
+				ph.Controls.Add(new LiteralControl("<span class=\"R\"><a href=\"javascript:doOpen("+dt.Rows[i]["ID"]+")\" class=\"Class\">"+HttpUtility.HtmlEncode(dt.Rows[i]["Topic"].ToString())+"</a></span>"));
 				ph.Controls.Add(new LiteralControl("</div>"));
 			}
 		}
