@@ -50,7 +50,7 @@ namespace WebRoot.OfficeManagement.Main
 					{
 						bgcolor = "#ffffff";
 					}
-					string note=dt.Rows[i]["Advice"].ToString().Replace("\n","<br>").Replace(" ","&nbsp;&nbsp;").Replace("　","&nbsp;&nbsp;");
+					string note=HttpUtility.HtmlEncode(dt.Rows[i]["Advice"].ToString()).Replace("\n","<br>").Replace(" ","&nbsp;&nbsp;").Replace("　","&nbsp;&nbsp;");
 					bsPc.Controls.Add(new LiteralControl("<tr bgcolor='"+bgcolor+"' height='25px'>"));
 					bsPc.Controls.Add(new LiteralControl("<td align='center' class='Table_special03'>"+dt.Rows[i]["SubProgressID"]+"</td>"));
 					bsPc.Controls.Add(new LiteralControl("<td align='center'>"+dt.Rows[i]["StartDate"]+"</td>"));
