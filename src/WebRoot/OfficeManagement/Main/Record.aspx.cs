@@ -62,8 +62,8 @@ namespace WebRoot.OfficeManagement.Main
                     href = " doService(" + row["ServiceID"].ToString() + ",'0') ";
 
                 sb.Append("<tr>");
-                sb.Append("<td><div class=\"L\"><a href=\"javascript:" + href + "\" class=class title=\"" + _title + "\">" +
-                    "<span class=\"C\">" + ((_title.Length > 23) ? _title.Substring(0, 20) + "..." : _title) + "</span>");
+                sb.Append("<td><div class=\"L\"><a href=\"javascript:" + href + "\" class=class title=\"" + HttpUtility.HtmlEncode(_title) + "\">" +
+                    "<span class=\"C\">" + HttpUtility.HtmlEncode((_title.Length > 23) ? _title.Substring(0, 20) + "..." : _title) + "</span>");
                 sb.Append("</a></div></td>");
                 sb.Append("</tr>");
 
