@@ -34,11 +34,11 @@ namespace WebRoot.OfficeManagement.Main
                         string Click = "OnClick=\"ServiceOpen('" + IPATH + "/CrmManagement/ServiceManagement/ServiceWorkView.aspx?url=CreateComplaints.aspx&url2=ServiceWorkFlowView.aspx&SID=" + dt.Rows[i]["BusinessID"].ToString() + "&command=do&UrlStyle=0')\"";
                         sBuilder.Append("<tr>");
                         sBuilder.Append("<td class=LTD><a href=\"javascript:void(0);\" " + Click + " >" + dt.Rows[i]["ServicesID"].ToString() + "</a></td>");
-                        sBuilder.Append("<td class=RTD><a href=\"javascript:void(0);\" " + Click + "  class=\"CLASS\"  title='" + dt.Rows[i]["Title"] + "'>" + dt.Rows[i]["TitleName"] + "</a></td>");
+                        sBuilder.Append("<td class=RTD><a href=\"javascript:void(0);\" " + Click + "  class=\"CLASS\"  title='" + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[i]["Title"])) + "'>" + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[i]["TitleName"])) + "</a></td>");
                         sBuilder.Append("</tr>");
                     }
                 }
-                sBuilder.Append("<script>window.onload=function(){setDeal(" + dt.Rows.Count.ToString() + ");}</script>");
+                sBuilder.Append("<script>window.onload=function(){setDeal(" + (dt != null ? dt.Rows.Count : 0).ToString() + ");}</script>");
                 return sBuilder.ToString();
             }
         }
