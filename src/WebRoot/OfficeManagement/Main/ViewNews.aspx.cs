@@ -87,17 +87,17 @@ namespace WebRoot.OfficeManagement.Main
             else
             {
                 //标题
-                titleLab.Text = dt.Rows[0]["Title"].ToString();
-                htmlTitle = dt.Rows[0]["Title"].ToString();
+                titleLab.Text = HttpUtility.HtmlEncode(dt.Rows[0]["Title"].ToString());
+                htmlTitle = HttpUtility.HtmlEncode(dt.Rows[0]["Title"].ToString());
                 //主编作者
-                Author.Text = dt.Rows[0]["CreateUserName"].ToString(); 
+                Author.Text = HttpUtility.HtmlEncode(dt.Rows[0]["CreateUserName"].ToString()); 
                 //发布时间
                 DateAndTime.Text = COSystemLib.Base.PublicFuction.CNullToDate(dt.Rows[0]["PublicDate"]).ToString("yyyy-MM-dd"); 
                 
 
                 //文本
                 string content = dt.Rows[0]["Content"].ToString();
-                FromBy=dt.Rows[0]["FromBy"].ToString().Equals("")?"":"信息来源："+dt.Rows[0]["FromBy"].ToString();
+                FromBy=dt.Rows[0]["FromBy"].ToString().Equals("")?"":"信息来源："+HttpUtility.HtmlEncode(dt.Rows[0]["FromBy"].ToString());
                     jsPc.Controls.Add(new LiteralControl(content));
 
                 //附件ID
