@@ -65,9 +65,9 @@ namespace WebRoot.OfficeManagement {
                     } else if (dt.Rows[i]["BType"].ToString() == "7") {
                         BottomToolTip = BottomToolTip + "折扣方案：";
                     }
-                    BottomToolTip = BottomToolTip + dt.Rows[i]["HouseName"].ToString() + "," + dt.Rows[i]["OpDate"].ToString() + "," + dt.Rows[i]["CustomerName"].ToString();
+                    BottomToolTip = BottomToolTip + HttpUtility.HtmlEncode(dt.Rows[i]["HouseName"].ToString() + "," + dt.Rows[i]["OpDate"].ToString() + "," + dt.Rows[i]["CustomerName"].ToString());
                     if (dt.Rows[i]["BrokerUserName"].ToString() != "") {
-                        BottomToolTip = BottomToolTip + ",(" + dt.Rows[i]["BrokerUserName"].ToString() + ")";
+                        BottomToolTip = BottomToolTip + ",(" + HttpUtility.HtmlEncode(dt.Rows[i]["BrokerUserName"].ToString()) + ")";
                     }
                     htmlstr.Append("<tr>");
                     htmlstr.Append("     <td class=\"TDL\">");
