@@ -88,7 +88,7 @@ namespace WebRoot.OfficeManagement {
                 string BottomToolTip = string.Empty;
                 for (int i = 0; i < dt.Rows.Count; i++) {
                     BottomToolTip = "";
-                    BottomToolTip = BottomToolTip +  dt.Rows[i]["HouseName"].ToString() + "," + dt.Rows[i]["CustomerName"].ToString() ;
+                    BottomToolTip = BottomToolTip +  HttpUtility.HtmlEncode(dt.Rows[i]["HouseName"].ToString() + "," + dt.Rows[i]["CustomerName"].ToString()) ;
                     htmlstr.Append("<tr>");
                     htmlstr.Append("     <td class=\"TDL\" width=\"70%\">");
                     htmlstr.Append("     <a class='Class' href='javascript:' onclick='ViewPreChoose(" + dt.Rows[i]["ID"].ToString() + ");' title=\"" + BottomToolTip + "\">" + BottomToolTip + "</a>");
