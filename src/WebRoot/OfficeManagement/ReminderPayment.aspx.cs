@@ -83,7 +83,7 @@ namespace WebRoot.OfficeManagement {
                 string BottomToolTip = string.Empty;
                 for (int i = 0; i < dt.Rows.Count; i++) {
                     BottomToolTip = "";
-                    BottomToolTip = BottomToolTip + dt.Rows[i]["ContractID"].ToString() + "," + dt.Rows[i]["HouseName"].ToString() + "," + dt.Rows[i]["CustomerName"].ToString();
+                    BottomToolTip = BottomToolTip + HttpUtility.HtmlEncode(dt.Rows[i]["ContractID"].ToString() + "," + dt.Rows[i]["HouseName"].ToString() + "," + dt.Rows[i]["CustomerName"].ToString());
                     htmlstr.Append("<tr>");
                     htmlstr.Append("     <td class=\"TDL\">");
                     htmlstr.Append("     <a class='Class' href='javascript:' onclick='ViewTombBuy(" + dt.Rows[i]["ID"].ToString() + ");' title=\"" + BottomToolTip + "\">" + BottomToolTip + "</a>");
