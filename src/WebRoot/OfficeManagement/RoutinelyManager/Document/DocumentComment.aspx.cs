@@ -30,15 +30,17 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                 this.ViewState["CID"] = (Request.QueryString["CID"] != null) ? Request.QueryString["CID"].ToString() : "0";
                 CID = this.ViewState["CID"].ToString();
                 //返回的URL
-                URL = (Request.QueryString["URL"] != null) ? Request.QueryString["URL"].ToString()
-                    : "window.location='DocumentView.aspx?ID=" + CID + "';";
+                URL = DocumentReadLog.BackScript(Request.QueryString["URL"], "window.location='DocumentView.aspx?ID=" + HttpUtility.JavaScriptStringEncode(CID) + "';");
 
                 if (Request.QueryString["ID"] != null)
                 {
                     if (Request.QueryString["DEL"] != null) //删除
                     {
-                        new Comment().Delete(PublicFuction.CNullToInt64(Request.QueryString["ID"]));
-                        PublicFuction.PopMsg("删除成功！");
+                        if (IsOwnComment(PublicFuction.CNullToInt64(Request.QueryString["ID"])))
+                        {
+                            new Comment().Delete(PublicFuction.CNullToInt64(Request.QueryString["ID"]));
+                            PublicFuction.PopMsg("删除成功！");
+                        }
                         Server.Transfer("DocumentComment.aspx?CID=" + this.ViewState["CID"].ToString());
                     }
                     else //查询
@@ -66,6 +68,20 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
         }
 
         /// <summary>
+        /// 判断评论是否为当前用户所发
+        /// </summary>
+        private bool IsOwnComment(long id)
+        {
+            DataTable dt = new Comment().FindList("Office_Document", PublicFuction.CNullToInt64(this.ViewState["CID"]));
+            foreach (DataRow r in dt.Rows)
+            {
+                if (PublicFuction.CNullToInt64(r["ID"]) == id && r["CreateUserID"].ToString().Equals(getSession("UserID").ToString()))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// 查询数据表
         /// </summary>
         private void BindData()
@@ -77,11 +93,11 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
             {
                 string bordercolor = i % 2 == 0 ? "#f0f0f0" : "#ffffff";
                 html.Append("<div class=M style=\"background:" + bordercolor + ";\">");
-                html.Append("<div class=M>" + Server.HtmlDecode(dt.Rows[i]["Content"].ToString()) + "</div>");
+                html.Append("<div class=M>" + Server.HtmlEncode(Server.HtmlDecode(dt.Rows[i]["Content"].ToString())) + "</div>");
                 html.Append("<div class=D><span class=L>");
                 if (dt.Rows[i]["CreateUserID"].ToString().Equals(getSession("UserID").ToString()))//只有自己的评论才有修改或删除权限
                 {
-                    html.Append("<a href=\"?ID=" + dt.Rows[i]["ID"].ToString() + "&URL=" + URL + "\" class=BTN>修改</a> <a href=\"?ID=" + dt.Rows[i]["ID"].ToString() + "&DEL=1&CID=" + this.ViewState["CID"].ToString() + "&URL=" + URL + "\" class=BTN>删除</a>");
+                    html.Append("<a href=\"?ID=" + dt.Rows[i]["ID"].ToString() + "&URL=" + HttpUtility.UrlEncode(URL) + "\" class=BTN>修改</a> <a href=\"?ID=" + dt.Rows[i]["ID"].ToString() + "&DEL=1&CID=" + this.ViewState["CID"].ToString() + "&URL=" + HttpUtility.UrlEncode(URL) + "\" class=BTN>删除</a>");
                 }
                 html.Append("</span><span Class=R><span Class=U>" + dt.Rows[i]["UserName"].ToString() + "</span>于<span class=D>" + PublicFuction.CNullToDate(dt.Rows[i]["CreateDate"]).ToString("yyyy-MM-dd HH:mm") + "</span></span></div>");
                 html.Append("</div>");
@@ -100,9 +116,12 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
             {
                 if (this.ViewState["ID"] != null)
                 {
-                    Comment c = new Comment();
-                    c.Update(PublicFuction.CNullToInt64(this.ViewState["ID"]), Content.Text);
-                    PublicFuction.PopMsg("更改成功！");
+                    if (IsOwnComment(PublicFuction.CNullToInt64(this.ViewState["ID"])))
+                    {
+                        Comment c = new Comment();
+                        c.Update(PublicFuction.CNullToInt64(this.ViewState["ID"]), Content.Text);
+                        PublicFuction.PopMsg("更改成功！");
+                    }
                 }
                 else
                 {
