@@ -24,20 +24,32 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
             Utility.RegisterTypeForAjax(typeof(DocumentReadLog));
             CID = Request.QueryString["CID"] != null ? Request.QueryString["CID"].ToString() : "0";
             DataTable = Request.QueryString["DataTable"] != null ? Request.QueryString["DataTable"].ToString() : "Office_Document";
+            string jsCID = System.Web.HttpUtility.JavaScriptStringEncode(CID);
             switch (DataTable)
             {
                 case "WEB_Resource":
-                    URL = "window.location='" + IPATH + "/OfficeManagement/SystemManager/system/PublishEdit.aspx?RID=" + CID + "';";
+                    URL = "window.location='" + IPATH + "/OfficeManagement/SystemManager/system/PublishEdit.aspx?RID=" + jsCID + "';";
                     break;
                 case "Knowledge_Document":
-                    URL = "window.location='" + IPATH + "/OfficeManagement/KnowledgeManager/KnowledgeView1.aspx?id=" + CID + "';";
+                    URL = "window.location='" + IPATH + "/OfficeManagement/KnowledgeManager/KnowledgeView1.aspx?id=" + jsCID + "';";
                     break;
                 default:
-                    URL = Request.QueryString["URL"] != null ? Request.QueryString["URL"].ToString() : "window.location='DocumentView.aspx?ID=" + CID + "';";
+                    URL = BackScript(Request.QueryString["URL"], "window.location='DocumentView.aspx?ID=" + jsCID + "';");
                     break;
             }
 
             DataTable = DataTable.Replace("_", "###");
+        }
+
+        /// <summary>
+        /// 返回按钮的脚本：调用页(收文、发文列表)传来的 window.location='站内相对地址'; 只取其中的地址重新生成，其他的用默认
+        /// </summary>
+        internal static string BackScript(string url, string fallback)
+        {
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(url ?? "", @"^\s*window\.location\s*=\s*'([^'\\:]*)'\s*;?\s*$");
+            if (!m.Success || m.Groups[1].Value.StartsWith("//"))
+                return fallback;
+            return "window.location='" + System.Web.HttpUtility.JavaScriptStringEncode(m.Groups[1].Value) + "';";
         }
 
         protected override void OnInit(System.EventArgs e)
