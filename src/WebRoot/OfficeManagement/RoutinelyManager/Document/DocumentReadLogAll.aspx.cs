@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using System.Text;
+using System.Web;
 using AjaxPro;
 using Microsoft.JScript;
 using AdministrationLib.Document;
@@ -32,13 +33,13 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                 }
                 else
                 {
-                    URL = "window.location='" + IPATH + "/OfficeManagement/SystemManager/system/PublishEdit.aspx?RID=" + CID + "';";
+                    URL = "window.location='" + IPATH + "/OfficeManagement/SystemManager/system/PublishEdit.aspx?RID=" + HttpUtility.JavaScriptStringEncode(CID) + "';";
                 }
 
             }
             else
             {
-                URL = Request.QueryString["URL"] != null ? Request.QueryString["URL"].ToString() : "window.location='DocumentView.aspx?ID=" + CID + "';";
+                URL = DocumentReadLog.BackScript(Request.QueryString["URL"], "window.location='DocumentView.aspx?ID=" + HttpUtility.JavaScriptStringEncode(CID) + "';");
 
             }
 
