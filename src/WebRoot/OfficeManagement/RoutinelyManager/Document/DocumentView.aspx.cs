@@ -130,7 +130,7 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
             {
                 string BG = i % 2 == 0 ? "#f0f0f0" : "#ffffff";
                 strXML.Append("<div class=Comment style=\"background:" + BG + ";\">");
-                strXML.Append("<div class=M>" + Server.HtmlDecode(tb.Rows[i]["Content"].ToString()) + "</div>");
+                strXML.Append("<div class=M>" + Server.HtmlEncode(Server.HtmlDecode(tb.Rows[i]["Content"].ToString())) + "</div>");
                 strXML.Append("<div class=C><span class=L>");
 
 
@@ -175,6 +175,12 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                 return GlobalObject.escape("");
         }
 
+        private bool IsCommentOwner(Int64 ID)
+        {
+            DataTable tb = new Comment().Find(ID);
+            return tb.Rows.Count > 0 && Session["UserID"] != null && tb.Rows[0]["CreateUserID"].ToString().Equals(Session["UserID"].ToString());
+        }
+
         /// <summary>
         /// 提交评论
         /// </summary>
@@ -184,6 +190,10 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
             int i = 0;
             if (ID > 0)
             {
+                if (!IsCommentOwner(ID))
+                {
+                    return "-100";//存贮失败
+                }
                 i = new Comment().Update(ID, Content);
             }
             else
@@ -214,6 +224,10 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
             int i = 0;
             if (ID > 0)
             {
+                if (!IsCommentOwner(ID))
+                {
+                    return "-100";//删除失败
+                }
                 i = new Comment().Delete(ID);
 
             }
