@@ -105,7 +105,7 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                     strXML.Append("<img src=\"" + IPATH + "/images/icon/Open_2.gif\" alt=\"已阅读\">");
                     strXML.Append("\n]]></ReadNum>");
                     strXML.Append("<Title><![CDATA[\n");
-                    strXML.Append("<a href=\"javascript:doRead(" + tb.Rows[i]["ID"].ToString() + ");\" >" + tb.Rows[i]["Title"].ToString() + "</a>");
+                    strXML.Append("<a href=\"javascript:doRead(" + tb.Rows[i]["ID"].ToString() + ");\" >" + System.Web.HttpUtility.HtmlEncode(tb.Rows[i]["Title"].ToString()) + "</a>");
 
                 }
                 else
@@ -113,7 +113,7 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                     strXML.Append("<img src=\"" + IPATH + "/images/icon/Open_1.gif\" alt=\"未阅读\">");
                     strXML.Append("\n]]></ReadNum>");
                     strXML.Append("<Title><![CDATA[\n");
-                    strXML.Append("<b><a href=\"javascript:doRead(" + tb.Rows[i]["ID"].ToString() + ");\" >" + tb.Rows[i]["Title"].ToString() + "</a></b>");
+                    strXML.Append("<b><a href=\"javascript:doRead(" + tb.Rows[i]["ID"].ToString() + ");\" >" + System.Web.HttpUtility.HtmlEncode(tb.Rows[i]["Title"].ToString()) + "</a></b>");
                 }
 
                 if (PublicFuction.CNullToInt(tb.Rows[i]["FileNum"]) > 0)
