@@ -81,6 +81,11 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxPro.AjaxMethod(HttpSessionStateRequirement.Read)]
         public string Save(string SaveString)
         {
+            Authorization auth = new Authorization("90104000");
+            if (auth.Modify == false)
+            {
+                throw new UnauthorizedAccessException();
+            }
             Hashtable ht = PublicFunction.Str2HashTable(SaveString);
             String retStr = new SystemCompany().SystemConfig(ht);
             return Microsoft.JScript.GlobalObject.escape(PublicFunction.Code2Json(retStr));
