@@ -326,13 +326,14 @@ namespace WebRoot.OfficeManagement.SystemManager.system
             }
             else
             {
-                int i = sd.add(pageData.getValue("departmentID"), pageData.getValue("departmentName"), ViewState["departmentID"].ToString(), pageData.getValue("managerID"), pageData.getValue("remark"), pageData.getValue("fixedPersons"), pageData.getValue("TypeID"), OrderID.Text, NCCode.Text, pageData.getValue("deptAbbreviation"));
+                int i = sd.add(pageData.getValue("departmentID"), pageData.getValue("departmentName"), pageData.getValue("FatherDepartmentID"), pageData.getValue("managerID"), pageData.getValue("remark"), pageData.getValue("fixedPersons"), pageData.getValue("TypeID"), OrderID.Text, NCCode.Text, pageData.getValue("deptAbbreviation"));
                 if (i == 100)
                 {
                     Hashtable ht = new Hashtable();
                     ht.Add("OrderID", OrderID.Text);
                     ht.Add("AncestorName", AncestorName.Text);
                     ht.Add("KindID",KindID.SelectedValue);
+                    ht.Add("LevelID", LevelID.Value);
                     sd.UpdateDID(ht, pageData.getValue("departmentID"));
                     new SystemUserPermission().addPower(pageData.getValue("departmentID"), pageData.getValue("departmentName"));
                     clearData();
@@ -357,6 +358,13 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         {
             Hashtable ht = PublicFunction.Str2HashTable(SaveString);
             ReturnCode rc = new ReturnCode();
+            Authorization Auth = new Authorization("90104005");
+            if (!Auth.Add && !Auth.Modify)
+            {
+                rc.Code = -1;
+                rc.Summary = "没有权限！";
+                return PublicFunction.escape(PublicFunction.Code2Json(rc));
+            }
             //如果上级部门就是本部门，则返回错误
             if (ht["@FatherDepartmentID"].ToString().Equals(ht["@DepartmentID"].ToString()))
             {
@@ -397,6 +405,10 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string Del(long id)
         {
+            if (!new Authorization("90104005").Delete)
+            {
+                return Microsoft.JScript.GlobalObject.escape("({code:-1,remark:\"没有权限！\"})");
+            }
             if(new SystemDepartment().CheckDel(id))
             {
                 return Microsoft.JScript.GlobalObject.escape("({code:-1,remark:\"还有员工设置在当前部门或者下级部门中,请先转移后再来删除当前部门！\"})");
@@ -423,6 +435,13 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string Status(string SaveString)
         {
+            if (!new Authorization("90104005").Modify)
+            {
+                ReturnCode rc = new ReturnCode();
+                rc.Code = -1;
+                rc.Summary = "没有权限！";
+                return PublicFunction.escape(PublicFunction.Code2Json(rc));
+            }
             Hashtable ht = PublicFunction.Str2HashTable(SaveString);
             ht.Add("@UserID", SystemUsers.UserID);
             return PublicFunction.escape( PublicFunction.Code2Json(new SystemDepartment().SetStatus(ht)));
