@@ -56,7 +56,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                         string RowNo = (i % 2) == 0 ? "RowNo2" : "RowNo1";
                         this.jsPc.Controls.Add(new System.Web.UI.LiteralControl("<tr class='" + RowNo + "' style=\"height:22\">\r\n"));
                         this.jsPc.Controls.Add(new System.Web.UI.LiteralControl("<td ><input  type='hidden' name='type_" + i + "_ID' value='" + dt.Rows[i]["ID"].ToString() + "'>"));
-                        this.jsPc.Controls.Add(new System.Web.UI.LiteralControl("<input  type='hidden' name='type_" + i + "_PostID' value='" + dt.Rows[i]["PostID"].ToString() + "' >" + dt.Rows[i]["PostName"].ToString() + "</td>\r\n"));
+                        this.jsPc.Controls.Add(new System.Web.UI.LiteralControl("<input  type='hidden' name='type_" + i + "_PostID' value='" + dt.Rows[i]["PostID"].ToString() + "' >" + HttpUtility.HtmlEncode(dt.Rows[i]["PostName"].ToString()) + "</td>\r\n"));
                         this.jsPc.Controls.Add(new System.Web.UI.LiteralControl("<td  style='text-align:center;'>" + dt.Rows[i]["OnPeopleNumber"].ToString() + "</td>\r\n"));
                         this.jsPc.Controls.Add(new System.Web.UI.LiteralControl("<td ><input  type='input'  name='type_" + i + "_PeopleNumber' value='" + dt.Rows[i]["PeopleNumber"].ToString() + "'  style='width:50;padding-right:3;text-align:right;' onkeypress='return check_number();'  ></td>\r\n"));
                         this.jsPc.Controls.Add(new System.Web.UI.LiteralControl("<td ><input  type='input'  name='type_" + i + "_ShijiNum' value='" + dt.Rows[i]["ShijiNum"].ToString() + "'  style='width:50;padding-right:3;text-align:right;' onkeypress='return check_number();'  ></td>\r\n"));
