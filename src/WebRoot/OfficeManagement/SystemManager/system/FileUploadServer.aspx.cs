@@ -57,6 +57,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 			string fileName=FileObj.GetMsgByName("FILENAME");
 			string fName=string.Empty;
             bool isOpen = false;
+            bool isDecrypted = false;
 			long ID=PublicFuction.CNullToInt64(PublicFuction.Decrypt(fileName));
 			if(ID>0)
 			{
@@ -83,7 +84,10 @@ namespace WebRoot.OfficeManagement.SystemManager.system
             {
                 //开始执行解密代码
                 FileUoload f=new FileUoload();
-                f.DecryptFile(fName+".enf",fName+".key",fName);
+                string plainFile=fName+"."+Guid.NewGuid().ToString("N");
+                f.DecryptFile(fName+".enf",fName+".key",plainFile);
+                fName=plainFile;
+                isDecrypted = true;
                 isOpen = true;
             }
             if(!isOpen)
@@ -104,6 +108,8 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 			    {
 				    FileObj.MsgError("打开失败！");
 			    }
+			    if(isDecrypted && System.IO.File.Exists(fName))
+				    System.IO.File.Delete(fName);
             }
 		}
 		#endregion
