@@ -600,7 +600,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 
                 if (item.IsLeaf)
                 {
-                    if (Request.Form[item.MenuId + "r"] != null)
+                    if (Request.Form[item.MenuId + "v"] != null)
                     {
                         if (Request.Form[item.MenuId + "r"] != null && !Request.Form[item.MenuId + "r"].Equals(""))
                         {
@@ -611,7 +611,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                             menuRight += "0";
                         }
 
-                        if (Request.Form[item.MenuId + "m"] != null && !Request.Form[item.MenuId + "r"].Equals(""))
+                        if (Request.Form[item.MenuId + "m"] != null && !Request.Form[item.MenuId + "m"].Equals(""))
                         {
                             menuRight += "1";
                         }
@@ -620,7 +620,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                             menuRight += "0";
                         }
 
-                        if (Request.Form[item.MenuId + "a"] != null && !Request.Form[item.MenuId + "r"].Equals(""))
+                        if (Request.Form[item.MenuId + "a"] != null && !Request.Form[item.MenuId + "a"].Equals(""))
                         {
                             menuRight += "1";
                         }
@@ -629,7 +629,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                             menuRight += "0";
                         }
 
-                        if (Request.Form[item.MenuId + "d"] != null && !Request.Form[item.MenuId + "r"].Equals(""))
+                        if (Request.Form[item.MenuId + "d"] != null && !Request.Form[item.MenuId + "d"].Equals(""))
                         {
                             menuRight += "1";
                         }
@@ -638,7 +638,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                             menuRight += "0";
                         }
 
-                        if (Request.Form[item.MenuId + "p"] != null && !Request.Form[item.MenuId + "r"].Equals(""))
+                        if (Request.Form[item.MenuId + "p"] != null && !Request.Form[item.MenuId + "p"].Equals(""))
                         {
                             menuRight += "1";
                         }
