@@ -48,7 +48,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 
                 jsPc.Controls.Add(new LiteralControl("<tr >\r\n"));
                 jsPc.Controls.Add(new LiteralControl("<td class=\"Col0\">" + (i + 1).ToString() + "</td>\r\n"));
-                jsPc.Controls.Add(new LiteralControl("<td ><a href=\"PostPositiveStaffSetEdit.aspx?PostID=" + dt.Rows[i]["APostID"].ToString() + "\"  >" + dt.Rows[i]["PostName"].ToString() + "</a></td>\r\n"));
+                jsPc.Controls.Add(new LiteralControl("<td ><a href=\"PostPositiveStaffSetEdit.aspx?PostID=" + dt.Rows[i]["APostID"].ToString() + "\"  >" + HttpUtility.HtmlEncode(dt.Rows[i]["PostName"].ToString()) + "</a></td>\r\n"));
                 string seetNum = dt.Rows[i]["ID"].ToString().Equals("") ? "否" : "是" ;
                 jsPc.Controls.Add(new LiteralControl("<td >" + seetNum + "</td>\r\n"));
                 jsPc.Controls.Add(new LiteralControl("</tr>\r\n"));
