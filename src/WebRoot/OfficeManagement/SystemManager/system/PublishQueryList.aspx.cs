@@ -191,12 +191,12 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                     if (Modify)
                     {
                         sb.Append("<a href=\"javascript:doEdit(" + data.Rows[i]["ID"].ToString() + ");\" >");
-                        sb.Append(data.Rows[i]["Title"].ToString());
+                        sb.Append(HttpUtility.HtmlEncode(data.Rows[i]["Title"].ToString()));
                         sb.Append("</a>");
                     }
                     else
                     {
-                        sb.Append(data.Rows[i]["Title"].ToString());
+                        sb.Append(HttpUtility.HtmlEncode(data.Rows[i]["Title"].ToString()));
                     }
                     sb.Append("\n]]></Title>");
                     sb.Append("<TypeName><![CDATA[\n");
@@ -236,6 +236,11 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string Delete(string CID)
         {
+            Authorization auth = new Authorization(MenuID);
+            if (!auth.Delete)
+            {
+                return "-1";
+            }
             string[] str = CID.Split(',');
             
             string IDs = string.Empty;
@@ -262,6 +267,21 @@ namespace WebRoot.OfficeManagement.SystemManager.system
             }
             else
             {
+                //只能删除自己发布的信息(与列表中可勾选的一致)，admin 不限
+                if (!PublicFuction.CNullToStr(Session["UserName"]).ToLower().Equals("admin"))
+                {
+                    HumanResourceLib.Recruitting.Resource rsOwn = new HumanResourceLib.Recruitting.Resource();
+                    rsOwn.find(" And A.ResourceID In (" + IDs + ") And A.CreateBy=" + PublicFuction.CNullToInt64(getSession("UserID")).ToString() + " ");
+                    System.Collections.Generic.HashSet<string> own = new System.Collections.Generic.HashSet<string>();
+                    if (rsOwn.Datatable != null)
+                        foreach (DataRow dr in rsOwn.Datatable.Rows)
+                            own.Add(dr["ResourceID"].ToString());
+                    foreach (string id in IDs.Split(','))
+                    {
+                        if (!own.Contains(id))
+                            return "-1";
+                    }
+                }
                 HumanResourceLib.Recruitting.Resource rsDel = new HumanResourceLib.Recruitting.Resource();
                 int res = rsDel.del(IDs);
                 return Microsoft.JScript.GlobalObject.escape(res.ToString());
