@@ -102,7 +102,9 @@ where a.TypeID != 30" + @"order by a.OrderID
                 DataSource.RunProc(procName, pl, dt);
             }
             catch (Exception e)
-            { }
+            {
+                throw;
+            }
         }
 
 
