@@ -109,6 +109,11 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
         public string Save(string SaveString)
         {
+            Authorization atz = new Authorization("90104015");
+            if (atz.Add == false)
+            {
+                return PublicFunction.escape("新增时出错！");
+            }
             string[] temp = SaveString.Split('№');
             Hashtable ht = PublicFunction.Str2HashTable(temp[0]);
 
