@@ -140,6 +140,11 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         public string Save(string SaveString)
         {
               
+            Authorization atz = new Authorization("90104015");
+            if (atz.Modify == false)
+            {
+                return "没有修改权限！";
+            }
             string[] temp = SaveString.Split('№');
             Hashtable ht = PublicFunction.Str2HashTable(temp[0]);
             string roleName = ht["roleName"].ToString();
