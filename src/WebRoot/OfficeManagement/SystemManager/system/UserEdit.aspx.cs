@@ -306,10 +306,10 @@ namespace WebRoot.OfficeManagement.SystemManager.system
             }
             account.Text = su.fieldByName("account").ToString();
             String PWD = su.fieldByName("password").ToString();
-            this.password.Attributes.Add("value", (PWD == null || PWD.Equals("")) ? "" : COSystemLib.Util.Decode(PWD));
+            this.password.Attributes.Add("value", "");
 
-            //放入旧密码，在修改时修改时验证如果旧密码与现在密码相同则现在密码密文No改变
-            this.ViewState["oldPwd"] = (PWD == null || PWD.Equals("")) ? "" : COSystemLib.Util.Decode(PWD);
+            //旧密码不回显到页面，密码框留空时保存原密码不变
+            this.ViewState["oldPwd"] = "";
 
             validityDate.Text = su.fieldByName("ValidityDate").ToString().Equals("") ? "" : COSystemLib.Base.PublicFuction.CNullToDate(su.fieldByName("ValidityDate")).ToString("yyyy-MM-dd");
             toUserID.Value = su.fieldByName("UnderLings").ToString();
@@ -607,7 +607,7 @@ where a.ParamTypeID = '30270001'";
 
             //获取密码
 
-            String pwd = IsDelPower ? COSystemLib.Util.Encode(this.ViewState["oldPwd"].ToString()) : ((this.password.Text == null || this.password.Text.Trim().Equals("")) ? "" : COSystemLib.Util.Encode(this.password.Text));
+            String pwd = (IsDelPower || this.password.Text == null || this.password.Text.Trim().Equals("")) ? GetStoredPassword() : COSystemLib.Util.Encode(this.password.Text);
 
             pageData.add("password", pwd);
             pageData.add("userStatus", this.userStatus.Items[this.userStatus.SelectedIndex].Value);
@@ -636,6 +636,12 @@ where a.ParamTypeID = '30270001'";
             pageData.add("txtClassName", this.txtClassName.Text);
 
             pageData.add("AccountForThirdSystem", AccountForThirdSystem.Text.Trim());
+        }
+
+        private string GetStoredPassword()
+        {
+            su.findById(this.ViewState["ID"].ToString());
+            return su.fieldByName("password") == null ? "" : su.fieldByName("password").ToString();
         }
         #endregion
         #region 绑定培训分组
