@@ -115,6 +115,10 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string add(string WakeType, string RolesID, string RolesName, string TimeType, string BeforeDays)
         {
+            if (!new Authorization("90100515").Modify)
+            {
+                return "-100";
+            }
             return new SystemWakeSetup().add(WakeType, RolesID, RolesName, TimeType, BeforeDays).ToString();
         }
 
@@ -122,6 +126,10 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string Del(string ID)
         {
+            if (!new Authorization("90100515").Delete)
+            {
+                return "-100";
+            }
             if (ID != null && !ID.Equals(""))
             {
                 return new SystemWakeSetup().delall(ID).ToString();
