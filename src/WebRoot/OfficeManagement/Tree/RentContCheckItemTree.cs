@@ -39,7 +39,7 @@ namespace WebRoot.OfficeManagement.Tree
             string ParentId = dr["ParentID"].ToString();
 
             this.jsText += "var item" + Id +
-                " = new WebFXTreeItem('" + dr["CheckItemName"].ToString() + "','" + Id + "','','','','javascript:itemAction(item" + dr["ID"].ToString() + ")');";
+                " = new WebFXTreeItem('" + System.Web.HttpUtility.JavaScriptStringEncode(System.Web.HttpUtility.HtmlEncode(dr["CheckItemName"].ToString())) + "','" + Id + "','','','','javascript:itemAction(item" + dr["ID"].ToString() + ")');";
 
             this.jsText += "item" + ParentId + ".add(item" + Id + ");";
 
