@@ -44,7 +44,7 @@ namespace WebRoot.OfficeManagement.Tree
             string pId = item.ParentId == null ? "" : item.ParentId;
 
             this.jsText += "var item" + id +
-                " = new WebFXTreeItem('" + item.ClassName + "','" + id + "','" + iddesc + "','" + item.ClassID + "','" + item.Depict + "','javascript:itemAction(item" + id + ")');";
+                " = new WebFXTreeItem('" + HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(item.ClassName)) + "','" + HttpUtility.JavaScriptStringEncode(id) + "','" + HttpUtility.JavaScriptStringEncode(iddesc) + "','" + HttpUtility.JavaScriptStringEncode(item.ClassID) + "','" + HttpUtility.JavaScriptStringEncode(item.Depict) + "','javascript:itemAction(item" + id + ")');";
 
             this.jsText += "item" + pId + ".add(item" + id + ");";
 
