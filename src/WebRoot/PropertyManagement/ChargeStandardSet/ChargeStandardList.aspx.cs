@@ -149,6 +149,11 @@ namespace WebRoot.PropertyManagement.ChargeStandardSet
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public string DelChargeStandard(long id)
         {
+            Authorization auth = new Authorization(MenuID);
+            if (!auth.Delete)
+            {
+                return PublicFunction.Code2Json(new ReturnCode(-1, "没有删除权限！"));
+            }
             ChargeStandard chargeStandard = new ChargeStandard();
             ReturnCode rtn = chargeStandard.Delete(id, Convert.ToInt64(Session["UserID"]));
             return PublicFunction.Code2Json(rtn);
