@@ -38,9 +38,9 @@ namespace WebRoot.Tests
                     new { CustomerID = "", CustomerName = "业主", CustomerKind = "", CustomerType = "1" }).ToString()));
                 Assert.Equal("", site.Ajax(Ns + "CustomerSelect", "queryajax", new { CustomerID = "KH0001", CustomerName = "", CustomerKind = "", CustomerType = "2" }).ToString());
                 string owner = GlobalObject.unescape(site.Ajax(Ns + "CustomerSelect", "showHouse", new { CustomerID = "1001" }).ToString());
-                Assert.Contains("购 房</td></tr><tr><td style='text-align:center;width:100%'><table  CellSpacing=1 CellPadding=1 border=0 width='99%' id='HouseList'><tr><td width='100%' onclick=\"House.Select(1004)\">阳光花园->1号楼->1单元->101</td></tr>", owner);
+                Assert.Contains("购 房</td></tr><tr><td style='text-align:center;width:100%'><table  CellSpacing=1 CellPadding=1 border=0 width='99%' id='HouseList'><tr><td width='100%' onclick=\"House.Select(1004)\">阳光花园-&gt;1号楼-&gt;1单元-&gt;101</td></tr>", owner);
                 string renter = GlobalObject.unescape(site.Ajax(Ns + "CustomerSelect", "showHouse", new { CustomerID = "1002" }).ToString());
-                Assert.Contains("id='HouseList'><tr><td width='100%' onclick=\"House.Select(1006)\">阳光花园->1号楼->1单元->103</td></tr></table></td></tr><tr class='Head'><td style='text-align:center;width:100%'>购 房", renter);
+                Assert.Contains("id='HouseList'><tr><td width='100%' onclick=\"House.Select(1006)\">阳光花园-&gt;1号楼-&gt;1单元-&gt;103</td></tr></table></td></tr><tr class='Head'><td style='text-align:center;width:100%'>购 房", renter);
             }
         }
 

@@ -95,11 +95,11 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 {
                     if (listDT.Rows[i]["Relation"].ToString() == "当前业主")
                     {
-                        sbTable.Append("<tr><td width='100%' onclick=\"House.Select(" + listDT.Rows[i]["RoomID"].ToString() + ")\">" + listDT.Rows[i]["HouseName"].ToString() + "</td></tr>");
+                        sbTable.Append("<tr><td width='100%' onclick=\"House.Select(" + HttpUtility.HtmlAttributeEncode(listDT.Rows[i]["RoomID"].ToString()) + ")\">" + HttpUtility.HtmlEncode(listDT.Rows[i]["HouseName"].ToString()) + "</td></tr>");
                     }
                     else if (listDT.Rows[i]["Relation"].ToString() == "当前租户")
                     {
-                        sbTable1.Append("<tr><td width='100%' onclick=\"House.Select(" + listDT.Rows[i]["RoomID"].ToString() + ")\">" + listDT.Rows[i]["HouseName"].ToString() + "</td></tr>");
+                        sbTable1.Append("<tr><td width='100%' onclick=\"House.Select(" + HttpUtility.HtmlAttributeEncode(listDT.Rows[i]["RoomID"].ToString()) + ")\">" + HttpUtility.HtmlEncode(listDT.Rows[i]["HouseName"].ToString()) + "</td></tr>");
                     }
                 }
 
