@@ -61,7 +61,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             string sParentMenuID = item.ParentId == null ? "" : item.ParentId;
 
             jsText.Append("var item" + item.DepartmentId + " = new WebFXTreeItem('" +
-                          item.DepartmentName + "','" + sFullPath + "','','',''" +
+                          HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(item.DepartmentName)) + "','" + sFullPath + "','','',''" +
                           ");");
 
             jsText.Append("item" + sParentMenuID + ".add(item" + item.DepartmentId + ");");
