@@ -70,7 +70,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
 						xw.WriteAttributeString("id", ID );
 						xw.WriteAttributeString("text", Name );
 						xw.WriteAttributeString("src", "null");
-						xw.WriteAttributeString("action", "javascript:UserSelect("+ ID +",'"+ Name +"')");
+						xw.WriteAttributeString("action", "javascript:UserSelect("+ ID +",'"+ JsEscape(Name) +"')");
 						xw.WriteAttributeString("icon", Img ) ;
 						xw.WriteAttributeString("openIcon", ImgSelect ) ;
 						xw.WriteEndElement();
@@ -80,6 +80,17 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
 				xw.WriteEndDocument();
 				xw.Close();
 			}
+		}
+
+		private static string JsEscape(string s)
+		{
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			foreach (char c in s)
+			{
+				if (char.IsLetterOrDigit(c)) sb.Append(c);
+				else sb.Append("\\u").Append(((int)c).ToString("x4"));
+			}
+			return sb.ToString();
 		}
 
         #region Web form 设计器生成代码
