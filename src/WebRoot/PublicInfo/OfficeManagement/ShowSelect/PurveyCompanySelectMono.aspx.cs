@@ -111,7 +111,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 			for(int i = 0 ; i < dt.Rows.Count && i < PageSize ; i++)
 			{
 				DataRow dr = dt.Rows[i] ;
-				Result.Append ( "<div UserID=\"" + dr["ID"].ToString () + "\">" +  dt.Rows[i]["CompanyName"].ToString() +"</div>" ) ;
+				Result.Append ( "<div UserID=\"" + dr["ID"].ToString () + "\">" +  HttpUtility.HtmlEncode(dt.Rows[i]["CompanyName"].ToString()) +"</div>" ) ;
 			}	
 			return Microsoft.JScript.GlobalObject.escape ( Result ) ;
 		}
