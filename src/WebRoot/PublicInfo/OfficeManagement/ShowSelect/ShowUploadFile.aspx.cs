@@ -90,7 +90,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                     Int64 fileID = (new SystemFile()).getFileId();
                     string extension = System.IO.Path.GetExtension(uploadfile.PostedFile.FileName).ToString().ToLower();
                     string fileName = System.IO.Path.GetFileName(uploadfile.PostedFile.FileName).ToString().ToLower();
-                    string saveUri = System.DateTime.Now.ToString("yyyyMMddhhmmss") + extension;
+                    string saveUri = System.DateTime.Now.ToString("yyyyMMddHHmmss") + fileID.ToString() + extension;
                     uploadfile.PostedFile.SaveAs(Server.MapPath("..\\..\\..\\upload\\" + uploadFileDir + "\\" + saveUri));
                     //保存文件
                     (new SystemFile()).add(fileID.ToString(), fileName, "upload\\" + uploadFileDir + "\\" + saveUri);
@@ -128,7 +128,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 //相应表更新图片字段
                 new CustomerInfo().UpdateColumn(this.ViewState["TableName"].ToString(), this.ViewState["ColumnName"].ToString(), this.ViewState["strWhere"].ToString(), "0");
                 	PublicFuction.PopMsg(@"删除客户图片文件成功！");
-                    javaHolder.Controls.Add(new LiteralControl("<script language='javascript'>FileID='0';ImageURL = '';tdfile.innerHTML = '';document.paramForm.btndelete.style.display = '';document.paramForm.btnsave.style.display = 'none';</script>"));
+                    javaHolder.Controls.Add(new LiteralControl("<script language='javascript'>FileID='0';ImageURL = '';tdfile.innerHTML = '';document.paramForm.btndelete.style.display = 'none';document.paramForm.btnsave.style.display = '';</script>"));
              }
             catch (Exception)
             {
