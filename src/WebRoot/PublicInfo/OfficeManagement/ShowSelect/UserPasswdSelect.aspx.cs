@@ -67,6 +67,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                         base.Response.Write("<script language=javascript>parent.window.returnValue=true;parent.window.close();</script>");
                         HttpCookie cookPassword = new HttpCookie("ppassword", this.pageData.getValue("txtOKPwd"));
                         cookPassword.Expires = DateTime.Now.AddDays(30.0);
+                        cookPassword.HttpOnly = true;
                         base.Response.Cookies.Add(cookPassword);
                     }
                     else
@@ -95,7 +96,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 this.ViewState["userID"] = base.getSession("userid").ToString();
                 if ((base.Request.QueryString["msg"] != null) && !base.Request.QueryString["msg"].ToString().Equals(""))
                 {
-                    this.msg.Text = base.Request.QueryString["msg"].ToString();
+                    this.msg.Text = HttpUtility.HtmlEncode(base.Request.QueryString["msg"].ToString());
                 }
             }
         }
