@@ -63,8 +63,6 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             this.uToUserName.Value = "";
             if (this.lstSUser.Items.Count > 0)
             {
-                this.uToUserID.Value = "";
-                this.uToUserName.Value = "";
                 for (int i = 0; i < this.lstSUser.Items.Count; i++)
                 {
                     HtmlInputHidden uToUserID = this.uToUserID;
@@ -159,8 +157,8 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 string[] tmpNames = new string[0];
                 string[] tmpValues = new string[0];
                 tmpValues = this.uservalue.Split(new char[] { ',' });
-                tmpNames = this.username.Split(new char[] { ',' });
-                string[] arrayTmpValue = new string[tmpNames.Length];
+                tmpNames = this.username.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] arrayTmpValue = new string[Math.Max(tmpNames.Length, tmpValues.Length)];
                 int tt = 0;
                 for (int p = 0; p < tmpValues.Length; p++)
                 {
