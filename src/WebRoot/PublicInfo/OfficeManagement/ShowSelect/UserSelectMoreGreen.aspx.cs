@@ -45,7 +45,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 					DataRow	drTemp				= dtbRoot.Rows[k];
 					string	tapering			= drTemp["HasChild"].ToString().Equals("1") ? "\"\"" : "false";
 
-					jsText.Append("tree.add(new WebFXLoadTreeItem(\""+ drTemp["DepartmentName"].ToString() +"\", \"QueryDepartmentChildren.aspx?Action="+ HttpUtility.UrlEncode(Action) +"&ShowUser=1&ParentID=" + drTemp["DepartmentID"].ToString() + "\", \"javascript:listInfo('"+ drTemp["DepartmentID"].ToString() +"')\", "+ tapering +", \""+ imgPath +"\", \""+ imgPath +"\"));");
+					jsText.Append("tree.add(new WebFXLoadTreeItem(\""+ HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(drTemp["DepartmentName"].ToString())) +"\", \"QueryDepartmentChildren.aspx?Action="+ HttpUtility.UrlEncode(Action) +"&ShowUser=1&ParentID=" + drTemp["DepartmentID"].ToString() + "\", \"javascript:listInfo('"+ drTemp["DepartmentID"].ToString() +"')\", "+ tapering +", \""+ imgPath +"\", \""+ imgPath +"\"));");
 				}
 				jsText.Append("document.write(tree); ");
 				jsText.Append("</script>");
@@ -65,12 +65,12 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 
 			for (int i= 0 ; i<dt.Rows.Count && i<20 ;i ++)
 			{
-				sbdata.Append("<div UserID=\"" + dt.Rows[i]["UserID"].ToString() + //存储userid
-					"\" Account=\"" + dt.Rows[i]["Account"].ToString()+   //账号
-					"\" UserName=\"" + dt.Rows[i]["UserName"].ToString()+//用户名
-					"\" AncestorName=\"" + dt.Rows[i]["AncestorName"]+//部门名称存储在HTML中  
-					"\"DepartID=\"" + dt.Rows[i]["DepartmentID"]+"-"+dt.Rows[i]["DepartmentName"]+  //由ID"-"NAME构建
-					"\" >"+dt.Rows[i]["AncestorName"]+"->"+dt.Rows[i]["UserName"].ToString()+"</div>");  //element中的标签
+				sbdata.Append("<div UserID=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["UserID"].ToString()) + //存储userid
+					"\" Account=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["Account"].ToString())+   //账号
+					"\" UserName=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["UserName"].ToString())+//用户名
+					"\" AncestorName=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["AncestorName"].ToString())+//部门名称存储在HTML中  
+					"\"DepartID=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["DepartmentID"]+"-"+dt.Rows[i]["DepartmentName"])+  //由ID"-"NAME构建
+					"\" >"+HttpUtility.HtmlEncode(dt.Rows[i]["AncestorName"].ToString())+"->"+HttpUtility.HtmlEncode(dt.Rows[i]["UserName"].ToString())+"</div>");  //element中的标签
 			}
 			History =  sbdata.ToString();
 		}
@@ -88,12 +88,12 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 
 			for (int i = 0; i < dt.Rows.Count && i < PageSize; i++)
 			{
-				sbData.Append("<div UserID=\"" + dt.Rows[i]["UserID"].ToString() + 
-					"\" Account=\"" + dt.Rows[i]["Account"].ToString() + 
-					"\" UserName=\"" + dt.Rows[i]["UserName"].ToString() + 
-					"\" AncestorName=\"" + dt.Rows[i]["AncestorName"]+  
-					"\"DepartID=\"" + dt.Rows[i]["DepartmentID"]+"-"+dt.Rows[i]["DepartmentName"]+
-					"\">"+dt.Rows[i]["AncestorName"]+"->"+dt.Rows[i]["UserName"].ToString()+"</div>");
+				sbData.Append("<div UserID=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["UserID"].ToString()) + 
+					"\" Account=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["Account"].ToString()) + 
+					"\" UserName=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["UserName"].ToString()) + 
+					"\" AncestorName=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["AncestorName"].ToString())+  
+					"\"DepartID=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["DepartmentID"]+"-"+dt.Rows[i]["DepartmentName"])+
+					"\">"+HttpUtility.HtmlEncode(dt.Rows[i]["AncestorName"].ToString())+"->"+HttpUtility.HtmlEncode(dt.Rows[i]["UserName"].ToString())+"</div>");
 			}
 			return GlobalObject.escape(sbData);
 		}
