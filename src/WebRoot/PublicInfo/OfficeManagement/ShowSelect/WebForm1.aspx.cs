@@ -56,7 +56,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 			if( item == null || item.ID < 0 ) return;
 			string pid = item.ID<0? "":item.ID.ToString();
 			string parentid = item.ParentID<1? "0" : item.ParentID.ToString();
-			jsText += "var item" + pid + " = new WebFXTreeItem('" + item.ClassName + "','" + pid + "','','','','javascript:itemAction(item" + pid + ")');";
+			jsText += "var item" + pid + " = new WebFXTreeItem('" + (item.ClassName ?? "").Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n").Replace("</", "<\\/") + "','" + pid + "','','','','javascript:itemAction(item" + pid + ")');";
 			jsText += "item" + parentid + ".add(item" + pid + ");";
 			for(int i=0;i<item.Childs.Length;i++)
 			{
