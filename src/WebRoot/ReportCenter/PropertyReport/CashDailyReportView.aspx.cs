@@ -43,7 +43,7 @@ namespace WebRoot.ReportCenter.PropertyReport
             //客户来源
             string strCustomerSource = PublicFuction.CNullToStr(Request.QueryString["CustomerSource"]);
             //登录用户ID
-            string strUserID = PublicFuction.CNullToStr(Request.QueryString["UserID"]);
+            string strUserID = Convert.ToString(Session["UserID"]);
             
             //合同编号            
             string strContractId = PublicFuction.CNullToStr(Request.QueryString["ContractId"]);
