@@ -37,7 +37,7 @@ namespace WebRoot.ReportCenter.PropertyReport
             //经办人ID
             string strDealUserID = PublicFuction.CNullToStr(Request.QueryString["DealUserID"]);
             //登录用户ID
-            string strUserID = PublicFuction.CNullToStr(Request.QueryString["UserID"]);
+            string strUserID = PublicFuction.CNullToStr(Session["UserID"]);
             
             //合同编号            
             string strContractId = PublicFuction.CNullToStr(Request.QueryString["ContractId"]);
