@@ -38,7 +38,7 @@ namespace WebRoot.SystemManagement.Message
 			// 同事id
 			if(Request.QueryString["Name"] != null)
 			{
-				UserName.Text = Request.QueryString["Name"].ToString();
+				UserName.Text = HttpUtility.HtmlEncode(Request.QueryString["Name"].ToString());
 				ToUserIDH.Value = Request.QueryString["UserID"].ToString();
 				ToUserNameH.Value = Request.QueryString["Name"].ToString();
 				UserIDH.Value = getSession("UserID").ToString();
