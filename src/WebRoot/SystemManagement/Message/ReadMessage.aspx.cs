@@ -62,7 +62,14 @@ namespace WebRoot.SystemManagement.Message
 			}
 			else
 			{
-				stb = new StringBuilder(UserMessageUserID_SendUserID.Replace(","+SendUserID,""));
+				stb = new StringBuilder(UserMs[0]);
+				for(int i = 1;i<UserMs.Length;i++)
+				{
+					if(UserMs[i] != SendUserID)
+					{
+						stb.Append(","+UserMs[i]);
+					}
+				}
 			}
 			return stb.ToString();
 		} 
