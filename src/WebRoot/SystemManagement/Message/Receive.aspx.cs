@@ -85,7 +85,8 @@ namespace WebRoot.SystemManagement.Message
 					}
 					else
 					{
-						AppUserMessageUserID_[i] = AppUserMessageUserID_[i].Replace(","+SendUserID,"").Replace(SendUserID+",","")+","+SendUserID;
+						string rest = (","+AppUserMessageUserID_[i]+",").Replace(","+SendUserID+",",",").Trim(',');
+						AppUserMessageUserID_[i] = (rest.Length == 0 ? "" : rest+",")+SendUserID;
 					}
 
 					for(int j=0;j<AppUserMessageUserID_.Length;j++)
