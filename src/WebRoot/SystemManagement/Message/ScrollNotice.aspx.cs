@@ -4,6 +4,7 @@ using COSystemLib.Ado;
 using COSystemLib.Base;
 using HumanResourceLib.Recruitting;
 using System.Data;
+using System.Web;
 
 namespace WebRoot.SystemManagement.Message
 {
@@ -58,8 +59,8 @@ namespace WebRoot.SystemManagement.Message
 							stb.AppendLine(" <div class=\"NewNoticeImg\"></div>");
 						}
 
-					stb.AppendLine("     <a href='#' title='"+dt.Rows[i]["title"].ToString()+"' onclick=\"ScrollNotice.ShowNotice('"+dt.Rows[i]["id"].ToString()+"')\">");  
-					stb.AppendLine(dt.Rows[i]["title"].ToString().Length>13?dt.Rows[i]["title"].ToString().Substring(0,13)+"...":dt.Rows[i]["title"].ToString());     
+					stb.AppendLine("     <a href='#' title=\""+HttpUtility.HtmlEncode(dt.Rows[i]["title"].ToString())+"\" onclick=\"ScrollNotice.ShowNotice('"+dt.Rows[i]["id"].ToString()+"')\">");  
+					stb.AppendLine(HttpUtility.HtmlEncode(dt.Rows[i]["title"].ToString().Length>13?dt.Rows[i]["title"].ToString().Substring(0,13)+"...":dt.Rows[i]["title"].ToString()));     
 					stb.AppendLine(PublicFuction.CNullToDate(dt.Rows[i]["publicDate"],"yyyy/MM/dd"));      
 					stb.AppendLine("     </a>");   
 					stb.AppendLine("</li>");   
