@@ -106,12 +106,12 @@ namespace WebRoot.SystemManagement.Message
                 bool IsOnline = !IsMsg && Login.IsUserOnline(vUserID);    //判断是否在线
                 if (IsOnline || IsMsg)
                 {
-                    strText.Append("<tr value =\"" + vUserID + "\"  style=\"cursor:hand\" onMouseOver=\"this.className='selectData';\" title=\"双击给他发送消息\" onMouseOut=\"this.className='';\" ondblclick=\"UserOnline_Time_Flag=true;MessageWindowOpen('" + vUserID + "','" + vUserName + "');\" >");
+                    strText.Append("<tr value =\"" + vUserID + "\"  style=\"cursor:hand\" onMouseOver=\"this.className='selectData';\" title=\"双击给他发送消息\" onMouseOut=\"this.className='';\" ondblclick=\"UserOnline_Time_Flag=true;MessageWindowOpen('" + vUserID + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(vUserName)) + "');\" >");
                     if(IsMsg)
                         strText.Append("<td width=20 align=center height=20><span class=\"UserWake\"></span></td>");
                     else if(IsOnline)
                         strText.Append("<td width=20 align=center height=20><span class=\"UserOnlie\"></span></td>");
-                    strText.Append("<td>" + vUserName + "</td><td width=*></td></tr>");
+                    strText.Append("<td>" + HttpUtility.HtmlEncode(vUserName) + "</td><td width=*></td></tr>");
                     vCount++;
                 }
             }
@@ -124,9 +124,9 @@ namespace WebRoot.SystemManagement.Message
                     {
                         string vUserID = UserIDList[y];
                         string vUserName = UserNameList[y];
-                        strText.Append("<tr value =\"" + vUserID + "\"  style=\"cursor:hand\" onMouseOver=\"this.className='selectData';\" title=\"双击给他发送消息\" onMouseOut=\"this.className='';\" ondblclick=\"UserOnline_Time_Flag=true;MessageWindowOpen('" + vUserID + "','" + vUserName + "');\" >");
+                        strText.Append("<tr value =\"" + vUserID + "\"  style=\"cursor:hand\" onMouseOver=\"this.className='selectData';\" title=\"双击给他发送消息\" onMouseOut=\"this.className='';\" ondblclick=\"UserOnline_Time_Flag=true;MessageWindowOpen('" + vUserID + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(vUserName)) + "');\" >");
                         strText.Append("<td width=20 align=center height=20><span class=\"UserEnabled\"></span></td>");
-                        strText.Append("<td>" + vUserName + "</td><td width=*></td></tr>");
+                        strText.Append("<td>" + HttpUtility.HtmlEncode(vUserName) + "</td><td width=*></td></tr>");
                         vCount++;
                     }
                 }
@@ -247,12 +247,14 @@ namespace WebRoot.SystemManagement.Message
                 string vLocation = dr["Location"].ToString();
                 if (vLocation.ToLower().Replace(" ", "").IndexOf("javascript", 0) != 0)
                 {
-                    vLocation = "ActionPerform('100580','提醒', '" + vLocation + "')";
+                    vLocation = "ActionPerform('100580','提醒', '" + HttpUtility.JavaScriptStringEncode(vLocation) + "')";
                 }
+                // in a double-quoted onclick: encode &, " and < only, so the script keeps its single quotes
+                vLocation = vLocation.Replace("&", "&amp;").Replace("\"", "&quot;").Replace("<", "&lt;");
                 string vBusinessDateTime = PublicFuction.CNullToDate(dr["WakeDateTime"], "yyyy-MM-dd HH:mm:ss");
                 string vWakeDateTime = PublicFuction.CNullToDate(dr["BusinessDateTime"], "yyyy-MM-dd HH:mm:ss");
                 strText.Append("　　<a href=\"javascript:void(0);\" onclick=\"" + vLocation + ";_Wake.GetRead(" + vID + ");_Wake.Close();\" class=\"Class\"> ");
-                strText.Append(vSendUserName + "提醒您，"+ vWakeDateTime + "有一项事件，<font color=#0066cc><U>" + vTitle + "</U></font>！</a>" +
+                strText.Append(HttpUtility.HtmlEncode(vSendUserName) + "提醒您，"+ vWakeDateTime + "有一项事件，<font color=#0066cc><U>" + HttpUtility.HtmlEncode(vTitle) + "</U></font>！</a>" +
                                "<div style=\"TEXT-ALIGN: right;padding-right:20;\">"+
                                "<span style=\"padding:1;border:1px solid #c0c0c0;height:18\">"+
                                "<a href=\"javascript:void(0);\" class=\"More\" onclick=\"" + vLocation + ";_Wake.GetRead(" + vID + ");_Wake.Close();\" style=\"width:50;text-align:center;\" title=\"点击阅读详细\">阅读</a>"+
