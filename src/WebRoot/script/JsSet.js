@@ -1,5 +1,11 @@
 // 列表：调用页面的 Grid(PageSize, CurrentPage, Condition) 方法，把返回的
 // <TABLE><Count/><PageSize/><CurrentPage/><Item>..</Item></TABLE> 画成表格并分页(各列按位置对应表头)
+// 单元格：CDATA 里是页面拼好的 HTML，照原样放入；其余是文本，转义后放入
+function GridCell(c) {
+    var t = c.textContent.replace(/^\n|\n$/g, '');
+    for (var n = c.firstChild; n; n = n.nextSibling) if (n.nodeType == 4) return t;
+    return t.replace(/&/g, '&amp;').replace(/</g, '&lt;');
+}
 function Grid(id, method, heads, pageSize) {
     this.id = id; this.method = method; this.heads = heads; this.pageSize = pageSize || 20;
     this.page = 1; this.condition = '';
@@ -19,7 +25,7 @@ Grid.prototype.load = function (condition, page) {
     for (var i = 0; i < items.length; i++) {
         html.push('<tr>');
         for (var c = items[i].firstChild; c; c = c.nextSibling)
-            if (c.nodeType == 1) html.push('<td>' + c.textContent.replace(/^\n|\n$/g, '') + '</td>');
+            if (c.nodeType == 1) html.push('<td>' + GridCell(c) + '</td>');
         html.push('</tr>');
     }
     var pages = Math.max(1, Math.ceil(count / this.pageSize)), self = this;
