@@ -434,6 +434,8 @@ namespace WebRoot.MausoleumManagement.Finance
         public string doCancel(string ID)
         {
             string strRet = "0";
+            if (!new COSystemLib.Base.AuthorizationNoMsg(MenuID).Modify)
+                return "1|没有冲销权限！";
             COSystemLib.Base.ReturnCode rc = new ReturnCode();
             LmglClass.Finance.Payment myPay = new LmglClass.Finance.Payment();
             rc = myPay.SalesCancel(ID);
@@ -450,6 +452,8 @@ namespace WebRoot.MausoleumManagement.Finance
         public string doCancel3(string ID)
         {
             string strRet = "0";
+            if (!new COSystemLib.Base.AuthorizationNoMsg(MenuID).Modify)
+                return "1|没有冲销权限！";
             COSystemLib.Base.ReturnCode rc = new ReturnCode();
             LmglClass.Finance.Payment myPay = new LmglClass.Finance.Payment();
             rc = myPay.QuitCancel(ID);
