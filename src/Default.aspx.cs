@@ -17,7 +17,10 @@ public class History_Default : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
 
         this.Page.ClientScript.RegisterClientScriptInclude("MyScript", this.ResolveClientUrl("../Scripts/Main.js"));
 
