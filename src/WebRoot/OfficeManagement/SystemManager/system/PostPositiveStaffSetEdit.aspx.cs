@@ -85,7 +85,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 				COSystemLib.Base.PublicFuction.PopMsg("找不到此编号的岗位！");
 				Server.Transfer("PostPositiveStaffSet.aspx");
 			}
-			PostName.Text = dt.Rows[0]["PostName"].ToString();
+			PostName.Text = HttpUtility.HtmlEncode(dt.Rows[0]["PostName"].ToString());
 			this.ViewState["PostID"] = dt.Rows[0]["APostID"].ToString();
 
 			if (!dt.Rows[0]["ID"].ToString().Equals(""))
