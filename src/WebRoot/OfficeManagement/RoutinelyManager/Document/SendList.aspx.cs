@@ -80,7 +80,7 @@ namespace WebRoot.OfficeManagement.RoutinelyManager.Document
                 sbDataXML.Append("\n]]></ID>");
 
                 sbDataXML.Append("<Title><![CDATA[\n");
-                sbDataXML.Append(dt.Rows[i]["Title"].ToString());
+                sbDataXML.Append(HttpUtility.HtmlEncode(dt.Rows[i]["Title"].ToString()));
                 sbDataXML.Append("\n]]></Title>");
 
                 sbDataXML.Append("<ClassName><![CDATA[\n");
