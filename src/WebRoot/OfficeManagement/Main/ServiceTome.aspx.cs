@@ -43,7 +43,7 @@ namespace WebRoot.OfficeManagement.Main
                         sBuilder.Append("<td nowarp class=CTD width=\"25\">" + val_s + "</td>");
 
                         string IsBao = dt.Rows[i]["IsBao"].ToString().Equals("1") ? "[报送]" : "";
-                        sBuilder.Append("<td class=RTD><a href=\"javascript:void(0);\" " + Click + "  class=\"CLASS\"  title='" + dt.Rows[i]["Title"] + "'>" + IsBao + dt.Rows[i]["TitleName"] + "</a></td>");
+                        sBuilder.Append("<td class=RTD><a href=\"javascript:void(0);\" " + Click + "  class=\"CLASS\"  title='" + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[i]["Title"])) + "'>" + IsBao + HttpUtility.HtmlEncode(Convert.ToString(dt.Rows[i]["TitleName"])) + "</a></td>");
                         sBuilder.Append("</tr>");
                     }
                 }
