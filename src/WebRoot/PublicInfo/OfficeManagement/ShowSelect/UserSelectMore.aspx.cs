@@ -157,6 +157,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 }
                 for (int i = 0; i < arrayValue.Length; i++)
                 {
+                    if (arrayValue[i].Length == 0) continue;
                     ListItem li = new ListItem();
                     li.Text = arrayValue[i];
                     li.Value = uservalues[i];
