@@ -99,7 +99,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 int ss = 0;
                 for (int i = 0; i < UserIDs.Length; i++)
                 {
-                    if (UserIDs[i].Length > 0)
+                    if (UserIDs[i].Length > 0 && ss < uservalues.Length)
                     {
                         uservalues[ss] = UserIDs[i];
                         ss++;
@@ -107,6 +107,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                 }
                 for (int i = 0; i < arrayValue.Length; i++)
                 {
+                    if (arrayValue[i].Length == 0) continue;
                     ListItem li = new ListItem();
                     li.Text = arrayValue[i];
                     li.Value = uservalues[i];
