@@ -15,7 +15,7 @@ namespace WebRoot.OfficeManagement.WorkFlow
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+            if (!AspxHelper.IsAuthenticated) { FormsAuthentication.RedirectToLoginPage(); Response.End(); }
 
             Page.ClientScript.RegisterClientScriptInclude(
                 "MyScript", ResolveClientUrl("../Scripts/Main.js"));
