@@ -16,7 +16,7 @@ namespace WebRoot.OfficeManagement.WorkFlow
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+            if (!AspxHelper.IsAuthenticated) { FormsAuthentication.RedirectToLoginPage(); Response.End(); }
             this.Page.ClientScript.RegisterClientScriptInclude("MyScript", this.ResolveClientUrl("../Scripts/Main.js"));
             HistoryList.MyHistoryOnly = true;
             HistoryList.Title = "";
