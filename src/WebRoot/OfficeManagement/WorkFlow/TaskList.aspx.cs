@@ -17,7 +17,7 @@ namespace WebRoot.OfficeManagement.WorkFlow
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+            if (!AspxHelper.IsAuthenticated) { FormsAuthentication.RedirectToLoginPage(); Response.End(); }
             this.Page.ClientScript.RegisterClientScriptInclude("MyScript", this.ResolveClientUrl("../Scripts/Main.js"));
             TaskList1.TreeView = TaskTree.TreeView;
         }
