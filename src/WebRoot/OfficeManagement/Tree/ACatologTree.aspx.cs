@@ -31,21 +31,6 @@ namespace WebRoot.OfficeManagement.Tree
 			jsPc.Controls.Add(new System.Web.UI.LiteralControl(jsText));
 		}
 
-		private static string JsEscape(string s)
-		{
-			if(s==null)
-				return "";
-			System.Text.StringBuilder sb=new System.Text.StringBuilder();
-			foreach(char c in s)
-			{
-				if(c=='\\'||c=='\''||c=='"'||c=='<'||c=='>'||c=='&'||c<' '||c=='\u2028'||c=='\u2029')
-					sb.Append("\\u"+((int)c).ToString("x4"));
-				else
-					sb.Append(c);
-			}
-			return sb.ToString();
-		}
-
 		private void addTree(COSystemLib.Business.ACatologItem item)
 		{
 			if(item==null || item.ArchivesId<0)
@@ -54,7 +39,7 @@ namespace WebRoot.OfficeManagement.Tree
 			string zID=item.ArchivesId<0?"":item.ArchivesId.ToString();
 			string fID=item.ParentId<0?"":item.ParentId.ToString();
 			
-			jsText+="var item"+zID+" = new WebFXTreeItem('"+JsEscape(System.Web.HttpUtility.HtmlEncode(item.ArchivesName))+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
+			jsText+="var item"+zID+" = new WebFXTreeItem('"+WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(System.Web.HttpUtility.HtmlEncode(item.ArchivesName))+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
 			jsText+="item"+fID+".add(item"+zID+");";
 
 			for(int i=0;i<item.Childs.Length;i++)

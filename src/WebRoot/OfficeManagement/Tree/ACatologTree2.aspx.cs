@@ -39,21 +39,13 @@ namespace WebRoot.OfficeManagement.Tree
 			string zID=item.ArchivesId<0?"":item.ArchivesId.ToString();
 			string fID=item.ParentId<0?"":item.ParentId.ToString();
 			
-			jsText+="var item"+zID+" = new WebFXTreeItem('"+jsEncode(item.ArchivesName)+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
+			jsText+="var item"+zID+" = new WebFXTreeItem('"+WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(System.Web.HttpUtility.HtmlEncode(item.ArchivesName))+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
 			jsText+="item"+fID+".add(item"+zID+");";
 
 			for(int i=0;i<item.Childs.Length;i++)
 			{
 				addTree(item.Childs[i]);
 			}
-		}
-
-		private static string jsEncode(string s)
-		{
-			if(s==null)
-				return "";
-			s=System.Web.HttpUtility.HtmlEncode(s);
-			return s.Replace("\\","\\\\").Replace("'","\\'").Replace("\"","\\\"").Replace("\r","\\r").Replace("\n","\\n").Replace("<","\\x3C").Replace(">","\\x3E");
 		}
 
 		#region Web 窗体设计器生成的代码

@@ -39,28 +39,13 @@ namespace WebRoot.OfficeManagement.Tree
 			string zID=item.ArchivesId<0?"":item.ArchivesId.ToString();
 			string fID=item.ParentId<0?"":item.ParentId.ToString();
 			
-			jsText+="var item"+zID+" = new WebFXTreeItem('"+jsEscape(System.Web.HttpUtility.HtmlEncode(item.ArchivesName))+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
+			jsText+="var item"+zID+" = new WebFXTreeItem('"+WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(System.Web.HttpUtility.HtmlEncode(item.ArchivesName))+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
 			jsText+="item"+fID+".add(item"+zID+");";
 
 			for(int i=0;i<item.Childs.Length;i++)
 			{
 				addTree(item.Childs[i]);
 			}
-		}
-
-		private static string jsEscape(string s)
-		{
-			if(s==null)
-				return "";
-			System.Text.StringBuilder sb=new System.Text.StringBuilder();
-			foreach(char c in s)
-			{
-				if(c=='\\'||c=='\''||c=='"'||c=='<'||c=='>'||c=='&'||c<' '||c=='\u2028'||c=='\u2029')
-					sb.AppendFormat("\\u{0:x4}",(int)c);
-				else
-					sb.Append(c);
-			}
-			return sb.ToString();
 		}
 
 		#region Web 窗体设计器生成的代码

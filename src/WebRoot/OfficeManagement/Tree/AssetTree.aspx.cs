@@ -57,28 +57,13 @@ namespace WebRoot.OfficeManagement.Tree
 			string zID=item.ID < 0?"":item.ID.ToString();
 			string fID=item.FatherID < 1?"0":item.FatherID.ToString();
 			
-			jsText+="var item"+zID+" = new WebFXTreeItem('"+jsEscape(HttpUtility.HtmlEncode(item.Name))+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
+			jsText+="var item"+zID+" = new WebFXTreeItem('"+WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(HttpUtility.HtmlEncode(item.Name))+"','"+zID+"','','','','javascript:itemAction(item"+zID+")');";
 			jsText+="item"+fID+".add(item"+zID+");";
 
 			for(int i=0;i<item.Childs.Length;i++)
 			{
 				addTree(item.Childs[i]);
 			}
-		}
-
-		private static string jsEscape(string s)
-		{
-			if(s==null)
-				return "";
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			foreach(char c in s)
-			{
-				if(c=='\\'||c=='\''||c=='"'||c=='<'||c=='>'||c=='&'||c<0x20||c==0x2028||c==0x2029)
-					sb.Append("\\u"+((int)c).ToString("x4"));
-				else
-					sb.Append(c);
-			}
-			return sb.ToString();
 		}
 
 		#region Web 窗体设计器生成的代码

@@ -44,7 +44,7 @@ namespace WebRoot.OfficeManagement.Tree
 			string Id=(item.ID<0)?"":item.ID.ToString();
 			string ParentId=(item.ParentID<1)?"0":item.ParentID.ToString();
 			
-			this.jsText+="var item"+Id+" = new WebFXTreeItem('"+JsString(HttpUtility.HtmlEncode(item.ClassName))+"','"+Id+"','','','','javascript:itemAction(item"+Id+")');";
+			this.jsText+="var item"+Id+" = new WebFXTreeItem('"+WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(HttpUtility.HtmlEncode(item.ClassName))+"','"+Id+"','','','','javascript:itemAction(item"+Id+")');";
 			this.jsText+="item"+ParentId+".add(item"+Id+");";
 
 			for (int i = 0; i < item.Childs.Length; i++)
@@ -52,19 +52,6 @@ namespace WebRoot.OfficeManagement.Tree
 				addTree(item.Childs[i]);
 			}
         }
-		private static string JsString(string s)
-		{
-			if (s == null) return "";
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			foreach (char c in s)
-			{
-				if (c == '\\' || c == '\'' || c == '"' || c == '<' || c == '>' || c == '&' || c < ' ' || c == '\u2028' || c == '\u2029')
-					sb.Append("\\u").Append(((int)c).ToString("x4"));
-				else
-					sb.Append(c);
-			}
-			return sb.ToString();
-		}
         #region Web 窗体设计器生成的代码
         override protected void OnInit(EventArgs e)
         {

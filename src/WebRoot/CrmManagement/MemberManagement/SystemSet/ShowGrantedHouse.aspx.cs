@@ -119,7 +119,7 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet
             }
         }
 
-        private static string JsString(string value)
+        internal static string JsString(string value)
         {
             if (string.IsNullOrEmpty(value))
             {

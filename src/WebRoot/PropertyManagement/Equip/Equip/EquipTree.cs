@@ -43,7 +43,7 @@ namespace WebRoot.PropertyManagement.Equip.Equip
 			string ParentId=(item.ParentID<1)?"0":item.ParentID.ToString();
 			
 			this.jsText+="var item"+Id+
-				" = new WebFXTreeItem('"+JsEscape(System.Web.HttpUtility.HtmlEncode(item.Name))+"','"+Id+"','','','','javascript:itemAction(item"+Id+")');";
+				" = new WebFXTreeItem('"+WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(System.Web.HttpUtility.HtmlEncode(item.Name))+"','"+Id+"','','','','javascript:itemAction(item"+Id+")');";
 			this.jsText+="item"+ParentId+".add(item"+Id+");";
 
 			for (int i = 0; i < item.Childs.Length; i++)
@@ -51,20 +51,6 @@ namespace WebRoot.PropertyManagement.Equip.Equip
 				addTree(item.Childs[i]);
 			}
         }
-
-		private static string JsEscape(string s)
-		{
-			if (s == null) return "";
-			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			foreach (char c in s)
-			{
-				if (c == '\\' || c == '\'' || c == '"' || c == '<' || c == '>' || c == '&' || c < ' ' || c == '\u2028' || c == '\u2029')
-					sb.Append("\\u").Append(((int)c).ToString("x4"));
-				else
-					sb.Append(c);
-			}
-			return sb.ToString();
-		}
 
 		#region Web 窗体设计器生成的代码
 		override protected void OnInit(EventArgs e)

@@ -53,7 +53,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                     string ResKind = dtPrecincts.Rows[i]["ResKind"].ToString();
                     string ImgPath = ImgPathPrefix + HouseInfo.GetIcon(ResKind, RoomStatus);
                     this.jsHolder.Controls.Add(new LiteralControl(
-                        "tree.add(new WebFXLoadTreeItem(\"" + ID + "\",\"" + JsEncode(HttpUtility.HtmlEncode(ResName)) + "\", \"QueryChildren.aspx?ParentID=" + ID + "\", \"javascript:listInfo(" + ID + "," + ResKind + ")\", \"\", \"" + ImgPath + "\", \"" + ImgPath + "\",\"\"));"));
+                        "tree.add(new WebFXLoadTreeItem(\"" + ID + "\",\"" + WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(HttpUtility.HtmlEncode(ResName)) + "\", \"QueryChildren.aspx?ParentID=" + ID + "\", \"javascript:listInfo(" + ID + "," + ResKind + ")\", \"\", \"" + ImgPath + "\", \"" + ImgPath + "\",\"\"));"));
                 }
             }
         }
@@ -67,19 +67,6 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
         private void InitializeComponent()
         {
             this.Load += new EventHandler(this.Page_Load);
-        }
-
-        private static string JsEncode(string s)
-        {
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
-            foreach (char c in s)
-            {
-                if (c == '\\' || c == '"' || c == '\'' || c == '<' || c == '>' || c == '&' || c < 0x20 || c == '\u2028' || c == '\u2029')
-                    sb.AppendFormat("\\u{0:x4}", (int)c);
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
         }
     }
 }

@@ -67,26 +67,12 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             string itcode = item.DepartmentId == null ? "" : item.DepartmentId;
             string parentcode = item.ParentId == null ? "" : item.ParentId;
 
-            jsText += "var item" + itcode + " = new WebFXTreeItem('" + JsEscape(HttpUtility.HtmlEncode(item.DepartmentName)) + "','" + itcode + "','" + treeIndex + "','" + item.UserId + "','" + JsEscape(item.Remark) + "','javascript:itemAction(item" + itcode + ")');";
+            jsText += "var item" + itcode + " = new WebFXTreeItem('" + WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(HttpUtility.HtmlEncode(item.DepartmentName)) + "','" + itcode + "','" + treeIndex + "','" + item.UserId + "','" + WebRoot.CrmManagement.MemberManagement.SystemSet.ShowGrantedHouse.JsString(item.Remark) + "','javascript:itemAction(item" + itcode + ")');";
             jsText += "item" + parentcode + ".add(item" + itcode + ");";
             for (int i = 0; i < item.Childs.Length; i++)
             {
                 addTree(item.Childs[i]);
             }
-        }
-
-        private static string JsEscape(string s)
-        {
-            if (s == null) return "";
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
-            foreach (char c in s)
-            {
-                if (c == '\\' || c == '\'' || c == '"' || c == '<' || c == '>' || c == '&' || c < ' ' || c == '\u2028' || c == '\u2029')
-                    sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
         }
 
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]

@@ -82,7 +82,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
 			}
 		}
 
-		private static string JsEscape(string s)
+		internal static string JsEscape(string s)
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			foreach (char c in s)

@@ -131,8 +131,8 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
                             xw.WriteAttributeString("id", childID);
                             xw.WriteAttributeString("text", childName);
                             xw.WriteAttributeString("src", "null");
-                            xw.WriteAttributeString("action", "javascript:UserSelect(" + childID + ",'" + JsEncode(dr["AncestorName"].ToString() + "->" + childName) + "','" + JsEncode(dr["Account"].ToString()) + "','" + JsEncode(childName)
-                                                                 + "','" + JsEncode(dr["DepartmentID"].ToString() + "-" + dr["DepartmentName"].ToString()) + "')");
+                            xw.WriteAttributeString("action", "javascript:UserSelect(" + childID + ",'" + QueryCompanyChildren.JsEscape(dr["AncestorName"].ToString() + "->" + childName) + "','" + QueryCompanyChildren.JsEscape(dr["Account"].ToString()) + "','" + QueryCompanyChildren.JsEscape(childName)
+                                                                 + "','" + QueryCompanyChildren.JsEscape(dr["DepartmentID"].ToString() + "-" + dr["DepartmentName"].ToString()) + "')");
                             xw.WriteAttributeString("icon", childIcon);
                             xw.WriteAttributeString("openIcon", childOpenIcon);
                             xw.WriteEndElement();//end
@@ -145,11 +145,6 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
                 xw.WriteEndDocument();
                 xw.Close(); 
 			}
-		}
-
-		private static string JsEncode(string s)
-		{
-			return s.Replace("\\", "\\\\").Replace("&", "\\x26").Replace("'", "\\x27").Replace("\"", "\\x22").Replace("<", "\\x3c").Replace(">", "\\x3e").Replace("%", "\\x25").Replace("\r", "\\x0d").Replace("\n", "\\x0a");
 		}
 
 		#region Web Form 设计器生成的代码
