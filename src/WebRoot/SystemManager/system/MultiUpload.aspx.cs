@@ -61,7 +61,7 @@ namespace WebRoot.SystemManager.system
 				string url = Request.QueryString["url"];
 				if(menu!=null && menu=="submit" && fileID!=null &&fileID!="")
 				{
-					uploadFile();
+					bool saved = uploadFile();
 					COSystemLib.Ado.SystemFile SF=new COSystemLib.Ado.SystemFile();
 					for(int i=0;i<this.arrUploadFile.Length;i++)
 					{
@@ -73,7 +73,10 @@ namespace WebRoot.SystemManager.system
 							SF.add(fileID,filename,arrUploadFile[i]);
 						}
 					}
-					Response.Write("<script>alert('保存成功！');parent.location='"+url+"'</script>");
+					if(saved)
+						Response.Write("<script>alert('保存成功！');parent.location='"+HttpUtility.JavaScriptStringEncode(url)+"'</script>");
+					else
+						Response.Write("<script>alert('保存失败！');</script>");
 				}
 				if(menu!=null && menu=="modify")
 				{
@@ -130,6 +133,7 @@ namespace WebRoot.SystemManager.system
 				}
 				
 				catch(Exception ee){
+					arrUploadFile[i]=null;
 					Console.WriteLine(ee.ToString() ); 
 				} 
 			}	 
