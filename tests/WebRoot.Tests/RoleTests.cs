@@ -137,6 +137,9 @@ namespace WebRoot.Tests
                 site.Login("un" + suffix, "pw123456");
                 Assert.Contains("id=\"btnAdd\"", site.GetText("/SystemManager/system/RolesQueryList.aspx?departmentid=1"));
                 Assert.DoesNotContain("doDel(", GlobalObject.unescape(site.Ajax(List, "Grid", new { PageSize = 20, CurrentPage = 1, Condition = "A_DepartmentID_I_=_1§" }).ToString()));
+                long empty = NewRole("空" + suffix);
+                string id = Site.Query("select ID from System_Roles where RoleID=@R", "@R", empty.ToString()).Rows[0][0].ToString();
+                Assert.Equal("删除失败!", GlobalObject.unescape(site.Ajax(List, "Del", new { ID = long.Parse(id), RoleID = empty.ToString() }).ToString()));
                 var denied = site.Get("/SystemManager/system/OperationLog.aspx");
                 Assert.Equal(System.Net.HttpStatusCode.Found, denied.StatusCode);
                 Assert.EndsWith("/NoPower.aspx", denied.Headers.Location.ToString());

@@ -79,6 +79,11 @@ namespace WebRoot.SystemManager.system
         public string Del(long ID, string RoleID)
         {
             string msg = string.Empty;
+            AuthorizationNoMsg atz = new AuthorizationNoMsg("90104015");
+            if (atz.Delete != true)
+            {
+                return GlobalObject.escape("删除失败!");
+            }
             //先判断角色下是否有人，如果有人不能删除
             SystemRoleUser sru = new SystemRoleUser();
             DataTable dt = sru.findByRId(RoleID.ToString());
@@ -170,11 +175,11 @@ Select DepartmentID From System_Department Where  AncestorID+Convert(varchar(20)
                 sb.Append("\n]]></ID>");
 
                 sb.Append("<RoleName><![CDATA[\n");
-                sb.Append("<a href=\"javascript:doEdit("+ dt.Rows[i]["ID"].ToString() + ","+dt.Rows[i]["RoleID"].ToString() +");\" >"+dt.Rows[i]["RoleName"].ToString()+"</a>");
+                sb.Append("<a href=\"javascript:doEdit("+ dt.Rows[i]["ID"].ToString() + ","+dt.Rows[i]["RoleID"].ToString() +");\" >"+HttpUtility.HtmlEncode(dt.Rows[i]["RoleName"].ToString())+"</a>");
                 sb.Append("\n]]></RoleName>");
 
                 sb.Append("<DepartmentName><![CDATA[\n");
-                sb.Append(dt.Rows[i]["DepartmentName"].ToString());
+                sb.Append(HttpUtility.HtmlEncode(dt.Rows[i]["DepartmentName"].ToString()));
                 sb.Append("\n]]></DepartmentName>");
 
                 sb.Append("<CreateDate><![CDATA[\n");
