@@ -51,6 +51,13 @@ namespace WebRoot.Tests
         [Fact]
         public void ResetPasswordSetsTheDefaultAndAsksForAChangeAtLogin()
         {
+            string account = Site.Unique("nr");
+            Site.NewUser(account, 1, false);
+            using (Site plain = new Site())
+            {
+                plain.Login(account, "admin");
+                Assert.Equal("操作失败!", Microsoft.JScript.GlobalObject.unescape(plain.Ajax(List, "ResetPass", new { userID = 3, opUserID = 1 }).ToString()));
+            }
             using (Site site = new Site())
             {
                 site.Login("admin", "admin");

@@ -68,7 +68,7 @@ function doRole(uid, name) {
     for (var i = 0; i < mine.length; i++) has[mine[i].RoleID] = 1;
     var opts = $('RoleID').options;
     for (var k = 0; k < opts.length; k++) if (opts[k].value)
-        html.push('<label><input type="checkbox" value="' + opts[k].value + '"' + (has[opts[k].value] ? ' checked' : '') + ' />' + opts[k].text + '</label><br />');
+        html.push('<label><input type="checkbox" value="' + opts[k].value + '"' + (has[opts[k].value] ? ' checked' : '') + ' />' + opts[k].text.replace(/&/g, '&amp;').replace(/</g, '&lt;') + '</label><br />');
     $('roleList').innerHTML = html.join('');
     $('roleBox').style.display = 'block';
 }

@@ -120,6 +120,10 @@ namespace WebRoot.SystemManager.system
         public string Del(long ID)
         {
             string requre = string.Empty;
+            if (!new AuthorizationNoMsg("90104010").Modify)
+            {
+                return Microsoft.JScript.GlobalObject.escape("删除失败!");
+            }
             string TableName = GetTableName(Convert.ToInt64(Convert.ToInt64(ID)));
             if (TableName.Equals(""))
             {
@@ -165,6 +169,10 @@ namespace WebRoot.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public string Move(long UserID, long DepartmentID)
         {
+            if (!new AuthorizationNoMsg("90104010").Modify)
+            {
+                return Microsoft.JScript.GlobalObject.escape("-1");
+            }
             return Microsoft.JScript.GlobalObject.escape(new SystemUsers().Move(UserID, DepartmentID).Code.ToString());
         }
 
@@ -178,6 +186,11 @@ namespace WebRoot.SystemManager.system
         public string ResetPass(long userID, long opUserID)
         {
             string requre = string.Empty;
+            if (!new AuthorizationNoMsg("90104010").Delete)
+            {
+                return Microsoft.JScript.GlobalObject.escape("操作失败!");
+            }
+            opUserID = PublicFuction.CNullToInt64(getSession("userid").ToString());
             int rt = new SystemUsers().emptyPWD(userID, opUserID);
             if (rt == 100)
             {
@@ -199,6 +212,10 @@ namespace WebRoot.SystemManager.system
         public string ResetSalaryPass(long UserID, long opUserID, string IPAddress)
         {
             string requre = string.Empty;
+            if (!new AuthorizationNoMsg("90104010").Delete)
+            {
+                return PublicFunction.escape(PublicFunction.Code2Json(new ReturnCode(-1, "没有权限！")));
+            }
             ReturnCode rc = new SystemUserSetting().Set("SalaryPass", "", UserID);
             if (rc.Code > 0)
             {
@@ -219,6 +236,10 @@ namespace WebRoot.SystemManager.system
         public string doUser(string UserID)
         {
             string requre = string.Empty;
+            if (!new AuthorizationNoMsg("90104010").Modify)
+            {
+                return Microsoft.JScript.GlobalObject.escape("操作失败!");
+            }
             System.Collections.Hashtable paramHt = new System.Collections.Hashtable();
             paramHt.Add("IsDifficulty", "-1");
             int rt = new SystemUsers().upInfo(paramHt, UserID);
@@ -278,6 +299,13 @@ namespace WebRoot.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public void SetUserRole1()
         {
+            if (!new AuthorizationNoMsg("90104010").Delete)
+            {
+                Response.Clear();
+                Response.Write(PublicFunction.escape(PublicFunction.Code2Json(new ReturnCode(-1, "没有权限！"))));
+                Response.End();
+                return;
+            }
             long UserID = PublicFuction.CNullToInt64(Request["UID"]);
             string RoleIDs = Request["RoleIDs"] != null ? Request["RoleIDs"].ToString() : string.Empty;
             string RoleName = Request["RoleName"] != null ? PublicFunction.unescape(Request["RoleName"].ToString()) : string.Empty;
@@ -341,15 +369,15 @@ namespace WebRoot.SystemManager.system
                 value.Append("\n]]></ID>");
 
                 value.Append("<UserName><![CDATA[\n");
-                value.Append("<a href=\"javascript:doEdit(" + tb.Rows[i]["ID"].ToString() + ");\" >" + tb.Rows[i]["UserName"].ToString() + "</a>");
+                value.Append("<a href=\"javascript:doEdit(" + tb.Rows[i]["ID"].ToString() + ");\" >" + System.Web.HttpUtility.HtmlEncode(tb.Rows[i]["UserName"].ToString()) + "</a>");
                 value.Append("\n]]></UserName>");
 
                 value.Append("<Account><![CDATA[\n");
-                value.Append(tb.Rows[i]["Account"].ToString());
+                value.Append(System.Web.HttpUtility.HtmlEncode(tb.Rows[i]["Account"].ToString()));
                 value.Append("\n]]></Account>");
 
                 value.Append("<DepartmentName><![CDATA[\n");
-                value.Append(tb.Rows[i]["AncestorName"].ToString());
+                value.Append(System.Web.HttpUtility.HtmlEncode(tb.Rows[i]["AncestorName"].ToString()));
                 value.Append("\n]]></DepartmentName>");
 
                 value.Append("<StatusName><![CDATA[\n");
@@ -358,7 +386,7 @@ namespace WebRoot.SystemManager.system
 
                 value.Append("<RoleName><![CDATA[\n");
                 string[] rolenames = dr["RoleName"].ToString().Split(',');
-                string rolename = "<span title=\""+dr["RoleName"].ToString()+"\">" + (rolenames.Length > 2 ? rolenames[0] + "等..." : dr["RoleName"]) + "</span>";
+                string rolename = "<span title=\""+System.Web.HttpUtility.HtmlEncode(dr["RoleName"].ToString())+"\">" + System.Web.HttpUtility.HtmlEncode(rolenames.Length > 2 ? rolenames[0] + "等..." : dr["RoleName"].ToString()) + "</span>";
                 value.Append(rolename);
                 value.Append("\n]]></RoleName>");
 
@@ -379,7 +407,7 @@ namespace WebRoot.SystemManager.system
                 {
                     value.Append("<a href=\"javascript:doResetPass(" + tb.Rows[i]["UserID"].ToString() + ");\" >清除密码</a>");
                     value.Append("<a href=\"javascript:doResetSalaryPass(" + tb.Rows[i]["UserID"].ToString() + ");\" >清除工资密码</a>");
-                    value.Append("<a href=\"javascript:doRole(" + tb.Rows[i]["UserID"].ToString() + ",'" + dr["RoleName"].ToString() + "');\" >角色管理</a>");
+                    value.Append("<a href=\"javascript:doRole(" + tb.Rows[i]["UserID"].ToString() + ",'" + WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset.QueryCompanyChildren.JsEscape(dr["RoleName"].ToString()) + "');\" >角色管理</a>");
                 }
                 if(czqx.Delete || czqx.Modify)
                 {
