@@ -39,6 +39,7 @@ namespace WebRoot.SystemManager.system
 				#region 直接用url取文件名，由之前代码产生，和Action=Down使用的条件一样
 				string fName=Request.QueryString["FileName"];
 				string textName=Request.QueryString["textname"];
+				bool isFromDb=false;
 				if(Request.QueryString["ID"]!=null && Request.Url.Query.Length>4)
 				{
 					long SID=PublicFuction.CNullToInt64(PublicFuction.Decrypt(Request.Url.Query.Remove(0,4)));
@@ -52,6 +53,7 @@ namespace WebRoot.SystemManager.system
 							string savePath=dtTmp.Rows[0]["SavePath"].ToString();
 							fName=!url.Equals(string.Empty)?!savePath.Equals(string.Empty)?savePath+url:Server.MapPath("~\\"+url):"";
 							textName=dtTmp.Rows[0]["FileName"].ToString();
+							isFromDb=true;
 						}
 					}
 				}
@@ -70,10 +72,12 @@ namespace WebRoot.SystemManager.system
 						string savePath=dt_file.Rows[0]["SavePath"].ToString();
 						fName=!url.Equals(string.Empty)?!savePath.Equals(string.Empty)?savePath+url:Server.MapPath("~\\"+url):"";
 						textName=dt_file.Rows[0]["FileName"].ToString();
+						isFromDb=true;
 					}
 				}
 				#endregion
-				if(fName!=null && fName!="")
+				string uploadDir=Path.GetFullPath(Request.PhysicalApplicationPath+"upload")+Path.DirectorySeparatorChar;
+				if(fName!=null && fName!="" && (isFromDb || Path.GetFullPath(fName.Replace('\\',Path.DirectorySeparatorChar)).StartsWith(uploadDir)))
 				{
 					try
 					{
@@ -104,24 +108,32 @@ namespace WebRoot.SystemManager.system
 						}
 						#endregion 文件的加密处理，2009081101
 
-						FileStream fs = new FileStream(fName,FileMode.Open);
-						long fnLenth=fs.Length;
-						Context.Response.AddHeader("Connection","Keep-Alive");
-						Context.Response.ContentType="application/octet-stream";
-						Context.Response.AddHeader("Content-Disposition","attachment;filename="+HttpUtility.UrlEncode(textName,System.Text.Encoding.UTF8));
-						Context.Response.AddHeader("Content-Length",fnLenth.ToString());
-						if(fnLenth>0)
+						FileStream fs = null;
+						try
 						{
-							byte [] b=new byte[fnLenth];
-							fs.Read(b,0,(int)fnLenth);
-							Context.Response.BinaryWrite(b);
+							fs = new FileStream(fName,FileMode.Open);
+							long fnLenth=fs.Length;
+							Context.Response.AddHeader("Connection","Keep-Alive");
+							Context.Response.ContentType="application/octet-stream";
+							Context.Response.AddHeader("Content-Disposition","attachment;filename="+HttpUtility.UrlEncode(textName,System.Text.Encoding.UTF8));
+							Context.Response.AddHeader("Content-Length",fnLenth.ToString());
+							if(fnLenth>0)
+							{
+								byte [] b=new byte[fnLenth];
+								fs.Read(b,0,(int)fnLenth);
+								Context.Response.BinaryWrite(b);
+							}
 						}
-						fs.Close();
+						finally
+						{
+							if(fs!=null)
+								fs.Close();
 
-						#region 如果是解密的，操作后要删除，恢复物理文件加密文件状态，2009081101
-						if(isOpen)
-							System.IO.File.Delete(fName);
-						#endregion
+							#region 如果是解密的，操作后要删除，恢复物理文件加密文件状态，2009081101
+							if(isOpen)
+								System.IO.File.Delete(fName);
+							#endregion
+						}
 					}
 					catch(Exception err)
 					{
@@ -172,7 +184,7 @@ namespace WebRoot.SystemManager.system
 				&& "true".Equals(isWuye)){
 				isRecord = true;
 				if (string.IsNullOrEmpty(fileName) || !fileName.EndsWith(".wav")) {
-					Response.Write("抱歉,录音文件不存在!文件名:"+fileName);
+					Response.Write("抱歉,录音文件不存在!文件名:"+HttpUtility.HtmlEncode(fileName));
 				}
 			}
 			#endregion
