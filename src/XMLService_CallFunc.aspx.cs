@@ -29,7 +29,10 @@ public class XMLService_CallFunc : System.Web.UI.Page
 
                 string userName;
                 bool result = BPM.Client.BPMTask.TaskOptPermCheck(cn, taskID, stepID, neededPerm, out userName);
-                Response.Write("success:" + userName);
+                if (result)
+                    Response.Write("success:" + userName);
+                else
+                    Response.Write("failure:" + userName);
             }
             else if (funcName == "taskopt_jump")
             {
