@@ -14,7 +14,10 @@ public class TaskList_aaa : WebRoot.BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
 
         Page.ClientScript.RegisterClientScriptInclude(GetType(), "MyScript", ResolveClientUrl("../Scripts/Main.js"));
         memberlist.Attributes.Add("onload", "this.height=memberlist.document.body.scrollHeight;");
