@@ -13,7 +13,7 @@ public partial class TaskList_Draft : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+        if (!AspxHelper.IsAuthenticated) { FormsAuthentication.RedirectToLoginPage(); Response.End(); }
 
         Page.ClientScript.RegisterClientScriptInclude(
                         "MyScript", ResolveClientUrl("../Scripts/Main.js"));

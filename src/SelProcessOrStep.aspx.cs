@@ -20,7 +20,10 @@ public class FormSupport_SelProcessOrStep : WebRoot.BasePage
     protected void Page_Load(object sender, EventArgs e)
     {
         if (!AspxHelper.IsAuthenticated)
+        {
             FormsAuthentication.RedirectToLoginPage();
+            Response.End();
+        }
 
         Page.ClientScript.RegisterClientScriptInclude("MyScript", ResolveClientUrl("../Scripts/Main.js"));
 

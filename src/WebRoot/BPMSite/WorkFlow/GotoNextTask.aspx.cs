@@ -14,7 +14,7 @@ namespace WebRoot.BPMSite.WorkFlow
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+            if (!AspxHelper.IsAuthenticated) { FormsAuthentication.RedirectToLoginPage(); Response.End(); }
 
             var cn = new BPM.Client.BPMConnection();
             BPM.Client.BPMTaskListCollection cols = null;

@@ -52,7 +52,7 @@ namespace WebRoot.OfficeManagement.WorkFlow
             }
             else
             {
-                if (!AspxHelper.IsAuthenticated) FormsAuthentication.RedirectToLoginPage();
+                if (!AspxHelper.IsAuthenticated) { FormsAuthentication.RedirectToLoginPage(); Response.End(); }
                 this.Page.ClientScript.RegisterClientScriptInclude("MyScript", this.ResolveClientUrl("../Scripts/Main.js"));
 
                 System.Text.StringBuilder script = new System.Text.StringBuilder();
