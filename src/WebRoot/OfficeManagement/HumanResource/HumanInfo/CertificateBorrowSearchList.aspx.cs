@@ -66,7 +66,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 results.Append(dt.Rows[i]["BorrowUserName"].ToString());
                 results.Append("\n]]></BorrowUserName>");
                 results.Append("<DepartmentName><![CDATA[\n");
-                results.Append(" <span title=\"" + dt.Rows[i]["AncestorName"].ToString() + "\">" + dt.Rows[i]["DepartmentName"].ToString() + "</span>");
+                results.Append(" <span title=\"" + HttpUtility.HtmlEncode(dt.Rows[i]["AncestorName"].ToString()) + "\">" + HttpUtility.HtmlEncode(dt.Rows[i]["DepartmentName"].ToString()) + "</span>");
                 results.Append("\n]]></DepartmentName>");
                 results.Append("<BorrowDate><![CDATA[\n");
                 results.Append(PublicFuction.CNullToDate(dt.Rows[i]["BorrowDate"], "yyyy-MM-dd"));

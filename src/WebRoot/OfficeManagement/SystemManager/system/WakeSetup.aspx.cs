@@ -177,7 +177,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                 value.Append("\n]]></WakeTypeName>");
 
                 value.Append("<RoleName><![CDATA[\n");
-                value.Append(tb.Rows[i]["RoleName"].ToString());
+                value.Append(System.Web.HttpUtility.HtmlEncode(tb.Rows[i]["RoleName"].ToString()));
                 value.Append("\n]]></RoleName>");
 
                 value.Append("<TimeTypeName><![CDATA[\n");
