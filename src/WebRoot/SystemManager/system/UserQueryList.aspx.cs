@@ -212,11 +212,7 @@ namespace WebRoot.SystemManager.system
         public string ResetSalaryPass(long UserID, long opUserID, string IPAddress)
         {
             string requre = string.Empty;
-            if (!new AuthorizationNoMsg("90104010").Delete)
-            {
-                return PublicFunction.escape(PublicFunction.Code2Json(new ReturnCode(-1, "没有权限！")));
-            }
-            ReturnCode rc = new SystemUserSetting().Set("SalaryPass", "", UserID);
+            ReturnCode rc = new AuthorizationNoMsg("90104010").Delete ? new SystemUserSetting().Set("SalaryPass", "", UserID) : new ReturnCode(-1, "没有权限！");
             if (rc.Code > 0)
             {
                 SystemUsers su = new SystemUsers();
@@ -299,17 +295,10 @@ namespace WebRoot.SystemManager.system
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public void SetUserRole1()
         {
-            if (!new AuthorizationNoMsg("90104010").Delete)
-            {
-                Response.Clear();
-                Response.Write(PublicFunction.escape(PublicFunction.Code2Json(new ReturnCode(-1, "没有权限！"))));
-                Response.End();
-                return;
-            }
             long UserID = PublicFuction.CNullToInt64(Request["UID"]);
             string RoleIDs = Request["RoleIDs"] != null ? Request["RoleIDs"].ToString() : string.Empty;
             string RoleName = Request["RoleName"] != null ? PublicFunction.unescape(Request["RoleName"].ToString()) : string.Empty;
-            ReturnCode _rc = new SystemRoleUser().addPowerRole(UserID, RoleIDs);
+            ReturnCode _rc = new AuthorizationNoMsg("90104010").Delete ? new SystemRoleUser().addPowerRole(UserID, RoleIDs) : new ReturnCode(-1, "没有权限！");
             if (_rc.Code > 0)
             {
                 string _s = "select case when isnull(b.AncestorName,'')='' then '' else b.AncestorName+ '->' end + a.RoleName as RoleName from System_Roles a left join System_Department b on a.DepartmentID = b.DepartmentID where a.RoleID in(Select RoleID from  System_RoleUser  where UserID = " + UserID + ")";
