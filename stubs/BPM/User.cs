@@ -1,7 +1,7 @@
 // Stand-in for the workflow (BPM) engine's client library: the account's own data (profile, password,
 // notification channels, out of office), its task rules (delegation, assistant), the active users, and the
 // engine's routing of a new step by those rules. An account is the application's user (System_Users); what
-// the application does not hold is kept in the engine stand-in's tables (db/03_bpm_v.sql).
+// the application does not hold is kept in the engine stand-in's tables (db/03_bpm_user.sql).
 using System;
 using System.Collections.Generic;
 using System.Data;

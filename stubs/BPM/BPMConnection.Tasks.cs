@@ -1,5 +1,5 @@
 // Stand-in for the workflow (BPM) engine's client connection: task lists, folders, processes, history,
-// drafts and file upload of the open account, over the engine stand-in's tables (db/02_bpm.sql).
+// drafts and file upload of the open account, over the engine stand-in's tables (db/03_bpm.sql).
 using System;
 using System.Data;
 using System.IO;
