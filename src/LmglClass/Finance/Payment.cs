@@ -70,7 +70,7 @@ Y.IsTombVoucher,Y.IsDayClosing,Y.IsCheck,Y.IsClosing,Q.ChargeSum,Q.BusinessDate 
             ParameterList p = new ParameterList();
             p.addParameter("@ID", SqlDbType.BigInt, 0, id);
             return BusinessBase.GetTable(@"Select Q.ID As QuitTombID,A.*,Q.ChargeSum As QuitChargeSum,
-(Select isnull(sum(ChargePaid),0) From Lmgl_Finance_Payment Where QuitTombID=Q.ID And PayType=3 And IsCanceled=0) As QuitPaidSum
+(Select isnull(sum(ChargePaid),0) From Lmgl_Finance_Payment Where QuitTombID=Q.ID And PayType=" + QuitType + @" And IsCanceled=0) As QuitPaidSum
 From Lmgl_Charge_TombBuy A Left Join Lmgl_Charge_QuitTomb Q On Q.TombBuyID=A.ID And Q.IsCanceled=0 And Q.PaidStatus=2
 Where A.ID=@ID And A.IsCanceled=0", p);
         }
@@ -280,7 +280,7 @@ Update CRM_RoomInfo Set RoomStatus=@Sold Where HouseID=(Select HouseID From Lmgl
         {
             ParameterList p = new ParameterList();
             p.addParameter("@ID", SqlDbType.BigInt, 0, PublicFuction.CStrToInt64(TombBuyID));
-            DataTable dt = BusinessBase.GetTable("Select ChargePaid,BillNo From Lmgl_Finance_Payment Where TombBuyID=@ID And PayType=1 And IsCanceled=0 Order By ID", p);
+            DataTable dt = BusinessBase.GetTable("Select ChargePaid,BillNo From Lmgl_Finance_Payment Where TombBuyID=@ID And PayType=" + EarnestType + " And IsCanceled=0 Order By ID", p);
             decimal sum = 0;
             StringBuilder bills = new StringBuilder();
             foreach (DataRow r in dt.Rows)

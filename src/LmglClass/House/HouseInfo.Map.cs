@@ -239,7 +239,7 @@ From Crm_MapRoomView R Join CRM_RoomPattern P On P.ID=R.RoomPatternID Where R.Ro
         /// </summary>
         public bool HasUploadArtPicPermission(long userId)
         {
-            DataTable dt = BusinessBase.GetTable(@"Select TypeValue From System_RoleSpecialValue Where TypeID=30
+            DataTable dt = BusinessBase.GetTable(@"Select TypeValue From System_RoleSpecialValue Where TypeID=" + ArtPicTypeID + @"
 And RoleID In (Select RoleID From System_RoleUser Where UserID=@UserID)", Param("@UserID", userId));
             foreach (DataRow r in dt.Rows)
                 if (Array.IndexOf(PublicFuction.CNullToStr(r[0]).Split(','), "1") >= 0)

@@ -40,7 +40,7 @@ namespace LmglClass.House
 
         private static string SpecialCode(string code)
         {
-            return code == "1000000000" ? code : "2000000000";
+            return code == Sales.TombBuy.ForSaleStatus ? code : Sales.TombBuy.SoldStatus;
         }
 
         private static string StatusParam(string code, string column)
