@@ -13,7 +13,7 @@ namespace SqlServer
 {
     internal sealed class Translator
     {
-        readonly Batch b;
+        readonly Batch batch;
         readonly IList<TSqlParserToken> tok;
         readonly Dictionary<int, List<TSqlFragment>> starts = new Dictionary<int, List<TSqlFragment>>();
         // An alias may stand for different tables in different subqueries of one statement.
@@ -35,7 +35,7 @@ namespace SqlServer
 
         public Translator(Batch batch, TSqlFragment root)
         {
-            b = batch;
+            this.batch = batch;
             if (root == null) return;
             tok = root.ScriptTokenStream;
             var c = new Collector();
@@ -74,9 +74,9 @@ namespace SqlServer
         string Spell(string name)
         {
             string s;
-            if (b.Conn.Catalog.ColumnNames.TryGetValue(name, out s)) return s;
-            if (b.Conn.Catalog.Tables.ContainsKey(name)) return b.Conn.Catalog.Tables[name].Name;
-            if (!b.Spellings.TryGetValue(name, out s)) b.Spellings[name] = s = name;
+            if (batch.Conn.Catalog.ColumnNames.TryGetValue(name, out s)) return s;
+            if (batch.Conn.Catalog.Tables.ContainsKey(name)) return batch.Conn.Catalog.Tables[name].Name;
+            if (!batch.Spellings.TryGetValue(name, out s)) batch.Spellings[name] = s = name;
             return s;
         }
 
@@ -85,8 +85,8 @@ namespace SqlServer
             if (so == null || so.BaseIdentifier == null) return null;
             string n = so.BaseIdentifier.Value;
             TableInfo t;
-            if (b.Conn.TempTables.Tables.TryGetValue(n, out t)) return t;
-            if (!n.StartsWith("#") && b.Conn.Catalog.Tables.TryGetValue(n, out t)) return t;
+            if (batch.Conn.TempTables.Tables.TryGetValue(n, out t)) return t;
+            if (!n.StartsWith("#") && batch.Conn.Catalog.Tables.TryGetValue(n, out t)) return t;
             return null;
         }
 
@@ -101,9 +101,9 @@ namespace SqlServer
 
         string Qualifier(Identifier q)
         {
-            if (!aliasNames.Contains(q.Value) && b.Conn.Catalog.Tables.ContainsKey(q.Value)) return Quote(b.Conn.Catalog.Tables[q.Value].Name);
+            if (!aliasNames.Contains(q.Value) && batch.Conn.Catalog.Tables.ContainsKey(q.Value)) return Quote(batch.Conn.Catalog.Tables[q.Value].Name);
             TableInfo t;
-            if (!aliasNames.Contains(q.Value) && b.Conn.TempTables.Tables.TryGetValue(q.Value, out t)) return Quote(t.Name);
+            if (!aliasNames.Contains(q.Value) && batch.Conn.TempTables.Tables.TryGetValue(q.Value, out t)) return Quote(t.Name);
             return Quote(Spell(q.Value));
         }
 
@@ -230,7 +230,7 @@ namespace SqlServer
 
         string Var(string name)
         {
-            var v = b.Find(name);
+            var v = batch.Find(name);
             return Param(v.Value, v.PgType);
         }
 
@@ -238,14 +238,14 @@ namespace SqlServer
         {
             switch (name.ToUpperInvariant())
             {
-                case "@@IDENTITY": return Param(b.Identity, "numeric");
-                case "@@ROWCOUNT": return Param(b.RowCount, "integer");
+                case "@@IDENTITY": return Param(batch.Identity, "numeric");
+                case "@@ROWCOUNT": return Param(batch.RowCount, "integer");
                 case "@@ERROR": return "0";
-                case "@@TRANCOUNT": return b.Conn.Transaction != null ? "1" : "0";
+                case "@@TRANCOUNT": return batch.Conn.Transaction != null ? "1" : "0";
                 case "@@SPID": return "pg_backend_pid()";
                 case "@@DATEFIRST": return "7";
                 case "@@FETCH_STATUS": return "-1";
-                default: return Param("Microsoft SQL Server stand-in on " + b.Conn.Inner.PostgreSqlVersion, null);
+                default: return Param("Microsoft SQL Server stand-in on " + batch.Conn.Inner.PostgreSqlVersion, null);
             }
         }
 
@@ -288,7 +288,7 @@ namespace SqlServer
         {
             if (e is StringLiteral) return Kind.String;
             if (e is IntegerLiteral || e is NumericLiteral || e is MoneyLiteral || e is RealLiteral) return Kind.Number;
-            if (e is VariableReference) return b.Find(((VariableReference)e).Name).Kind;
+            if (e is VariableReference) return batch.Find(((VariableReference)e).Name).Kind;
             if (e is GlobalVariableExpression) return Kind.Number;
             if (e is ColumnReferenceExpression) { var c = ColumnFor((ColumnReferenceExpression)e); return c == null ? Kind.Unknown : c.Kind; }
             if (e is ParenthesisExpression) return KindOf(((ParenthesisExpression)e).Expression);
@@ -336,7 +336,7 @@ namespace SqlServer
                 var f = (FunctionCall)e;
                 string n = f.FunctionName.Value.ToLowerInvariant();
                 FuncInfo fi;
-                if (f.CallTarget != null && b.Conn.Catalog.Functions.TryGetValue(f.FunctionName.Value, out fi)) return Catalog.KindOf(fi.ReturnType);
+                if (f.CallTarget != null && batch.Conn.Catalog.Functions.TryGetValue(f.FunctionName.Value, out fi)) return Catalog.KindOf(fi.ReturnType);
                 switch (n)
                 {
                     case "getdate": case "getutcdate": case "sysdatetime": case "dateadd": return Kind.Date;
@@ -350,7 +350,7 @@ namespace SqlServer
                     case "ident_current": case "sum": case "avg": case "sign": case "power": case "sqrt": case "datalength":
                     case "ascii": case "unicode": case "object_id": case "error_number": return Kind.Number;
                 }
-                if (b.Conn.Catalog.Functions.TryGetValue(f.FunctionName.Value, out fi)) return Catalog.KindOf(fi.ReturnType);
+                if (batch.Conn.Catalog.Functions.TryGetValue(f.FunctionName.Value, out fi)) return Catalog.KindOf(fi.ReturnType);
             }
             return Kind.Unknown;
         }
@@ -366,7 +366,7 @@ namespace SqlServer
         {
             var s = e as StringLiteral;
             var v = e as VariableReference;
-            return s != null ? s.Value == "" : v != null && "".Equals(b.Get(v.Name));
+            return s != null ? s.Value == "" : v != null && "".Equals(batch.Get(v.Name));
         }
 
         // A value assigned to a column of the given kind: SQL Server turns '' into 0 or 1900-01-01.
@@ -393,7 +393,7 @@ namespace SqlServer
             {
                 var n = (SchemaObjectFunctionTableReference)f;
                 FuncInfo fi;
-                string name = b.Conn.Catalog.Functions.TryGetValue(n.SchemaObject.BaseIdentifier.Value, out fi) ? fi.Name : n.SchemaObject.BaseIdentifier.Value;
+                string name = batch.Conn.Catalog.Functions.TryGetValue(n.SchemaObject.BaseIdentifier.Value, out fi) ? fi.Name : n.SchemaObject.BaseIdentifier.Value;
                 return Quote(name) + "(" + string.Join(", ", n.Parameters.Select(Emit)) + ")" + (n.Alias != null ? " AS " + Quote(Spell(n.Alias.Value)) : "");
             }
             if (f is QuerySpecification) return Query((QuerySpecification)f);
@@ -497,7 +497,7 @@ namespace SqlServer
         {
             string top = null;
             if (q.TopRowFilter != null && !q.TopRowFilter.Percent) top = Emit(q.TopRowFilter.Expression);
-            var st = b.CurrentSelect;
+            var st = batch.CurrentSelect;
             if (st != null && st.Into != null && st.Into.FirstTokenIndex >= q.FirstTokenIndex && st.Into.LastTokenIndex <= q.LastTokenIndex)
             {
                 replace[st.Into] = "";
@@ -576,9 +576,9 @@ namespace SqlServer
             Func<string> over = () => f.OverClause != null ? " " + Emit(f.OverClause) : "";
             string distinct = f.UniqueRowFilter == UniqueRowFilter.Distinct ? "DISTINCT " : "";
             FuncInfo fi;
-            if (f.CallTarget != null || (b.Conn.Catalog.Functions.TryGetValue(name, out fi) && !Builtin(n)))
+            if (f.CallTarget != null || (batch.Conn.Catalog.Functions.TryGetValue(name, out fi) && !Builtin(n)))
             {
-                return Quote(b.Conn.Catalog.Functions.TryGetValue(name, out fi) ? fi.Name : name) + "(" + args() + ")";
+                return Quote(batch.Conn.Catalog.Functions.TryGetValue(name, out fi) ? fi.Name : name) + "(" + args() + ")";
             }
             switch (n)
             {
@@ -627,12 +627,12 @@ namespace SqlServer
                 case "stuff": return "overlay((" + A(0) + ")::text placing (" + A(3) + ")::text from " + A(1) + " for " + A(2) + ")";
                 case "isnumeric": return "ts_isnumeric((" + A(0) + ")::text)";
                 case "isdate": return "ts_isdate((" + A(0) + ")::text)";
-                case "scope_identity": case "ident_current": return Param(b.Identity, "numeric");
+                case "scope_identity": case "ident_current": return Param(batch.Identity, "numeric");
                 case "char": case "nchar": return "chr(" + args() + ")";
                 case "unicode": return "ascii(" + args() + ")";
                 case "db_name": return "current_database()";
                 case "user_name": case "suser_sname": case "suser_name": return "current_user";
-                case "error_message": return Param(b.LastError, null);
+                case "error_message": return Param(batch.LastError, null);
                 case "error_number": return "50000";
                 case "object_id":
                     {
@@ -643,7 +643,7 @@ namespace SqlServer
                         if (dot >= 0) t = t.Substring(dot + 1);
                         t = t.Trim('[', ']', '"');
                         TableInfo ti;
-                        string real = b.Conn.Catalog.Tables.TryGetValue(t, out ti) ? ti.Name : Spell(t);
+                        string real = batch.Conn.Catalog.Tables.TryGetValue(t, out ti) ? ti.Name : Spell(t);
                         return "to_regclass('" + Quote(real).Replace("'", "''") + "')::oid";
                     }
             }
@@ -764,7 +764,7 @@ namespace SqlServer
             var col = c == null ? null : ColumnFor(c);
             var v = e as VariableReference;
             var f = e as FunctionCall;
-            return !(col != null && col.Type == "uuid") && !(v != null && (b.Find(v.Name).PgType == "uuid" || b.Find(v.Name).Value is Guid))
+            return !(col != null && col.Type == "uuid") && !(v != null && (batch.Find(v.Name).PgType == "uuid" || batch.Find(v.Name).Value is Guid))
                 && !(f != null && f.FunctionName.Value.Equals("newid", StringComparison.OrdinalIgnoreCase));
         }
 

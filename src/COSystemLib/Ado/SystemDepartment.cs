@@ -180,29 +180,28 @@ End", p);
         /// </summary>
         public ReturnCode Save(Hashtable ht)
         {
-            ReturnCode rc = new ReturnCode();
-            long ID = PublicFuction.CNullToInt64(ht["@ID"]);
-            long id = PublicFuction.CNullToInt64(ht["@DepartmentID"]);
+            long recordId = PublicFuction.CNullToInt64(ht["@ID"]);
+            long departmentId = PublicFuction.CNullToInt64(ht["@DepartmentID"]);
             long father = PublicFuction.CNullToInt64(ht["@FatherDepartmentID"]);
             string name = PublicFuction.CNullToStr(ht["@DepartmentName"]).Trim();
-            if (id <= 0)
+            if (departmentId <= 0)
                 return new ReturnCode(-1, "部门编号必须是正整数！");
             if (name.Length == 0)
                 return new ReturnCode(-1, "请输入部门名称！");
-            if (Exists(id, ID))
-                return new ReturnCode(-1, "已经存在编号为‘" + id + "’的部门！");
+            if (Exists(departmentId, recordId))
+                return new ReturnCode(-1, "已经存在编号为‘" + departmentId + "’的部门！");
             if (father != 0 && findDepName(father.ToString()).Rows.Count == 0)
                 return new ReturnCode(-1, "上级部门不存在！");
-            if (ID > 0 && IsSelfOrBelow(father, ID))
+            if (recordId > 0 && IsSelfOrBelow(father, recordId))
                 return new ReturnCode(-1, "上级部门不能设置为本部门或其下级部门！");
 
             string orderId = PublicFuction.CNullToStr(ht["@OrderID"]);
-            int i = ID > 0
+            int result = recordId > 0
                 ? update(name, PublicFuction.CNullToStr(ht["@UserID"]), PublicFuction.CNullToStr(ht["@Remark"]), PublicFuction.CNullToStr(ht["@fixedPersons"]),
-                    father.ToString(), id.ToString(), PublicFuction.CNullToStr(ht["@TypeID"]), PublicFuction.CNullToStr(ht["@NCCode"]), ID, PublicFuction.CNullToStr(ht["@deptAbbreviation"]))
-                : add(id.ToString(), name, father.ToString(), PublicFuction.CNullToStr(ht["@UserID"]), PublicFuction.CNullToStr(ht["@Remark"]),
+                    father.ToString(), departmentId.ToString(), PublicFuction.CNullToStr(ht["@TypeID"]), PublicFuction.CNullToStr(ht["@NCCode"]), recordId, PublicFuction.CNullToStr(ht["@deptAbbreviation"]))
+                : add(departmentId.ToString(), name, father.ToString(), PublicFuction.CNullToStr(ht["@UserID"]), PublicFuction.CNullToStr(ht["@Remark"]),
                     PublicFuction.CNullToStr(ht["@fixedPersons"]), PublicFuction.CNullToStr(ht["@TypeID"]), orderId, PublicFuction.CNullToStr(ht["@NCCode"]), PublicFuction.CNullToStr(ht["@deptAbbreviation"]));
-            if (i != 100)
+            if (result != 100)
                 return new ReturnCode(-1, "保存失败！");
 
             Hashtable extra = new Hashtable();
@@ -211,12 +210,10 @@ End", p);
             extra["LevelID"] = ht["@LevelID"];
             extra["IsManage"] = ht["@IsManage"];
             extra["AncestorName"] = ht["@AncestorName"];
-            UpdateDID(extra, id.ToString());
-            if (ID == 0)
-                new SystemUserPermission().addPower(id.ToString(), name);
-            rc.Code = 1;
-            rc.Summary = id.ToString();
-            return rc;
+            UpdateDID(extra, departmentId.ToString());
+            if (recordId == 0)
+                new SystemUserPermission().addPower(departmentId.ToString(), name);
+            return new ReturnCode(1, departmentId.ToString());
         }
         #endregion
 

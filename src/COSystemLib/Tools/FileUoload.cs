@@ -124,10 +124,10 @@ namespace COSystemLib.Tools
         {
             using (Aes aes = Aes.Create())
             {
-                byte[] k = new byte[aes.Key.Length + aes.IV.Length];
-                Buffer.BlockCopy(aes.Key, 0, k, 0, aes.Key.Length);
-                Buffer.BlockCopy(aes.IV, 0, k, aes.Key.Length, aes.IV.Length);
-                File.WriteAllBytes(key, k);
+                byte[] keyAndIv = new byte[aes.Key.Length + aes.IV.Length];
+                Buffer.BlockCopy(aes.Key, 0, keyAndIv, 0, aes.Key.Length);
+                Buffer.BlockCopy(aes.IV, 0, keyAndIv, aes.Key.Length, aes.IV.Length);
+                File.WriteAllBytes(key, keyAndIv);
                 using (FileStream input = File.OpenRead(source))
                 using (FileStream output = File.Create(enf))
                 using (CryptoStream crypto = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write))
@@ -140,13 +140,13 @@ namespace COSystemLib.Tools
         /// </summary>
         public void DecryptFile(string enf, string key, string dest)
         {
-            byte[] k = File.ReadAllBytes(key);
+            byte[] keyAndIv = File.ReadAllBytes(key);
             using (Aes aes = Aes.Create())
             {
-                byte[] keyBytes = new byte[k.Length - aes.IV.Length];
+                byte[] keyBytes = new byte[keyAndIv.Length - aes.IV.Length];
                 byte[] iv = new byte[aes.IV.Length];
-                Buffer.BlockCopy(k, 0, keyBytes, 0, keyBytes.Length);
-                Buffer.BlockCopy(k, keyBytes.Length, iv, 0, iv.Length);
+                Buffer.BlockCopy(keyAndIv, 0, keyBytes, 0, keyBytes.Length);
+                Buffer.BlockCopy(keyAndIv, keyBytes.Length, iv, 0, iv.Length);
                 using (FileStream input = File.OpenRead(enf))
                 using (CryptoStream crypto = new CryptoStream(input, aes.CreateDecryptor(keyBytes, iv), CryptoStreamMode.Read))
                 using (FileStream output = File.Create(dest))
