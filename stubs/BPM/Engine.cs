@@ -1,5 +1,5 @@
 // Stand-in for the workflow (BPM) engine's server: the requests, their steps, drafts and attachments are
-// kept in the application's database (db/02_bpm.sql). A process is a row of BPM_Process with its nodes
+// kept in the application's database (db/03_bpm.sql). A process is a row of BPM_Process with its nodes
 // (BPM_ProcessNode) in order; the first node is the initiator's, each later one goes to the account the
 // node names. Approving a step moves the request to the next node; after the last one it is approved;
 // rejecting ends it.
