@@ -142,7 +142,7 @@ namespace ObteLixBPM
         private static object Session(string key)
         {
             HttpContext c = HttpContext.Current;
-            return c == null || c.Session == null || c.Session[key] == null ? (object)DBNull.Value : c.Session[key];
+            return c == null || c.Session == null || c.Session[key] == null ? DBNull.Value : c.Session[key];
         }
     }
 }

@@ -115,8 +115,7 @@ namespace BPM.Client
                 Db.Exec("update BPM_Draft set Description=@Desc,FormData=@F,CreateAt=getdate() where DraftID=@D and Account=@A", "@Desc", description, "@F", formData, "@D", draft, "@A", cn.Account);
                 if (upload.Length > 0)
                     Db.Exec("update BPM_SysFiles set DraftID=@D where UploadGuid=@G", "@D", draft, "@G", upload);
-                result = new PostResult { PostResultType = PostResultType.Saved, Key = draft };
-                return result;
+                return new PostResult { PostResultType = PostResultType.Saved, Key = draft };
             }
             int stepID;
             if (!int.TryParse(pid, out stepID) || stepID <= 0)

@@ -379,8 +379,7 @@ namespace SqlServer
             var list = spec.ExecutableEntity as ExecutableStringList;
             if (list != null)
             {
-                string sql = string.Concat(list.Strings.Select(x => Convert.ToString(Eval(x, new Var { PgType = "text", Kind = Kind.String }))));
-                Run(sql);
+                Run(string.Concat(list.Strings.Select(x => Convert.ToString(Eval(x, new Var { PgType = "text", Kind = Kind.String })))));
                 return;
             }
             var pr = (ExecutableProcedureReference)spec.ExecutableEntity;

@@ -19,9 +19,8 @@ namespace COSystemLib.Ado
         /// </summary>
         public DataTable query()
         {
-            ParameterList p = UserParam();
             return GetTable(@"Select W.MenuID,M.MenuName,M.URL From System_UserDeskWork W Inner Join System_Menu M On M.MenuID=W.MenuID
-Where W.UserID=@UserID Order By W.OrderID,W.ID", p);
+Where W.UserID=@UserID Order By W.OrderID,W.ID", UserParam());
         }
 
         /// <summary>

@@ -45,8 +45,7 @@ namespace COSystemLib.Base
 
         private static decimal ToNumber(object obj, decimal min, decimal max)
         {
-            decimal d = CNullToDec(obj);
-            d = decimal.Truncate(d);
+            decimal d = decimal.Truncate(CNullToDec(obj));
             if (d < min || d > max)
                 return 0;
             return d;

@@ -130,14 +130,13 @@ Where 1=1 " + condition + " Order By A.ID Desc", null);
         /// </summary>
         public ReturnCode Del(string ID)
         {
-            DataTable dt = new DataTable();
             string ids = "";
             foreach (string id in (ID ?? "").Split(','))
                 if (PublicFuction.CNullToInt64(id) > 0)
                     ids += (ids.Length > 0 ? "," : "") + PublicFuction.CNullToInt64(id);
             if (ids.Length == 0)
                 return new ReturnCode(-1, "请选择要删除的月份");
-            dt = Query(" And A.ID IN(" + ids + ")");
+            DataTable dt = Query(" And A.ID IN(" + ids + ")");
             string months = "";
             foreach (DataRow dr in dt.Rows)
             {

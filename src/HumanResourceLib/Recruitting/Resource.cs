@@ -133,13 +133,12 @@ From WEB_Resource A Where A.IsScroll=1" + Published + Readable(p) + " Order By A
         /// </summary>
         public int del(string ids)
         {
-            ParameterList p = new ParameterList();
             string list = IdString(ids);
             if (list.Length == 0)
                 return -1;
             ReturnCode rc = COSystemLib.DataSource.Execute(@"Delete From System_RelateUser Where TableName='WEB_Resource' And RecordID In (" + list + @")
 Delete From System_ReadLog Where TableName='WEB_Resource' And CID In (" + list + @")
-Delete From WEB_Resource Where ResourceID In (" + list + ")", p);
+Delete From WEB_Resource Where ResourceID In (" + list + ")", null);
             return rc.Code < 0 ? -1 : 100;
         }
     }

@@ -117,7 +117,7 @@ MobilePhone=@MobilePhone,Phone=@Phone,Address=@Address Where ID=@ID", pc);
         private static ParameterList NegotiationParams(Hashtable ht)
         {
             ParameterList p = SalesData.Params(ht, "NegotiationContent,CustomerSource");
-            p.addParameter("@BusinessDate", SqlDbType.DateTime, 0, SalesData.Date(ht["BusinessDate"]) ?? (object)DateTime.Today);
+            p.addParameter("@BusinessDate", SqlDbType.DateTime, 0, SalesData.Date(ht["BusinessDate"]) ?? DateTime.Today);
             foreach (string k in new[] { "DepartmentID", "PrecinctID", "BusinessUserID", "OpUserID" })
                 p.addParameter("@" + k, SqlDbType.BigInt, 0, SalesData.Long(ht[k]));
             return p;
