@@ -318,7 +318,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				#region 修改
 				//update
 				int iReturn = cd.update(null,User["UserName"].ToString()+"申请离职"+ht["FireTypeName"].ToString(),
-					ht["UserID"].ToString().ToString(),
+					ht["UserID"].ToString(),
 					User["DepartmentID"].ToString(),
 					User["Post"].ToString(),
 					User["Business"].ToString(),
@@ -356,7 +356,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				#region 添加
 				//add
 				int iReturn = cd.add("6", User["UserName"].ToString()+"离职申请"+ht["FireTypeName"].ToString(),
-					ht["UserID"].ToString().ToString(),
+					ht["UserID"].ToString(),
 					User["DepartmentID"].ToString(),
 					User["Post"].ToString(),
 					User["Business"].ToString(),
