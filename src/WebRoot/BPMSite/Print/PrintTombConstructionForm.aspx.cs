@@ -180,23 +180,23 @@ namespace webroot.BPMSite.Print
             string strTagValue = string.Empty;
             FormProcess fp = new FormProcess();
             string titaldata = fp.ReadDataInfo(Request.Form["hdnPrintBookmark"], Request.Form["hdnCommentBookmark"], TaskID, this);
-            foreach (string str1 in titaldata.Split(new string[] { "$$$" }, StringSplitOptions.None))
+            foreach (string tagEntry in titaldata.Split(new string[] { "$$$" }, StringSplitOptions.None))
             {
-                string[] str2 = str1.Split(new string[] { "###" }, StringSplitOptions.None);
-                switch (str2[0].ToString())
+                string[] tagParts = tagEntry.Split(new string[] { "###" }, StringSplitOptions.None);
+                switch (tagParts[0].ToString())
                 {
                     case "工程施工":
-                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(tagParts[1].ToString()).Replace("\r\n", "<br>") + "|";
 
                             break;
                     case "工程部验收":
-                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(tagParts[1].ToString()).Replace("\r\n", "<br>") + "|";
                         break;
                     case "营销部验收":
-                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(tagParts[1].ToString()).Replace("\r\n", "<br>") + "|";
                         break;
                     case "客户验收":
-                            strTagValue = strTagValue + HttpUtility.HtmlEncode(str2[1].ToString()).Replace("\r\n", "<br>") + "|";
+                            strTagValue = strTagValue + HttpUtility.HtmlEncode(tagParts[1].ToString()).Replace("\r\n", "<br>") + "|";
                         break;
                 }
             }

@@ -155,18 +155,18 @@ namespace WebRoot.SystemManagement.Message
 			string[] temp = str.Split(',');
 
 			DateTime end1 = DateTime.Now;
-			string str1 ="";
-			string str2="";
+			string valueByLoop ="";
+			string valueByIndex="";
 			for(int i=0;i<100000;i++)
 			{
 				if(i == 99000)
 				{
-					str1 = temp[i];
+					valueByLoop = temp[i];
 					break;
 				}
 			}
 			DateTime end = DateTime.Now;
-			str2 = temp[99000];
+			valueByIndex = temp[99000];
 			DateTime end2 = DateTime.Now;
 			str = str.Replace("99000,","0,");
 			DateTime end3 = DateTime.Now;

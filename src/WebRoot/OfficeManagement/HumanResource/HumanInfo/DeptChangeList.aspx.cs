@@ -241,12 +241,12 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                         break;
                 }
             }
-            string flag1 = string.Empty;
+            string changeTypeName = string.Empty;
             switch (TypeID)
             {
                 case "6":
                     DataSource.Execute("Update System_users set  FlowStatus=Null Where UserID='" + UserID + "' ");
-                    flag1 = "离职申请";
+                    changeTypeName = "离职申请";
                     break;
                 case "4":
                     Hashtable hash = new Hashtable();
@@ -255,19 +255,19 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     hash.Add("@ActionUserID", Session["UserID"].ToString());
                     hash.Add("@ChangeDetailID", ID.ToString());
                     new FireAdd().InsuranceGo(hash);
-                    flag1 = "离职";
+                    changeTypeName = "离职";
                     break;
                 case "1":
-                    flag1 = "入职";
+                    changeTypeName = "入职";
                     break;
                 case "2":
-                    flag1 = "转正";
+                    changeTypeName = "转正";
                     break;
                 case "3":
-                    flag1 = "变动";
+                    changeTypeName = "变动";
                     break;
                 case "5":
-                    flag1 = "复职";
+                    changeTypeName = "复职";
                     break;
             }
             cd.delete(System.Convert.ToInt64(ID));
@@ -282,7 +282,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             string NowBusinessName = rows["NowBusinessName"].ToString();//当前职位名称
             string NowSalaryLevelName = rows["NowSalaryLevelName"].ToString();//当前薪资级别名称
 
-            string strMessage = "撤消员工" + UserName + ForceDate + "的" + flag1 + "记录";
+            string strMessage = "撤消员工" + UserName + ForceDate + "的" + changeTypeName + "记录";
 
             strMessage += NewDepartmentName.Length > 0 ? ",部门:\"" + NewDepartmentName + "\"调整为\"" + NowDepartmentName + "\"" : string.Empty;
             strMessage += NewPostName.Length > 0 ? ",岗位:\"" + NewPostName + "\"调整为\"" + NowPostName + "\"" : string.Empty;

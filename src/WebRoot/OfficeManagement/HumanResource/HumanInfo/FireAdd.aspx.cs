@@ -339,8 +339,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 DataTable table = new DataTable();
                 ReturnCode code = new ReturnCode();
-                string str2 = "10400550";
-                code = DataSource.Query("select ParamValue from System_ParamValue where ParamValueID = 1 and ParamTypeID = '" + str2 + "'", null, table);
+                string paramTypeId = "10400550";
+                code = DataSource.Query("select ParamValue from System_ParamValue where ParamValueID = 1 and ParamTypeID = '" + paramTypeId + "'", null, table);
                 if (code.Code > 0)
                 {
                     if ((table != null) && (table.Rows.Count > 0))

@@ -72,10 +72,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             CellHiddenLocked locked = CellHiddenLocked.Locked;
             int startRow = 1;
             int startCol = 1;
-            string str8 = "部门              ,  姓名,       性别,   岗位,       出生年月,   手机号码,          办公室电话,     家庭电话,   状态,   转正日期,   职位,       薪资级别,工号,   参加工作日期,             入职日期,   户籍性质    ,      籍贯,       身份证,     学历,       毕业院校,   所学专业, 职称,     政治面貌,   工资卡号,     新合同开始日期  ,       合同到期日期,离职日期,   现居住地,           户籍地址  ,用工类型      ,   婚姻状况    ,               生育状况,   公积金帐号  ,   社会保障号  ,   劳务公司    ,";
-            string str9 = "DepartmentLongName,  userName  ,sexName    ,PostName,   birthday,   mobilephone,    officephone,    homephone,  Trial,  Trial,      Business,   SalaryLevel,\ncertificateName,  joinWorkDate,  workDate,   residenceTypeName, homeplace,  posttitle,  edulevel,    school,     speciality,Titles,   polity,     bankcode,      ContractBeginDate,       ContractEndDate,Children,   nowPlaceAddress,    homeAddress ,WorkType    ,   MarriedName ,   FertilityPlanningName,   PublicCatsh ,   PrivadeCash ,   WorkCompanyName ,";
-            string[] strArray = str8.Replace("  ", "").Split(new char[] { ',' });
-            string[] strArray2 = str9.Replace("  ", "").Split(new char[] { ',' });
+            string columnCaptions = "部门              ,  姓名,       性别,   岗位,       出生年月,   手机号码,          办公室电话,     家庭电话,   状态,   转正日期,   职位,       薪资级别,工号,   参加工作日期,             入职日期,   户籍性质    ,      籍贯,       身份证,     学历,       毕业院校,   所学专业, 职称,     政治面貌,   工资卡号,     新合同开始日期  ,       合同到期日期,离职日期,   现居住地,           户籍地址  ,用工类型      ,   婚姻状况    ,               生育状况,   公积金帐号  ,   社会保障号  ,   劳务公司    ,";
+            string columnFields = "DepartmentLongName,  userName  ,sexName    ,PostName,   birthday,   mobilephone,    officephone,    homephone,  Trial,  Trial,      Business,   SalaryLevel,\ncertificateName,  joinWorkDate,  workDate,   residenceTypeName, homeplace,  posttitle,  edulevel,    school,     speciality,Titles,   polity,     bankcode,      ContractBeginDate,       ContractEndDate,Children,   nowPlaceAddress,    homeAddress ,WorkType    ,   MarriedName ,   FertilityPlanningName,   PublicCatsh ,   PrivadeCash ,   WorkCompanyName ,";
+            string[] strArray = columnCaptions.Replace("  ", "").Split(new char[] { ',' });
+            string[] strArray2 = columnFields.Replace("  ", "").Split(new char[] { ',' });
             for (int j = 0; j < strArray.Length; j++)
             {
                 if (j < 4)
@@ -100,8 +100,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             }
             if (base.Request.QueryString["action"] != null)
             {
-                string str11 = base.Request.QueryString["action"].ToString();
-                switch (str11)
+                string action = base.Request.QueryString["action"].ToString();
+                switch (action)
                 {
                     case "Birthday":
                         excel.WriteValue(text, user, general, none, startRow, startCol, "出生年月");
@@ -133,14 +133,14 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     else if (!combineResults.Equals(""))
                     {
                         string[] strArray5 = combineResults.Split(new char[] { '|' });
-                        int num7 = 0;
+                        int resultIndex = 0;
                         while (true)
                         {
-                            if (num7 >= (strArray5.Length - 1))
+                            if (resultIndex >= (strArray5.Length - 1))
                             {
                                 break;
                             }
-                            string[] strArray6 = strArray5[num7].Split(new char[] { '=' });
+                            string[] strArray6 = strArray5[resultIndex].Split(new char[] { '=' });
                             strArray6[0] = strArray6[0].Trim();
                             strArray6[1] = strArray6[1].Trim();
                             strArray2[index] = strArray2[index].Trim();
@@ -264,15 +264,15 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                                 }
                                 startCol++;
                             }
-                            num7++;
+                            resultIndex++;
                         }
                     }
                     index++;
                 }
                 if (base.Request.QueryString["action"] != null)
                 {
-                    string str10 = base.Request.QueryString["action"].ToString();
-                    switch (str10)
+                    string action = base.Request.QueryString["action"].ToString();
+                    switch (action)
                     {
                         case "Birthday":
                             excel.WriteValue(text, user, general, none, startRow, startCol, dt.Rows[i]["birth"]);
@@ -330,8 +330,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             int cnt = PublicFuction.CStrToInt(this.ViewState["PageCount"].ToString());
             string combineResults = PublicFuction.CNullToStr(this.ViewState["combineResults"]);
             string reCombineSql = PublicFuction.CNullToStr(this.ViewState["reCombineSql"]);
-            string str4 = ((LinkButton) sender).CommandArgument;
-            switch (str4)
+            string commandArgument = ((LinkButton) sender).CommandArgument;
+            switch (commandArgument)
             {
                 case "Next":
                     if (currentPage < (cnt - 1))
@@ -430,23 +430,23 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             for (int j = 0; j < Columns.Rows.Count; j++)
             {
                 string str = Columns.Rows[j]["ColumnEN"].ToString();
-                string str2 = Columns.Rows[j]["ColumnCN"].ToString();
+                string columnCaption = Columns.Rows[j]["ColumnCN"].ToString();
                 bool flag = PublicFuction.CNullToInt(Columns.Rows[j]["IsShow"]) > 0;
-                string str3 = dr.Table.Columns.Contains(str) ? (dr.Table.Columns[str].DataType.Name.Equals("DateTime") ? PublicFuction.CNullToDate(dr[str], "yyyy-MM-dd") : dr[str].ToString().Replace("\n", "<br>")) : "&nbsp;";
+                string cellValue = dr.Table.Columns.Contains(str) ? (dr.Table.Columns[str].DataType.Name.Equals("DateTime") ? PublicFuction.CNullToDate(dr[str], "yyyy-MM-dd") : dr[str].ToString().Replace("\n", "<br>")) : "&nbsp;";
                 if (str.Equals("UserName"))
                 {
-                    str3 = "<a href=\"javascript:OpenUser(" + dr["UserID"] + ");\">" + str3 + "</a>";
+                    cellValue = "<a href=\"javascript:OpenUser(" + dr["UserID"] + ");\">" + cellValue + "</a>";
                 }
-                if ((Action == "Desk6") && str2.Equals("最后工作日"))
+                if ((Action == "Desk6") && columnCaption.Equals("最后工作日"))
                 {
                     builder.Append("<" + str + "><![CDATA[\n");
-                    builder.Append(str3);
+                    builder.Append(cellValue);
                     builder.Append("\n]]></" + str + ">");
                 }
                 else if (flag)
                 {
                     builder.Append("<" + str + "><![CDATA[\n");
-                    builder.Append(str3);
+                    builder.Append(cellValue);
                     builder.Append("\n]]></" + str + ">");
                 }
             }
@@ -467,21 +467,21 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             CurrentPage = (CurrentPage < 0) ? 0 : CurrentPage;
             DataTable table2 = new HrReport().query(Condition, SystemUsers.UserID.ToString());
             int num = ((CurrentPage * PageSize) > table2.Rows.Count) ? (table2.Rows.Count - (table2.Rows.Count % PageSize)) : (CurrentPage * PageSize);
-            int num2 = ((num + PageSize) > table2.Rows.Count) ? table2.Rows.Count : (num + PageSize);
+            int endIndex = ((num + PageSize) > table2.Rows.Count) ? table2.Rows.Count : (num + PageSize);
             builder.Append("<TABLE>");
             builder.Append("<Count>" + table2.Rows.Count.ToString() + "</Count>");
             builder.Append("<PageSize>" + PageSize.ToString() + "</PageSize>");
             builder.Append("<CurrentPage>" + CurrentPage.ToString() + "</CurrentPage>");
-            for (int i = num; i < num2; i++)
+            for (int i = num; i < endIndex; i++)
             {
                 DataRow row = table2.Rows[i];
-                int num4 = PublicFuction.CNullToInt(row["IsDifficulty"]);
+                int isDifficulty = PublicFuction.CNullToInt(row["IsDifficulty"]);
                 builder.Append("<Item>");
                 builder.Append("<ID CLASS=\"ColC\" >");
                 builder.Append("<![CDATA[\n<span style=\"width:22px;text-align:center;\">" + (i + 1).ToString() + "</span>");
                 builder.Append("\n]]></ID>");
-                string str3 = strArray[1];
-                switch (str3)
+                string action = strArray[1];
+                switch (action)
                 {
                     case "Birthday":
                         builder.Append("<AncestorName><![CDATA[\n");
@@ -629,8 +629,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                             string[] strArray5 = strArray3[1].Split(new char[] { '-' });
                             if (strArray5.Length == 2)
                             {
-                                int num2 = (PublicFuction.CStrToInt(strArray5[0]) * 100) + PublicFuction.CStrToInt(strArray5[1]);
-                                reCombineSql = reCombineSql + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  >= " + num2 + " ";
+                                int monthDayFrom = (PublicFuction.CStrToInt(strArray5[0]) * 100) + PublicFuction.CStrToInt(strArray5[1]);
+                                reCombineSql = reCombineSql + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  >= " + monthDayFrom + " ";
                             }
                             else
                             {
@@ -642,8 +642,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                             string[] strArray6 = strArray3[1].Split(new char[] { '-' });
                             if (strArray6.Length == 2)
                             {
-                                int num3 = (PublicFuction.CStrToInt(strArray6[0]) * 100) + PublicFuction.CStrToInt(strArray6[1]);
-                                reCombineSql = reCombineSql + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  <= " + num3 + " ";
+                                int monthDayTo = (PublicFuction.CStrToInt(strArray6[0]) * 100) + PublicFuction.CStrToInt(strArray6[1]);
+                                reCombineSql = reCombineSql + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  <= " + monthDayTo + " ";
                             }
                             else
                             {
@@ -657,10 +657,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     }
                     if (strArray4.Length > 2)
                     {
-                        string str4 = strArray4[2];
-                        if (str4 != null)
+                        string operatorType = strArray4[2];
+                        if (operatorType != null)
                         {
-                            if (!(str4 == "nwc"))
+                            if (!(operatorType == "nwc"))
                             {
                                 continue;
                             }
@@ -763,8 +763,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                         string[] strArray5 = strArray3[1].Split(new char[] { '-' });
                         if (strArray5.Length == 2)
                         {
-                            int num2 = (PublicFuction.CStrToInt(strArray5[0]) * 100) + PublicFuction.CStrToInt(strArray5[1]);
-                            str = str + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  >= " + num2 + " ";
+                            int monthDayFrom = (PublicFuction.CStrToInt(strArray5[0]) * 100) + PublicFuction.CStrToInt(strArray5[1]);
+                            str = str + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  >= " + monthDayFrom + " ";
                         }
                         else
                         {
@@ -776,8 +776,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                         string[] strArray6 = strArray3[1].Split(new char[] { '-' });
                         if (strArray6.Length == 2)
                         {
-                            int num3 = (PublicFuction.CStrToInt(strArray6[0]) * 100) + PublicFuction.CStrToInt(strArray6[1]);
-                            str = str + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  <= " + num3 + " ";
+                            int monthDayTo = (PublicFuction.CStrToInt(strArray6[0]) * 100) + PublicFuction.CStrToInt(strArray6[1]);
+                            str = str + " and month(" + SqlColumn(strArray4) + " )*100+day(" + SqlColumn(strArray4) + " )  <= " + monthDayTo + " ";
                         }
                         else
                         {
@@ -791,10 +791,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 }
                 if (strArray4.Length > 2)
                 {
-                    string str3 = strArray4[2];
-                    if (str3 != null)
+                    string operatorType = strArray4[2];
+                    if (operatorType != null)
                     {
-                        if (!(str3 == "nwc"))
+                        if (!(operatorType == "nwc"))
                         {
                             continue;
                         }

@@ -30,15 +30,15 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             for (int i = 0; i < this.dtValue.Rows.Count; i++)
             {
                 string str = this.dtValue.Rows[i]["ParamValueName"].ToString();
-                string str2 = this.dtValue.Rows[i]["ParamValue"].ToString();
-                builder.Append(string.Concat(new object[] { "tmpArray4[", i, "]='", str, "-", str2, "';\r\n" }));
+                string paramValue = this.dtValue.Rows[i]["ParamValue"].ToString();
+                builder.Append(string.Concat(new object[] { "tmpArray4[", i, "]='", str, "-", paramValue, "';\r\n" }));
             }
             builder.Append("var tmpArrayTL = new Array();\r\n");
             for (int j = 0; j < this.dtValue3.Rows.Count; j++)
             {
-                string str3 = this.dtValue3.Rows[j]["ParamValueName"].ToString();
-                string str4 = this.dtValue3.Rows[j]["ParamValue"].ToString();
-                builder.Append(string.Concat(new object[] { "tmpArrayTL[", j, "]='", str3, "-", str4, "';\r\n" }));
+                string paramName = this.dtValue3.Rows[j]["ParamValueName"].ToString();
+                string paramValue = this.dtValue3.Rows[j]["ParamValue"].ToString();
+                builder.Append(string.Concat(new object[] { "tmpArrayTL[", j, "]='", paramName, "-", paramValue, "';\r\n" }));
             }
             builder.Append("</script>");
             this.bsPc.Controls.Add(new LiteralControl(builder.ToString()));
@@ -123,101 +123,101 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 
         protected override void setData()
         {
-            int num7;
+            int paramIndex;
             DataTable table = this.cf.findByUserID(this.ViewState["userID"].ToString());
             if ((table != null) && (table.Rows.Count > 0))
             {
-                int num6 = 0;
+                int rowIndex = 0;
                 for (int i = 0; i < table.Rows.Count; i++)
                 {
-                    string str4 = string.Empty;
-                    string str5 = string.Empty;
+                    string validDateStart = string.Empty;
+                    string validDateEnd = string.Empty;
                     if (!table.Rows[i]["ValidDateStart"].ToString().Equals(""))
                     {
-                        str4 = PublicFuction.CNullToDateString(table.Rows[i]["ValidDateStart"]);
+                        validDateStart = PublicFuction.CNullToDateString(table.Rows[i]["ValidDateStart"]);
                     }
                     if (!table.Rows[i]["ValidDate"].ToString().Equals(""))
                     {
-                        str5 = PublicFuction.CNullToDateString(table.Rows[i]["ValidDate"]);
+                        validDateEnd = PublicFuction.CNullToDateString(table.Rows[i]["ValidDate"]);
                     }
                     this.jsPc.Controls.Add(new LiteralControl("<tr>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='checkbox' name='check_type4' id='check_type4' value=" + num6 + "></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><select onmouseover=\"this.title=this.options[this.selectedIndex].text;\" name='type4_" + num6 + "_certificateType' id='type4_" + num6 + "_certificateType' style='width=98%' onchange=\"ChangeComboList(this)\" ><option value='0'>---请选择---</option>"));
-                    for (num7 = 0; num7 < this.dtValue.Rows.Count; num7++)
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='checkbox' name='check_type4' id='check_type4' value=" + rowIndex + "></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><select onmouseover=\"this.title=this.options[this.selectedIndex].text;\" name='type4_" + rowIndex + "_certificateType' id='type4_" + rowIndex + "_certificateType' style='width=98%' onchange=\"ChangeComboList(this)\" ><option value='0'>---请选择---</option>"));
+                    for (paramIndex = 0; paramIndex < this.dtValue.Rows.Count; paramIndex++)
                     {
-                        string str = this.dtValue.Rows[num7]["ParamValue"].ToString();
+                        string str = this.dtValue.Rows[paramIndex]["ParamValue"].ToString();
                         string text = table.Rows[i]["certificateType"].ToString();
                         if ((text != null) && str.Equals(text))
                         {
-                            this.jsPc.Controls.Add(new LiteralControl("<option title='" + this.dtValue.Rows[num7]["ParamValueName"].ToString() + "' value='" + this.dtValue.Rows[num7]["ParamValue"].ToString() + "' selected>" + this.dtValue.Rows[num7]["ParamValueName"].ToString() + "</option>"));
+                            this.jsPc.Controls.Add(new LiteralControl("<option title='" + this.dtValue.Rows[paramIndex]["ParamValueName"].ToString() + "' value='" + this.dtValue.Rows[paramIndex]["ParamValue"].ToString() + "' selected>" + this.dtValue.Rows[paramIndex]["ParamValueName"].ToString() + "</option>"));
                         }
                         else
                         {
-                            this.jsPc.Controls.Add(new LiteralControl("<option title='" + this.dtValue.Rows[num7]["ParamValueName"].ToString() + "' value='" + this.dtValue.Rows[num7]["ParamValue"].ToString() + "'>" + this.dtValue.Rows[num7]["ParamValueName"].ToString() + "</option>"));
+                            this.jsPc.Controls.Add(new LiteralControl("<option title='" + this.dtValue.Rows[paramIndex]["ParamValueName"].ToString() + "' value='" + this.dtValue.Rows[paramIndex]["ParamValue"].ToString() + "'>" + this.dtValue.Rows[paramIndex]["ParamValueName"].ToString() + "</option>"));
                         }
                     }
-                    string str3 = "";
+                    string disabledAttribute = "";
                     if ((table.Rows[i]["certificateType"].ToString() == "") || (table.Rows[i]["certificateType"].ToString() == "0"))
                     {
-                        str3 = "disabled=\"disabled\"";
+                        disabledAttribute = "disabled=\"disabled\"";
                     }
-                    string str7 = table.Rows[i]["certificateType"].ToString();
-                    string str2 = table.Rows[i]["certificateName"].ToString();
-                    string sqlText = " And isnull(A.fatherParamTypeID,'0')='" + PublicFuction.CStrToSqlStr(str7) + "'  and A.ParamTypeID='10400537' ";
+                    string certificateType = table.Rows[i]["certificateType"].ToString();
+                    string certificateName = table.Rows[i]["certificateName"].ToString();
+                    string sqlText = " And isnull(A.fatherParamTypeID,'0')='" + PublicFuction.CStrToSqlStr(certificateType) + "'  and A.ParamTypeID='10400537' ";
                     DataTable table2 = this.QueryArea(sqlText);
                     StringBuilder builder = new StringBuilder();
-                    builder.Append("<select onmouseover=\"this.title=this.options[this.selectedIndex].text;\" name='type4_" + num6 + "_certificateName' id='type4_" + num6 + "_certificateName' style='width=98%' " + str3 + ">");
+                    builder.Append("<select onmouseover=\"this.title=this.options[this.selectedIndex].text;\" name='type4_" + rowIndex + "_certificateName' id='type4_" + rowIndex + "_certificateName' style='width=98%' " + disabledAttribute + ">");
                     builder.Append("<option value='0'>---请选择---</option>");
-                    int num8 = 0;
-                    for (num7 = table2.Rows.Count; num8 < num7; num8++)
+                    int nameIndex = 0;
+                    for (paramIndex = table2.Rows.Count; nameIndex < paramIndex; nameIndex++)
                     {
-                        if (table2.Rows[num8]["ParamValueID"].ToString() == table.Rows[i]["certificateName"].ToString())
+                        if (table2.Rows[nameIndex]["ParamValueID"].ToString() == table.Rows[i]["certificateName"].ToString())
                         {
-                            builder.Append(" <option title='" + table2.Rows[num8]["ParamValueName"].ToString() + "' value='" + table2.Rows[num8]["ParamValueID"].ToString() + "' selected>" + table2.Rows[num8]["ParamValueName"].ToString() + "</option>");
+                            builder.Append(" <option title='" + table2.Rows[nameIndex]["ParamValueName"].ToString() + "' value='" + table2.Rows[nameIndex]["ParamValueID"].ToString() + "' selected>" + table2.Rows[nameIndex]["ParamValueName"].ToString() + "</option>");
                         }
                         else
                         {
-                            builder.Append(" <option title='" + table2.Rows[num8]["ParamValueName"].ToString() + "' value='" + table2.Rows[num8]["ParamValueID"].ToString() + "'>" + table2.Rows[num8]["ParamValueName"].ToString() + "</option>");
+                            builder.Append(" <option title='" + table2.Rows[nameIndex]["ParamValueName"].ToString() + "' value='" + table2.Rows[nameIndex]["ParamValueID"].ToString() + "'>" + table2.Rows[nameIndex]["ParamValueName"].ToString() + "</option>");
                         }
                     }
                     builder.Append("</select>");
                     this.jsPc.Controls.Add(new LiteralControl("<td>" + builder.ToString() + "</td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><select name='type4_" + num6 + "_certificateLevel' id='type4_" + num6 + "_certificateLevel' style='width=98%'><option value='0'>---请选择---</option>"));
-                    for (num7 = 0; num7 < this.dtValue3.Rows.Count; num7++)
+                    this.jsPc.Controls.Add(new LiteralControl("<td><select name='type4_" + rowIndex + "_certificateLevel' id='type4_" + rowIndex + "_certificateLevel' style='width=98%'><option value='0'>---请选择---</option>"));
+                    for (paramIndex = 0; paramIndex < this.dtValue3.Rows.Count; paramIndex++)
                     {
-                        string str6 = this.dtValue3.Rows[num7]["ParamValue"].ToString();
-                        string str8 = table.Rows[i]["certificateLevel"].ToString();
-                        if ((str8 != null) && str6.Equals(str8))
+                        string levelValue = this.dtValue3.Rows[paramIndex]["ParamValue"].ToString();
+                        string certificateLevel = table.Rows[i]["certificateLevel"].ToString();
+                        if ((certificateLevel != null) && levelValue.Equals(certificateLevel))
                         {
-                            this.jsPc.Controls.Add(new LiteralControl("<option value='" + this.dtValue3.Rows[num7]["ParamValue"].ToString() + "' selected>" + this.dtValue3.Rows[num7]["ParamValueName"].ToString() + "</option>"));
+                            this.jsPc.Controls.Add(new LiteralControl("<option value='" + this.dtValue3.Rows[paramIndex]["ParamValue"].ToString() + "' selected>" + this.dtValue3.Rows[paramIndex]["ParamValueName"].ToString() + "</option>"));
                         }
                         else
                         {
-                            this.jsPc.Controls.Add(new LiteralControl("<option value='" + this.dtValue3.Rows[num7]["ParamValue"].ToString() + "'>" + this.dtValue3.Rows[num7]["ParamValueName"].ToString() + "</option>"));
+                            this.jsPc.Controls.Add(new LiteralControl("<option value='" + this.dtValue3.Rows[paramIndex]["ParamValue"].ToString() + "'>" + this.dtValue3.Rows[paramIndex]["ParamValueName"].ToString() + "</option>"));
                         }
                     }
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + num6 + "_certificateNo' id='type4_" + num6 + "_certificateNo' value='" + HttpUtility.HtmlEncode(table.Rows[i]["certificateNo"].ToString()) + "' style='width=98%'></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + num6 + "_transferDate' id='type4_" + num6 + "_transferDate' style='width=98%' value='" + PublicFuction.CNullToDateString(table.Rows[i]["transferDate"]) + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\"></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td>从<input type='input' name='type4_" + num6 + "_validDateStart' id='type4_" + num6 + "_validDateStart' style='width=85%' value='" + str4 + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\" >"));
-                    this.jsPc.Controls.Add(new LiteralControl("<br/>至<input type='input' name='type4_" + num6 + "_validDate' id='type4_" + num6 + "_validDate' style='width=85%' value='" + str5 + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\"></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + rowIndex + "_certificateNo' id='type4_" + rowIndex + "_certificateNo' value='" + HttpUtility.HtmlEncode(table.Rows[i]["certificateNo"].ToString()) + "' style='width=98%'></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + rowIndex + "_transferDate' id='type4_" + rowIndex + "_transferDate' style='width=98%' value='" + PublicFuction.CNullToDateString(table.Rows[i]["transferDate"]) + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\"></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td>从<input type='input' name='type4_" + rowIndex + "_validDateStart' id='type4_" + rowIndex + "_validDateStart' style='width=85%' value='" + validDateStart + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\" >"));
+                    this.jsPc.Controls.Add(new LiteralControl("<br/>至<input type='input' name='type4_" + rowIndex + "_validDate' id='type4_" + rowIndex + "_validDate' style='width=85%' value='" + validDateEnd + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\"></td>"));
                     DataRow row = table.Rows[i];
-                    string text2 = row["FileID"].ToString() == "" ? PublicFuction.CNullToStr(new SystemFile().getFileId()) : row["FileID"].ToString();
-                    string editList = new SystemFile().GetEditList(PublicFuction.CNullToInt64(text2));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='hidden' name='type4_" + num6 + "_FileID' id='type4_" + num6 + "_FileID' value='" + text2 + "' />" + "<span id='BtnUpLoad_" + num6 + "'></span>" + editList + "<div id='fsUploadProgress_" + num6 + "'></div></td>" + "" + "<script type=\"text/javascript\">" + "new ns_swfupload({" + " ID: \"BtnUpLoad_" + num6 + "\"" + ", UploadProgress: \"fsUploadProgress_" + num6 + "\"" + ", Path: \"\\\\upload\\\\user\\\\\"" + ", FileID: " + PublicFuction.CNullToInt64(text2) + ", Encrypt: false" + "});" + "</script>"));
-                    string str10 = row["FileIDByContract"].ToString() == "" ? PublicFuction.CNullToStr(new SystemFile().getFileId()) : row["FileIDByContract"].ToString();
-                    editList = new SystemFile().GetEditList(PublicFuction.CNullToInt64(str10));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='hidden' name='type4_" + num6 + "_FileIDByContract' id='type4_" + num6 + "_FileIDByContract' value='" + str10 + "' />" + "<span id='BtnUpLoadCtr_" + num6 + "'></span>" + editList + "<div id='fsUploadProgressCtr_" + num6 + "'></div></td>" + "" + "<script type=\"text/javascript\">" + "new ns_swfupload({" + " ID: \"BtnUpLoadCtr_" + num6 + "\"" + ", UploadProgress: \"fsUploadProgressCtr_" + num6 + "\"" + ", Path: \"\\\\upload\\\\user\\\\\"" + ", FileID: " + PublicFuction.CNullToInt64(str10) + ", Encrypt: false" + "});" + "</script>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + num6 + "_byDep' id='type4_" + num6 + "_byDep' value='" + HttpUtility.HtmlEncode(table.Rows[i]["byDep"].ToString()) + "' style='width=98%'></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + num6 + "_remark' id='type4_" + num6 + "_remark' value='" + HttpUtility.HtmlEncode(table.Rows[i]["remark"].ToString()) + "' style='width=98%'></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + num6 + "_reimburseAmount' id='type4_" + num6 + "_reimburseAmount' value='" + table.Rows[i]["reimburseAmount"].ToString() + "'  style='width:98%;text-align:right' MaxLength=\"14\" onkeypress=\"return check_number2();\"></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + num6 + "_TrainingRule' id='type4_" + num6 + "_TrainingRule' value='" + HttpUtility.HtmlEncode(table.Rows[i]["TrainingRule"].ToString()) + "' style='width=98%'></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + num6 + "_deductionAmount' id='type4_" + num6 + "_deductionAmount' value='" + table.Rows[i]["deductionAmount"].ToString() + "'  style='width:98%;text-align:right' MaxLength=\"14\" onkeypress=\"return check_number2();\"></td>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<td>从<input type='input' name='type4_" + num6 + "_serviceTimeStart' id='type4_" + num6 + "_serviceTimeStart' value='" + PublicFuction.CNullToDateString(table.Rows[i]["serviceTimeStart"]) + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\" style='width=85%'>"));
-                    this.jsPc.Controls.Add(new LiteralControl("<br/>至<input type='input' name='type4_" + num6 + "_serviceTimeEnd' id='type4_" + num6 + "_serviceTimeEnd' value='" + PublicFuction.CNullToDateString(table.Rows[i]["serviceTimeEnd"]) + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\" style='width=85%'></td>"));
+                    string fileId = row["FileID"].ToString() == "" ? PublicFuction.CNullToStr(new SystemFile().getFileId()) : row["FileID"].ToString();
+                    string editList = new SystemFile().GetEditList(PublicFuction.CNullToInt64(fileId));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='hidden' name='type4_" + rowIndex + "_FileID' id='type4_" + rowIndex + "_FileID' value='" + fileId + "' />" + "<span id='BtnUpLoad_" + rowIndex + "'></span>" + editList + "<div id='fsUploadProgress_" + rowIndex + "'></div></td>" + "" + "<script type=\"text/javascript\">" + "new ns_swfupload({" + " ID: \"BtnUpLoad_" + rowIndex + "\"" + ", UploadProgress: \"fsUploadProgress_" + rowIndex + "\"" + ", Path: \"\\\\upload\\\\user\\\\\"" + ", FileID: " + PublicFuction.CNullToInt64(fileId) + ", Encrypt: false" + "});" + "</script>"));
+                    string contractFileId = row["FileIDByContract"].ToString() == "" ? PublicFuction.CNullToStr(new SystemFile().getFileId()) : row["FileIDByContract"].ToString();
+                    editList = new SystemFile().GetEditList(PublicFuction.CNullToInt64(contractFileId));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='hidden' name='type4_" + rowIndex + "_FileIDByContract' id='type4_" + rowIndex + "_FileIDByContract' value='" + contractFileId + "' />" + "<span id='BtnUpLoadCtr_" + rowIndex + "'></span>" + editList + "<div id='fsUploadProgressCtr_" + rowIndex + "'></div></td>" + "" + "<script type=\"text/javascript\">" + "new ns_swfupload({" + " ID: \"BtnUpLoadCtr_" + rowIndex + "\"" + ", UploadProgress: \"fsUploadProgressCtr_" + rowIndex + "\"" + ", Path: \"\\\\upload\\\\user\\\\\"" + ", FileID: " + PublicFuction.CNullToInt64(contractFileId) + ", Encrypt: false" + "});" + "</script>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + rowIndex + "_byDep' id='type4_" + rowIndex + "_byDep' value='" + HttpUtility.HtmlEncode(table.Rows[i]["byDep"].ToString()) + "' style='width=98%'></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + rowIndex + "_remark' id='type4_" + rowIndex + "_remark' value='" + HttpUtility.HtmlEncode(table.Rows[i]["remark"].ToString()) + "' style='width=98%'></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + rowIndex + "_reimburseAmount' id='type4_" + rowIndex + "_reimburseAmount' value='" + table.Rows[i]["reimburseAmount"].ToString() + "'  style='width:98%;text-align:right' MaxLength=\"14\" onkeypress=\"return check_number2();\"></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + rowIndex + "_TrainingRule' id='type4_" + rowIndex + "_TrainingRule' value='" + HttpUtility.HtmlEncode(table.Rows[i]["TrainingRule"].ToString()) + "' style='width=98%'></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td><input type='input' name='type4_" + rowIndex + "_deductionAmount' id='type4_" + rowIndex + "_deductionAmount' value='" + table.Rows[i]["deductionAmount"].ToString() + "'  style='width:98%;text-align:right' MaxLength=\"14\" onkeypress=\"return check_number2();\"></td>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<td>从<input type='input' name='type4_" + rowIndex + "_serviceTimeStart' id='type4_" + rowIndex + "_serviceTimeStart' value='" + PublicFuction.CNullToDateString(table.Rows[i]["serviceTimeStart"]) + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\" style='width=85%'>"));
+                    this.jsPc.Controls.Add(new LiteralControl("<br/>至<input type='input' name='type4_" + rowIndex + "_serviceTimeEnd' id='type4_" + rowIndex + "_serviceTimeEnd' value='" + PublicFuction.CNullToDateString(table.Rows[i]["serviceTimeEnd"]) + "' onfocus=\"WdatePicker({dateFmt:'yyyy-MM-dd'});\" class=\"DTB Wdate\" style='width=85%'></td>"));
                     this.jsPc.Controls.Add(new LiteralControl("</tr>"));
-                    num6++;
+                    rowIndex++;
                 }
-                this.jsPc.Controls.Add(new LiteralControl("<script>rowindex4='" + num6 + "';</script>"));
+                this.jsPc.Controls.Add(new LiteralControl("<script>rowindex4='" + rowIndex + "';</script>"));
             }
         }
     }

@@ -100,19 +100,19 @@ namespace WebRoot.OfficeManagement.SystemManager.system
                    
                     string type = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_PostID"].ToString();                
                     string num = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_PeopleNumber"].ToString();
-                    string num2 = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_ShijiNum"].ToString();
+                    string actualNumber = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_ShijiNum"].ToString();
                     string main = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_Remark"].ToString();
                     string ID = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_ID"].ToString();
-                    sd.update(ViewState["DepartmentID"].ToString(), type, num, num2, main, ID);
+                    sd.update(ViewState["DepartmentID"].ToString(), type, num, actualNumber, main, ID);
                 }
                 else
                 {
                     string type = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_PostID"].ToString();
                     string num = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_PeopleNumber"].ToString();
-                    string num2 = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_ShijiNum"].ToString();
+                    string actualNumber = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_ShijiNum"].ToString();
                     string main = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_Remark"].ToString();
                     string ID = Request.Form["type_" + PublicFuction.CNullToStr(i) + "_ID"].ToString();
-                    sd.add(ViewState["DepartmentID"].ToString(), type, num, num2, main);
+                    sd.add(ViewState["DepartmentID"].ToString(), type, num, actualNumber, main);
                 }
             }
             PublicFuction.PopMsg("保存成功");
