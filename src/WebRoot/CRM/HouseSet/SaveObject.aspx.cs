@@ -36,7 +36,6 @@ namespace WebRoot.CRM.HouseSet
             string parentID = PublicFuction.CNullToStr(Request.QueryString["ParentID"]);
             string kind = PublicFuction.CNullToStr(Request.QueryString["ResKind"]);
             string name = Form("sResName");
-            ParameterList p = new ParameterList();
             if (id.Length > 0)
             {
                 DataTable old = Query("select ParentID, ResKind, HouseName from CRM_HouseInfo where ID=@ID", "@ID", id);
