@@ -222,7 +222,7 @@ public partial class Reports_ColumnView : System.Web.UI.Page
                         //只用于Form查询初始参数赋赋值
                     }
                     else
-                        _dsBPMDataSource.SelectParameters.Add(parameter.Name, parameter.TypeCode, (string)null);
+                        _dsBPMDataSource.SelectParameters.Add(parameter.Name, parameter.TypeCode, null);
                 }
 
                 #endregion 

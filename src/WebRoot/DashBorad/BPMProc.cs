@@ -89,7 +89,7 @@ namespace WebRoot.DashBorad
                 {
                     parameters.addParameter(ide.Key.ToString(), System.Data.SqlDbType.VarChar, 2000, ide.Value.ToString());
                 }
-                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_ServicesType", parameters, (DataTable)dataTable);
+                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_ServicesType", parameters, dataTable);
                 parameters.clareParameters();
                 return dataTable;
             }
@@ -114,7 +114,7 @@ namespace WebRoot.DashBorad
                 {
                     parameters.addParameter(ide.Key.ToString(), System.Data.SqlDbType.VarChar, 2000, ide.Value.ToString());
                 }
-                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_Upgrade", parameters, (DataTable)dataTable);
+                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_Upgrade", parameters, dataTable);
                 parameters.clareParameters();
                 return dataTable;
             }
@@ -140,7 +140,7 @@ namespace WebRoot.DashBorad
                 {
                     parameters.addParameter(ide.Key.ToString(), System.Data.SqlDbType.VarChar, 2000, ide.Value.ToString());
                 }
-                COSystemLib.DataSource.RunProc("BPM_Complaint_ProcessingTime_AvgByDay", parameters, (DataTable)dataTable);
+                COSystemLib.DataSource.RunProc("BPM_Complaint_ProcessingTime_AvgByDay", parameters, dataTable);
                 parameters.clareParameters();
                 return dataTable;
             }
@@ -165,7 +165,7 @@ namespace WebRoot.DashBorad
                 {
                     parameters.addParameter(ide.Key.ToString(), System.Data.SqlDbType.VarChar, 2000, ide.Value.ToString());
                 }
-                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_Complete", parameters, (DataTable)dataTable);
+                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_Complete", parameters, dataTable);
                 parameters.clareParameters();
                 return dataTable;
             }
@@ -191,7 +191,7 @@ namespace WebRoot.DashBorad
                 {
                     parameters.addParameter(ide.Key.ToString(), System.Data.SqlDbType.VarChar, 2000, ide.Value.ToString());
                 }
-                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_Fee", parameters, (DataTable)dataTable);
+                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_Fee", parameters, dataTable);
                 parameters.clareParameters();
                 return dataTable;
             }
@@ -216,7 +216,7 @@ namespace WebRoot.DashBorad
                 {
                     parameters.addParameter(ide.Key.ToString(), System.Data.SqlDbType.VarChar, 2000, ide.Value.ToString());
                 }
-                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_ZX", parameters, (DataTable)dataTable);
+                COSystemLib.DataSource.RunProc("BPM_ComplaintReport_ZX", parameters, dataTable);
                 parameters.clareParameters();
                 return dataTable;
             }

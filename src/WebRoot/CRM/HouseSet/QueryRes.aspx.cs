@@ -53,7 +53,7 @@ namespace WebRoot.CRM.HouseSet
             //获取当前节点下所有的子节点（只取下一层级的）
             string sql = "select ID, ResName from CRM_HouseInfo where ParentID = " + parentId + " and ResKind = '" + layer.Replace("'", "''") + "'";
             DataTable dt = new DataTable();
-            DataSource.Query(sql, (ParameterList)null, dt);
+            DataSource.Query(sql, null, dt);
             if (dt != null && dt.Rows.Count > 0)
             {
                 string htmlContainer = "<input type=radio id=cb_" + typeID + "_0 name=" + typeID + " onclick=unCheck(" + layer + ")><label for=cb_" + typeID + "_0>&nbsp;无" + chinaName + "</label>&nbsp;";

@@ -30,7 +30,7 @@ namespace WebRoot.CRM.HouseSet
             //从字典表中获取户型和朝向的值
             string sql = @"select * from System_ParamValue where ParamTypeID in ('1017','1018') order by ParamTypeID, ParamValueID";
             DataTable dt = new DataTable();
-            DataSource.Query(sql, (ParameterList)null, dt);
+            DataSource.Query(sql, null, dt);
             if (dt != null && dt.Rows.Count > 0)
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
@@ -56,7 +56,7 @@ namespace WebRoot.CRM.HouseSet
                 long.TryParse(RowID, out rowId);
                 sql = "select * from CRM_RoomDetail where ID = " + rowId;
                 dt = new DataTable();
-                DataSource.Query(sql, (ParameterList)null, dt);
+                DataSource.Query(sql, null, dt);
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     sRoomDetailName.Value = dt.Rows[0]["RoomDetailName"].ToString();

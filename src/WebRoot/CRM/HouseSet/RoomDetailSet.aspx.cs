@@ -23,7 +23,7 @@ namespace WebRoot.CRM.HouseSet
 
             string sql = "select a.*, b.ParamValueName as PatternName, c.ParamValueName as TowardName  from CRM_RoomDetail a  left join System_ParamValue b on b.ParamTypeID = '1017' and b.ParamValue = a.PatternID  left join System_ParamValue c on c.ParamTypeID = '1018' and c.ParamValue = a.TowardID ";
             DataTable dt = new DataTable();
-            DataSource.Query(sql, (ParameterList)null, dt);
+            DataSource.Query(sql, null, dt);
             int j = 0;
             foreach (DataRow rmDr in dt.Rows)
             {

@@ -327,7 +327,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     {
                         Hashtable parms = new Hashtable();
                         Contract contr = new Contract();
-                        parms.Add("ContractID", (((BusinessBase)contr).getMaxBusinessId() + 1));
+                        parms.Add("ContractID", (contr.getMaxBusinessId() + 1));
                         parms.Add("ContractCode", this.pageData.getValue("contractCode"));
                         parms.Add("Number", this.Number.Text);
                         parms.Add("NumAfter2008", this.NumAfter2008.Text);

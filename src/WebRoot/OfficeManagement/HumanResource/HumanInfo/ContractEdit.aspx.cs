@@ -219,8 +219,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     PublicFuction.PopMsg("警告:业委会服务合同最晚起始日期为[" + this.ViewState["defBeginDate"] + "]最早截止日期为[" + this.ViewState["defEndDate"] + "],员工合同日期的起止时间段不在该时间内!");
             }
 
-            DataTable dtObj = (new Contract() as Contract).Query(" And A.ID=" + PublicFuction.CNullToInt64(this.ViewState["ID"]));
-            DataTable dt = (new Contract() as Contract).findLastContract(this.ViewState["UserID"].ToString(), this.ViewState["ID"].ToString());
+            DataTable dtObj = new Contract().Query(" And A.ID=" + PublicFuction.CNullToInt64(this.ViewState["ID"]));
+            DataTable dt = new Contract().findLastContract(this.ViewState["UserID"].ToString(), this.ViewState["ID"].ToString());
             if (dt.Rows.Count > 0 && PublicFuction.CNullToInt64(dt.Rows[0]["ID"]) > PublicFuction.CNullToInt64(this.ViewState["ID"]))
             {
                 PublicFuction.PopMsg("只允许修改最后一个合同！");
@@ -284,7 +284,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 h.Add("FileID", FileID.Value);
                 h.Add("FileName", FileName.Value);
 
-                ReturnCode = (new Contract() as Contract).Save(h, this.ViewState["ID"].ToString()).Code;
+                ReturnCode = new Contract().Save(h, this.ViewState["ID"].ToString()).Code;
                 if (ReturnCode == 100)
                 {
                     //操作日志添加
@@ -321,8 +321,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             }
             if (h["UserID"] != null)
             {
-                DataTable dtObj = (new Contract() as Contract).Query(" And A.ID=" + ID);
-                DataTable dt = (new Contract() as Contract).findLastContract(h["UserID"].ToString(), ID.ToString());
+                DataTable dtObj = new Contract().Query(" And A.ID=" + ID);
+                DataTable dt = new Contract().findLastContract(h["UserID"].ToString(), ID.ToString());
                 if (dt.Rows.Count > 0 && PublicFuction.CNullToInt64(dt.Rows[0]["ID"]) > PublicFuction.CNullToInt64(ID))
                 {
                     ReturnCode.Code = -100;
@@ -336,7 +336,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                     return PublicFunction.escape(PublicFunction.Code2Json(ReturnCode));
                 }
             }
-            ReturnCode = (new Contract() as Contract).Save(h, ID.ToString());
+            ReturnCode = new Contract().Save(h, ID.ToString());
             return PublicFunction.escape(PublicFunction.Code2Json(ReturnCode));
         }
         #endregion

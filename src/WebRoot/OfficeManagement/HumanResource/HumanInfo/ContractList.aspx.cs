@@ -114,7 +114,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             {
                 throw new UnauthorizedAccessException();
             }
-            DataTable dtObj = (new Contract() as Contract).Query(" And A.ID=" + ID);
+            DataTable dtObj = new Contract().Query(" And A.ID=" + ID);
             if (dtObj.Rows.Count > 0)
             {
                 DataRow dr = dtObj.Rows[0];
@@ -122,7 +122,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 new SystemOperationLog().add(str, "1040051050", "UserID", PublicFuction.CNullToInt64(dr["UserID"]));
             }
 
-            return (new Contract() as Contract).delete(ID).ToString();
+            return new Contract().delete(ID).ToString();
         }
         private void Juge()
         {

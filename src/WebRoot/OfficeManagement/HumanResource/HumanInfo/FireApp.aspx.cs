@@ -69,7 +69,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				}
 				
 				this.ViewState["userId"] = PublicFuction.CNullToStr(Request.QueryString["userid"]);
-				this.ViewState["registerPerson"] = (string)getSession("userid").ToString();
+				this.ViewState["registerPerson"] = getSession("userid").ToString();
 				clearData();
 			}
 		}

@@ -31,7 +31,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
 				}
 				
 				this.ViewState["Authorization_Modify"] = auth.Modify?"1":"0";
-				this.ViewState["registerPerson"] = (string)getSession("userid").ToString();
+				this.ViewState["registerPerson"] = getSession("userid").ToString();
 				this.ViewState["userID"] = Request.QueryString["userid"].ToString();
 
 				Juge();

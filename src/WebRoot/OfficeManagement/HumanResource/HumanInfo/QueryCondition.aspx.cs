@@ -149,7 +149,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             sql += " Order By A.[ParentAreaCode],A.OrderID,A.AreaCode";
 
             DataTable dt = new DataTable();
-            COSystemLib.DataSource.Query(sql, (ParameterList)null, dt);
+            COSystemLib.DataSource.Query(sql, null, dt);
             return dt;
         }
 

@@ -894,7 +894,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             fileName = fileName + this.GetCondition(strArray[0]);
             fileName = fileName + (fileName.ToLower().IndexOf("isdifficulty") > 0 ? string.Empty : " And A.isDifficulty in (1,2) ");
             DataTable dt = new HrReport().query(fileName, SystemUsers.UserID.ToString());
-            new Excel().ToExcel((HtmlForm) this.myForm, dt, path);
+            new Excel().ToExcel(this.myForm, dt, path);
         }
     }
 }

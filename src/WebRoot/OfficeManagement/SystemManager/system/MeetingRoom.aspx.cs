@@ -65,7 +65,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 			this.roomName.Text="";
 			this.roomEquipment.Text="";
 			this.summary.Text="";
-			new COSystemLib.BindData("12", (ListControl)roomStatus,1);
+			new COSystemLib.BindData("12", roomStatus,1);
 
 		}
 		#endregion 

@@ -62,7 +62,7 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 			this.roomName.Text=smr.fieldByName("roomName").ToString();
 			this.roomEquipment.Text=smr.fieldByName("roomEquipment").ToString();
 			this.summary.Text=smr.fieldByName("summary").ToString();
-			new COSystemLib.BindData("12", (System.Web.UI.WebControls.ListControl)roomStatus,1,smr.fieldByName("roomStatus").ToString());
+			new COSystemLib.BindData("12", roomStatus,1,smr.fieldByName("roomStatus").ToString());
 
 		}
 		#endregion 

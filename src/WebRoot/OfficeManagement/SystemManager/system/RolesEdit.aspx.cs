@@ -75,27 +75,27 @@ namespace WebRoot.OfficeManagement.SystemManager.system
 		{
             if (this.ViewState["ID"].ToString().Equals(""))
             {
-                ((BusinessBase)sr).findByfldName("RoleID", this.ViewState["RoleID"].ToString());
+                sr.findByfldName("RoleID", this.ViewState["RoleID"].ToString());
             }
             else
             {
-				((BusinessBase)sr).findById(this.ViewState["ID"].ToString());
+				sr.findById(this.ViewState["ID"].ToString());
 			}
 
             if (this.ViewState["ID"].ToString().Equals(""))
             {
-                this.ViewState["ID"] = ((BusinessBase)sr).fieldByName("id").ToString();
+                this.ViewState["ID"] = sr.fieldByName("id").ToString();
             }
-			roleName.Text = ((BusinessBase)sr).fieldByName("roleName").ToString();
-			description.Text = ((BusinessBase)sr).fieldByName("description").ToString();
-            string departmenID = ((BusinessBase)sr).fieldByName("departmentID").ToString();
+			roleName.Text = sr.fieldByName("roleName").ToString();
+			description.Text = sr.fieldByName("description").ToString();
+            string departmenID = sr.fieldByName("departmentID").ToString();
             hidDepartmentID.Text = departmenID;
-            OrderID.Value = ((BusinessBase)sr).fieldByName("OrderID").ToString();
-            this.ViewState["RoleID"] = ((BusinessBase)sr).fieldByName("RoleID").ToString();
+            OrderID.Value = sr.fieldByName("OrderID").ToString();
+            this.ViewState["RoleID"] = sr.fieldByName("RoleID").ToString();
 
-            this.ViewState["departmentID"] = ((BusinessBase)sr).fieldByName("departmentID").ToString();
+            this.ViewState["departmentID"] = sr.fieldByName("departmentID").ToString();
 
-            new BindData("100", ddlHomePage, 7,  ((BusinessBase)sr).fieldByName("HomePage").ToString()); 
+            new BindData("100", ddlHomePage, 7,  sr.fieldByName("HomePage").ToString()); 
 
             if (!string.IsNullOrEmpty(departmenID))
             {

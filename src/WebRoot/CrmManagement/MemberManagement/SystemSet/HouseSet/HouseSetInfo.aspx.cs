@@ -49,7 +49,7 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
             long.TryParse(id, out precinctId);
             DataTable dt = new DataTable();
             string sql = @" select * from CRM_HouseInfo a  join Wygl_Res_Precinct b on a.ID=b.HouseID  where a.ID=" + precinctId;
-            DataSource.Query(sql, (ParameterList)null, dt);
+            DataSource.Query(sql, null, dt);
             return dt;
         }
         

@@ -40,7 +40,7 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.Houset
                     strSql = " select distinct a.ID,a.ResName,a.ResKind,a.AncestorID,a.ResIcon,a.OrderID,isnull(c.RoomStatus,'0000000000') RoomStatus \n from CRM_HouseInfo a \n inner join CRM_OperatorHouse b \n on b.AncestorID like '%|'+convert(varchar(20),a.id)+'|%' \n or (a.id=b.HouseID) \n or a.AncestorID like +'%|'+convert(varchar(20),b.HouseID)+'|%' \n left join CRM_RoomInfo c on a.ID=c.HouseID \n where b.OperatorCode = '" + PublicFuction.CNullToStr(Session["UserID"].ToString()).Replace("'", "''") + "' and a.ParentID=" + parentId + " order by a.OrderID ";
                 }
                 DataTable dt = new DataTable();
-                DataSource.Query(strSql, (ParameterList)null, dt);
+                DataSource.Query(strSql, null, dt);
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     string id, name, resKind, ancestor, roomStatus;

@@ -31,7 +31,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
 				xw.WriteStartElement("tree");
 
 				string strSql = string.Empty ;
-				COSystemLib.PublicFrame pb = new COSystemLib.PublicFrame( (System.Web.SessionState.HttpSessionState) Session);
+				COSystemLib.PublicFrame pb = new COSystemLib.PublicFrame( Session);
 
 				if (pb.IsSuperOperator())
 				{//超级管理员

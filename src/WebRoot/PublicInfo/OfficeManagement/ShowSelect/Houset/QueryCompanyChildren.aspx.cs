@@ -28,7 +28,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect.Houset
 				xw.WriteStartDocument();
 				xw.WriteStartElement("tree");
 
-                COSystemLib.PublicFrame pb = new COSystemLib.PublicFrame((System.Web.SessionState.HttpSessionState) Session );
+                COSystemLib.PublicFrame pb = new COSystemLib.PublicFrame(Session );
             
 				string strTmp = " And A.ParentID = '" + ParentID.Replace("'", "''") + "' ";
 				DataTable dt = (new PurveyCompanySelectMono()).TeeeQuery(strTmp);
