@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using ObteLixBPM;
 
-public partial class AjaxGetDocInfo : System.Web.UI.Page
+public partial class AjaxGetDocInfo : WebRoot.BasePage
 {
     protected void Page_Load(object sender, EventArgs e)
     {

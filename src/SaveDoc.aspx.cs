@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using ObteLixBPM;
 
-public partial class SaveDoc : System.Web.UI.Page
+public partial class SaveDoc : WebRoot.BasePage
 {
     public string savetype, filetype, title, fother, fname;
     protected void Page_Load(object sender, EventArgs e)
@@ -56,6 +56,12 @@ public partial class SaveDoc : System.Web.UI.Page
                             PostedFile.FileName.LastIndexOf('\\') + 1);
                     }
                     fname = fname.Replace(":", ".");
+                    //只存 Office 控件编辑的文档
+                    if (Array.IndexOf(new string[] { ".doc", ".docx", ".xls", ".xlsx", ".ppt", ".pptx", ".wps", ".pdf" }, System.IO.Path.GetExtension(fname).ToLower()) < 0)
+                    {
+                        Response.Write("文件类型无效!");
+                        return;
+                    }
                     //把文件放在指定的位置 
                     string targetPath = FilePath + "\\" + fname;
                     if (!IsInsideFolder(FilePath, targetPath))

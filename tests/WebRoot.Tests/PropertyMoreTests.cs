@@ -135,6 +135,7 @@ namespace WebRoot.Tests
         {
             using (Site site = new Site())
             {
+                Assert.EndsWith("/timeout.aspx", site.Get("/CRM/decode.aspx").Headers.Location.ToString());
                 site.Login("admin", "admin");
                 string password = Site.Unique("pw"), html = site.GetText("/CRM/decode.aspx");
                 string answer = site.Submit("/CRM/decode.aspx", html, new Dictionary<string, string> {

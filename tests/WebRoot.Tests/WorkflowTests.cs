@@ -207,6 +207,8 @@ namespace WebRoot.Tests
         {
             using (Site site = new Site())
             {
+                var anonymous = new MultipartFormDataContent { { new StringContent("x.doc"), "filename" }, { new ByteArrayContent(new byte[1]), "EDITFILE", "x.doc" } };
+                Assert.EndsWith("/timeout.aspx", site.Client.PostAsync(Site.Url + "/FileUpload/SaveDoc.aspx", anonymous).Result.Headers.Location.ToString());
                 site.Login("admin", "admin");
                 string file = site.GetText("/FileUpload/AjaxGetDocInfo.aspx?act=create&title=" + Uri.EscapeDataString("请示"));
                 Assert.Matches("^" + DateTime.Now.ToString("yyyy/yyyyMM") + "/请示\\d+\\.doc$", file);

@@ -11,7 +11,7 @@ using WebRoot.MemberCS;
 
 namespace WebRoot.CRM
 {
-    public class decode1 : System.Web.UI.Page
+    public class decode1 : BasePage
     {
         protected System.Web.UI.WebControls.TextBox TextBox1;
         protected System.Web.UI.WebControls.Button Button1;
@@ -20,7 +20,7 @@ namespace WebRoot.CRM
 
         private void Page_Load(object sender, EventArgs e)
         {
-
+            new Authorization("301520");
         }
 
         #region Web 窗体设计器生成的代码
