@@ -137,6 +137,8 @@ namespace WebRoot.Tests
                 Assert.Equal("1|金额超过应收(退)金额 40000.00！", Pay(site, "SalesPayment", "DoSalesPayment", id, "40001"));
                 Assert.StartsWith("0|", Pay(site, "SalesPayment", "DoSalesPayment", id, "40000"));
                 Assert.Equal("1|合同不是待收款状态！", Pay(site, "SalesPayment", "DoSalesPayment", id, "1"));
+                using (Site other = Site.WithoutRights())
+                    Assert.Equal("1|没有冲销权限！", other.Ajax(Fin + "SalesPaidList", "doCancel", new { ID = LastPayment(id, 2) }).ToString());
                 Assert.StartsWith("0|", site.Ajax(Fin + "SalesPaidList", "doCancel", new { ID = LastPayment(id, 2) }).ToString());
                 Assert.Equal("0|2|0.00", Contract(id)["IsPaid"] + "|" + Contract(id)["PaidStatus"] + "|" + Contract(id)["PaidChargeSum"]);
                 Assert.StartsWith("1|", site.Ajax(Fin + "SalesPaidList", "doCancel", new { ID = LastPayment(id, 2) == "" ? "0" : LastPayment(id, 2) }).ToString());

@@ -211,6 +211,9 @@ namespace WebRoot.Tests
                 s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
                 s.Ajax(NS + "BlacklistAdd", "Save", new { SaveString = save });
                 Assert.Equal(1, Site.Query("select * from HR_BlackList where postTitle=@P", "@P", card).Rows.Count);
+                using (Site other = Site.WithoutRights())
+                    Assert.Equal("没有修改权限！", other.Ajax(NS + "BlacklistEdit", "Save", new { SaveString = save.Replace("remark∝", "remark∝改"),
+                        ID = long.Parse(Site.Query("select ID from HR_BlackList where postTitle=@P", "@P", card).Rows[0][0].ToString()) }).ToString());
                 Assert.Contains("'A_userName_S_like_'", s.GetText(P + "Blacklist.aspx"));
                 Assert.Contains(outsider, Microsoft.JScript.GlobalObject.unescape(s.Ajax(NS + "Blacklist", "Grid", new { PageSize = 200, CurrentPage = 1, Condition = "A_isBlackList_I_=_1§A_userName_S_like_" + outsider }).ToString()));
                 string u = Employee(3);

@@ -111,6 +111,8 @@ namespace WebRoot.Tests
                 string code = Site.Unique("F");
                 string fields = "PrecinctID∝3500§ChargeID∝" + code + "§ChargeName∝鲜花§ChargeItemID∝2§Specification∝白菊§PriceUnit∝1§Price∝35§Remark∝§";
                 Assert.Contains("Code:1,", Save(site, fields));
+                using (Site other = Site.WithoutRights())
+                    Assert.Contains("Code:-1,", Save(other, fields));
 
                 string grid = Grid(site, "A_PrecinctID_I_=_3500§A_ChargeID_S_like_" + code + "§");
                 Assert.Contains("<Count>1</Count>", grid);

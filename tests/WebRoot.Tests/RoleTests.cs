@@ -140,6 +140,17 @@ namespace WebRoot.Tests
                 long empty = NewRole("空" + suffix);
                 string id = Site.Query("select ID from System_Roles where RoleID=@R", "@R", empty.ToString()).Rows[0][0].ToString();
                 Assert.Equal("删除失败!", GlobalObject.unescape(site.Ajax(List, "Del", new { ID = long.Parse(id), RoleID = empty.ToString() }).ToString()));
+                // 读、增权限之外：删除角色、改其桌面与特殊权限都被拒
+                var form = Site.Form(site.GetText(Edit + "RolesEdit.aspx?id=" + id));
+                form["btnDelete"] = "删除";
+                Assert.Contains("没有删除权限", site.Client.PostAsync(Site.Url + Edit + "RolesEdit.aspx?id=" + id, new System.Net.Http.FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result);
+                Assert.Equal(1, Site.Query("select * from System_Roles where ID=@I", "@I", id).Rows.Count);
+                Assert.Throws<Exception>(() => site.Ajax("WebRoot.OfficeManagement.SystemManager.system.RoleDesk", "Action", new { RoleID = (int)empty, ModuleID = 5, Flag = 1, OrderID = 1 }));
+                Assert.Equal(-1, (int)site.Ajax("WebRoot.OfficeManagement.SystemManager.system.RoleSpecial", "SaveArtPicValue", new { values = "1", roleId = empty }));
+                // 页面按自己的菜单查权限，不按传来的菜单
+                Assert.Equal("", site.Ajax("webroot.MausoleumManagement.ComprehensiveQuery.QueryList", "InitGraph01", new { condition = "" }).ToString());
+                foreach (string page in new[] { "/MausoleumManagement/ComprehensiveQuery/QueryList.aspx", "/MausoleumManagement/Tomb/HouseMap.aspx" })
+                    Assert.EndsWith("/NoPower.aspx", site.Get(page + "?MenuID=90104015").Headers.Location.ToString());
                 var denied = site.Get("/SystemManager/system/OperationLog.aspx");
                 Assert.Equal(System.Net.HttpStatusCode.Found, denied.StatusCode);
                 Assert.EndsWith("/NoPower.aspx", denied.Headers.Location.ToString());

@@ -121,6 +121,8 @@ namespace WebRoot.Tests
                 Assert.Equal("-1|该墓位当前为销控，不可销售", site.Ajax(Ns + "PreChooseDetail", "AddPreChoose", new { insert_string = "NegotiationID∝" + nid + "§HouseID∝3013§ObligateEndDate∝2027-01-01§" }).ToString());
                 Assert.Equal(0, (int)site.Ajax("webroot.MausoleumManagement.Sales.SaleControlDetail", "AddSaleControl", new { data = "HouseID∝3013§OpUserID∝1§" }));
 
+                using (Site other = Site.WithoutRights())
+                    Assert.Equal(0, (int)other.Ajax("webroot.MausoleumManagement.Sales.SaleControlDetail", "Undo", new { data = "ID∝" + id + "§UndoReason∝家属放弃§UndoUserID∝1§" }));
                 Assert.Equal(1, (int)site.Ajax("webroot.MausoleumManagement.Sales.SaleControlDetail", "Undo", new { data = "ID∝" + id + "§UndoReason∝家属放弃§UndoUserID∝1§" }));
                 Assert.Equal("1000000000", Status(3013));
                 Assert.Contains("撤控：福寿园-松区-1排-3号", site.GetText("/OfficeManagement/ReminderNeedCheck.aspx"));
@@ -142,6 +144,8 @@ namespace WebRoot.Tests
                 Assert.Equal("-1|该墓位当前为预留，不可销售", site.Ajax(Ns + "PreChooseDetail", "AddPreChoose", new { insert_string = "NegotiationID∝" + second + "§HouseID∝3021§ObligateEndDate∝2099-01-01§" }).ToString());
                 Assert.Equal(0, (int)site.Ajax(Ns + "PreChooseDetail", "AddChoose", new { data = "NegotiationID∝" + second + "§HouseID∝3022§" }));
                 string id = Site.Query("select ID from Lmgl_Charge_Choose where IsCanceled=0 and NegotiationID=" + first).Rows[0][0].ToString();
+                using (Site other = Site.WithoutRights())
+                    Assert.Equal("1|没有撤销权限！", other.Ajax(Ns + "PreChooseList", "Delete", new { ID = id }).ToString());
                 Assert.Equal("1|已撤销", site.Ajax(Ns + "PreChooseList", "Delete", new { ID = id }).ToString());
                 Assert.Equal("1000000000", Status(3021));
                 Assert.Equal("0|该记录已撤销", site.Ajax(Ns + "PreChooseList", "Delete", new { ID = id }).ToString());

@@ -140,6 +140,16 @@ namespace WebRoot.Tests
             return id;
         }
 
+        /// <summary>A logged-in session of a new user who holds no role and so no menu rights.</summary>
+        public static Site WithoutRights()
+        {
+            string account = Unique("nr");
+            NewUser(account, 1, false);
+            Site site = new Site();
+            site.Login(account, "admin");
+            return site;
+        }
+
         /// <summary>The prefix with a short random suffix, so that runs on one database do not meet.</summary>
         public static string Unique(string prefix)
         {

@@ -90,13 +90,18 @@ namespace WebRoot.Tests
         [Fact]
         public void OthersThanTheAdministratorSeeOnlyTheClassesTheyAreInChargeOf()
         {
+            // 按登录的用户，传来的身份不算
+            using (Site site = Site.WithoutRights())
+            {
+                Site.Query("insert into Register_ClassSystemUser(ClassID,UserID) select 1,max(UserID) from System_Users");
+                Assert.Contains("TrainingClassSelected", site.GetText(Dir + "TrainingClassSelectMono.aspx"));
+                Assert.Equal("1∝新员工培训班§", GlobalObject.unescape(site.Ajax(Mono, "Query", new { Condition = "", userId = "1", userName = "admin" }).ToString()));
+                Assert.Equal("1∝新员工培训班§", GlobalObject.unescape(site.Ajax(More, "Query", new { Condition = "", userId = "1", userName = "admin" }).ToString()));
+            }
             using (Site site = new Site())
             {
                 site.Login("admin", "admin");
-                Assert.Contains("TrainingClassSelected", site.GetText(Dir + "TrainingClassSelectMono.aspx"));
-                Assert.Equal("1∝新员工培训班§", GlobalObject.unescape(site.Ajax(Mono, "Query", new { Condition = "", userId = "2", userName = "张三" }).ToString()));
-                Assert.Equal("", GlobalObject.unescape(site.Ajax(Mono, "Query", new { Condition = "", userId = "1", userName = "系统管理员" }).ToString()));
-                Assert.Contains("2∝安全培训班§", GlobalObject.unescape(site.Ajax(Mono, "Query", new { Condition = "", userId = "1", userName = "Admin" }).ToString()));
+                Assert.Contains("2∝安全培训班§", GlobalObject.unescape(site.Ajax(Mono, "Query", new { Condition = "", userId = "2", userName = "张三" }).ToString()));
             }
         }
 

@@ -23,7 +23,7 @@ namespace webroot.MausoleumManagement.ComprehensiveQuery
             AjaxPro.Utility.RegisterTypeForAjax(typeof(QueryList));
             //判断用户权限
             MenuID = Request.QueryString["MenuID"] == null ? "203015" : Request.QueryString["MenuID"].ToString();
-            Authorization authorization = new Authorization(MenuID);
+            Authorization authorization = new Authorization("203015");
             if (!authorization.Read)
             {
                 PublicFuction.PopMsg("您没有权限浏览此页面！");
@@ -39,6 +39,7 @@ namespace webroot.MausoleumManagement.ComprehensiveQuery
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Required)]
         public string InitGraph01(string condition)
         {
+            if (!new AuthorizationNoMsg(MenuID).Read) return string.Empty;
             
             int userId = int.Parse(Session["UserID"].ToString());
             StringBuilder sb = new StringBuilder();
@@ -162,6 +163,7 @@ namespace webroot.MausoleumManagement.ComprehensiveQuery
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Required)]
         public string InitGraph02(string condition)
         {
+            if (!new AuthorizationNoMsg(MenuID).Read) return string.Empty;
             int userId = int.Parse(Session["UserID"].ToString());
             StringBuilder strXML = new StringBuilder();
             StringBuilder sbRank = new StringBuilder();
@@ -202,6 +204,7 @@ namespace webroot.MausoleumManagement.ComprehensiveQuery
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Required)]
         public string InitGraph03(string condition)
         {
+            if (!new AuthorizationNoMsg(MenuID).Read) return string.Empty;
             int userId = int.Parse(Session["UserID"].ToString());
             StringBuilder strXML = new StringBuilder();
             StringBuilder sbSource = new StringBuilder();
@@ -257,6 +260,7 @@ namespace webroot.MausoleumManagement.ComprehensiveQuery
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Required)]
         public string InitGraph04(string condition)
         {
+            if (!new AuthorizationNoMsg(MenuID).Read) return string.Empty;
             int userId = int.Parse(Session["UserID"].ToString());
             StringBuilder strXML = new StringBuilder();
             StringBuilder sbSource = new StringBuilder();

@@ -156,6 +156,8 @@ namespace WebRoot.MausoleumManagement.Finance
       
             string strRet = "0";
 
+            if (!new COSystemLib.Base.AuthorizationNoMsg(MenuID).Modify)
+                return "1|没有冲销权限！";
             COSystemLib.Base.ReturnCode rc = new ReturnCode();
 
             LmglClass.Finance.Payment myPay = new LmglClass.Finance.Payment();

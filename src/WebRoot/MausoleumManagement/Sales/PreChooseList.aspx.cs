@@ -141,6 +141,8 @@ namespace WebRoot.MausoleumManagement.Sales
         {
             string result = "0";
            
+            if (!new COSystemLib.Base.AuthorizationNoMsg(MenuID).Delete)
+                return "1|没有撤销权限！";
             COSystemLib.Base.ReturnCode rc = new COSystemLib.Base.ReturnCode();
             LmglClass.Sales.Choose sh = new LmglClass.Sales.Choose();
             rc = sh.ChooseDelete(ID);

@@ -42,7 +42,7 @@ namespace webroot.MausoleumManagement.Sales
             {
                 Toolbar_Top += "[\"btnSave\", 1, \"保存\"],";
             }
-            if (Request["action"].Equals("UnDo"))
+            if (Request["action"].Equals("UnDo") && AuthObj.Modify)
             {
                 Toolbar_Top += "[\"btnUndo\", 4, \"撤控\"],";
             }
@@ -54,6 +54,8 @@ namespace webroot.MausoleumManagement.Sales
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public int AddSaleControl(string data)
         {
+            if (!new AuthorizationNoMsg(MenuID).Add)
+                return 0;
             LmglClass.Sales.SaleControl sc = new LmglClass.Sales.SaleControl();
 
             return sc.AddSaleControl(data);
@@ -85,6 +87,8 @@ namespace webroot.MausoleumManagement.Sales
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.Read)]
         public int Undo(string data)
         {
+            if (!new AuthorizationNoMsg(MenuID).Modify)
+                return 0;
             LmglClass.Sales.SaleControl sc = new LmglClass.Sales.SaleControl();
             return sc.UndoSaleControl(data) ? 1 : 0;
         }

@@ -41,7 +41,8 @@ namespace WebRoot.MausoleumManagement.Tomb
                 Flag = COSystemLib.Base.PublicFuction.CNullToStr(Request.QueryString["Flag"]);
             }
 
-            if (string.IsNullOrEmpty(MenuID))
+            //由销控、选购、预留、预定、购买页打开时按该菜单的权限；其余按墓位地图
+            if (Array.IndexOf(new string[] { "201508", "201510", "201512", "201515", "201520", "201535" }, MenuID) < 0)
             {
                 MenuID = "204015";
             }

@@ -105,6 +105,9 @@ namespace WebRoot.PropertyManagement.ChargeStandardSet
             ChargeStandard chargeStandard = new ChargeStandard();
             System.Collections.Hashtable ht = PublicFunction.Str2HashTable(saveString);
             ReturnCode rtn = new ReturnCode();
+            AuthorizationNoMsg auth = new AuthorizationNoMsg("202020");
+            if (!(ht["ID"] != null ? auth.Modify : auth.Add))
+                return PublicFunction.Code2Json(new ReturnCode(-1, "没有权限！"));
             if (ht["ID"] != null)
             {
                 long id = Convert.ToInt64(ht["ID"]);

@@ -93,6 +93,8 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public string Save(string SaveString,long ID)
         {
+            if (!new AuthorizationNoMsg(MenuID).Modify)
+                return "没有修改权限！";
 
             string[] arrayStr = SaveString.Split('№');
 

@@ -79,6 +79,8 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public string Action(int RoleID, int ModuleID, int Flag,int OrderID)
         {
+            if (!new AuthorizationNoMsg("90104015").Modify)
+                throw new Exception("没有修改权限！");
             return new SystemRoleDesk().add(RoleID.ToString(), ModuleID.ToString(), Flag.ToString(),OrderID.ToString()).ToString();
         }
 

@@ -49,6 +49,8 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public string SaveChargeItemChecked(long roleId, string chargeItemIds)
         {
+            if (!new AuthorizationNoMsg("90104015").Modify)
+                return "-1#没有修改权限！";
             COSystemLib.Base.ReturnCode rc = bllRoleChargeItem.Insert(roleId, chargeItemIds);
             return rc.Code + "#" + rc.Summary;
         }
@@ -91,6 +93,8 @@ where a.TypeID != 30" + @"order by a.OrderID
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public void SaveRoleSpecialTypeValue(long roleId, string typeValueInfo)
         {
+            if (!new AuthorizationNoMsg("90104015").Modify)
+                return;
             DataTable dt = new DataTable();
             try
             {
@@ -116,6 +120,8 @@ where a.TypeID != 30" + @"order by a.OrderID
         [AjaxMethod(HttpSessionStateRequirement.Read)]
         public int SaveArtPicValue(string values, long roleId)
         {
+            if (!new AuthorizationNoMsg("90104015").Modify)
+                return -1;
             HouseInfo bll = new HouseInfo();
             COSystemLib.Base.ReturnCode rc = bll.AddArtPicPermission(values, roleId);
             return rc.Code;

@@ -192,6 +192,11 @@ namespace WebRoot.OfficeManagement.SystemManager.system
         /// <param name="e"></param>
         protected void btnDelete_Click(object sender, System.EventArgs e)
         {
+            if (!new Authorization("90104015").Delete)
+            {
+                COSystemLib.Base.PublicFuction.PopMsg("没有删除权限！");
+                return;
+            }
             //判断该角色下是否有员工
             SystemRoleUser sru = new SystemRoleUser();
             DataTable dt = sru.findByRId(this.ViewState["RoleID"].ToString());

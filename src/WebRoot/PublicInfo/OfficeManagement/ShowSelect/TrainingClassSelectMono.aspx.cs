@@ -9,7 +9,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
 
-    public class TrainingClassSelectMono : Page
+    public class TrainingClassSelectMono : BasePage
     {
         protected HtmlForm Form1;
         protected TextBox frmName;
@@ -24,9 +24,12 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             Utility.RegisterTypeForAjax(typeof(TrainingClassSelectMono));
         }
 
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public string Query(string Condition, string userId, string userName)
         {
+            //按登录的用户，不按调用方传来的
+            userId = COSystemLib.Base.PublicFuction.CNullToStr(Session["UserID"]);
+            userName = COSystemLib.Base.PublicFuction.CNullToStr(Session["EmailUserID"]);
             string commandText = COSystemLib.PublicFrame.FormatCondition(Condition);
             if ((userId != "1") || (userName.ToLower() != "admin"))
             {

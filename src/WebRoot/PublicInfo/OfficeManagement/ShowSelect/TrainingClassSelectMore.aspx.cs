@@ -24,9 +24,12 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
             Utility.RegisterTypeForAjax(typeof(TrainingClassSelectMore));
         }
 
-        [AjaxMethod]
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
         public string Query(string Condition, string userId, string userName)
         {
+            //按登录的用户，不按调用方传来的
+            userId = COSystemLib.Base.PublicFuction.CNullToStr(Session["UserID"]);
+            userName = COSystemLib.Base.PublicFuction.CNullToStr(Session["EmailUserID"]);
             string commandText = COSystemLib.PublicFrame.FormatCondition(Condition);
             if ((userId != "1") || (userName.ToLower() != "admin"))
             {
