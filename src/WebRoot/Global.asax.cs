@@ -286,7 +286,7 @@ namespace WebRoot
         {
             Response.Write("\n<div style=\"visibility:hidden\">");
             Response.Write("\nStack:");
-            Response.Write("\n" + strstack);
+            Response.Write("\n" + Server.HtmlEncode(strstack));
             Response.Write("\n</div>");
         }
 

@@ -87,13 +87,15 @@ namespace WebRoot.Tests
         [Fact]
         public void PayAContractInPartAndInFullAndRefundIt()
         {
-            string code = Site.Unique("HT");
+            string code = Site.Unique("HT&");
             using (Site site = new Site())
             {
                 site.Login("admin", "admin");
                 string id = Reviewed(site, false, code, "0");
                 Assert.Contains("销售收款", site.GetText("/MausoleumManagement/Finance/SaleList.aspx"));
-                Assert.Contains("javascript:doPaid('" + id + "')", Ajax(site, Fin + "SalesList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "A_IsObligate_I_=_0§A_PaidStatus_I_=_2§A_ContractID_S_=_" + code + "§" }));
+                string due = Ajax(site, Fin + "SalesList", "Query", new { PageSize = 20, CurrentPage = 1, Condition = "A_IsObligate_I_=_0§A_PaidStatus_I_=_2§A_ContractID_S_=_" + code + "§" });
+                Assert.Contains("javascript:doPaid('" + id + "')", due);
+                Assert.Contains(">" + code.Replace("&", "&amp;") + "</a>", due);
                 Assert.Contains("收款", site.GetText("/MausoleumManagement/Finance/SalesPayment.aspx?ID=" + id));
 
                 Assert.StartsWith("0|", Pay(site, "SalesPayment", "DoSalesPayment", id, "10000"));

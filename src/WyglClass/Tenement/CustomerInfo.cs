@@ -11,15 +11,22 @@ namespace WyglClass.Tenement
     public partial class CustomerInfo
     {
         /// <summary>
-        /// 把表 tableName 中满足条件 where 的记录的字段 columnName 改为 value(如图片的附件组)
+        /// 把表 tableName 中条件 where("键列=值")所指记录的字段 columnName 改为 value(如图片的附件组)；表名、列名按名称引用，值作参数
         /// </summary>
         public void UpdateColumn(string tableName, string columnName, string where, string value)
         {
+            string[] key = where.Split(new char[] { '=' }, 2);
             ParameterList p = new ParameterList();
             p.addParameter("@Value", SqlDbType.VarChar, 0, value);
-            ReturnCode rc = DataSource.Execute("Update " + tableName + " Set " + columnName + "=@Value Where " + where, p);
+            p.addParameter("@Key", SqlDbType.VarChar, 0, key.Length > 1 ? key[1].Trim().Trim('\'') : null);
+            ReturnCode rc = DataSource.Execute("Update " + Name(tableName) + " Set " + Name(columnName) + "=@Value Where " + Name(key[0].Trim()) + "=@Key", p);
             if (rc.Code < 0)
                 throw new Exception(rc.Summary);
+        }
+
+        private static string Name(string name)
+        {
+            return "[" + name.Replace("]", "]]") + "]";
         }
 
         /// <summary>

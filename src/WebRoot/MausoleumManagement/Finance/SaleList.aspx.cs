@@ -159,17 +159,17 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append("<![CDATA[\n<input type=checkbox value='" + DT.Rows[i]["ID"].ToString() + "' ID=\"CID\" name=\"CID\" style=\"border:0:padding:0;background:null;\">\n]]>");
                 str.Append("</ID>");
                 str.Append("<ContractID CLASS=\"ColC\">");
-                str.Append("<![CDATA[\n <a href=\"#GridList\" onclick=\"javascript:doView('" + DT.Rows[i]["ID"].ToString() + "');\" >" + DT.Rows[i]["ContractID"].ToString() + "</a>\n]]>");
+                str.Append("<![CDATA[\n <a href=\"#GridList\" onclick=\"javascript:doView('" + DT.Rows[i]["ID"].ToString() + "');\" >" + HttpUtility.HtmlEncode(DT.Rows[i]["ContractID"].ToString()) + "</a>\n]]>");
                 str.Append("</ContractID>");
                 str.Append("<ContractDate CLASS=\"ColC\">");
                 str.Append(PublicFuction.CNullToStr(DT.Rows[i]["ContractDate"]) == "" ? "" : PublicFuction.CNullToDate(DT.Rows[i]["ContractDate"]).ToString("yyyy-MM-dd"));
                 str.Append("</ContractDate>");
                 str.Append("<CustomerName CLASS=\"ColC\">");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["CustomerName"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["CustomerName"])));
                 str.Append("</CustomerName>");
               
                 str.Append("<CustomerUserNameList CLASS=\"ColC\">");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["CustomerUserNameList"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["CustomerUserNameList"])));
                 str.Append("</CustomerUserNameList>");
 
                 str.Append("<PaidStatusName  CLASS=\"ColC\">");
@@ -246,17 +246,17 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append("<![CDATA[\n <a href=\"#GridList2\" onclick=\"javascript:doView('");
                 str.Append(DT.Rows[i]["ID"].ToString());
                 str.Append("');\" >");
-                str.Append(DT.Rows[i]["ContractID"].ToString());
+                str.Append(HttpUtility.HtmlEncode(DT.Rows[i]["ContractID"].ToString()));
                 str.Append("</a>\n]]>");
                 str.Append("</ContractID>");
                 str.Append("<ContractDate CLASS=\"ColC\">");
                 str.Append(PublicFuction.CNullToStr(DT.Rows[i]["ContractDate"]) == "" ? "" : PublicFuction.CNullToDate(DT.Rows[i]["ContractDate"]).ToString("yyyy-MM-dd"));
                 str.Append("</ContractDate>");
                 str.Append("<CustomerName CLASS=\"ColC\">");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["CustomerName"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["CustomerName"])));
                 str.Append("</CustomerName>");
                 str.Append("<CustomerUserNameList CLASS=\"ColC\">");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["CustomerUserNameList"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["CustomerUserNameList"])));
                 str.Append("</CustomerUserNameList>");
                 str.Append("<PaidStatusName  CLASS=\"ColC\">");
                 str.Append(DT.Rows[i]["PaidStatusName"].ToString());
@@ -299,7 +299,7 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append("</IsTombVoucher>");
 
                 str.Append("<Remark CLASS=\"WordWarp\"  WIDTH=\"150px\">");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["Remark"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["Remark"])));
                 str.Append("</Remark>");
                 
                 str.Append("<Action ><![CDATA[\n");
@@ -348,7 +348,7 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append("<![CDATA[\n <a href=\"#GridList3\" onclick=\"javascript:doView('");
                 str.Append(DT.Rows[i]["TombBuyID"].ToString());
                 str.Append("');\" >");
-                str.Append(DT.Rows[i]["ContractID"].ToString());
+                str.Append(HttpUtility.HtmlEncode(DT.Rows[i]["ContractID"].ToString()));
                 str.Append("</a>\n]]>");
                 str.Append("</ContractID>");
                 str.Append("<ContractDate CLASS=\"ColC\">");
@@ -358,7 +358,7 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append(PublicFuction.CNullToStr(DT.Rows[i]["CustomerUserName"]));
                 str.Append("</CustomerName>");
                 str.Append("<CustomerUserNameList CLASS=\"ColC\">");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["CustomerUserNameList"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["CustomerUserNameList"])));
                 str.Append("</CustomerUserNameList>");
                 str.Append("<QuitDate CLASS=\"ColC\">");
                 str.Append(PublicFuction.CNullToStr(DT.Rows[i]["QuitDate"]) == "" ? "" : PublicFuction.CNullToDate(DT.Rows[i]["QuitDate"]).ToString("yyyy-MM-dd"));
@@ -403,7 +403,7 @@ namespace WebRoot.MausoleumManagement.Finance
                 str.Append(DT.Rows[i]["SquareTypeName"].ToString());
                 str.Append("</SquareTypeName>");
                 str.Append("<QuitPaidRemark>");
-                str.Append(PublicFuction.CNullToStr(DT.Rows[i]["QuitPaidRemark"]));
+                str.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(DT.Rows[i]["QuitPaidRemark"])));
                 str.Append("</QuitPaidRemark>");	
                 str.Append("<Action ><![CDATA[\n");
                 if (DT.Rows[i]["IsDayClosing"].ToString() == "0" && DT.Rows[i]["IsCheck"].ToString() == "0" && DT.Rows[i]["IsClosing"].ToString() == "0")
