@@ -91,9 +91,11 @@ namespace WebRoot.Tests
         public void OthersThanTheAdministratorSeeOnlyTheClassesTheyAreInChargeOf()
         {
             // 按登录的用户，传来的身份不算
-            using (Site site = Site.WithoutRights())
+            string account = Site.Unique("tc");
+            Site.Query("insert into Register_ClassSystemUser(ClassID,UserID) values(1,@U)", "@U", Site.NewUser(account, 1, false).ToString());
+            using (Site site = new Site())
             {
-                Site.Query("insert into Register_ClassSystemUser(ClassID,UserID) select 1,max(UserID) from System_Users");
+                site.Login(account, "admin");
                 Assert.Contains("TrainingClassSelected", site.GetText(Dir + "TrainingClassSelectMono.aspx"));
                 Assert.Equal("1∝新员工培训班§", GlobalObject.unescape(site.Ajax(Mono, "Query", new { Condition = "", userId = "1", userName = "admin" }).ToString()));
                 Assert.Equal("1∝新员工培训班§", GlobalObject.unescape(site.Ajax(More, "Query", new { Condition = "", userId = "1", userName = "admin" }).ToString()));
