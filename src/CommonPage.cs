@@ -151,9 +151,9 @@ public class Common_AccountMgr : BasePage
             user.Sex = BPM.Sex.Unassigned;
         else
             user.Sex = (BPM.Sex)Enum.Parse(typeof(BPM.Sex), _rdoSex.SelectedValue);
-        user.Birthday = DateTime.Parse(_txtBirthday.Text);
+        user.Birthday = string.IsNullOrEmpty(_txtBirthday.Text) ? DateTime.MinValue : DateTime.Parse(_txtBirthday.Text);
         user.HRID = _txtHRID.Text;
-        user.DateHired = DateTime.Parse(_txtDateHired.Text);
+        user.DateHired = string.IsNullOrEmpty(_txtDateHired.Text) ? DateTime.MinValue : DateTime.Parse(_txtDateHired.Text);
         user.Office = _txtOffice.Text;
         user.CostCenter = _txtCostCenter.Text;
         user.OfficePhone = _txtTel.Text;

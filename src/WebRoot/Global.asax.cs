@@ -37,7 +37,7 @@ namespace WebRoot
             UpdateConfig();
 
             //添加log4net日志配置
-            log4net.Config.XmlConfigurator.Configure(new FileInfo("log4net.config"));
+            log4net.Config.XmlConfigurator.Configure(new FileInfo(Path.Combine(HttpRuntime.AppDomainAppPath, "log4net.config")));
 
             COSystemLib.Base.SysConfig.ConnectionString = COSystemLib.Base.PublicFuction.Decrypt(System.Configuration.ConfigurationSettings.AppSettings["ConnectionString"].ToString());
             Newsee.DataAccess.Oracle.OracleHelper.ConnectionString = ConfigurationSettings.AppSettings["ConnectionString_OA"] != null ? COSystemLib.Base.PublicFuction.Decrypt(ConfigurationSettings.AppSettings["ConnectionString_OA"].ToString()) : string.Empty;
@@ -262,7 +262,7 @@ namespace WebRoot
                     if (xnc == null)
                     {
                         xnc = xd.SelectSingleNode("//system.web");
-                        System.Xml.XmlNode xenc = xd.CreateNode(System.Xml.XmlNodeType.Element, "httpModules", "httpModules");
+                        System.Xml.XmlNode xenc = xd.CreateNode(System.Xml.XmlNodeType.Element, "httpModules", "");
                         xnc.AppendChild(xenc);
                     }
                     xnc = xd.SelectSingleNode("//system.web/httpModules");

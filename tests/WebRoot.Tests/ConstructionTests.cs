@@ -72,6 +72,7 @@ namespace WebRoot.Tests
                 Assert.Equal("安宁", Cells(grid, "TombPattern"));
                 Assert.Equal("已确认", Cells(grid, "ProcessState"));
                 Assert.Contains("doView('5510')", grid);
+                Assert.Contains("<Item CLASS=\"ColC\">", grid);
             }
         }
 

@@ -108,9 +108,10 @@ namespace WebRoot.Tests
                 int cid = (int)site.Ajax(Ns + "ChannelsManage", "DoAdd", new { data = "ParentID∝4000§ChannelsName∝" + channel + "§" });
                 Assert.Contains("text=\"" + channel + "\"", site.GetText("/MausoleumManagement/Coupons/AjaxHandler.ashx?ID=4000"));
                 Assert.Contains("child=\"1\"", site.GetText("/MausoleumManagement/Coupons/AjaxHandler.ashx?ID=0"));
-                Assert.StartsWith("0|", site.Ajax(Ns + "ChannelsManage", "DoAddIntroduce", new { data = "ChannelsID∝" + cid + "§UserName∝" + person + "§ChannelsNo∝" + person + "§BankType∝1§" }).ToString());
+                Assert.StartsWith("0|", site.Ajax(Ns + "ChannelsManage", "DoAddIntroduce", new { data = "ChannelsID∝" + cid + "§UserName∝" + person + "§ChannelsNo∝" + person + "&§BankType∝1§" }).ToString());
                 string list = Ajax(site, Ns + "ChannelsManage", "GetIntroduce", new { PageSize = 20, CurrentPage = 1, channelsId = cid.ToString() });
                 Assert.Contains("<BankType CLASS=\"ColL\">工商银行</BankType>", list);
+                Assert.Contains("<ChannelsNo CLASS=\"ColL\">" + person + "&amp;</ChannelsNo>", list);
                 string iid = Site.Query("select ID from Lmgl_Coupons_Introduce where UserName=@N", "@N", person).Rows[0][0].ToString();
                 Assert.Contains("editIntroduce(" + iid + ",1)", list);
                 Assert.Contains(person, Ajax(site, Ns + "ChannelsManage", "GetIntroduce", new { PageSize = 20, CurrentPage = 1, channelsId = person }));

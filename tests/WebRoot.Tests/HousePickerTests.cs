@@ -131,6 +131,9 @@ namespace WebRoot.Tests
                 Assert.Equal("", site.Ajax(Ns + "MeterSelect", "QueryMeterList", new { Condition = "A_MeterID_S_like_102§", HouseID = "1004" }).ToString());
                 Assert.Matches(@"^\d+\|1号楼公摊水表\(GT-01\)\|阳光花园->1号楼\|1$",
                     GlobalObject.unescape(site.Ajax(Ns + "MeterSelect", "QueryDummyMeterList", new { Condition = "A_DummyMeterID_S_like_GT§", HouseID = "1001" }).ToString()));
+                // 未填查询条件时也只列出 1 类虚拟表
+                Site.Query("insert into Wygl_Charge_DummyMeter(DummyMeterID,DummyMeterName,HouseID,MeterKind) select 'GT-K2','二类表',1002,2 where not exists (select 1 from Wygl_Charge_DummyMeter where DummyMeterID='GT-K2')");
+                Assert.DoesNotContain("GT-K2", GlobalObject.unescape(site.Ajax(Ns + "MeterSelect", "QueryDummyMeterList", new { Condition = "", HouseID = "1001" }).ToString()));
             }
         }
     }

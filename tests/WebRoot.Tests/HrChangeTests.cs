@@ -170,6 +170,14 @@ namespace WebRoot.Tests
                 Assert.Equal("1", user["IsDifficulty"].ToString());
                 Assert.Equal("1", user["UserStatus"].ToString());
                 Assert.Equal(1, Site.Query("select * from HR_ChangeDetail where UserID=@U and TypeID=5", "@U", u).Rows.Count);
+
+                // 没有变动记录的离职人员也能复职
+                u = Employee(3);
+                Site.Query("update System_Users set UserStatus=2 where UserID=@U", "@U", u);
+                path = P + "UserReback.aspx?userid=" + u;
+                Assert.Contains("处理成功", s.Submit(path, s.GetText(path), new Dictionary<string, string> { { "rebackDate", DateTime.Today.ToString("yyyy-MM-dd") },
+                    { "WorkDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "beginWorkDate", "" }, { "isDifficulty", "1" }, { "btnSave", "btnSave" } }));
+                Assert.Equal("1", Site.Query("select UserStatus from System_Users where UserID=@U", "@U", u).Rows[0][0].ToString());
             }
         }
 

@@ -41,6 +41,7 @@ namespace WebRoot.Tests
                 site.Login("admin", "admin");
                 string grid = Unescape(site.Ajax(Page + "UserCertificateList", "Grid", new { PageSize = 20, CurrentPage = 1, Condition = "A_CertificateNo_S_like_" + no + "§" }));
                 Assert.Contains("doBorrow('" + id + "'", grid);
+                Assert.Contains("<deductionAmount>", grid);
 
                 string path = Info + "CertificateBorrow.aspx?ID=" + id;
                 string answer = site.Submit(path, site.GetText(path), new Dictionary<string, string> {

@@ -129,6 +129,7 @@ namespace WebRoot.Tests
             long reader = NewRole("只读" + suffix), adder = NewRole("新增" + suffix);
             Right(reader, "90104015", "10000");
             Right(adder, "90104015", "00100");
+            Right(reader, "201510", "10000");
             long userId = NewUser("un" + suffix, reader + "," + adder);
             Assert.Equal("10100", SystemUserPermission.GetMenuRight(userId, "90104015"));
             Assert.Equal("00000", SystemUserPermission.GetMenuRight(userId, "90100510"));
@@ -151,6 +152,9 @@ namespace WebRoot.Tests
                 Assert.Equal("", site.Ajax("webroot.MausoleumManagement.ComprehensiveQuery.QueryList", "InitGraph01", new { condition = "" }).ToString());
                 foreach (string page in new[] { "/MausoleumManagement/ComprehensiveQuery/QueryList.aspx", "/MausoleumManagement/Tomb/HouseMap.aspx" })
                     Assert.EndsWith("/NoPower.aspx", site.Get(page + "?MenuID=90104015").Headers.Location.ToString());
+                string map = site.GetText("/MausoleumManagement/Tomb/HouseMap.aspx?MenuID=201510");
+                Assert.Contains("_Right.r0=true;", map);
+                Assert.DoesNotContain("_Right.r1=true;", map);
                 var denied = site.Get("/SystemManager/system/OperationLog.aspx");
                 Assert.Equal(System.Net.HttpStatusCode.Found, denied.StatusCode);
                 Assert.EndsWith("/NoPower.aspx", denied.Headers.Location.ToString());

@@ -58,6 +58,9 @@ namespace WebRoot.Tests
             string account, info = "/BPMSite/Common/AccountInfo.aspx", p = "AccountInfo1$AccountInfoEditor1$";
             using (Site user = User(out account))
             {
+                // 生日、入职日期未填也能保存
+                string mgr = "/BPMSite/Common/AccountMgr.aspx";
+                Assert.Contains("保存成功", user.Submit(mgr, user.GetText(mgr), new Dictionary<string, string> { { "_txtBirthday", "" }, { "_txtDateHired", "" }, { "_btnSaveUInfo", "保存" } }));
                 string answer = user.Submit(info, user.GetText(info), new Dictionary<string, string> {
                     { p + "_txtTel", "0571-1234" }, { p + "_rdoSex", "Female" }, { p + "_txtHRID", "999" }, { p + "_txtBirthday", "1990-05-06" }, { p + "_btnSaveUInfo", "保存" } });
                 Assert.Contains("保存成功", answer);

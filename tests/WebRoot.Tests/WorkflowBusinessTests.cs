@@ -177,6 +177,7 @@ values(@C,null,7000,7011,getdate(),40000,40000,40000,0,2,3,1,0,1) select SCOPE_I
                 Assert.Contains("赵甲,赵乙", grid);
                 Assert.Contains("已发起", grid);
                 Assert.Contains("赵甲,赵乙", Call(site, "SearchBuryInfo", "TombBuyID=" + id));
+                Assert.Contains("HT5500", Call(site, "SearchProposerList", "ProposerName=" + Uri.EscapeDataString("钱先人")));
             }
         }
 

@@ -50,7 +50,7 @@ function load() {
         f.hdnCommentBookmark.value = { '墓位施工单': '工程确认,完工', '墓型施工单': '工程确认,完工', '落葬单': '确认,完成' }[pn] || '审批'; f.style.display = '';
     }
 }
-// 按购买人查合同(SearchProposerList)，选中后填入合同信息
+// 按申报人查合同(SearchProposerList)，选中后填入合同信息
 function searchProposer() {
     var rows = json('SearchProposerList', 'ProposerName=' + encodeURIComponent($('ProposerName').value)), html = '';
     if (rows.TombBuyID == '-1') { $('proposers').innerHTML = '没有找到'; return; }
@@ -105,7 +105,7 @@ function post(method) {
 </head>
 <body onload="load()">
 <h3 id="h"></h3>
-<div id="search" style="display:none">购买人 <input id="ProposerName" /> <button type="button" onclick="searchProposer()">查合同</button><div id="proposers"></div></div>
+<div id="search" style="display:none">申报人 <input id="ProposerName" /> <button type="button" onclick="searchProposer()">查合同</button><div id="proposers"></div></div>
 <table>
 <tr id="r_Title" class="p"><td>标题</td><td><input id="Title" size="40" /></td></tr>
 <tr id="r_OrderID" class="p"><td>单号</td><td><input id="OrderID" readonly="readonly" /></td></tr>

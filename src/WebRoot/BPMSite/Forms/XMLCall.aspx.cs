@@ -190,10 +190,10 @@ namespace WebRoot.BPMSite.Forms
             strSql.Append("LEFT JOIN Lmgl_Tenement_CustomerInfo c ON c.ID = b.CustomerID\r\n");
             strSql.Append("LEFT JOIN Lmgl_Tenement_CustomerInfo d ON d.ID = f.CustomerUserID\r\n");
             strSql.Append("LEFT JOIN CRM_HouseInfo e ON e.ID = a.HouseID\r\n");
-            // The condition on c.CustomerName drops rows where the left join to c found no
-            // customer, so only purchases with a matching intent customer are listed. An empty
+            // The condition on d.CustomerName drops rows where the left join to d found no
+            // proposer, so only purchases with a matching proposer are listed. An empty
             // ProposerName becomes '%%' and matches every such row.
-            strSql.Append("WHERE a.IsCanceled = 0 and c.CustomerName LIKE '%' + @ProposerName + '%'");
+            strSql.Append("WHERE a.IsCanceled = 0 and d.CustomerName LIKE '%' + @ProposerName + '%'");
 
             ParameterList objParams = new ParameterList();
             // Length + 1 keeps the declared size above zero, even when the name is empty.

@@ -53,15 +53,15 @@ update CRM_HouseInfo set HouseName=@HouseName+substring(HouseName,len(@OldName)+
             {
                 string ancestorID = parentID == "0" || parentID.Length == 0 ? "|0|" : house.GetAncestorID(parentID) + parentID + "|";
                 string orderID = PublicFuction.CStrToInt(Form("iOrderID")).ToString();
-                Execute(@"declare @OrderStr varchar(100)
+                id = PublicFuction.CNullToStr(Query(@"declare @OrderStr varchar(100)
 select @OrderStr=OrderStr from CRM_HouseInfo where ID=@ParentID
 select @OrderStr=isnull(@OrderStr,'|')+right('0000'+@OrderID,5)+'|'
 insert into CRM_HouseInfo (ResKind, ResID, ResName, ParentID, AncestorID, ResIcon, OrderID, ResComment, OrderStr, HouseName, DepartmentID)
-values (@Kind, @ResID, @ResName, @ParentID, @AncestorID, @ResIcon, @OrderID, @ResComment, @OrderStr, @HouseName, @DepartmentID)",
+values (@Kind, @ResID, @ResName, @ParentID, @AncestorID, @ResIcon, @OrderID, @ResComment, @OrderStr, @HouseName, @DepartmentID)
+select SCOPE_IDENTITY()",
                     "@Kind", kind, "@ResID", Form("sResID"), "@ResName", name, "@ParentID", PublicFuction.CStrToInt64(parentID).ToString(), "@AncestorID", ancestorID,
                     "@ResIcon", HouseInfo.GetIcon(kind, "0000000000"), "@OrderID", orderID, "@ResComment", Form("sResComment"),
-                    "@HouseName", house.GetHouseName(kind, parentID, name), "@DepartmentID", PublicFuction.CStrToInt64(Form("sDepartMentID")).ToString());
-                id = PublicFuction.CNullToStr(Query("select Max(ID) from CRM_HouseInfo", "@x", "").Rows[0][0]);
+                    "@HouseName", house.GetHouseName(kind, parentID, name), "@DepartmentID", PublicFuction.CStrToInt64(Form("sDepartMentID")).ToString()).Rows[0][0]);
                 if (kind == "1")
                     Execute("insert into CRM_OperatorHouse (OperatorCode, HouseID, AncestorID) values ('1', @ID, '|0|')", "@ID", id);
             }

@@ -130,35 +130,35 @@ namespace webroot.MausoleumManagement.Coupons
                 sb.Append("</ID>");
 
                 sb.Append("<UserName CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["UserName"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["UserName"])));
                 sb.Append("</UserName>");
 
                 sb.Append("<ChannelsName CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["ChannelsName"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["ChannelsName"])));
                 sb.Append("</ChannelsName>");
 
                 sb.Append("<ChannelsNo CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["ChannelsNo"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["ChannelsNo"])));
                 sb.Append("</ChannelsNo>");
 
                 sb.Append("<CardID CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["CardID"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["CardID"])));
                 sb.Append("</CardID>");
 
                 sb.Append("<BankType CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["BankTypeName"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["BankTypeName"])));
                 sb.Append("</BankType>");
 
                 sb.Append("<BankNo CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["BankNo"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["BankNo"])));
                 sb.Append("</BankNo>");
 
                  sb.Append("<MobilePhone CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["MobilePhone"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["MobilePhone"])));
                 sb.Append("</MobilePhone>");
 
                  sb.Append("<Phone CLASS=\"ColL\">");
-                sb.Append(PublicFuction.CNullToStr(dt.Rows[idx]["Phone"]));
+                sb.Append(HttpUtility.HtmlEncode(PublicFuction.CNullToStr(dt.Rows[idx]["Phone"])));
                 sb.Append("</Phone>");
 
                 sb.Append("<Action ><![CDATA[\n");

@@ -104,7 +104,7 @@ namespace webroot.MausoleumManagement.EngineeringManagement
             for (int i = start; i < end; i++)
             {
                 IsHurryClass = dt.Rows[i]["IsHurry"].ToString() == "1" ? "colorHurry" : "ColC";
-                sb.Append("<Item CLASS=\"colorHurry\">");
+                sb.Append("<Item CLASS=\"" + IsHurryClass + "\">");
                 sb.Append("<ID CLASS=\"Col0\" CID=\"" + dt.Rows[i]["ID"].ToString() + "\">");
                 sb.Append("<![CDATA[\n<input type=checkbox value='" + dt.Rows[i]["ID"].ToString() + "' ID=\"CID\" name=\"CID\" style=\"border:0:padding:0;background:null;\">\n]]>");
                 sb.Append("</ID>");

@@ -86,13 +86,13 @@ namespace WebRoot.MausoleumManagement.Tomb
                 if (b.Read)
                     stb.Append("_Right.r0=true;");
                 b = new AuthorizationNoMsg(this.MenuID);
-                if (b.Read)
+                if (b.Modify)
                     stb.Append("_Right.r1=true;");
                 b = new AuthorizationNoMsg(this.MenuID);
-                if (b.Read)
+                if (b.Add)
                     stb.Append("_Right.r2=true;");
                 b = new AuthorizationNoMsg(this.MenuID);
-                if (b.Read)
+                if (b.Delete)
                     stb.Append("_Right.r3=true;");
                 return stb.ToString();
             }

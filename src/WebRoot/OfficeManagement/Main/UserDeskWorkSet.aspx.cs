@@ -27,6 +27,8 @@ namespace WebRoot.OfficeManagement.Main
         {
             AjaxPro.Utility.RegisterTypeForAjax(typeof(UserDeskWorkSet));
             this.Tree.CheckBoxes = true;
+            if (COSystemLib.Base.PublicFuction.CNullToStr(Request.QueryString["IsStatePersistent"])
+                .Equals("1")) IsStatePersistent = true;
             if (!this.Page.IsPostBack && !this.Tree.IsCallBack)
             {
                 string Leaf = (Request.QueryString["Leaf"] != null) ? Request.QueryString["Leaf"].ToString() : "";
@@ -35,8 +37,6 @@ namespace WebRoot.OfficeManagement.Main
                 QueryLevel = COSystemLib.Base.PublicFuction.CNullToStr(Request.QueryString["QueryLevel"]);
                 if (QueryLevel.Length == 0)
                     QueryLevel = "0";
-                if (COSystemLib.Base.PublicFuction.CNullToStr(Request.QueryString["IsStatePersistent"])
-                    .Equals("1")) IsStatePersistent = true;
                 this.LoadMultiParentNodes();
                 if (IsStatePersistent) Session["TreeState"] = Tree.GetXml();
                 BandSelect();

@@ -180,9 +180,9 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 strArray.Append("<isDifficultyName><![CDATA[\n");
                 strArray.Append(HttpUtility.HtmlEncode(element["isDifficultyName"].ToString()));
                 strArray.Append("\n]]></isDifficultyName>");
-                strArray.Append("<reimburseAmount><![CDATA[\n");
+                strArray.Append("<deductionAmount><![CDATA[\n");
                 strArray.Append("<div style=\"text-align:right;\"><span>" + element["deductionAmount"].ToString() + "</span></div>");
-                strArray.Append("\n]]></reimburseAmount>");
+                strArray.Append("\n]]></deductionAmount>");
                 strArray.Append("<serviceTimeFromTo><![CDATA[\n");
                 strArray.Append(HttpUtility.HtmlEncode(element["serviceTimeFromTo"].ToString()).Replace("至", "<br/>至"));
                 strArray.Append("\n]]></serviceTimeFromTo>");

@@ -58,6 +58,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 DataTable LastChargeDetail = cd.LastChargeDetail(ViewState["userId"].ToString());
                 if (LastChargeDetail.Rows.Count == 0)
                 {
+                    clearData();
                     return;
                 }
                 if (LastChargeDetail.Rows[0]["TypeID"].ToString().Equals("4"))
@@ -69,6 +70,10 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 {
                     GoURL = "DeptChangeEdit.aspx?id=" + LastChargeDetail.Rows[0]["ID"].ToString() + "&userid=" + LastChargeDetail.Rows[0]["UserID"].ToString();
                     return;
+                }
+                else
+                {
+                    clearData();
                 }
                 //权限
                 Authorization au = new Authorization("10400510");
@@ -201,7 +206,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 pl.addParameter("@IsDifficulty", SqlDbType.NVarChar, 0, isDifficulty);
                 pl.addParameter("@WorkDate", SqlDbType.NVarChar, 0, WorkDate.Text.Equals(string.Empty) ? rebackDate : WorkDate.Text);
                 pl.addParameter("@BeginWorkDate", SqlDbType.NVarChar, 0, pageData.getValue("beginWorkDate"));
-                pl.addParameter("@CertificateName", SqlDbType.NVarChar, 0, ViewState["workno"].ToString());
+                pl.addParameter("@CertificateName", SqlDbType.NVarChar, 0, PublicFuction.CNullToStr(ViewState["workno"]));
                 pl.addParameter("@UserID",SqlDbType.BigInt,0,ViewState["userId"].ToString());
                 DataSource.Execute(sql,pl);
             }
@@ -245,7 +250,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 DataSource.Query(" select * from HR_ChangeDetail where UserID ='" + ViewState["userId"].ToString() + "' Order By ID Desc  ", null, dtLastCD);
 
 
-                if (PublicFuction.CNullToDate(pageData.getValue("rebackDate")) < PublicFuction.CNullToDate(dtLastCD.Rows[0]["ForceDate"]))
+                if (dtLastCD.Rows.Count > 0 && PublicFuction.CNullToDate(pageData.getValue("rebackDate")) < PublicFuction.CNullToDate(dtLastCD.Rows[0]["ForceDate"]))
                 {
                     PublicFuction.PopMsg("复职日期必须大于等于历史最后一次变动日期！");
                     return;
@@ -258,7 +263,7 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
             int result = cd.add("5", su.fieldByName("UserName") + "复职", ViewState["userId"].ToString(), su.fieldByName("DepartmentID").ToString(),
                                 su.fieldByName("Post").ToString(), su.fieldByName("Business").ToString(), su.fieldByName("SalaryLevel").ToString(),
                                 pageData.getValue("DepartmentID"), pageData.getValue("Post"), pageData.getValue("Business"),
-                                pageData.getValue("SalaryLevel"), pageData.getValue("remark"), oldDifficulty, pageData.getValue("isDifficulty"), ViewState["workno"].ToString(),
+                                pageData.getValue("SalaryLevel"), pageData.getValue("remark"), oldDifficulty, pageData.getValue("isDifficulty"), PublicFuction.CNullToStr(ViewState["workno"]),
                                 pageData.getValue("rebackDate"), pageData.getValue("beginWorkDate"), otherInfo, getSession("userid").ToString(), null, null);
             //转入人员日志完成状况
             if (result == 100)

@@ -41,6 +41,10 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                         break;
                 }
             }
+            if (PublicFuction.CNullToStr(Request.QueryString["IsStatePersistent"]).Equals("1"))
+            {
+                IsStatePersistent = true;
+            }
             if (!Page.IsPostBack && !Tree.IsCallBack)
             {
                 AjaxPro.Utility.RegisterTypeForAjax(typeof(HouseTreeNew));
@@ -57,10 +61,6 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
                     QueryLevel = "0";
                 }
 
-                if (PublicFuction.CNullToStr(Request.QueryString["IsStatePersistent"]).Equals("1"))
-                {
-                    IsStatePersistent = true;
-                }
                 if (PublicFuction.CNullToStr(Request.QueryString["IsCheckBox"]).Equals("1"))
                 {
                     IsCheckBox = true;

@@ -84,9 +84,9 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 		public string QueryDummyMeterList(string Condition, string HouseID)
 		{
 			string sAry = "";
+			Condition += "A_MeterKind_I_=_1§";
 			if (Condition != "")
 			{
-				Condition += "A_MeterKind_I_=_1§";
 				Condition = PublicFrame.FormatCondition(Condition);
 			}
 

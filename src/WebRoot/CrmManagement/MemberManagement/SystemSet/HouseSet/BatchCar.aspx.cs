@@ -255,8 +255,8 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
 
 
         /// <summary>
-        /// Inserts one CRM_HouseInfo row and returns "newID/AncestorID/ResID". The new ID is read
-        /// back as MAX(ID) after the insert, so it depends on no other insert happening in between.
+        /// Inserts one CRM_HouseInfo row and returns "newID/AncestorID/ResID". The new ID is the
+        /// identity of that insert.
         /// </summary>
         private string InsertHouseInfo(string pResKind,
                                         string pResID,
@@ -273,12 +273,10 @@ namespace WebRoot.CrmManagement.MemberManagement.SystemSet.HouseSet
                      + " select @OrderStr=OrderStr from CRM_HouseInfo where ID=" + pParentID + " \n"
                      + " select @OrderStr=isnull(@OrderStr+right('0000'+'" + pOrderID + "',5)+'|','|'+right('0000'+'" + pOrderID + "',5)+'|') \n"
                      + "insert into CRM_HouseInfo(ResKind,ResID,ResName,ParentID,AncestorID,ResIcon,OrderID,OrderStr,HouseName,DepartMentID)"
-                     + "values('" + pResKind + "','" + SqlText(pResID) + "','" + SqlText(pResName) + "'," + pParentID + ",'" + SqlText(pAncestorID) + "','" + SqlText(pResIcon) + "','" + pOrderID + "',@OrderStr,'" + SqlText(pHouseName) + "','')";
-
-            COSystemLib.DataSource.Execute(strsql, null);
+                     + "values('" + pResKind + "','" + SqlText(pResID) + "','" + SqlText(pResName) + "'," + pParentID + ",'" + SqlText(pAncestorID) + "','" + SqlText(pResIcon) + "','" + pOrderID + "',@OrderStr,'" + SqlText(pHouseName) + "','')"
+                     + " select SCOPE_IDENTITY()";
 
             DataTable dtHouseInfo = new DataTable();
-            strsql = "select Max(ID) from CRM_HouseInfo";
             COSystemLib.DataSource.Query(strsql, null, dtHouseInfo);
 
             return dtHouseInfo.Rows[0][0].ToString() + "/" + pAncestorID + "/" + pResID;
