@@ -64,17 +64,13 @@ namespace WebRoot.OfficeManagement.HumanResource.HumanInfo
                 if (LastChargeDetail.Rows[0]["TypeID"].ToString().Equals("4"))
                 {
                     ViewState["workno"] = PublicFuction.CNullToStr(LastChargeDetail.Rows[0]["WorkNo"]);
-                    clearData();
                 }
                 else if (LastChargeDetail.Rows[0]["TypeID"].ToString().Equals("5"))
                 {
                     GoURL = "DeptChangeEdit.aspx?id=" + LastChargeDetail.Rows[0]["ID"].ToString() + "&userid=" + LastChargeDetail.Rows[0]["UserID"].ToString();
                     return;
                 }
-                else
-                {
-                    clearData();
-                }
+                clearData();
                 //权限
                 Authorization au = new Authorization("10400510");
                 if (!au.Modify)

@@ -85,10 +85,7 @@ namespace WebRoot.publicInfo.OfficeManagement.ShowSelect
 		{
 			string sAry = "";
 			Condition += "A_MeterKind_I_=_1§";
-			if (Condition != "")
-			{
-				Condition = PublicFrame.FormatCondition(Condition);
-			}
+			Condition = PublicFrame.FormatCondition(Condition);
 
 			WyglClass.Charge.DummyMeter meter = new WyglClass.Charge.DummyMeter();
 			System.Data.DataTable tb = meter.DummyMeterQuery(Condition, int.Parse(HouseID));
